@@ -1,0 +1,722 @@
+namespace ALVATIA.Map {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Xml;
+    using System.Xml.Serialization;
+    using ALVATIA.Grids.Grids;
+    using ALVATIA.Grids.GPs;
+    using OMN2.GPX;
+    using OMN2.GPX.GPX11.Waypoints;
+    using ALVATIA.Models;
+    using OMN3.Map;
+    using OMN3Core.ExtensionMethods;
+    using TelreTra.Map;
+    using TelreTra.Utils;
+    using TelreTra.OGrids;
+    using System.Timers;
+    using System.ComponentModel;
+    using System.Runtime.CompilerServices;
+
+    /// <remarks/>
+    [System.Serializable()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.18020")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute("wpt", Namespace = "http://www.topografix.com/GPX/1/1")]
+    public class Waypoint : OMN2Core.GPX.GPX11.Statistics, INotifyPropertyChanged {
+        private readonly System.Timers.Timer aTimer = new System.Timers.Timer();
+        private decimal ageofdgpsdataField;
+
+        private bool ageofdgpsdataFieldSpecified;
+
+        private string cmtField;
+
+        private string descField;
+
+        private string dgpsidField;
+
+        private decimal eleField;
+
+        private bool eleFieldSpecified;
+
+        private extensions extensionsField;
+
+        private fix fixField;
+
+        private bool fixFieldSpecified;
+
+        private string _gridRef;
+
+        private decimal geoidheightField;
+
+        private bool geoidheightFieldSpecified;
+
+        private decimal hdopField;
+
+        private bool hdopFieldSpecified;
+
+        private bool _isDirty;
+
+        private bool _isExpanded;
+
+        private bool _isSelected;
+
+        private bool _lockCalculation;
+
+        /// <remarks/>
+        [XmlIgnore]
+        public ID Id;
+        private double latField;
+
+        private double lonField;
+
+        private decimal magvarField;
+
+        private bool magvarFieldSpecified;
+
+        private MapRect mapRect;
+
+        private bool _mouseOver;
+
+        private DirtyCollection<Waypoint> _parent;
+
+        private OMN2Core.GPX.TreeNodeType _parentType = OMN2Core.GPX.TreeNodeType.wpt;
+
+        private decimal pdopField;
+
+        private bool pdopFieldSpecified;
+
+        private Dictionary<int, OPoint> points;
+
+        private string satField;
+
+        private string srcField;
+
+        private string symField;
+
+        private bool timeFieldSpecified;
+
+        private string typeField;
+
+        private decimal vdopField;
+
+        private bool vdopFieldSpecified;
+
+        private GPGrid_WGS84 wgs84Field;
+
+        private ALVATIA.Models.WpStyle wpStyle;
+
+        /// <remarks/>
+        [XmlIgnore] public Waypoint WaypointAfter { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        [XmlIgnore] public Waypoint WaypointBefore { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        [XmlIgnore] public List<string> WpStyles { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        [XmlIgnore] public List<string> LineStyles { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string LineStyleName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string LineStyleNameDE { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        public string WpStyleName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string WpStyleNameDE { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <remarks/>
+        private ALVATIA.Models.LineStyle lineStyle;
+        private TelreTra.Utils.DirtyCollection<link> linkField;
+        [XmlIgnore]
+        public TelreTra.Utils.DirtyCollection<Waypoint> Parent {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._parent = value;
+                this.IsDirty = true;
+            }
+        }
+
+        [XmlIgnore]
+        public OMN2Core.GPX.TreeNodeType ParentType {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._parentType = value;
+                this.IsDirty = true;
+            }
+        }
+
+        [XmlIgnore]
+        public bool IsSelected {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._isSelected = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        [XmlIgnore]
+        public bool IsExpanded {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._isExpanded = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        [XmlIgnore]
+        public bool IsDirty {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._isDirty = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        [XmlIgnore]
+        public bool MouseOver {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._mouseOver = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        [XmlIgnore]
+        public GPGrid_WGS84 wgs84 {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.wgs84Field = value;
+        }
+
+        [XmlIgnore]
+        public string GridPosition {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this._gridRef = value;
+                this.OnPropertyChanged();
+            }
+        }
+
+        /// <remarks/>
+        public decimal ele {
+            get {
+                return this.eleField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.eleField = value;
+                this.EleFormatted = Statics.Utils_Doubles.FormatToImperial(this.eleField, 0, 3)
+                                    + " ft";
+                this.eleSpecified = true;
+            }
+        }
+
+        [XmlIgnore]
+        public string EleFormatted {
+            get; [MethodImpl(MethodImplOptions.NoInlining)]
+            private set;
+        }
+        /// <remarks/>
+        [XmlIgnore]
+        public bool eleSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.eleFieldSpecified = value;
+        }
+
+        /// <remarks/>
+        public System.DateTime time {
+            get {
+                return this.timeField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.timeField = value;
+                this.timeSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool timeSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.timeFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        public decimal magvar {
+            get {
+                return this.magvarField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.magvarField = value;
+                this.magvarSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool magvarSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.magvarFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        public decimal geoidheight {
+            get {
+                return this.geoidheightField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.geoidheightField = value;
+                this.geoidheightSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool geoidheightSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.geoidheightFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        public string name {
+            get => this.nameField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                try_This.Try(
+                    new Action(
+                        () => this.nameField = (value.Length < 6 ? value : value.Substring(0, 6)).Trim()),
+                    new Action(() => this.nameField = "Unknown"));
+                this.nameNoTrim = value;
+            }
+        }
+
+        [XmlIgnore]
+        public string nameNoTrim {
+            get; [MethodImpl(MethodImplOptions.NoInlining)]
+            private set;
+        }
+
+
+        /// <remarks/>
+        public string cmt {
+            get => this.cmtField;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set =>
+                this.cmtField = value;
+        }
+
+        /// <remarks/>
+        public string desc {
+            get => this.descField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.descField = value;
+        }
+
+        /// <remarks/>
+        public string src {
+            get => this.srcField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.srcField = value;
+        }
+
+        /// <remarks/>
+        [XmlElement("link")]
+        public TelreTra.Utils.DirtyCollection<link> link {
+            get => this.linkField;
+
+            [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.linkField = value;
+        }
+
+        /// <remarks/>
+        public string sym {
+            get => this.symField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.symField = value;
+        }
+
+        /// <remarks/>
+        public string type {
+            get => this.typeField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.typeField = value;
+        }
+
+        /// <remarks/>
+        public fix fix {
+            get => this.fixField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.fixField = value;
+                this.fixSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool fixSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.fixFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        [XmlElement(DataType = "nonNegativeInteger")]
+        public string sat {
+            get => this.satField;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.satField = value;
+        }
+
+        /// <remarks/>
+        public decimal hdop {
+            get {
+                return this.hdopField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.hdopField = value;
+                this.hdopSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool hdopSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.hdopFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        public decimal vdop {
+            get {
+                return this.vdopField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.vdopField = value;
+                this.vdopSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool vdopSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.vdopFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        public decimal pdop {
+            get {
+                return this.pdopField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.pdopField = value;
+                this.pdopSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool pdopSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.pdopFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        public decimal ageofdgpsdata {
+            get {
+                return this.ageofdgpsdataField;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                this.ageofdgpsdataField = value;
+                this.ageofdgpsdataSpecified = true;
+            }
+        }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool ageofdgpsdataSpecified {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.ageofdgpsdataFieldSpecified = true;
+        }
+
+        /// <remarks/>
+        [XmlElement(DataType = "integer")]
+        public string dgpsid {
+            get => this.dgpsidField;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.dgpsidField = value;
+        }
+
+        /// <remarks/>
+        public extensions extensions {
+            get => this.extensionsField;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.extensionsField = value;
+        }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double lat {
+            get => this.latField;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.latField = value;
+        }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double lon {
+            get => this.lonField;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.lonField = value;
+        }
+
+        [XmlIgnore]
+        public OMN3.Map.wgs84Pt Wgs84Pt {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.WGS84Pt = value;
+        }
+
+        private OMN3.Map.wgs84Pt WGS84Pt { get; set; }
+
+        [XmlIgnore]
+        public ALVATIA.Models.LineStyle LineStyle {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get {
+                ALVATIA.Models.LineStyle styl = null;
+                if (this._isDirty) {
+                    if (this.extensions != null && this.extensions.ItemsElementName.Any()) {
+                        if (this.extensions.Any != null) {
+                            // ReSharper disable once PossibleMultipleEnumeration
+                            foreach (var xml in this.extensions.Any)
+                                if (xml.ChildNodes[2] != null) {
+                                    if (xml.ChildNodes[2].Name == "trk_Color") {
+                                        var v = xml.ChildNodes[2].InnerText.HexStringToInt32();
+
+                                        styl = this.lineStyle = Models.LineStyle.FromARGB(v);
+                                    }
+
+                                    if (xml.ChildNodes[2].Name == "rte_Color") {
+                                        var v = xml.ChildNodes[2].InnerText.HexStringToInt32();
+
+                                        styl = this.lineStyle = Models.LineStyle.FromARGB(v);
+                                    }
+
+                                    if (xml.ChildNodes[2].Name == "Line") {
+                                        styl = this.lineStyle =
+                                                   Models.LineStyle.LineStyled.lineStyles[
+                                                       xml.ChildNodes[2].InnerText];
+                                    }
+                                }
+
+                            if (styl == null) {
+                                styl =
+                                    this.lineStyle =
+                                        Models.LineStyle.LineStyled.lineStyles["Orange"];
+                            }
+
+                            return this.lineStyle;
+                        }
+
+                        if (styl == null) {
+                            styl = this.lineStyle = Models.LineStyle.LineStyled.lineStyles["Orange"];
+                        }
+
+                        return styl;
+                    }
+
+                    // Default return on null line style that should not be used.
+                    return styl ?? Models.LineStyle.FromARGB((int)Statics.PolyData.DefLine.Colour);
+                }
+
+                return this.lineStyle;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.lineStyle = value;
+        }
+
+        [XmlIgnore]
+        public ALVATIA.Models.WpStyle WpStyle {
+            get => this.wpStyle;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => this.wpStyle = value;
+        }
+
+        #region INotifyPropertyChanged Members
+
+        /// <summary>The property changed event handler.</summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #endregion
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Waypoint() {
+        }
+
+        /// <summary>Initializes a new instance of the <see cref="Waypoint" /> class.</summary>
+        /// <param name="aParent"></param>
+        /// <param name="wgs84Pt">The WGS 84 point.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Waypoint(DirtyCollection<Waypoint> aParent, wgs84Pt wgs84Pt, MapRect mapRect) {
+            this.Parent = aParent;
+            this.Wgs84Pt = wgs84Pt;
+            this.lat = wgs84Pt.DLat;
+            this.lon = wgs84Pt.DLon;
+            this.ele = (decimal)wgs84Pt.DHeight;
+            this.eleSpecified = true;
+            this.mapRect = mapRect;
+            this.IsDirty = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Waypoint(DirtyCollection<Waypoint> aParent) {
+            this.wgs84 = new GPGrid_WGS84();
+            this.Parent = aParent;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Waypoint(DirtyCollection<Waypoint> aParent, string aSym, double aLat, double aLon)
+        {
+            this.Parent = aParent;
+            this.sym = aSym;
+            this.lat = aLat;
+            this.lon = aLon;
+            this.eleSpecified = false;
+            this.nameNoTrim = this.name = this.ToString();
+            this.IsDirty = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Waypoint(DirtyCollection<Waypoint> aParent, string aSym, wgs84Pt wgs84Pt, MapRect mapRect) : this(
+            aParent,
+            wgs84Pt,
+            mapRect) {
+            this.sym = aSym;
+            this.nameNoTrim = this.name = this.ToString();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Waypoint(DirtyCollection<Waypoint> aParent, GPGrid_WGS84 wGS84) {
+            this.Parent = aParent;
+            this.wgs84 = wGS84;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetAdjustedTime(int aHours)
+        {
+            var n = new gpxw_WaypointAdjustedTime();
+            n.AdjTime = aHours;
+            if (this.extensions != null && this.extensions.Any != null) {
+                var i = 0;
+                foreach (var v in this.extensions.Any) {
+                    if (v.Name.Contains("Adj")) {
+                        (this.extensions.Any as XmlElement[])[i].InnerText =
+                            n.ToString();
+                    }
+                    ++i;
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetWpStyleExtension(string aStyleName) {
+            // Set waypoint style extension.
+            var n = new gpxw_WaypointStyle_ext();
+            var m = new gpxw_WaypointAdjustedTime();
+            n.wpstyle = int.Parse(aStyleName);
+            m.AdjTime = 0;
+
+            this.WpStyle = Models.WpStyle.WpStyled.WpStyles[int.Parse(aStyleName)];
+            try {
+                if (this.extensions != null && this.extensions.Any != null) {
+                    foreach (var v in this.extensions.Any) {
+                        if (v != null) {
+                            if (v.Name.Contains("Adj")) {
+                                v.InnerText = m.ToString();
+                            }
+
+                            if (v.Name.Contains("wpstyle")) {
+                                v.InnerText = n.ToString();
+                            }
+                        }
+                    }
+                }
+            }
+
+            catch (Exception f) {
+#if DEBUG
+
+// ReSharper disable once LocalizableElement
+                Console.WriteLine($@"Set Style Extension Issue: {f.ToString()}");
+#endif
+
+                throw;
+            }
+        }
+
+        /// <summary>Sets the WpStyle according to the name acquired from .</summary>
+        /// <param name="aStyleName">Name of the a style.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetWpStyle(string aStyleName) {
+            this.WpStyle = Models.WpStyle.WpStyled.WpStyles[int.Parse(aStyleName)];
+        }
+
+        /// <summary>Sets the line style extension.</summary>
+        /// <param name="aStyleName">Name of the a style.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetLineStyleExtension(string aStyleName) {
+            var styl = this.LineStyle = Models.LineStyle.LineStyled.lineStyles[aStyleName];
+            if (this.extensions != null && this.extensions.Any != null && this.extensions.Any.Length > 0) {
+                var key = this.extensions.Any;
+                var s =
+                    key[0] == null
+                        ? null
+                        : (key[0].Name.Contains("trk")
+                               ? "trk_Color"
+                               : (key[0].Name.Contains("rte")
+                                      ? "rte_Color"
+                                      : (key[0].Name.Contains("Line") ? "Line" : null)));
+                if (s != null) {
+                    foreach (var v in key) {
+                        if (v != null && v.Name.Contains(s)) {
+                            if (s == "Line") {
+                                v.InnerText = aStyleName;
+                            }
+                            else {
+                                var f = styl.ToInt();
+                                v.InnerText = $@"{f}";
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetLineStyle(string aStyleName) {
+            this.lineStyle = Models.LineStyle.LineStyled.lineStyles[aStyleName];
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetLocation(GPGrid_WGS84 WGS84Value) {
+            this.wgs84 = WGS84Value;
+            this.ele = (decimal)WGS84Value.Height;
+            this.eleSpecified = true;
+            this.lat = WGS84Value.Latitude.Value;
+            this.lon = WGS84Value.Longitude.Value;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            var changed = this.PropertyChanged;
+            changed?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

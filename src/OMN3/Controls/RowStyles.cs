@@ -1,0 +1,18 @@
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using TelreTra.Helpers;
+using Syncfusion.Data.Extensions;
+
+namespace OMN3.Controls
+{
+    /// <summary>
+    /// Holds no state; the parameterless constructor does nothing.
+    /// </summary>
+    public class RowStyles
+    {
+        public RowStyles()
+        {
+
+        }
+    }
+}

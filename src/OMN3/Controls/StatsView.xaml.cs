@@ -1,0 +1,317 @@
+using System;
+using System.Linq;
+using System.Timers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Boxy;
+
+namespace OMN3.Controls
+{
+    public partial class StatsView : RelativeLayout
+    {
+        /// <summary>
+        /// Seeds twenty tiles keyed 1 to 20 in order, so Add can use Count + 1 as the next key and
+        /// the keys stay contiguous.
+        /// </summary>
+        public StatsView()
+        {
+            InitializeComponent();
+            // Key 1 has an empty title, and UpdateItems always writes to this entry.
+            dict.Add(1, ("", "0.5", "", "", ""));
+            dict.Add(2, ("Grid X Size", "1.5", "mm", "", ""));
+            dict.Add(3, ("Grid Y Size", "0.5", "mm", "", ""));
+            dict.Add(4, ("Grid Step Size", "0.25", "mm", "", ""));
+            dict.Add(5, ("Cell Size", "10.12", "mm", "", ""));
+            dict.Add(6, ("Duration", "57.3", "min", "", ""));
+            dict.Add(7, ("Gated Duration", "4", "min", "", ""));
+            dict.Add(8, ("Time to Complete Event", "35", "min", "", ""));
+            dict.Add(9, ("Beam MU", "1233.2", "cGy", "", ""));
+            dict.Add(10, ("Dose Last Event", "1233.2", "cGy", "", ""));
+            dict.Add(11, ("Dose This Event", "1233.2", "cGy", "", ""));
+            dict.Add(12, ("Dose Uncorrected", "1233.2", "cGy", "", ""));
+            dict.Add(13, ("Dose Corrected", "1233.2", "cGy", "", ""));
+            dict.Add(14, ("Grid Temperature", "", "°F", "", ""));
+            dict.Add(15, ("Beam Temperature", "", "°F", "", ""));
+            dict.Add(16, ("Tracking Port Temperature", "", "°F", "", ""));
+            dict.Add(17, ("Duty Cycle", "0.2", "", "", "a little text that needs to be short sentence"));
+            dict.Add(18, ("Corrected Rate", "533.2934", "cGy/min", "", ""));
+            dict.Add(19, ("Uncorrected Rate", "500.1623", "cGy/min", "", ""));
+            dict.Add(20, ("Target Rate", "500.0", "cGy/min", "", ""));
+
+
+            showitems.TitleTextColor = Color.Black;
+            showitems.ValueTextColor = Color.Black;
+            showitems.ContainerColor = Color.White;
+            showitems.ShowSeperatorLines = true;
+            showitems.TextCenter = true;
+            showitems.Seperator = 1;
+            showitems.CrossSeperator = 1;
+            showitems.SeparatorColor = "black";
+            // ViewStyle is set last so AddView reads a fully configured style from the bindable
+            // property.
+            ViewStyle = showitems;
+         
+
+        }
+
+       /// <summary>
+       /// These properties are write-only, and the class reads them back through GetValue on the
+       /// bindable property.
+       /// </summary>
+       public StatsViewStyle ViewStyle
+        {
+            set { SetValue(ViewStyleProperty, value); }
+        }
+       
+        public int StandardRows
+        {
+            set { SetValue(StandardRowsProperty, value); }
+        }
+        public int ExtendedRows
+        { 
+            set { SetValue(ExtendedRowsProperty, value); }
+        }
+        public bool Minimized
+        { 
+            set { SetValue(MinimizedProperty, value); }
+
+        }
+
+        public event EventHandler<StatsItemEventArgs> ItemSelected;
+        public event EventHandler<StatsItemEventArgs> ItemUpdated;
+
+        public void Add(string title, string val)
+        {
+            // Keys follow Count + 1, so a duplicate key only arises if an entry was added out of
+            // sequence, and then Dictionary.Add throws.
+            dict.Add(dict.Count + 1, (title, val, "", "", ""));
+            TopRow.IsVisible = false;
+            AddView(title, val);
+        }
+
+        /// <summary>
+        /// Passing an empty title keeps the stored title, and an empty value is stored as "--".
+        /// </summary>
+        public void Update(int index, string title, string val)
+        {
+            var t = title;
+            // A title change rebuilds every tile, while a value change only raises ItemUpdated and
+            // leaves the tile text as it was.
+            if (title != "") if (title != dict[index].Item1) this.Redraw();// redraw replaces Refresh
+            // The event fires before the value is stored, so handlers compare against the stored
+            // value, not the new one.
+            if (val != "" && val != dict[index].Item2) ItemUpdated?.Invoke(this, new StatsItemEventArgs { ItemIndex = index, Item = val });
+            if (val == "") val = "--";
+            var v = val;
+            if (t == "") t = dict[index].Item1;
+            if (v == "") v = dict[index].Item2;
+            // Tuple fields three to five are carried over unchanged, and index must already exist
+            // or the indexer throws.
+            dict[index] = (t, v,dict[index].Item3,dict[index].Item4,dict[index].Item5);
+
+
+        }
+
+        /// <summary>
+        /// Iterates backwards so that RemoveAt does not shift the children still to be visited.
+        /// </summary>
+        private void Refresh()
+        {
+            // remove items from layout
+            for (var i = StatsLayout.Children.Count - 1; i >= 0; i--)
+            {
+
+                RelativeLayout child = (RelativeLayout)StatsLayout.Children[i];
+
+                // Reads GestureRecognizers[0], so every child must already hold at least one
+                // recognizer or this throws.
+                if (!(child.GestureRecognizers[0] is TapGestureRecognizer))
+                {
+                    child.GestureRecognizers.Add(new TapGestureRecognizer { Command = DetailsClickedCommand, CommandParameter = i + 1 });
+
+                }
+
+                StatsLayout.Children.RemoveAt(i);
+            }
+            // add items to layout
+            foreach (var kvp in dict.Reverse().TakeWhile(kvp => kvp.Key != (int)GetValue(StandardRowsProperty) + 2).Reverse())
+            {
+                AddView(kvp.Value.Item1,  kvp.Value.Item2);
+            }
+
+        }
+
+
+        private void StatsViewClicked(object sender, EventArgs e)
+        {
+        }
+
+        private static void OnPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+
+        }
+
+        public void UpdateItems(String key, String val)
+        {
+            // Always targets key 1, so the key argument is used as a title, not as a lookup.
+            Update(1, key, val);
+        }
+
+        private void AddView(string title, string val)
+        {
+            var viewStyle = (StatsViewStyle)GetValue(ViewStyleProperty);
+
+            ValueLabel st = new ValueLabel()
+            {
+                Text = title.ToUpper(),
+                FontSize = 8,
+                TextColor = viewStyle.TitleTextColor,
+                VerticalTextAlignment = Xamarin.Forms.TextAlignment.Start,
+                HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center,
+                LineBreakMode = LineBreakMode.WordWrap,
+                HeightRequest = StatsLayout.Height / 2,
+                WidthRequest = 100
+            };
+
+            // TextCenter overrides the Start alignment set in the initializer.
+            if (viewStyle.TextCenter) { st.VerticalOptions = LayoutOptions.Center; st.VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center; }
+            ValueLabel e = new ValueLabel()
+            {
+                Text = val,
+                FontSize = 18,
+                TextColor = viewStyle.ValueTextColor,
+                VerticalTextAlignment = Xamarin.Forms.TextAlignment.Start,
+                HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center,
+                LineBreakMode = LineBreakMode.WordWrap,
+                HeightRequest = StatsLayout.Height / 2,
+                WidthRequest = 100
+            };
+
+            if (viewStyle.TextCenter) { e.VerticalOptions = LayoutOptions.Center; e.VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center; }
+            RelativeLayout relativeLayout = new RelativeLayout();
+
+
+            Frame FFF = new Frame()
+            {
+                CornerRadius = 0,
+                HasShadow = true,
+                BackgroundColor = viewStyle.ContainerColor,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                WidthRequest = 400,
+                HeightRequest = 75
+            };
+            // The frame is visible only from the StandardRows-th child onward, counting before
+            // this tile is added. With StandardRows 4, tiles 1 to 4 hide it.
+            FFF.IsVisible = StatsLayout.Children.Count >= (int)GetValue(StandardRowsProperty);
+            FFF.VerticalOptions = LayoutOptions.CenterAndExpand;
+
+            BoxyView BV = new BoxyView()
+            {
+                CornerRadius = 0,
+                Margin = new Thickness(-3),
+                EdgeColor = viewStyle.ContainerColor,
+                BackgroundColor = viewStyle.ContainerColor,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill
+            };
+
+            relativeLayout.Children.Add(FFF);
+            relativeLayout.Children.Add(BV);
+            relativeLayout.Children.Add(new StackLayout
+            {
+                Children =
+                {
+                    st, e
+                }
+
+            });
+
+
+            // The parameter is the 1-based position, taken before the add, so it matches the
+            // dictionary key only while the layout mirrors the dictionary from key 1.
+            var tapGestureRecognizer = new TapGestureRecognizer { Command = DetailsClickedCommand, CommandParameter = StatsLayout.Children.Count + 1 };
+            relativeLayout.GestureRecognizers.Add(tapGestureRecognizer);
+            StatsLayout.Children.Add(relativeLayout);
+        }
+
+        private void UpdateView(int index, string title, string val)
+        {
+            // Depends on AddView's child order: frame, box, then the stack holding the title and
+            // value labels.
+            var RL = (RelativeLayout)StatsLayout.Children[index];
+            var SL = (StackLayout)RL.Children[2];
+            var LL = (Label)SL.Children[0];
+            var UL = (Label)SL.Children[1];
+            LL.Text = title;
+            UL.Text = val;
+            ItemUpdated?.Invoke(this, new StatsItemEventArgs { ItemIndex = index, Item = val });
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                this.BackgroundColor = Color.CornflowerBlue;
+            });
+            // The background is restored 500 ms later on the main thread, and each call creates
+            // its own one-shot timer.
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                Timer t = new Timer
+                {
+                    Interval = 500,
+                    AutoReset = false
+                };
+                Device.BeginInvokeOnMainThread(() =>
+                { t.Elapsed += taptimer; t.Start(); });
+
+            });
+
+        }
+        private void taptimer(object sender, EventArgs e)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                this.BackgroundColor = Color.White;
+            });
+
+        }
+
+        // redraw instead of refresh
+        public void Redraw()
+        {
+            // remove items from layout
+            while(StatsLayout.Children.Count>0)
+            {
+                StatsLayout.Children.RemoveAt(0);
+            }
+
+
+            foreach (var kvp in dict)
+            {
+                AddView(kvp.Value.Item1, kvp.Value.Item2);
+            }
+
+        }
+    }
+
+    public class StatsItemEventArgs : EventArgs
+    {
+        public int ItemIndex { set; get; }
+        public string Item { set; get; }
+
+    }
+
+    public class AutoSizeLabel : Label
+    {
+        public AutoSizeLabel()
+        {
+
+        }
+    }
+
+    public class MyStackLayout : RelativeLayout
+    {
+        protected override void LayoutChildren(double x, double y, double width, double height)
+        {
+            base.LayoutChildren(x, y, width, height);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using AppKit;
+using Newtonsoft.Json;
+using ALVATIA.Map;
+using OMN3.Download;
+using OMN3.Services;
+using Plugin.Connectivity;
+using Xamarin.Forms;
+using File = System.IO.File;
+
+namespace OMN3.Helpers
+{
+	/// <summary>
+	/// Works through the map download queue one entry at a time.
+	/// </summary>
+	public static class MapsHelper
+    {
+        /// <summary>
+        /// Both arguments are ignored; this only triggers the next queued map.
+        /// </summary>
+        public static void StartService(string aAction, Type type)
+        {
+            ProcessNextMap();
+		}
+
+        public static void ProcessNextMap()
+        {
+	        MapFileQueue mapFileQueue = new MapFileQueue();
+
+            // A queued map counts as done once its marker file exists in the cache directory,
+            // keyed by the first queue entry.
+            if (CrossConnectivity.Current.IsConnected && (new MapFileQueue().MapFileQueueDictionary.Count > 0) &&
+                (!File.Exists($@"{ServicesConstants.CacheDirectory}/{mapFileQueue.MapFileQueueDictionary.First().Key}.tempdownloadsuccessful"))) {
+
+                var mapFile = new MapFileQueue().MapFileQueueDictionary.First();
+            }   
+        }
+    }
+}

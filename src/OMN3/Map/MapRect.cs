@@ -1,0 +1,101 @@
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+using OMN3Core;
+using TelreTra.Interfaces;
+using TelreTra.OGrids;
+using ALVATIA.Grids.GPs;
+using OMN3.OGridsImplementations;
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
+using OMN3.ViewModels;
+using Polly;
+using static TelreTra.Map.MapQuadLogic;
+using SkiaSharp;
+
+namespace OMN3.Map
+{
+    public partial class MapRect
+    {
+        private const float minZoom = 0.4f;
+        private const float maxZoom = 3;
+
+        private readonly IMapTypeService _mapTypeService;
+        private OPointRect _map;
+        private float _zoom;
+        private OPoint emptyPoint;
+
+        public MapRect()
+        {
+            // Builds the initial rectangle so that the Map property and the buffer sizes hold
+            // values from construction onwards.
+            RebuildRect(new OPoint() { X = 170000, Y = 405000 });
+        }
+
+        public int BufferWidth { get; private set; }
+        public int BufferHeight { get; private set; }
+
+        /// <summary>
+        /// Maps the zoom range onto a wider scale, e.g. 0.4 gives 3 and 3 gives 16.
+        /// </summary>
+        public float AbsoluteZoom => 1 + (_zoom * 5);
+        public float Zoom
+        {
+            get => _zoom;
+            set
+            {
+                // Values outside 0.4 to 3 are ignored without any error, so the zoom keeps its old
+                // value.
+                if (value >= minZoom && value <= maxZoom)
+                {
+                    // Skips the rebuild when the zoom is unchanged.
+                    if (this.Zoom != value)
+                    {
+                        _zoom = value;
+                        RebuildRect();
+                    }
+
+                }
+            }
+        }
+
+        public int LevelOfDetail { get; private set; } = 1;
+
+        public int MaxLevelOfDetail { get; private set; } = 1;
+        public int MapTypeId { get; private set; } = 33;
+
+
+        private OPoint CentrePoint => new OPoint { X = (_map.TLPt.X + _map.BRPt.X) / 2, Y = (_map.TLPt.Y + _map.BRPt.Y) / 2 };
+        public OPointRect Map => _map;
+
+        private void RebuildRect(OPoint pt)
+        {
+            this.MapTypeId = 33;
+            var wgs84pt = new ALVATIA.Grids.GPs.GPGrid_WGS84(pt);
+            _map = new OPointRect(IDMaster.Instance.OValueIDService, IDMaster.Instance.OPointService, pt + 5000, pt.X - 5000, pt.Y - 5000);
+
+            // The buffer is sized from the rectangle's extent, truncated to whole units.
+            BufferHeight = (int)_map.H;
+            BufferWidth = (int)_map.W;
+        }
+
+        public void AlterZoom(float alter)
+        {
+            this.Zoom -= alter;
+        }
+        public void AddZoom(float alter)
+        {
+            this.Zoom += alter;
+        }
+        public void Move(float  x, float  y)
+        {
+            // The pan offset is scaled by the rectangle's horizontal span before being added to
+            // the centre.
+            var (point, acuresPP) = (this.CentrePoint, this._map.TLPt.X - this._map.TRPt.X);
+            RebuildRect(new OPoint
+            {
+                X = point.X + (uint)(acuresPP * x),
+                Y = point.Y + (uint)(acuresPP * y)
+            });
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Net.Http;
+using Microsoft.AppCenter.Analytics;
+using OMN2.GridUtils;
+using ALVATIA.Map;
+using Microsoft.AppCenter.Crashes;
+using System.Collections.Concurrent;
+
+using OMN3.Views;
+
+using Xamarin.Forms;
+
+namespace OMN3.Services
+{
+    /// <summary>
+    /// Hook for download status.
+    /// </summary>
+    public class NMDownloadService
+    {
+        /// <summary>
+        /// Static, so it can be called without a service instance.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void NothingQueuedOrDownloading()
+        {
+        }
+
+        
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public NMDownloadService()
+        {
+        }
+    }
+}

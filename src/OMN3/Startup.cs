@@ -1,0 +1,112 @@
+using System;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using OMN3.Download;
+using ALVATIA.Map;
+using OMN3.Services;
+using OMN3.ViewModels;
+using Realms;
+using Plugin.Connectivity;
+using OMN3.Helpers;
+
+namespace OMN3
+{
+    /// <summary>
+    /// Builds the generic host that supplies configuration, logging and the service provider for
+    /// the whole app.
+    /// </summary>
+    public static class Startup
+    {
+        private static string _directory;
+        
+        /// <summary>
+        /// Only this assembly can read the provider, but outside code can replace it.
+        /// </summary>
+        public static IServiceProvider ServiceProvider { internal get; set; }
+        
+        public static IServiceCollection ServiceCollection { private get; set; }
+        
+        /// <summary>
+        /// An empty or whitespace directory means the config path comes from
+        /// ApplicationSettingsDir; otherwise it is read from directory/Resources.
+        /// </summary>
+        public static void Init(string appsettings, string directory = "")
+        {
+            // Stored in a static so ConfigureServices, which the host calls later, can reach it.
+            _directory = directory;
+
+            string configFile;
+                    
+            if (string.IsNullOrWhiteSpace(directory))
+            {
+                configFile = ApplicationSettingsDir.FullConfigJson(appsettings);
+            }
+            else
+            {
+                configFile = $@"{_directory}/Resources/{appsettings}";
+            }
+
+            var host = new HostBuilder()
+                .ConfigureHostConfiguration(config =>
+                {
+                    System.Diagnostics.Debug.WriteLine(new System.IO.FileInfo(configFile).DirectoryName);
+
+                    // A missing config file is not an error; the host simply builds without those
+                    // settings.
+                    if (new System.IO.FileInfo(configFile).Exists)
+                    {
+                        System.Diagnostics.Debug.WriteLine("Config file found");
+
+                        var configFilesettings = new ConfigurationBuilder()
+                            .SetBasePath(new System.IO.FileInfo(configFile).DirectoryName)
+                            .AddJsonFile(configFile, false, false)
+                            .Build();
+
+                        config.AddConfiguration(configFilesettings);
+                    }
+                    else
+                    {
+                        System.Diagnostics.Debug.WriteLine("Config file not found");
+                    }
+                })
+                .ConfigureServices(ConfigureServices)
+                .ConfigureLogging((l) =>
+                {
+                    l.AddConsole(o => { o.DisableColors = true; });
+                })
+                .Build();
+
+            // Scoped services are resolved from this root provider, so each one lives as long as
+            // the host.
+            ServiceProvider = host.Services;
+        }
+
+        private static void ConfigureServices(HostBuilderContext ctx, IServiceCollection services)
+        {
+            InitServices(services);
+  
+            // Geo uses the given directory when set, else the shared working directory, matching
+            // the choice in Init.
+            Geo.Init(string.IsNullOrWhiteSpace(_directory) ? ServicesConstants.WorkingDirectory : _directory);
+        }
+        
+        private static void InitServices(IServiceCollection services)
+        {
+            services.AddSingleton<ServicesConstants>();
+            services.AddSingleton<GPSLogHostedService>();
+            services.AddSingleton<GPSFileRecordingLogHostedService>();
+            services.AddSingleton<GPSRealmRecordingLogHostedService>();
+            services.AddSingleton<MapGeoStore>();
+            services.AddScoped<MainViewModel>();
+            services.AddScoped<MenuViewModel>();
+            services.AddScoped<OpenViewModel>();
+            services.AddScoped<EditWaypointViewModel>();
+            services.AddScoped<SettingsViewModel>();
+            services.AddScoped<DownloadWebpageViewModel>();
+            services.AddScoped<GeolocationViewModel>();
+            services.AddScoped<CopyFilesViewModel>();
+        }
+    }
+}

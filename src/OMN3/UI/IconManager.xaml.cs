@@ -1,0 +1,125 @@
+using System;
+using OMN3.Services;
+using Realms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using OMN3.Models;
+using Syncfusion.XForms.RadialMenu;
+using System.ComponentModel;
+using OMN3.ViewModels;
+
+using XLabs.Ioc;
+
+using Plugin.Connectivity;
+
+namespace OMN3.UI
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IconManager : ContentPage
+    {
+        /// <summary>
+        /// The radial menu is built from the view model the XAML sets as binding context, so
+        /// InitializeComponent must run before it is read.
+        /// </summary>
+        public IconManager()
+        {
+            InitializeComponent();
+
+            // If the XAML sets no IconManagerViewModel, IconVM is null and ShowMenu throws when it
+            // reads IconOptionGroups.
+            IconVM = this.BindingContext as IconManagerViewModel;
+            
+            ShowMenu(IconVM);
+        }
+
+        public IconManagerViewModel IconVM { get; private set; }
+
+        /// <summary>
+        /// Async void: exceptions from ShowAsync are not observed by the caller. The obj parameter
+        /// is ignored; IconVM is read instead.
+        /// </summary>
+        private async void ShowMenu(INotifyPropertyChanged obj)
+        {
+            var menu = new SfRadialMenu();
+            foreach (var g in IconVM.IconOptionGroups)
+            {
+                var item = new SfRadialMenuItem()
+                {
+                    Text = g.Title,
+                    IconSource = g.Image,
+                    IconColor = Color.Black,
+                    BackgroundColor = Color.FromHex("#"+g.Colour),
+                    TextColor = Color.Black,
+                    IconWidthRequest = 20,
+                    IconHeightRequest = 20,
+                    Command = new DelegateCommand(o => ItemSelected(g, null))
+                };
+
+                menu.Items.Add(item);
+            }
+            menu.InnerCanvasHeightRequest = 50;
+            menu.ShowNavigationButton = false;
+            
+            var layout = new Grid()
+            {
+                BackgroundColor = Color.FromHex("#80808080"),
+                Padding = 0,
+                Margin = 0,
+                InputTransparent = false
+            };
+            
+            layout.Children.Add(menu);
+                
+            // The grid is handed to whichever subscriber listens for "gridCreated" with a string
+            // sender; without one the menu is never placed on screen.
+            MessagingCenter.Send<string, Grid>("GridCreated","gridCreated", layout);
+                        
+            await menu.ShowAsync();
+        }
+        
+        private void ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            // The tapped item must be a DelegateCommand, otherwise ip is null and Execute throws.
+            DelegateCommand ip = e.Item as DelegateCommand;
+            ip.Execute("");
+        }
+
+        private void ItemLongTapped(object sender, ItemTappedEventArgs e)
+        {
+        }
+
+        private void PickerUnfocused(object sender, EventArgs e)
+        {
+            DelegateCommand ip = ((Picker)sender).SelectedItem as DelegateCommand;
+            ip.Execute("");
+        }
+
+        private void ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+        }
+
+
+        public void OnCancel(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private async void Close()
+        {
+            await Navigation.PopAsync();
+        }
+
+        private void Handle_Clicked(object sender, EventArgs e)
+        {
+        }
+
+
+        private void OnBindingContextChange(object sender, EventArgs e)
+        {
+            // Rebuilds the menu on every binding context change, so a new menu is sent each time.
+            IconVM = this.BindingContext as IconManagerViewModel;
+
+            ShowMenu(IconVM);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.CodeDom.Compiler;
+using OMN3.Services;
+using Realms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using OMN3.UI;
+using XLabs.Ioc;
+
+namespace OMN3.UI
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IconStyles : ContentPage
+    {
+        /// <summary>
+        /// The option argument is accepted but not stored.
+        /// </summary>
+        public IconStyles(RouteEditingIconStyleOption option)
+        {
+            InitializeComponent();
+            
+        }
+        
+        
+        
+        private void ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+        }
+        
+        public void OnCancel(object sender, EventArgs e)
+        {
+            Close();
+        }
+        
+        public void Close()
+        {
+            // Not awaited; the page may still be on the stack when Close returns.
+            Navigation.PopAsync();
+        }
+    }
+}

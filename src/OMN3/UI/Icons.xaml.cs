@@ -1,0 +1,62 @@
+using System;
+using System.CodeDom.Compiler;
+using OMN3.Services;
+using OMN3.UI;
+using Realms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace OMN3.UI
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Icons : ContentPage
+    {
+        private Icons(RouteEditingIconOption option)
+        {
+            InitializeComponent();
+
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+
+
+        private void IconTapped(object sender, ItemTappedEventArgs e)
+        {
+            // Sends null when the tapped item is not an RIcon, which listeners cannot tell from a
+            // cleared icon.
+            var rIcon = e.Item as RIcon;
+
+            MessagingCenter.Send("iconSelected", "iconSelected", rIcon);
+            
+            Close();
+        }
+
+        public void ClearIconClicked(object sender, EventArgs e)
+        {
+            // A null icon under the "iconSelected" message means the icon was cleared.
+            MessagingCenter.Send<string, RIcon>("iconSelected", "iconSelected", null);
+
+            Close();
+        }
+
+        public void MoreClicked(object sender, EventArgs e)
+        {
+            // Same sender, different message name, so listeners tell "more icons" apart from a
+            // selection.
+            MessagingCenter.Send<string, RIcon>("iconSelected", "MOREICONS", null);
+
+            Close();
+        }
+
+
+        public void OnCancel(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        public void Close()
+        {
+            // The pop is not awaited, so Close returns before the page has left the stack.
+            Navigation.PopAsync();
+        }
+    }
+}

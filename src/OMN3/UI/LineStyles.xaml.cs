@@ -1,0 +1,32 @@
+using System;
+
+using OMN3.UI;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Essentials;
+using SkiaSharp.Views.Forms;
+
+namespace OMN3.UI {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class LineStyles : ContentPage {
+
+		/// <summary>
+		/// Builds the page from its XAML. InitializeComponent must run first so the named controls
+		/// exist before anything touches them.
+		/// </summary>
+		public LineStyles(RouteEditingLineStyleOption option) {
+			InitializeComponent();
+		}
+
+
+		private void ItemTapped(Object sender, ItemTappedEventArgs e) {
+		}
+
+		public void OnCancel(Object sender, EventArgs e) {
+		}
+
+		public void Close() {
+		}
+	}
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using OMN3.ViewModels;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using ALVATIA.Map;
+using OMN2.View;
+
+namespace OMN3.UI
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Waypoints : ContentPage
+    {
+        #region Public Methods
+
+        // Constructor
+        public Waypoints(DEViewModel viewModel)
+        {
+            InitializeComponent();
+
+            // The binding context is a ListMode that holds this page, not the viewModel passed to
+            // the constructor.
+            BindingContext = new ListMode(this);
+            Waypointcoll.ItemsSource = DataManager.AllWayPoints;
+            ReloadList();
+
+            // Any property change on the label advances to the next waypoint ID and centres the
+            // map on it.
+            EditTitleLabel.PropertyChanged += (object sender, System.ComponentModel.PropertyChangedEventArgs e) =>
+            {
+                Device.BeginInvokeOnMainThread(
+                    async () =>
+                    {
+
+
+                        // A missing ID gives IndexOf -1, which becomes 0, so the list starts from
+                        // the first waypoint.
+                        int WPIndex = DataManager.GetListOfAllWaypointIDs().IndexOf(this.SelectedWaypointID);
+                        WPIndex++;
+                        // Stepping past the end wraps back to 0, but an empty ID list would still
+                        // throw on the next line.
+                        if (WPIndex >= DataManager.GetListOfAllWaypointIDs().Count)
+                        {
+                            WPIndex = 0;
+                        }
+
+                        this.SelectedWaypointID = DataManager.GetListOfAllWaypointIDs()[WPIndex];
+                        Waypoint wp = DataManager.AllWayPoints.Find(delegate (Waypoint x) { return x.ID == this.SelectedWaypointID; });
+
+                        if (wp != null)
+                        {
+                            ViewUtils.main._mapView.GoToWGS84Position(wp.WGS84Waypoint);
+
+                        }
+                    }
+
+                    );
+            };
+        }
+
+        public void ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            if (e.Item == null)
+                return;
+
+            Waypoint Selected = (Waypoint)e.Item;
+            // A failure in analytics is reported and does not stop the selection.
+            try
+            {
+                var eventProperties = new Dictionary<string, string>{ { Analytics.PropertyNames.Label, "Waypoint selected"}
+                 };
+                Analytics.TrackEvent("UI Waypoint selected", eventProperties);
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+            }
+
+            ViewUtils.main._mapForm.OverlayForm._overlayPointDetailView.loadSelectedOverlays(Selected.ID);
+            // Make this pane invisible so we show the more details one
+            EditTitleLabel.IsVisible = false;
+            ListPanel.IsVisible = false;
+
+
+            // The overlay list is reloaded before the selected overlays are loaded a second time,
+            // so the details match fresh data.
+            ViewUtils.main._mapForm.OverlayForm._overlayListUI.loadData(new DataProvider());
+            ViewUtils.main._mapForm.OverlayForm._overlayPointDetailView.loadSelectedOverlays(Selected.ID);
+        }
+
+        async void InfoTapped(object sender, EventArgs e)
+        {
+
+            if (pnlTop.IsVisible)
+            {
+                pnlTop.IsVisible = false;
+            }
+
+            else
+            {
+                pnlTop.IsVisible = true;
+
+
+            }
+
+        }
+
+        #region Implementation
+
+
+        void ShowInfo()
+        {
+
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
+            {
+
+
+                if (Waypoints.DisplayWaypointInfoWindow == true)
+                {
+
+                        WaypointDetails waypointInfo = new WaypointDetails(SelectedWaypointPoint);
+
+                await Navigation.PushAsync(waypointInfo);
+                    myPopup.IsVisible = false;
+                    
+                }
+            });
+        }
+
+
+        #endregion Implementation
+
+        #endregion Public Methods
+    }
+}

@@ -1,0 +1,130 @@
+using Microsoft.WindowsAzure.MobileServices;
+using TelreTra.DataObject;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using OMN3.Data;
+using OMN2.Services;
+
+namespace OMN3.ViewModels
+{
+    public static class EstimatedTimeViewModel
+    {
+        /// <summary>
+        /// Stays null until assigned elsewhere; the profile setter reads Count on it, and that
+        /// throw is caught and logged.
+        /// </summary>
+        public static ObservableCollection<EstimatedTime> EstimatedTimes;
+
+        //default 
+        private static string _selectedEstimatedTimeProfile = "[Quick Estimate]";
+        /// <summary>
+        /// Write-only: only the name is kept, and the matching instance is looked up again from the
+        /// collection.
+        /// </summary>
+        public static EstimatedTime SelectedEstimatedTimeProfile { set {
+                _selectedEstimatedTimeProfile = value.Name;
+                SetSelectedEstimatedTimeProfile();
+            }
+        }
+        /// <summary>
+        /// async void, so callers cannot await it; on return from the setter,
+        /// EstimatedTime.Selected may not be updated yet.
+        /// </summary>
+        private static  async void SetSelectedEstimatedTimeProfile()
+        {
+            try
+            {
+                // Loads from the local table only when the cached list is empty, then retries the
+                // name match below.
+                if (EstimatedTimes.Count == 0)
+                {
+                    var estimatedTimeRepo = new Repository<EstimatedTime>();
+                    var estimatedTimes = await estimatedTimeRepo.ReadAll(EstimatedTime.LocalTableName, EstimatedTimeDataLoaderStatus.EstimatedTimesLoaded);
+                    EstimatedTimes = new ObservableCollection<EstimatedTime>(estimatedTimes);
+
+                }
+
+                if (EstimatedTimes.Count > 0)
+                {
+                    // Falls back to the first profile when the stored name is missing. Single
+                    // throws if two profiles share the name, and the catch logs that.
+                    if (EstimatedTimes.Any(i => i.Name == _selectedEstimatedTimeProfile))
+                        EstimatedTime.Selected = EstimatedTimes.Single(i => i.Name == _selectedEstimatedTimeProfile);
+                    else EstimatedTime.Selected = EstimatedTimes[0];
+                }
+                else
+                {
+                    // Reached only when the local table also gave no rows, so the collection is
+                    // rebuilt from defaults.
+                    DefaultValues(EstimatedTimes);
+                }
+            }
+            catch(Exception e)
+            {
+					Logger.Log(e.Message, "", "EstimatedTimeViewModel.SetSelectedEstimatedTimeProfile()", Logger.LogSeverity.Info);
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the list in place so bound views keep the same collection instance. Entries are
+        /// separated by ';' and each entry's id comes before its first ':'.
+        /// </summary>
+        private static async void DefaultValues(ObservableCollection<EstimatedTime> tEstimatedTimes)
+        {
+            // Default first select
+
+            string id = EstimatedTimes.Select(i => i.id).FirstOrDefault();
+
+            Repository<EstimatedTime> estimatedTimeRepo = new Repository<EstimatedTime>();
+
+            // With an empty collection the id is null, so this lookup relies on Read handling a
+            // null id.
+            var result = await estimatedTimeRepo.Read(id, EstimatedTime.LocalTableName);
+
+            // Uses the embedded "DefaultEstimates" text only when no stored record is found.
+            var rs = result == null ? new FormsNotify().ReadTextFromEmbeddedResource("DefaultEstimates")
+                : result.EstimatedTimes;
+
+            string[] strList = rs.Split(';');
+
+            List<string> list = new List<string>();
+            //Get all defaults
+            foreach (string s in strList)
+            {
+                // Skips blank entries, for example the one left by a trailing ';'.
+                if (s != "")
+                {
+                    string id1 = s.Split(':')[0];
+                    EstimatedTime et = await GetEstimatedTime(id1);
+                    list.Add(et.ToString());
+                }
+            }
+
+            // Cleared only after every default has been fetched, so an exception above leaves the
+            // old contents intact.
+            tEstimatedTimes.Clear();
+            foreach (string s in list)
+            {
+                tEstimatedTimes.Add(new EstimatedTime(s));
+            }
+        }
+
+        /// <summary>
+        /// Falls back to the first local record for unknown ids and throws when the table is empty.
+        /// </summary>
+        static async Task<EstimatedTime> GetEstimatedTime(string aId)
+        {
+            Repository<EstimatedTimeDb> estimatedTimeRepo = new Repository<EstimatedTimeDb>();
+            MobileServiceCollection<EstimatedTimeDb, EstimatedTimeDb> localRecords = await estimatedTimeRepo.ReadAll(EstimatedTime.LocalTableName, EstimatedTimeDataLoaderStatus.EstimatedTimesLoaded);
+
+            EstimatedTimeDb fet = localRecords.FirstOrDefault(i => i.id == aId);
+            if (fet == null)
+                fet = localRecords[0];
+
+            return new EstimatedTime(fet);
+        }
+    }
+}

@@ -1,0 +1,330 @@
+using ALVATIA.Grids;
+using ALVATIA.Grids.GPs;
+using TelreTra.Find;
+using OMN3.Commands;
+using OMN3.Utils;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Threading.Tasks;
+using System.Linq;
+using System.Windows.Input;
+using OMN2.Services;
+
+namespace OMN3.ViewModels
+{
+    /// <summary>
+    /// Runs place, road and postcode searches against the gazetteer and shows the results and item
+    /// details.
+    /// </summary>
+    public class FindViewModel : BaseViewModel, ICloseable
+    {
+        public static GotoDelegate OnGoto;
+        /// <summary>
+        /// Postcode searches skip this minimum-length check, so they can run on shorter text.
+        /// </summary>
+        private const int MIN_SEARCH_STRING = 3;
+        private List<Place> Places;
+        public static  Action<GP> OnGotoPlace;
+        private static bool warningShown;
+        private BackgroundWorker tBackgroundWorker;
+        private int Total;
+        private bool _download;
+        private string _progress;
+        private int _progressValue;
+        private bool showInfoPanel;
+        private FindPlaceFilter _currentOption;
+        private string _SearchText;
+        private bool _Searching;
+        private List<object> _Rows;
+        private List<Column> _columns;
+        private ICommand _addWayPointCommand;
+        private object _searchResultSelectedItem;
+        private ColumnConfig _ColumnConfig;
+        private BackgroundWorker _backgroundWorker;
+        private string col1Name;
+        private string col2Name;
+        private string col3Name;
+        private string subTitle;
+
+        public RelayCommand GotoCommand { get; internal set; }
+        public RelayCommand SearchCommand { get; internal set; }
+        #region Constructors
+        public FindViewModel()
+        {
+            FindPlaceFilter tCurrentOption = FindPlaceFilter.Places;
+
+            // The can-execute check must be re-raised whenever the text or the option changes,
+            // which both setters do.
+            SearchCommand = new RelayCommand(
+                () => ExecuteSearchCommand(), 
+                () => (_SearchText != null && _SearchText.Length >= MIN_SEARCH_STRING) || IsPostCodesSelected);
+
+            // Set after SearchCommand exists because the setter calls RaiseCanExecuteChanged on
+            // it.
+            CurrentOption = tCurrentOption;
+        }
+        #endregion
+
+        #region Methods
+        public void CancelDownload()
+        {
+            tBackgroundWorker?.CancelAsync();
+        }
+
+        private void bw_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+
+            // Negative percentages carry a status text in UserState rather than a percentage.
+            if (e.ProgressPercentage > 0)
+            {
+                Download = true;
+                Progress = "Downloading Gazetteer";
+                ProgressValue = e.ProgressPercentage;
+            }
+            else
+            {
+                Download = true;
+                Progress = e.UserState as string;
+                ProgressValue = 0;
+            }
+        }
+
+        /// <summary>
+        /// Does nothing without an internet connection. Both inner tasks are fire-and-forget, so
+        /// the worker completes before the insert and update finish, and their failures never reach
+        /// RunWorkerCompleted.
+        /// </summary>
+        private void bw_DoWork(object sender, DoWorkEventArgs e)
+        {
+            if (Connectivity.HasInternetConnection)
+            {
+                BackgroundWorker bw = sender as BackgroundWorker;
+
+                // -2 routes this through the status-text branch of bw_ProgressChanged.
+                bw.ReportProgress(-2, "Checking for update");
+
+                var filename = "gaztilleer_zip_v1.zip";
+                var file = "OmnG/Catalogs/en/gazetteer/" + filename;
+
+                var fileFullPath = file;
+
+                Task<string> hash = Task.Run(() => this.CalculateFileChecksumAsString(fileFullPath));
+
+                DatabaseService.CreateEmptyDatabaseIfNotExists(Catalog.Instance.database);
+                var connection = DatabaseService.CreateConnection();
+                // CreateTable leaves an existing table as it is, so repeated runs insert the CSV
+                // rows again.
+                connection.CreateTable<OldPlace>();
+
+                var csvStream = EmbeddedResources.Instance.GetGazetteerTextStream();
+
+                var locations = new List<OldPlace>(CSVService.GetFindPlaces(csvStream));
+              
+                Task.Run(() => {
+
+                    // Uses a separate connection because this work runs on another thread.
+                    var connection2 = DatabaseService.CreateConnection();
+                    connection2.InsertAll(locations);
+                });
+
+                Task.Run(() =>
+                {
+                    try
+                    {
+                        this.UpdateFileMapData(fileFullPath);
+                    }
+                    catch (Exception ex)
+                    {
+                       
+                    }
+                });
+            }
+        }
+
+        private static void UnZipGazetteer(string filename)
+        {
+        }
+
+        private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // All three outcomes fall through to reset the progress display.
+            if (e.Cancelled)
+            {
+
+            }
+            else if (e.Error != null)
+            {
+                new FormsNotify().ShowToast(e.Error.Message);
+            }
+            else
+            {
+                new FormsNotify().ShowToast("Successful Gazetteer Load");
+            }
+
+            Download = false;
+            Progress = "";
+            ProgressValue = 0;
+        }
+
+        public bool Download { set { _download = value; OnPropertyChanged();  } }
+        public string Progress { set { _progress = value; OnPropertyChanged(); } }
+        public int ProgressValue { set { _progressValue = value; OnPropertyChanged(); } }
+
+        public bool IsPlacesSelected => _currentOption == FindPlaceFilter.Places;
+        public bool IsPostCodesSelected => _currentOption == FindPlaceFilter.Postcodes;
+        public bool IsRoadsSelected => _currentOption == FindPlaceFilter.Roads;
+        public bool ShowInfoPanel { set { showInfoPanel = value; OnPropertyChanged(); } }
+        public bool IsMobile { get { return true; } }
+        public FindPlaceFilter CurrentOption { set { _currentOption = value; OnPropertyChanged();
+                SearchCommand.RaiseCanExecuteChanged();
+            } }
+        public String SearchText {
+            set {
+                _SearchText = value;
+                OnPropertyChanged();
+                SearchCommand.RaiseCanExecuteChanged();
+            } 
+        }
+
+        public bool Searching { set { _Searching = value; OnPropertyChanged(); } }
+
+        public List<object> Rows { set { _Rows = value; OnPropertyChanged(); } }
+
+        public List<Column> Columns { set { _columns = value;  OnPropertyChanged(); } }
+        public ICommand AddWayPointCommand { set { _addWayPointCommand = value; OnPropertyChanged(); } }
+        public object SearchResultSelectedItem { set { _searchResultSelectedItem = value; OnPropertyChanged();
+                // The details panel headers come from _ColumnConfig, which must be set before this
+                // runs.
+                if (showInfoPanel) Refresh();
+            }
+        }
+        public ColumnConfig ColumnConfig { set { _ColumnConfig = value; OnPropertyChanged("Col1Name"); OnPropertyChanged("Col1Value");
+                OnPropertyChanged("Col2Name"); OnPropertyChanged("Col2Value"); OnPropertyChanged("Col3Name"); OnPropertyChanged("Col3Value");
+        } }
+        #endregion
+
+        #region commands
+        /// <summary>
+        /// Stops any gazetteer download before searching.
+        /// </summary>
+        public void ExecuteSearchCommand()
+        {
+            CancelDownload();
+            Search(false);
+        }
+        #endregion    
+
+        async void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            Refresh();
+
+            UpdateMessage("Loading Search");
+
+            // Must run before findTextAsync, which takes these tuples.
+            var tuples = currentlyDownloQadedStatus(IsMobile);
+
+            UpdateMessage("Loaded");
+
+            // Blocks the worker thread until the gazetteer is loaded, so the search never runs
+            // against a partly filled table.
+            Task<bool> load = Task.Run(() => LoadIfNeeded());
+            load.Wait();
+
+            UpdateMessage("Completed");
+
+                var customColumnDict = new Dictionary<string, List<CustomColumn>>();
+
+                var columnsss = new List<CustomColumn>
+                {
+                    new CustomColumn {Name =  "Col1", HeaderText="BNG Easting",WidthRatio = 0.4666m },
+                    new CustomColumn { Name = "Col2", HeaderText="BNG Northing", MinimumWidth = 70, AutoWidth = false, WidthRatio = 0.4666m},
+                    new CustomColumn { Name = "Col3", HeaderText="HectoMetres", MinimumWidth = 100, AutoWidth = false,Width = 100f}
+            };
+
+
+                // The current option's name is the key, so a key equal to "aRoad" or "aPostcode"
+                // would make the following Add calls throw on the duplicate.
+                customColumnDict.Add(_currentOption.ToString(), columnsss);
+
+                customColumnDict.Add("aRoad", new List<CustomColumn>
+            {
+                new CustomColumn { Name = "Col1", HeaderText="Road", AutoWidth = false, MinimumWidth = 140, Width = 140f },
+                new CustomColumn { Name = "Col2", HeaderText="Type", AutoSizeMode = AutoSizeMode.LastColumn,Width = 150f},
+                new CustomColumn { Name = "Col3", HeaderText="Locality",Width = 200f}
+            });
+
+                customColumnDict.Add("aPostcode", new List<CustomColumn>
+            {
+                new CustomColumn { Name = "Col1", HeaderText="BNG Easting", AutoWidth = false, MinimumWidth = 102 ,Width = 102f},
+                new CustomColumn { Name = "Col2", HeaderText="BNG Northing", AutoWidth = false, MinimumWidth = 115,Width = 115f},
+                new CustomColumn { Name = "Col3", HeaderText="Postcode", AutoSizeMode = AutoSizeMode.LastColumn,Width = 120f}
+            });
+
+
+                foreach (var item in customColumnDict)
+                {
+                    SaveCustomColumns(item.Key, item.Value, new ColumnConfig { HasCustomColumns = false });
+                }
+
+
+                List<Place> places;
+
+                places = await findTextAsync(_currentOption, _SearchText, customColumnDict, tuples);
+
+                // Indices are given only to rows that pass the filter, so they run 0, 1, 2 … over
+                // the visible results.
+                int i = 0;
+                Rows = new List<Object>(
+                    from record in places
+                    where record.Coord.Northing != 0 && record.Coord.Easting != 0
+                    let result = record.ToFindResult(i++)
+                    select result) ;
+
+                SearchColumns = _columns;
+        }
+
+        public event EventHandler<EventArgs> RequestClose;
+        
+        /// <summary>
+        /// Throws if ColumnConfig has not been assigned.
+        /// </summary>
+        public void Refresh()
+        {
+            SubTitle = "Details of item selected in the Place List";
+            Col1Name = _ColumnConfig.Col1.HeaderText;
+            Col2Name = _ColumnConfig.Col2.HeaderText;
+            Col3Name = _ColumnConfig.Col3.HeaderText;
+        }
+        
+        public String Col1Name
+        {
+           set { 
+                // The ": " suffix is part of the stored name, so "Road" displays as "Road: ".
+                col1Name = value + ": ";
+                OnPropertyChanged();
+            }
+        }
+        public string Col1Value => formatValue(true);
+
+        public string Col2Name
+        {
+            set {
+                col2Name = value + ": ";
+                OnPropertyChanged();
+            }
+        }
+    public string Col2Value => formatValue(false);
+    
+    public string Col3Name{
+        set {
+            col3Name = value + ": ";
+            OnPropertyChanged();
+        }
+    }
+        public string Col3Value=> formatValue();
+
+         public string SubTitle { set { subTitle = value; OnPropertyChanged(); } }
+
+    }
+}

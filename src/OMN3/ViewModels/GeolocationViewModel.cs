@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Extensions.DependencyInjection;
+using TelreTra.Interfaces;
+using TelreTra.Models;
+using Polly;
+using Plugin.Geolocator.Abstractions;
+using Xamarin.Forms;
+
+namespace OMN3.ViewModels
+{
+    /// <summary>
+    /// Mirrors the GPS connection service's current position and track log state as bindable
+    /// properties for the location screen.
+    /// </summary>
+    public class GeolocationViewModel : BaseViewModel
+    {
+        private IGPSConnectionService _gpsConnectionService;
+
+        public GeolocationViewModel()
+        {
+            _gpsConnectionService = App.serviceProvider.GetService<IGPSConnectionService>();
+
+            // Without this subscription the track log status would not refresh when recording
+            // starts or stops.
+            _gpsConnectionService.RecordingTracklogStatusChanged += GpsConnectionServiceOnRecordingTracklogStatusChanged;
+        }
+
+        public void GpsConnectionServiceOnRecordingTracklogStatusChanged()
+        {
+            NotifyPropertyChanged(nameof(TracklogStatus));
+        }
+
+        public bool Centred
+        {
+            set { SetProperty(ref _centred, value); }
+        }
+        
+        bool AccurateLocation => Status == GeolocationStatus.Accurate;
+        GeolocationStatus Status
+        {
+            get
+            { 
+                // The checks run in order, and the first match wins. The null check must stay
+                // before SignalDelayed, which reads Timestamp without a null guard.
+                var currentPosition = _gpsConnectionService.CurrentPosition;
+
+                if (currentPosition == null)
+                    return GeolocationStatus.NoSignal;
+
+                if (!currentPosition.Timestamp.HasValue)
+                    return GeolocationStatus.NoTimestamp;
+
+                // NoData is returned only when every one of these readings is missing; any single
+                // value lets the check pass.
+                if (!currentPosition.Latitude.HasValue
+                    && !currentPosition.Altitude.HasValue
+                    && !currentPosition.AltitudeAccuracy.HasValue
+                    && !currentPosition.Longitude.HasValue
+                    && !currentPosition.Speed.HasValue
+                    && !currentPosition.Accuracy.HasValue
+                )
+                    return GeolocationStatus.NoData;
+
+                if (SignalDelayed)
+                    return GeolocationStatus.Delayed;
+
+                // Accuracy 9.9 counts as accurate and 10 as low. A missing Accuracy becomes 0, so
+                // it counts as accurate.
+                if (currentPosition.Accuracy.GetValueOrDefault() >= 10)
+                    return GeolocationStatus.SignalLow;
+
+                return GeolocationStatus.Accurate;
+            }
+        }
+
+        public TracklogStatus TracklogStatus => _gpsConnectionService.RecordingTracklog
+            ? TracklogStatus.OnRecording
+            : TracklogStatus.OnStopped;
+
+        public List<string> TracklogMenuItems => _gpsConnectionService.RecordingTracklog
+            ? new List<string> { "トラックログ停止" }
+            : new List<string> { "トラックログ開始" };
+
+        /// <summary>
+        /// A fix older than one minute by local time counts as delayed.
+        /// </summary>
+        bool SignalDelayed => _gpsConnectionService.CurrentPosition.Timestamp < DateTime.Now.AddMinutes(-1);
+
+        public string IconName
+        {
+            get
+            {
+                switch (Status)
+                {
+                    case GeolocationStatus.Accurate:
+                        return "gnss-green.png";
+
+                    case GeolocationStatus.NoSignal:
+                    case GeolocationStatus.Delayed:
+                    case GeolocationStatus.SignalLow:
+                        return "gnss-red.png";
+
+                    // NoTimestamp and NoData get the neutral icon rather than red.
+                    default:
+                        return "gnss.png";
+                }
+            }
+        }
+        public void UserMovedMap()
+        {
+            IsCurrentCentred = false;
+        }
+
+        async void LocationUpdated()
+        {
+            NotifyPropertyChanged(nameof(AccurateLocation));
+            NotifyPropertyChanged(nameof(IconName));
+            NotifyPropertyChanged(nameof(TracklogStatus));
+        }
+    }
+
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Polly;
+
+namespace OMN3.ViewModels
+{
+    public class RowPlace
+    {
+        public string Name { get; set; }
+        public string Position { get; set; }
+
+        public double Lat { get; set; }
+        public double Lon { get; set; }
+
+        public string Col1 { get; set; }
+        public string Col2 { get; set; }
+        public string Col3 { get; set; }
+        public string Col4 { get; set; }
+    }
+
+    
+
+    /// <summary>
+    /// Setting Columns raises change notification through SetProperty, so bound views pick up a
+    /// replaced column list.
+    /// </summary>
+    public class ColumnConfig : BaseViewModel
+    {
+        private IEnumerable<Column> _Columns;
+
+        public IEnumerable<Column> Columns
+        {
+            set { SetProperty(ref _Columns, value); }
+        }
+    }
+
+    /// <summary>
+    /// DataField names the RowPlace property a column shows, for example "Col1"; a name matching no
+    /// property leaves that column empty.
+    /// </summary>
+    public class Column
+    {
+        public string Header { get; set; }
+        public string DataField { get; set; }
+    }
+}

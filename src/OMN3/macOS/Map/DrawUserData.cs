@@ -1,0 +1,398 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using ALVATIA.Map;
+using OMN3Core;
+using TelreTra.OGrids;
+using OMN2Core;
+using TelreTra.Map;
+using TelreTra.Map.Tiles;
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
+
+namespace OMN3.macOS.Map
+{
+    public static partial class DrawUserData
+    {
+        /// <summary>
+        /// Cached text size for HighlightPoint; 0 means no size applied yet, so the first call
+        /// always sets the typeface and size.
+        /// </summary>
+        private static int _fontSize = 0;
+        private static string _fontName;
+        /// <summary>
+        /// Shared paint reused across highlight calls; its stroke and colour are changed in place,
+        /// so callers must not assume its state between draws.
+        /// </summary>
+        private static readonly SKPaint _skPaint = new SKPaint()
+        {
+            Typeface = SKTypeface.FromFamilyName("Sans"),
+            TextSize = 42.0f
+        };
+
+        #region Waypoints
+
+        /// <summary>
+        /// Marks a point with a filled cross-circle, then writes its label to the right as a white
+        /// fill outlined in pink.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void HighlightPoint(SKCanvas canvas, MapRect mapRect, Waypoint wp, SKPoint tP1)
+        {
+            // PLot the position
+            SKColor aColour = new SKColor(0xff, 0xff, 0x00);
+            MarkWaypoint(canvas, mapRect, tP1, aColour, OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint);
+
+            // Write text to the right
+            int fntSize = (int) (mapRect.ZoomPixelsPerPoint*1.5*SKMapTiles.OMapFontSizeScale()*1.25);
+            if (fntSize < OMN3Core.ApplicationSettings.ConstMinTextToDraw) fntSize = OMN3Core.ApplicationSettings.ConstMinTextToDraw;
+            if (fntSize > OMN3Core.ApplicationSettings.ConstMaxTextToDraw) fntSize = OMN3Core.ApplicationSettings.ConstMaxTextToDraw;
+            // Only rebuild the typeface when the size actually changes, so repeated draws at one
+            // zoom reuse the same bold face.
+            if (_fontSize != fntSize)
+            {
+                _fontSize = fntSize;
+                _skPaint.Typeface = SKTypeface.FromFamilyName("Sans", SKFontStyleWeight.Bold, SKFontStyleWidth.Normal, SKFontStyleSlant.Upright);
+                _skPaint.TextSize = _fontSize;
+            }
+            string txt = "Pnt";
+
+            // Standalone GPX waypoints get a generic label when unnamed; route and track points
+            // keep "Pnt".
+            if (wp.BaseType == BaseTypesGPX.wpt)
+            {
+                txt = ">> Point";
+                if (wp.name != null)
+                {
+                    txt = "(" + wp.GetUniqueName() + ")";
+                }
+            }
+            else
+            {
+                if (wp.name != null)
+                {
+                    txt = "(" + wp.GetUniqueName() + ")";
+                }
+            }
+
+            // Fill first and stroke second, so the outline sits on top of the white text and stays
+            // readable on any map colour.
+            _skPaint.IsStroke = false;
+            _skPaint.Color = new SKColor(0xff, 0xff, 0xff);
+            canvas.DrawText(txt, tP1.X + OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint, tP1.Y - 5, _skPaint);
+            _skPaint.IsStroke = true;
+            _skPaint.Color = new SKColor(0xff, 0x60, 0xa0);
+            canvas.DrawText(txt, tP1.X + OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint, tP1.Y - 5, _skPaint);
+            canvas.DrawCircle(tP1.X, tP1.Y, OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint, _skPaint);
+            // Leaves the shared paint in fill mode for the next user.
+            _skPaint.IsStroke = false;
+        }
+
+        /// <summary>
+        /// Draws a ring handle at the point and writes the localized label directly on it in the
+        /// given colour.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void HighlightWaypoint(SKCanvas canvas, MapRect mapRect, SKPoint pt, Waypoint aWp, SKColor aColour)
+        {
+            // PLot the position
+            SKPaint p1 = new SKPaint(); p1.StrokeWidth = 5; p1.Color = aColour;
+            // Write text to the right
+
+            string txt = resources.Names.AppResources.WayPoint; //"Pnt"
+            if (aWp.BaseType == BaseTypesGPX.wpt)
+            {
+                txt = ">> " + resources.Names.AppResources.Point; // "Point"
+                if (aWp.name != null)
+                {
+                    txt = "(" + aWp.GetUniqueName() + ")";
+                }
+            }
+            else
+            {
+                if (aWp.name != null)
+                {
+                    txt = "(" + aWp.GetUniqueName() + ")";
+                }
+            }
+            p1.IsStroke = false;
+            // The handle is drawn before the text so the label is not hidden under the ring.
+            MarkWaypointHandle(canvas, mapRect, pt, aColour, OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint);
+
+            canvas.DrawText(txt, pt.X, pt.Y - 5, p1);
+        }
+
+        /// <summary>
+        /// Shared across all tracks and calls; it is reset for each track before that track is
+        /// drawn.
+        /// </summary>
+        private static double tTrackDistanceBreak;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void MarkWaypoint(SKCanvas canvas, MapRect mapRect, SKPoint pt, SKColor aColour, int w)
+        {
+            // IsStroke is false, so the circle is filled; the two lines extend 1.5 times the
+            // radius beyond the centre to form a cross.
+            SKPaint p1 = new SKPaint { StrokeWidth = 5, Color = aColour, IsStroke = false };
+            canvas.DrawCircle(pt.X, pt.Y, w, p1);
+            canvas.DrawLine(pt.X - 1.5f * w, pt.Y, pt.X + 1.5f * w, pt.Y, p1);
+            canvas.DrawLine(pt.X, pt.Y - 1.5f * w, pt.X, pt.Y + 1.5f * w, p1);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void MarkWaypointHandle(SKCanvas canvas, MapRect mapRect, SKPoint pt, SKColor aColour, int w)
+        {
+            SKPaint p1 = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = false };
+            SKPaint p2 = new SKPaint { StrokeWidth = 2, Color = SKColors.White, IsStroke = false };
+            SKPaint p3 = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = true };
+            // A white disc inside a coloured disc, outlined again in colour, gives a ring of width
+            // 0.2 times w.
+            canvas.DrawCircle(pt.X, pt.Y, w*1.1f, p1);
+            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, p2);
+            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, p3);
+        }
+
+
+        /// <summary>
+        /// Serializes whole draw passes so two renders never walk the GPX lists or the shared paint
+        /// and break value at once.
+        /// </summary>
+        private static readonly SemaphoreSlim drawGPXDataAccess =  new SemaphoreSlim(1, 1);
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static async System.Threading.Tasks.Task DrawGPXData(SKCanvas canvas, MapRect mapRect)
+        {
+            await drawGPXDataAccess.WaitAsync();
+            try
+            {
+                // Only GPX files marked visible are drawn.
+                foreach (GPX g1 in OMN2Core.GPX.GPX11.GPX.GPXs.GetGPXList((MapList)null, OMN2Core.GPX.GPX11.GPX.GPXMatch.Visible))
+                {
+                    // Live-marker files are drawn as icons only; their routes and tracks are
+                    // skipped.
+                    if (g1.Id.Path == ApplicationSettings.LiveMarkerFolder)
+                    {
+                        List<Waypoint> sortedPoints = g1.wpt.OrderBy(o => o.Id.PathAndFile).ToList();
+                        using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
+                        {
+                            while (wen.MoveNext())
+                            {
+                                Waypoint wp = wen.Current;
+                                SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, wp.lat, wp.lon);
+                                // read the waypoint values
+                                int markerSize = ApplicationSettings.ConstPointsLiveMarkerPoint;
+                                // Accepts points up to one display width or height outside the
+                                // view, offset by the current drag, so markers do not pop in while
+                                // panning.
+                                if (pt.X >= (0 - mapRect.DisplayArea.Width + mapRect.Moving.X) &&
+                                    pt.X <= mapRect.DisplayArea.Width + mapRect.Moving.X)
+                                {
+                                    if (pt.Y >= (0 - mapRect.DisplayArea.Height + mapRect.Moving.Y) &&
+                                        pt.Y <= mapRect.DisplayArea.Height + mapRect.Moving.Y)
+                                    {
+                                        String anIcon = ApplicationSettings.LiveMarkerIconName;
+                                        // The icon is centred horizontally and placed above the
+                                        // point, with its bottom edge 3 pixels above the position.
+                                        canvas.DrawImage(await UsefulStuff.BitMapToSKImage(MapIcons.GetMarkerIcon(anIcon)), pt.X - (markerSize / 2), pt.Y - markerSize - 3);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+
+                        List<Route> sortedRoutes = g1.rte.OrderBy(o => o.Id.PathAndFile).ToList();
+                        using (IEnumerator<Route> ren = sortedRoutes.GetEnumerator())
+                        {
+                            while (ren.MoveNext())
+                            {
+                                Route r1 = ren.Current;
+                                // Points are keyed by millisecond timestamp; a later point with
+                                // the same time as an earlier one is dropped, so the first point
+                                // wins.
+                                OrderedDictionary<String, Waypoint> sortedWps = new OrderedDictionary<string, Waypoint>();
+                                foreach (Waypoint w in r1.rtept)
+                                    if (!sortedWps.ContainsKey(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")))
+                                        sortedWps.Add(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), w);
+                                MapList routePoints = new MapList(sortedWps);
+                                SKPoint lastPoint = new SKPoint(0,0);
+                                // Throws if the route has no points once deduplicated, because
+                                // Last on an empty sequence fails.
+                                Waypoint last = routePoints.Last();
+                                foreach (Waypoint w in routePoints)
+                                {
+                                    SKPoint p = await SKMapTiles.FromLatLong_Web(mapRect, w.lat, w.lon);
+                                    // Each point is joined to the one before it; the last point is
+                                    // matched by reference, so it only moves lastPoint and draws
+                                    // no segment.
+                                    if (w != last)
+                                    {
+                                        SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
+                                        if (r1.isVisible)
+                                        {
+                                            await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, r1.RouteColor());
+                                        }
+                                    }
+                                    lastPoint.X = p.X;
+                                    lastPoint.Y = p.Y;
+                                }
+                            }
+                        }
+
+                        List<Track> sortedTracks = g1.trk.OrderBy(o => o.Id.PathAndFile).ToList();
+                        using (IEnumerator<Track> ren = sortedTracks.GetEnumerator())
+                        {
+                            while (ren.MoveNext())
+                            {
+                                Track t1 = ren.Current;
+
+                                // The pixel length is summed over every track in the file, not
+                                // only t1, so all tracks in a file share one icon spacing.
+                                double t1Len = 0;
+                                foreach (Track w in g1.trk.OrderBy(o => o.Id.PathAndFile))
+                                {
+                                    foreach (trkseg t in w.trkseg)
+                                    {
+                                        foreach (Waypoint w1 in t.trkpt)
+                                        {
+                                            // When the file is in track-selected mode, only
+                                            // visible tracks count toward the length.
+                                            if (!g1.trkSelected || (w.isVisible))
+                                            {
+                                                Waypoint w2 = t.trkpt.Next(w1, true);
+                                                // Next with wrap-around returns the same point for a
+                                                // one-point segment, which adds no length.
+                                                if (w1 != w2)
+                                                {
+                                                    // Calc track length in pixels
+                                                    SKPoint tP1 = await SKMapTiles.FromLatLong_Web(mapRect, w1.lat, w1.lon);
+                                                    SKPoint tP2 = await SKMapTiles.FromLatLong_Web(mapRect, w2.lat, w2.lon);
+                                                    t1Len += Math.Sqrt(Math.Pow(tP1.X - tP2.X, 2) + Math.Pow(tP1.Y - tP2.Y, 2));
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+
+                                // Max with 1 avoids division by zero for an empty or single-point
+                                // track, e.g. 10 icons over 2000 pixels gives 0.005 per pixel.
+                                double zoomfactor = ((double)ApplicationSettings.ConstIconsPerTrack) / Math.Max(t1Len, 1.0);
+                                // Equals ConstIconsPerTrack whenever the length is at least 1
+                                // pixel.
+                                tTrackDistanceBreak = t1Len * zoomfactor;
+                                using (IEnumerator<trkseg> trksegen = t1.trkseg.GetEnumerator())
+                                {
+                                    while (trksegen.MoveNext())
+                                    {
+                                        trkseg t = trksegen.Current;
+                                        OrderedDictionary<String, Waypoint> sortedWps = new OrderedDictionary<string, Waypoint>();
+                                        foreach (Waypoint w in t.trkpt)
+                                            if (!sortedWps.ContainsKey(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")))
+                                                sortedWps.Add(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), w);
+                                        MapList trackPoints = new MapList(sortedWps);
+                                        double trkLength = 0;
+                                        SKPoint lastPoint = new SKPoint(0, 0);
+                                        Waypoint last = trackPoints.Last();
+                                        if (t1.isVisible)
+                                        {
+                                            foreach (Waypoint w in trackPoints)
+                                            {
+                                                SKPoint p = await SKMapTiles.FromLatLong_Web(mapRect, w.lat, w.lon);
+                                                if (w != last)
+                                                {
+                                                    SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
+
+                                                    await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, t1.TrackColor());
+
+                                                    double tTrackDistance = trkLength * zoomfactor;
+                                                    // When the scaled distance crosses a whole-icon
+                                                    // boundary, the break advances to the next multiple,
+                                                    // e.g. 3.4 moves it to 4 / zoomfactor.
+                                                    if (Math.Floor(tTrackDistance) != Math.Floor(tTrackDistanceBreak))
+                                                    {
+                                                        tTrackDistanceBreak = (Math.Floor(tTrackDistance) + 1) / zoomfactor;
+                                                    }
+                                                }
+                                                lastPoint.X = p.X;
+                                                lastPoint.Y = p.Y;
+                                                // Uses the point's stored TotalDistance, so the
+                                                // break test lags one point behind the segment just
+                                                // drawn.
+                                                trkLength = w.TotalDistance;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (ApplicationSettings.ShowMarkers)
+                        {
+                            List<Waypoint> sortedPoints = g1.wpt.OrderBy(o => o.Id.PathAndFile).ToList();
+                            using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
+                            {
+                                while (wen.MoveNext())
+                                {
+                                    Waypoint wp = wen.Current;
+                                    // Unlike the live markers, this position already includes the
+                                    // drag offset before the bounds test.
+                                    SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, wp.lat, wp.lon) + mapRect.Moving;
+                                    // read the waypoint values
+                                    if (pt.X >= (0 - mapRect.DisplayArea.Width + mapRect.Moving.X) &&
+                                        pt.X <= mapRect.DisplayArea.Width + mapRect.Moving.X)
+                                    {
+                                        if (pt.Y >= (0 - mapRect.DisplayArea.Height + mapRect.Moving.Y) && pt.Y <= mapRect.DisplayArea.Height + mapRect.Moving.Y)
+                                        {
+                                            String anIcon = showWayPointIcon(wp);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                drawGPXDataAccess.Release();
+            }
+
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static async System.Threading.Tasks.Task DrawPointHighlight(SKCanvas canvas, MapRect mapRect)
+        {
+            // The ring spacing is also used as the stroke width.
+            int markerWidthIntvlHalf = ApplicationSettings.ConstPointsHighlightRings;
+
+            SKPaint p1 = new SKPaint();
+            foreach (trkpt w in R.aTrackHighlight.trkpt)
+            {
+                if (w != null)
+                {
+                    SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, w.lat, w.lon);
+                    if (pt.X >= (0 - mapRect.DisplayArea.Width + mapRect.Moving.X) &&
+                        pt.X <= mapRect.DisplayArea.Width + mapRect.Moving.X)
+                    {
+                        if (pt.Y >= (0 - mapRect.DisplayArea.Height + mapRect.Moving.Y) &&
+                            pt.Y <= mapRect.DisplayArea.Height + mapRect.Moving.Y)
+                        {
+                            p1.StrokeWidth = markerWidthIntvlHalf;
+                            p1.Color = SKColors.Gold;
+                            p1.IsStroke = false;
+                            // Radii 0, 1 and 2 times the spacing; the first ring is gold and the
+                            // rest light yellow, each filled over the one before.
+                            for (int rings = 0; rings < 3; rings++)
+                            {
+                                canvas.DrawCircle(pt.X, pt.Y, (rings * markerWidthIntvlHalf), p1);
+                                p1.Color = SKColors.LightYellow;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        #endregion Waypoints
+    }
+}

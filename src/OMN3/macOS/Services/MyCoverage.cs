@@ -1,0 +1,22 @@
+using OMN3.Map;
+using TelreTra.Interfaces;
+using TelreTra.OGrids;
+using ALVATIA.Grids.Tools;
+using ALVATIA.Grids.GPs;
+using TelreTra.DataObject;
+using ALVATIA.Grids;
+
+
+namespace OMN3.macOS.Services
+{
+	/// <summary>
+	/// Pairs a full-coverage flag with a map coverage; both members are write-only.
+	/// </summary>
+	class MyCoverage
+	{
+		private bool _zone_Changed = false;
+		private OMN3.macOS.Map.Coverage _MapCoverage;
+		public bool FullCoverage { set { _zone_Changed = value; } }
+		public OMN3.macOS.Map.Coverage Coverage { set { _MapCoverage = value; } }
+	}
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Runtime.CompilerServices;
+
+using ALVATIA.Grids.GPs;
+
+using TelreTra.Grids;
+
+using SQLite;
+
+namespace TelreTra.DataObject
+{
+    /// <summary>
+    /// SQLite-net assigns Id on insert because of AutoIncrement, so leave it at 0 for new rows.
+    /// </summary>
+    [Table("DbMapDates")]
+    public class DbMapDates
+    {
+        Int32 _id;
+
+        [PrimaryKey, AutoIncrement]
+        public Int32 Id { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public DateTime Date { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DbMapDates() : base()
+        { }
+    }
+
+    /// <summary>
+    /// A key/value table. Key is the primary key, so each key holds only one value.
+    /// </summary>
+    [Table("DbProcessed")]
+    public class DbProcessed
+    {
+        string _key;
+        string _value;
+
+        [PrimaryKey]
+        public string Key { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Value { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DbProcessed() : base()
+        { }
+    }
+
+    /// <summary>
+    /// One cached tile image per SubQuad. Version and Processed are UInt16, limited to 0 to 65535.
+    /// </summary>
+    [Table("DbTile")]
+    public class DbTile
+    {
+        string _subQuad;
+        UInt16 _version;
+        UInt16 _processed;
+        Int32 _size;
+        byte[] _image;
+
+        [PrimaryKey]
+        public string SubQuad { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public UInt16 Version { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public UInt16 Processed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public Int32 Size { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public byte[] Image { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DbTile() : base()
+        { }
+    }
+
+    /// <summary>
+    /// Holds the version and size for each SubQuad without the image bytes. SubQuad is unique here
+    /// as in DbTile.
+    /// </summary>
+    [Table("DbTileVersion")]
+    public class DbTileVersion
+    {
+        string _subQuad;
+        UInt16 _version;
+        Int32 _size;
+
+        [PrimaryKey]
+        public string SubQuad { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public UInt16 Version { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public Int32 Size { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DbTileVersion() : base()
+        { }
+    }
+}

@@ -1,0 +1,191 @@
+using System;
+using TelreTra.Find;
+using System.Runtime.CompilerServices;
+
+namespace TelreTra.Helpers
+{
+	/// <summary>
+	/// Encapsulates the logic to convert text using GPS coordinates in all the supported formats into the expected
+	/// coordinate format. 
+	/// </summary>
+	public static class CoordinateParser
+	{
+		/// <summary>
+		/// String format that describes a Lat.Lon coordinates.
+		/// </summary>
+		public const string Pattern1 = @"^-?\d{1,}(\.[0-9]+)? -?\d{1,}(\.[0-9]+)?";
+
+		/// <summary>
+		/// String format that describes a Lat/Lon coordinate.
+		/// </summary>
+		public const string Pattern2 = @"^-?\d{1,} \d{1,}(\.[0-9]+)? -?\d{1,} \d{1,}(\.[0-9]+)?";
+
+		/// <summary>
+		/// String format that describes a Lat/Lon coordinate.
+		/// </summary>
+		public const string Pattern3 = @"^-?\d{1,} \d{1,} \d{1,}(\.[0-9]+)? -?\d{1,} \d{1,} \d{1,}(\.[0-9]+)?";
+
+		/// <summary>
+		/// String format that describes a Lat/Lon coordinate.
+		/// </summary>
+		public const string Pattern4 = @"^[NS] \d{1,} \d{1,} \d{1,}(\.[0-9]+)? [EW] \d{1,} \d{1,} \d{1,}(\.[0-9]+)?";
+
+		/// <summary>
+		/// Shared static state: parsing is not thread-safe, and coordinate must be assigned before
+		/// any Initialize method runs.
+		/// </summary>
+		private static Coordinate coordinate;
+		private static string value;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void LoadLatDegrees(string degree)
+		{
+			// double.Parse uses the current culture, so on a locale with a comma decimal separator
+			// "40.5" does not parse as 40.5.
+			var latitudDegreeValue = double.Parse(degree);
+			coordinate.LatitudDegrees = latitudDegreeValue;
+
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void LoadLonDegrees(string degree)
+		{
+			var longitudDegreeValue = double.Parse(degree);
+			coordinate.LongitudDegrees = longitudDegreeValue;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void InitializePatter1()
+		{
+			// Expects the fields separated by single spaces; a double space gives an empty field,
+			// and parsing it throws.
+			var fields = value.Split(' ');
+
+			var latitud = fields[0];
+			LoadLatDegrees(latitud);
+			var longitud = fields[1];
+			LoadLonDegrees(longitud);
+			// Formats without N/S and E/W letters always get North and West; the sign stays in the
+			// degree values.
+			coordinate.LatLocation = LatitudLocation.North;
+			coordinate.LonLocation = LongitudLocation.West;
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void InitializePatter2()
+		{
+
+			var fields = value.Split(' ');
+
+			var latitud = fields[0];
+			LoadLatDegrees(latitud);
+
+			var latitudMinute = fields[1];
+			var latitudMinutes = double.Parse(latitudMinute);
+			coordinate.LatitudMinutes = latitudMinutes;
+
+			var longitud = fields[2];
+			LoadLonDegrees(longitud);
+
+			var longitudMinute = fields[3];
+			var longitudMinuteValue = double.Parse(longitudMinute);
+			coordinate.LongitudMinutes = longitudMinuteValue;
+			coordinate.LatLocation = LatitudLocation.North;
+			coordinate.LonLocation = LongitudLocation.West;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void InitializePatter3()
+		{
+
+			var fields = value.Split(' ');
+
+			var latitud = fields[0];
+			LoadLatDegrees(latitud);
+
+			var latitudMinute = fields[1];
+			var latitudMinutes = double.Parse(latitudMinute);
+			coordinate.LatitudMinutes = latitudMinutes;
+
+
+			var latitudSeconds = fields[2];
+			var latitudSecondsValue = double.Parse(latitudSeconds);
+			coordinate.LatitudSeconds = latitudSecondsValue;
+
+
+			var longitud = fields[3];
+			LoadLonDegrees(longitud);
+
+
+			var longitudMinute = fields[4];
+			var longitudMinutes = double.Parse(longitudMinute);
+			coordinate.LongitudMinutes = longitudMinutes;
+
+			var longitudSeconds = fields[5];
+			var longitudSecondsValue = double.Parse(longitudSeconds);
+			coordinate.LongitudSeconds = longitudSecondsValue;
+			coordinate.LatLocation = LatitudLocation.North;
+			coordinate.LonLocation = LongitudLocation.West;
+		}
+
+		/// <summary>
+		/// Only the first letter of each hemisphere is tested; anything other than "N" counts as
+		/// South and anything other than "E" counts as West.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void InitializePatter4()
+		{
+
+			var fields = value.Split(' ');
+
+			if (fields[0] == "N")
+			{
+				coordinate.LatLocation = LatitudLocation.North;
+
+			}
+			else
+			{
+				coordinate.LatLocation = LatitudLocation.South;
+			}
+
+			var degree = fields[1];
+			var latitudDegree = double.Parse(degree);
+			coordinate.LatitudDegrees = latitudDegree;
+
+
+			var minutes = fields[2];
+			var latitudMinutes = double.Parse(minutes);
+			coordinate.LatitudMinutes = latitudMinutes;
+
+
+			var seconds = fields[3];
+			var latitudSeconds = double.Parse(seconds);
+			coordinate.LatitudSeconds = latitudSeconds;
+
+			if (fields[4] == "E")
+			{
+				coordinate.LonLocation = LongitudLocation.East;
+
+			}
+			else
+			{
+				coordinate.LonLocation = LongitudLocation.West;
+			}
+
+			// The fields are found by position: [0] N/S, [1-3] latitude, [4] E/W, [5-7] longitude.
+			degree = fields[5];
+			var longitudDegree = double.Parse(degree);
+			coordinate.LongitudDegrees = longitudDegree;
+
+			minutes = fields[6];
+			var longitudMinutes = double.Parse(minutes);
+			coordinate.LongitudMinutes = longitudMinutes;
+
+			seconds = fields[7];
+			var longitudSeconds = double.Parse(seconds);
+			coordinate.LongitudSeconds = longitudSeconds;
+		}
+	}
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using ALVATIA.Grids;
+
+using Xamarin.Forms;
+
+using TelreTra.Grids;
+using TelreTra.OGrids;
+
+namespace TelreTra.Helpers
+{
+    static class LeastPages // due to finding the least pages for a set of maps on one bag coverage
+	{
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void add_line_to_BBList(ref List<OPointRect> aBBList, ref Int32 aCurrentBB, Xamarin.Forms.Size aMaxBBSize, OPoint aaPointInside, OPoint aPointOutside)
+        {
+			// A new box starts when there is no current box yet (index -1) or when the current box
+			// has grown past the page size. A box can only overrun the limit through growth on an
+			// earlier call, so an overrun is caught one line late.
+			if (aCurrentBB == -1 || (aBBList[aCurrentBB].Width > aMaxBBSize.Width || aBBList[aCurrentBB].Height > aMaxBBSize.Height))
+			{
+				// need another Bounding box to accommodate this line
+				OPointRect lRect = new OPointRect();
+
+                // TR always takes the larger x and BL the smaller, so Width stays non-negative
+                // whichever way the line runs.
+                if (aPointOutside.x > aaPointInside.x)
+                {
+					lRect.TR.x = aPointOutside.x;
+					lRect.BL.x = aaPointInside.x;
+				}
+                else
+                {
+					lRect.TR.x = aaPointInside.x;
+					lRect.BL.x = aPointOutside.x;
+                }
+
+                // For y the order is reversed: TR takes the smaller y and BL the larger, so y
+                // grows downward here.
+                if (aPointOutside.y < aaPointInside.y)
+                {
+					lRect.TR.y = aPointOutside.y;
+					lRect.BL.y = aaPointInside.y;
+				}
+				else
+				{
+					lRect.TR.y = aaPointInside.y;
+					lRect.BL.y = aPointOutside.y;
+				}
+
+                // The new box is appended and becomes current, keeping aCurrentBB equal to the
+                // last index of aBBList.
+                aBBList.Add(lRect);
+                aCurrentBB++;
+			}
+            else
+            { // reorient the current box to include the point
+                // Only the outside point is added, so the inside point must already lie within the
+                // current box. The box only ever grows in one direction per axis on each call.
+                if (aPointOutside.x > aBBList[aCurrentBB].TR.x)
+                    aBBList[aCurrentBB].TR.x = aPointOutside.x;
+                else if (aPointOutside.x < aBBList[aCurrentBB].BL.x)
+                    aBBList[aCurrentBB].BL.x = aPointOutside.x;
+
+                if (aPointOutside.y < aBBList[aCurrentBB].TR.y)
+                    aBBList[aCurrentBB].TR.y = aPointOutside.y;
+                else if (aPointOutside.y > aBBList[aCurrentBB].BL.y)
+                    aBBList[aCurrentBB].BL.y = aPointOutside.y;
+            }
+
+            return;
+        }
+
+        /// <summary>
+        /// aLengthAlong is written only when aPointInside lies in aBB. Otherwise the caller's value
+        /// is left unchanged, so the caller must set it first.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void find_intersection(OPointRect aBB, OPoint aPointInside, OPoint aPointOutside, ref Double aLengthAlong)
+        {
+            // check if the aPointInside is inside the MapTile
+            if (aBB.Contains(aPointInside.x, aPointInside.y))
+            {
+                // If the outside x lies strictly between the side edges, the line leaves through
+                // the top or bottom. The length is then just the y difference, signed so that it
+                // comes out positive in either case.
+                if (aPointOutside.x < aBB.TR.x && aPointOutside.x > aBB.BL.x) // along the top or botton
+                {
+                    if (aPointOutside.y > aBB.TR.y) // along the top
+                        aLengthAlong = aPointOutside.y - aPointInside.y;
+                    else // along the bottom
+                        aLengthAlong = -1.0 * (aPointOutside.y - aPointInside.y);
+                }
+                else // along the Sides
+                { // will need to determine if going out of top, bottom or side
+
+                    Double lx;
+                    // lx is the outside point's x distance past the edge it crossed. For example,
+                    // with TR.x = 100 and an outside x of 130, lx = 30.
+                    if (aPointOutside.x > aBB.TR.x) // along the right side
+                        lx = aPointOutside.x - aBB.TR.x;
+                    else // along the left side
+                        lx = aPointOutside.x - aBB.BL.x;
+
+                    // lx is the point where the line crosses the left or right maptile edge.
+                    // The gradient of the line anywhere is dy/dx, so the length along the
+                    // Line is ((A-C)/(y1-y2))* SQRT(((y1-y2)^2+(x1-x2)^2)
+                    Double lLengthAlong = ((aPointInside.x - lx) /
+                        (aPointInside.y - aPointOutside.y)) *
+                        Math.Sqrt(Math.Pow(aPointInside.y - aPointOutside.y, 2) + Math.Pow(aPointInside.x - aPointOutside.x, 2));
+
+                    // Half the diagonal is the cut-off. For a 300 by 400 box the diagonal is 500,
+                    // so only lengths under 250 are kept.
+                    Double lMapHyp = Math.Sqrt(Math.Pow(aBB.Width, 2) + Math.Pow(aBB.Height, 2)); // hypotenuse of tile
+
+                    // if the length along is greater then the hypotenuse then its crossed the left or right sides
+                    // and therefore this part of the polygon can be ignored
+                    if (Math.Abs(lLengthAlong) < (lMapHyp / 2.0))
+                    {
+                        // If the length is not under half the diagonal, aLengthAlong is left
+                        // untouched.
+                        if (aPointOutside.y > aBB.TR.y) // along the top
+                            aLengthAlong = aPointOutside.y - aPointInside.y;
+                        else // along the bottom
+                            aLengthAlong = -1.0 * (aPointOutside.y - aPointInside.y);
+                    }
+                }
+            }
+
+            // its outside or went around, so ignore it - we probably went around an entire tile if it went around
+            return;
+        }
+	}
+}

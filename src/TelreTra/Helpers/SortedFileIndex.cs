@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.IO;
+using TelreTra.Find;
+using System.Runtime.CompilerServices;
+using OMN3Core.Managers;
+
+namespace TelreTra.Helpers
+{
+	/// <summary>
+	/// Encapsulate the logic to capture the first 4 letters from a string passed by
+	/// parameter.
+	/// </summary>
+	public class SortedFileIndex
+	{
+		string day;
+
+		int offset;
+		public string FourFirstCaracters
+		{
+			set
+			{
+			    day = value;
+			}
+		}
+
+		public int Offset
+		{
+			set
+			{
+			    offset = value;
+			}
+		}
+
+		/// <summary>
+		/// Makes the prefix from the first up to four characters, upper-cased with the invariant
+		/// culture; "Quito" gives "QUIT" and "Li" gives "LI".
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void MakeFourLetters(Place place)
+		{
+			day = place.FirstName;
+			// An empty FirstName leaves the prefix empty, and a null one throws.
+			day = day.Substring(0, System.Math.Min(4, day.Length));
+			day = day.ToUpperInvariant();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void WriteToStream(BinaryWriter writer)
+		{
+
+			// Writes one byte per character, so characters above 255 lose their high bits; a name
+			// shorter than four letters writes fewer bytes, so entries are not a fixed width.
+			foreach (char c in day)
+			{
+				byte B_byte = (byte)c;
+				writer.Write(B_byte);
+			}
+			// Four-byte little-endian offset written after the prefix bytes.
+			writer.Write(offset);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System.Threading.Tasks;
+using ALVATIA.Map;
+using TelreTra.DataObject;
+
+namespace TelreTra.Interfaces {
+    /// <summary>
+    /// GPS access, plus recording of a tracklog into a GPX track.
+    /// </summary>
+    public interface IGPSConnectionService {
+        event NotifyLocationChanged LocationChanged;
+        event NotifyTracklogStatusChanged RecordingTracklogStatusChanged;
+
+        GPSLocation Location { get; }
+        GPX TracklogGpx { get; }
+        Track TracklogTrk { get; }
+        /// <summary>
+        /// This is the segment that receives recorded points, nested inside TracklogTrk and
+        /// TracklogGpx.
+        /// </summary>
+        trkseg TracklogTrkseg { get; }
+
+        Task StartGPSAsync ();
+        bool GPSOn { get; }
+        /// <summary>
+        /// This setter exists next to the Pause and Resume tasks, so either way can change the
+        /// paused state.
+        /// </summary>
+        bool TracklogPaused { get; set; }
+        bool TracklogRecording { get; }
+
+        Task StartTracklogAsync ();
+        Task PauseTracklogAsync ();
+        Task ResumeTracklogAsync ();
+        Task StopTracklogAsync ();
+        Task StopGPSAsync ();
+        void UpdateSettings ();
+
+        // Location / Service lifecycle
+        Task OnDestroyAsync ();
+        /// <summary>
+        /// Lifecycle hooks let the platform host forward its app events to this service.
+        /// </summary>
+        Task RestartIfNeededAsync ();
+        Task OnResumeAsync ();
+        Task OnPauseAsync ();
+        Task LoadTracklogGpxAsync ();
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using Microsoft.Extensions.Logging;
+using System.Runtime.CompilerServices;
+
+namespace TelreTra.Maps
+{
+    #region not in use (editing program)
+    /// <summary>
+    /// Every column is held as a string; MtzData converts the numeric ones to float.
+    /// </summary>
+    public class MtzDataDb
+    {
+        //"MapTypeID" integer NOT NULL, 
+        public string MapTypeID { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        //"name" VARCHAR(255) DEFAULT NULL, 
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        public string Scale { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string TileFormat { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        //"MapDatum" VARCHAR(255) DEFAULT NULL, 
+        public string MapDatum { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        //"ShortName" VARCHAR(255) DEFAULT NULL, 
+        public string ShortName { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        //"countryID" VARCHAR(255) DEFAULT NULL, 
+        public string countryID { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        //"MapTypeZoomID" VARCHAR(255) DEFAULT NULL, MapTypeID1 DOUBLE PRECISION DEFAULT NULL, "Zoom" DOUBLE PRECISION DEFAULT NULL, "TileSide" DOUBLE PRECISION DEFAULT NULL, "CmPerPixel" DOUBLE PRECISION DEFAULT NULL, "PkgSize" DOUBLE PRECISION DEFAULT NULL, "CmTileSide" DOUBLE PRECISION DEFAULT NULL, "Cartographer", VARCHAR(32) DEFAULT NULL, 
+        public string MapTypeZoomID { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        /// <summary>
+        /// MtzData takes MapType from this field, not from MapTypeID.
+        /// </summary>
+        public string MapTypeID1 { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string Zoom { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string TileSide { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string CmPerPixel { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string PkgSize { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string CmTileSide { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string Cartographer { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MtzDataDb()
+        { }
+
+
+    }
+    #endregion
+
+    /// <summary>
+    /// Numeric zoom metadata for one map type, converted once from the string record.
+    /// </summary>
+    public struct MtzData
+    {
+        public readonly float TileSide { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public readonly string MapType { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public readonly float Zoom { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public readonly float PkgSize { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public readonly float CmPerPixel { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MtzData(MtzDataDb aMtzDataDb)
+        {
+            // Convert.ChangeType parses using the current culture, so a value like "1.5" can parse
+            // differently under a comma-decimal locale. A badly formed string throws
+            // FormatException; a null string throws InvalidCastException.
+            PkgSize = (float)Convert.ChangeType(aMtzDataDb.PkgSize, typeof(float));
+            CmPerPixel = (float)Convert.ChangeType(aMtzDataDb.CmPerPixel, typeof(float));
+            MapType = aMtzDataDb.MapTypeID1;
+            Zoom = (float)Convert.ChangeType(aMtzDataDb.Zoom, typeof(float));
+            TileSide = (float)Convert.ChangeType(aMtzDataDb.TileSide, typeof(float));
+        }
+    }
+}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ALVATIA.Grids;
 using ALVATIA.Grids.GPs;
 
 namespace ALVATIA.Grids
@@ -154,6 +153,9 @@ namespace ALVATIA.Grids
 		/// <param name="gp1"></param>
 		private void CalculateNonSquareGridFlatDistance(GP gp0, GP gp1)
 		{
+            double dx = gp1.xValue - gp0.xValue;
+            double dy = gp1.yValue - gp0.yValue;
+            GetFlatDistance = Math.Sqrt(dx * dx + dy * dy);
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace ALVATIA.Grids
         /// </summary>
         public PixelRect(MapTileRect aMapTileRect)
         {
-            bl = new PixelPoint(aMapTileRect.bl);
-            tr = new PixelPoint(aMapTileRect.tr);
+            bl = new PixelPoint((MapTilePoint)aMapTileRect.bl);
+            tr = new PixelPoint((MapTilePoint)aMapTileRect.tr);
         }
 
         

@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Linq;
 
 namespace ALVATIA.Grids
 {
@@ -69,7 +67,7 @@ namespace ALVATIA.Grids
             y = Math.Sin(Angle) * Radius;
         }
 
-        public static void Rotate(double degrees, Point P1, Point P2, out Point P3)
+        public static void Rotate(double degrees, System.Drawing.Point P1, System.Drawing.Point P2, out System.Drawing.Point P3)
         {
             // Conversion to radians
             double rangle = ((degrees * 2) * Math.PI) / 360;
@@ -83,7 +81,7 @@ namespace ALVATIA.Grids
             double x = Math.Round(P2.X + (distToTarget * Math.Cos(thetaTarget + rangle)), 0);
             double y = Math.Round(P2.Y + (distToTarget * Math.Sin(thetaTarget + rangle)), 0);
 
-            P3 = new Point() { X = Convert.ToInt32(x)
+            P3 = new System.Drawing.Point() { X = Convert.ToInt32(x)
                                 , Y = Convert.ToInt32(y) };
         }
 

@@ -21,6 +21,8 @@ namespace TelreTra.Grids
         public MapTilePoint() : base()
         { }
 
+        public Int32 ZoomID { [MethodImpl(MethodImplOptions.NoInlining)] get => _MapTypeZoomID; }
+
         // this is public for database operations
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MapTilePoint(PixelPoint aPixelPoint) : base()

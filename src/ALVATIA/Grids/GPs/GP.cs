@@ -201,6 +201,11 @@ namespace ALVATIA.Grids.GPs
             ConvertTo(ConversionTargetPoint.Datum());
         }
 
+        public GPDatum Datum()
+        {
+            return ((GPBase)iGridPointCoordinate).Datum();
+        }
+
         #region Properties
         public string GridType
         {
@@ -220,6 +225,10 @@ namespace ALVATIA.Grids.GPs
 
         public double heightValue
         {
+            get
+            {
+                return ((GPBase)iGridPointCoordinate).heightValue;
+            }
             set
             {
                 iGridPointCoordinate.heightValue = value;
@@ -228,6 +237,10 @@ namespace ALVATIA.Grids.GPs
 
         public double xValue
         {
+            get
+            {
+                return ((GPBase)iGridPointCoordinate).xValue;
+            }
             set
             {
                 iGridPointCoordinate.xValue = value;
@@ -236,6 +249,10 @@ namespace ALVATIA.Grids.GPs
 
         public double yValue
         {
+            get
+            {
+                return ((GPBase)iGridPointCoordinate).yValue;
+            }
             set
             {
                 iGridPointCoordinate.yValue = value;
@@ -248,6 +265,35 @@ namespace ALVATIA.Grids.GPs
             {
                 return iGridPointCoordinate.objTypeValue;
             }
+        }
+
+        public double latitudeDegreesValue
+        {
+            get
+            {
+                return Geodesic().yValue;
+            }
+        }
+
+        public double longitudeDegreesValue
+        {
+            get
+            {
+                return Geodesic().xValue;
+            }
+        }
+
+        public double height
+        {
+            get
+            {
+                return heightValue;
+            }
+        }
+
+        private GPBase Geodesic()
+        {
+            return (GPBase)(iGridPointCoordinate is GPGeodesic ? iGridPointCoordinate : new GPGeodesic(GPDatum.nWGS84).ConvertToGeneric(ref iGridPointCoordinate));
         }
         #endregion
 
@@ -265,6 +311,11 @@ namespace ALVATIA.Grids.GPs
             // Save the state of the object
             if (iGridPointCoordinate != null)
                 iGridPointCoordinate.CustomSaveToStream(aWriter);
+        }
+
+        public void CustomLoadFromStream(IGPElement igpElement)
+        {
+            coordinatePoint = new GP(igpElement).iGridPointCoordinate;
         }
 
         public void CustomLoadFromStream(BinaryReader aReader)

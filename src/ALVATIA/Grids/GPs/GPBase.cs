@@ -35,21 +35,30 @@ namespace ALVATIA.Grids.GPs
 
         public double heightValue
         {
+            get { return height; }
             set { height = value; }
         }
 
         public double xValue
         {
+            get { return x; }
             set { x = value; }
         }
 
         public double yValue
         {
+            get { return y; }
             set { y = value; }
         }
 
         public abstract void CustomSaveToStream(BinaryWriter aWriter);
         public abstract void CustomLoadFromStream(BinaryReader aReader);
+
+        public virtual void CustomLoadFromStream(IGPElement igpElement)
+        {
+            x = igpElement.x;
+            y = igpElement.y;
+        }
 		public abstract string       ToStringUnit();
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.CompilerServices;
 
 namespace ALVATIA.Grids.GPs
@@ -23,41 +22,61 @@ namespace ALVATIA.Grids.GPs
 			var targetCoordinate = (dynamic)destPoint;
 			// A pair of types with no matching overload here fails at run time, not at compile
 			// time.
-			ConvertToSpecific(sourceCoordinate, ref targetCoordinate);
+			ConvertToSpecific(sourceCoordinate, targetCoordinate);
 		}
 
 
 		#region NatGridUK Converter
 
 		/// <summary>
-		/// Each overload is chosen only through the dynamic call in ConvertTo. Its target is passed
-		/// by ref, so an overload may replace the destination instance.
+		/// Each overload is chosen only through the dynamic call in ConvertTo. It fills in the
+		/// destination instance it is given.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_NatGridUK sourceCoordinate, ref GPGrid_OSGB targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_NatGridUK sourceCoordinate, GPGrid_OSGB targetCoordinate)
 		{
+			targetCoordinate.xValue = sourceCoordinate.xValue;
+			targetCoordinate.yValue = sourceCoordinate.yValue;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
+			targetCoordinate.squareNameValue = GPGeodesy.BritishSquare(sourceCoordinate.xValue, sourceCoordinate.yValue);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_NatGridUK sourceCoordinate, ref GPGrid_OSGBLatLon targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_NatGridUK sourceCoordinate, GPGrid_OSGBLatLon targetCoordinate)
 		{
+			GPGeodesy.FromGrid(GPGeodesy.NationalGrid, sourceCoordinate.xValue, sourceCoordinate.yValue, out double latitude, out double longitude);
+			targetCoordinate.latitudeValue = latitude;
+			targetCoordinate.longitudeValue = longitude;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_NatGridUK sourceCoordinate, ref GPGrid_WGS84 targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_NatGridUK sourceCoordinate, GPGrid_WGS84 targetCoordinate)
 		{
+			var via = new GPGrid_OSGBLatLon();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
 		#endregion
 
 		#region OSGB Converter
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGB sourceCoordinate, ref GPGrid_NatGridUK targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGB sourceCoordinate, GPGrid_NatGridUK targetCoordinate)
 		{
+			targetCoordinate.xValue = sourceCoordinate.xValue;
+			targetCoordinate.yValue = sourceCoordinate.yValue;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGB sourceCoordinate, ref GPGrid_OSGBLatLon targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGB sourceCoordinate, GPGrid_OSGBLatLon targetCoordinate)
 		{
+			var via = new GPGrid_NatGridUK();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGB sourceCoordinate, ref GPGrid_WGS84 targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGB sourceCoordinate, GPGrid_WGS84 targetCoordinate)
 		{
+			var via = new GPGrid_NatGridUK();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
 
@@ -65,30 +84,53 @@ namespace ALVATIA.Grids.GPs
 
 		#region OSGB_LatLon Converter
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGBLatLon sourceCoordinate, ref GPGrid_NatGridUK targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGBLatLon sourceCoordinate, GPGrid_NatGridUK targetCoordinate)
 		{
+			GPGeodesy.ToGrid(GPGeodesy.NationalGrid, sourceCoordinate.latitudeValue, sourceCoordinate.longitudeValue, out double easting, out double northing);
+			targetCoordinate.xValue = easting;
+			targetCoordinate.yValue = northing;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGBLatLon sourceCoordinate, ref GPGrid_OSGB targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGBLatLon sourceCoordinate, GPGrid_OSGB targetCoordinate)
 		{
+			var via = new GPGrid_NatGridUK();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGBLatLon sourceCoordinate, ref GPGrid_WGS84 targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSGBLatLon sourceCoordinate, GPGrid_WGS84 targetCoordinate)
 		{
+			double latitude = sourceCoordinate.latitudeValue, longitude = sourceCoordinate.longitudeValue;
+			GPGeodesy.Shift(GPGeodesy.OSGB36, GPGeodesy.WGS84, ref latitude, ref longitude);
+			targetCoordinate.Latitude = latitude;
+			targetCoordinate.Longitude = longitude;
+			targetCoordinate.Height = sourceCoordinate.heightValue;
 		}
 
 		#endregion
 
 		#region Wgs84 Converter
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, ref GPGrid_NatGridUK targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, GPGrid_NatGridUK targetCoordinate)
 		{
+			var via = new GPGrid_OSGBLatLon();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, ref GPGrid_OSGB targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, GPGrid_OSGB targetCoordinate)
 		{
+			var via = new GPGrid_NatGridUK();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, ref GPGrid_OSGBLatLon targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, GPGrid_OSGBLatLon targetCoordinate)
 		{
+			double latitude = sourceCoordinate.Latitude.Value, longitude = sourceCoordinate.Longitude.Value;
+			GPGeodesy.Shift(GPGeodesy.WGS84, GPGeodesy.OSGB36, ref latitude, ref longitude);
+			targetCoordinate.latitudeValue = latitude;
+			targetCoordinate.longitudeValue = longitude;
+			targetCoordinate.heightValue = sourceCoordinate.Height;
 		}
 
 		#endregion
@@ -99,31 +141,51 @@ namespace ALVATIA.Grids.GPs
 		/// Irish grids convert among themselves and to WGS84. No overload here pairs an Irish grid
 		/// with a British one.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSINatGrid sourceCoordinate, ref GPGrid_OSI targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSINatGrid sourceCoordinate, GPGrid_OSI targetCoordinate)
 		{
+			targetCoordinate.xValue = sourceCoordinate.xValue;
+			targetCoordinate.yValue = sourceCoordinate.yValue;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
+			targetCoordinate.squareNameValue = GPGeodesy.IrishSquare(sourceCoordinate.xValue, sourceCoordinate.yValue);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSINatGrid sourceCoordinate, ref GPGrid_OSILatLon targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSINatGrid sourceCoordinate, GPGrid_OSILatLon targetCoordinate)
 		{
+			GPGeodesy.FromGrid(GPGeodesy.IrishGrid, sourceCoordinate.xValue, sourceCoordinate.yValue, out double latitude, out double longitude);
+			targetCoordinate.latitudeValue = latitude;
+			targetCoordinate.longitudeValue = longitude;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSINatGrid sourceCoordinate, ref GPGrid_WGS84 targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSINatGrid sourceCoordinate, GPGrid_WGS84 targetCoordinate)
 		{
+			var via = new GPGrid_OSILatLon();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
 		#endregion
 
 		#region OSI Converter
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSI sourceCoordinate, ref GPGrid_OSINatGrid targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSI sourceCoordinate, GPGrid_OSINatGrid targetCoordinate)
 		{
+			targetCoordinate.xValue = sourceCoordinate.xValue;
+			targetCoordinate.yValue = sourceCoordinate.yValue;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSI sourceCoordinate, ref GPGrid_OSILatLon targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSI sourceCoordinate, GPGrid_OSILatLon targetCoordinate)
 		{
+			var via = new GPGrid_OSINatGrid();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSI sourceCoordinate, ref GPGrid_WGS84 targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSI sourceCoordinate, GPGrid_WGS84 targetCoordinate)
 		{
+			var via = new GPGrid_OSINatGrid();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
 
@@ -131,16 +193,28 @@ namespace ALVATIA.Grids.GPs
 
 		#region OSILatLon Converter
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSILatLon sourceCoordinate, ref GPGrid_OSINatGrid targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSILatLon sourceCoordinate, GPGrid_OSINatGrid targetCoordinate)
 		{
+			GPGeodesy.ToGrid(GPGeodesy.IrishGrid, sourceCoordinate.latitudeValue, sourceCoordinate.longitudeValue, out double easting, out double northing);
+			targetCoordinate.xValue = easting;
+			targetCoordinate.yValue = northing;
+			targetCoordinate.heightValue = sourceCoordinate.heightValue;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSILatLon sourceCoordinate, ref GPGrid_OSI targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSILatLon sourceCoordinate, GPGrid_OSI targetCoordinate)
 		{
+			var via = new GPGrid_OSINatGrid();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSILatLon sourceCoordinate, ref GPGrid_WGS84 targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_OSILatLon sourceCoordinate, GPGrid_WGS84 targetCoordinate)
 		{
+			double latitude = sourceCoordinate.latitudeValue, longitude = sourceCoordinate.longitudeValue;
+			GPGeodesy.Shift(GPGeodesy.Ireland, GPGeodesy.WGS84, ref latitude, ref longitude);
+			targetCoordinate.Latitude = latitude;
+			targetCoordinate.Longitude = longitude;
+			targetCoordinate.Height = sourceCoordinate.heightValue;
 		}
 
 
@@ -152,16 +226,27 @@ namespace ALVATIA.Grids.GPs
 		/// These overloads share the WGS84 source type with the ones above, and differ from them
 		/// only by target type.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, ref GPGrid_OSINatGrid targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, GPGrid_OSINatGrid targetCoordinate)
 		{
+			var via = new GPGrid_OSILatLon();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, ref GPGrid_OSI targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, GPGrid_OSI targetCoordinate)
 		{
+			var via = new GPGrid_OSINatGrid();
+			ConvertToSpecific(sourceCoordinate, via);
+			ConvertToSpecific(via, targetCoordinate);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, ref GPGrid_OSILatLon targetCoordinate)
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific(GPGrid_WGS84 sourceCoordinate, GPGrid_OSILatLon targetCoordinate)
 		{
+			double latitude = sourceCoordinate.Latitude.Value, longitude = sourceCoordinate.Longitude.Value;
+			GPGeodesy.Shift(GPGeodesy.WGS84, GPGeodesy.Ireland, ref latitude, ref longitude);
+			targetCoordinate.latitudeValue = latitude;
+			targetCoordinate.longitudeValue = longitude;
+			targetCoordinate.heightValue = sourceCoordinate.Height;
 		}
 
 

@@ -41,8 +41,23 @@ namespace ALVATIA.Grids.GPs
 		/// only once.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] public static void AddType<T>() where T : IGP, new() => typeDicts.Add(typeof(T), new GPFactory<T>());
+
+		/// <summary>
+		/// A new empty point of the registered type whose GridType is the one given.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] public static IGP Create(string gridType)
+		{
+			foreach (var factory in typeDicts.Values)
+			{
+				var point = factory.Build();
+				if (point.GridType == gridType)
+					return point;
+			}
+			throw new ArgumentException("Unknown grid type " + gridType);
+		}
 	}
 	public partial class GPFactory<T> : GPFactory where T : IGP, new()
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)] public override IGP Build() => new T();
 	}
 }

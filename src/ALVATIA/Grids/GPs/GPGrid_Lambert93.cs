@@ -1,5 +1,4 @@
 using System;
-using System.Resources;
 using System.Runtime.CompilerServices;
 
 namespace ALVATIA.Grids.GPs
@@ -37,5 +36,27 @@ namespace ALVATIA.Grids.GPs
 			this.x = xValue;
 			this.y = yValue;
 		}
+
+		/// <summary>
+		/// Lambert 93 is on RGF93, which is taken as WGS84.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] public override GPDatum Datum() => GPDatum.nWGS84;
+
+		[MethodImpl(MethodImplOptions.NoInlining)] public override bool Equals(IGP gp) =>
+			gp is GPGrid_Lambert93 other && Equals(other.x, other.y, other.height);
+
+		[MethodImpl(MethodImplOptions.NoInlining)] public override bool Equals(double x, double y, double height) =>
+			this.x == x && this.y == y && this.height == height;
+
+		[MethodImpl(MethodImplOptions.NoInlining)] public override IGP ConvertToGeneric(ref IGP sourcePoint)
+		{
+			var geodesic = (GPGeodesic)new GPGeodesic(GPDatum.nWGS84).ConvertToGeneric(ref sourcePoint);
+			GPGeodesy.ToLambert93(geodesic.yValue, geodesic.xValue, out double easting, out double northing);
+			return new GPGrid_Lambert93(easting, northing) { heightValue = geodesic.heightValue };
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)] public override IGPElement Save() => new GPElement { grid = iGridType, x = x, y = y };
+
+		[MethodImpl(MethodImplOptions.NoInlining)] public override string ToStringUnit() => $"{x:0}E {y:0}N";
 	}
 }

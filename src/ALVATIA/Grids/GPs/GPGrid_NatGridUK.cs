@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace ALVATIA.Grids.GPs
 {
-	[Serializable] public partial class GPGrid_NatGridUK : IGP, IPersistObject<IGPElement>
+	[Serializable] public partial class GPGrid_NatGridUK : IGP, IPersistObject<IGPElement>, IPersistObject<string>
 	{
 		/// <summary>
 		/// Each id written to a stream must match objTypeValue, or loading the point throws.
@@ -57,14 +57,17 @@ namespace ALVATIA.Grids.GPs
 		}
 		public double xValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => x;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => x = value;
 		}
 		public double yValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => y;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => y = value;
 		}
 		public double heightValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => height;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => height = value;
 		}
 		public int objTypeValue { [MethodImpl(MethodImplOptions.NoInlining)] get; } = GPObjTypeList.enGPGrid_NatGridUK;
@@ -97,6 +100,20 @@ namespace ALVATIA.Grids.GPs
 				this.height = aReader.ReadDouble();
 			if (this.objTypeValue != objTypeValue)
 				throw new Exception("Mis-read of GPGrid_NatGridUK object type");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)] void IPersistObject<IGPElement>.CustomLoadFromStream(IGPElement igpElement)
+		{
+			this.x = igpElement.x;
+			this.y = igpElement.y;
+		}
+
+		/// <summary>
+		/// Reads a grid reference such as "TG 51409 13177".
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] void IPersistObject<string>.CustomLoadFromStream(string aCords)
+		{
+			GPGeodesy.ParseGridReference(aCords, 2, out x, out y);
 		}
 	}
 }

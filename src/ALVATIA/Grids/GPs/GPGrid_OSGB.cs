@@ -62,26 +62,31 @@ namespace ALVATIA.Grids.GPs
 
 		public string squareNameValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => squareName;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => squareName = value;
 		}
 
 		public string stringCoordinateValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => stringCoordinate;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => stringCoordinate = value;
 		}
 
 		public double xValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => x;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => x = value;
 		}
 
 		public double yValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => y;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => y = value;
 		}
 
 		public double heightValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => height;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => height = value;
 		}
 
@@ -134,6 +139,12 @@ namespace ALVATIA.Grids.GPs
 			// The type id is checked only after every field has been read, so a wrong record has
 			// already changed the fields when the exception is thrown.
 			if (this.objTypeValue != objTypeValue) throw new Exception("Mis-read of GPGrid_OSGB object type");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)] void IPersistObject<IGPElement>.CustomLoadFromStream(IGPElement igpElement)
+		{
+			this.x = igpElement.x;
+			this.y = igpElement.y;
 		}
 	}
 }

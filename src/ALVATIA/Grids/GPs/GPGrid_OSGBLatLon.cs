@@ -65,16 +65,19 @@ namespace ALVATIA.Grids.GPs
 
 		public double latitudeValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => latitude;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => latitude = value;
 		}
 
 		public double longitudeValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => longitude;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => longitude = value;
 		}
 
 		public double heightValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => height;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => height = value;
 		}
 
@@ -121,6 +124,12 @@ namespace ALVATIA.Grids.GPs
 			// already changed the fields when the exception is thrown.
 			if (this.objTypeValue != objTypeValue)
 				throw new Exception("Mis-read of GPGrid_OSGBLatLon object type");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)] void IPersistObject<IGPElement>.CustomLoadFromStream(IGPElement igpElement)
+		{
+			this.latitude = igpElement.latitude;
+			this.longitude = igpElement.longitude;
 		}
 	}
 }

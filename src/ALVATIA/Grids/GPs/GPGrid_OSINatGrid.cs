@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace ALVATIA.Grids.GPs
 {
-	[Serializable] public partial class GPGrid_OSINatGrid : IGP, IPersistObject<IGPElement>
+	[Serializable] public partial class GPGrid_OSINatGrid : IGP, IPersistObject<IGPElement>, IPersistObject<string>
 	{
 		private readonly int objType = GPObjTypeList.enGPGrid_OSINatGrid;
 		private readonly string gridName = "NatGridOSI";
@@ -54,16 +54,19 @@ namespace ALVATIA.Grids.GPs
 
 		public double xValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => x;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => x = value;
 		}
 
 		public double yValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => y;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => y = value;
 		}
 
 		public double heightValue
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)] get => height;
 			[MethodImpl(MethodImplOptions.NoInlining)] set => height = value;
 		}
 
@@ -96,6 +99,20 @@ namespace ALVATIA.Grids.GPs
 			// already changed x and y when the exception is thrown.
 			if (this.objTypeValue != objTypeValue)
 				throw new Exception("Mis-read of GPGrid_OSINatGrid object type");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)] void IPersistObject<IGPElement>.CustomLoadFromStream(IGPElement igpElement)
+		{
+			this.x = igpElement.x;
+			this.y = igpElement.y;
+		}
+
+		/// <summary>
+		/// Reads a grid reference such as "O 15904 34671".
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] void IPersistObject<string>.CustomLoadFromStream(string aCords)
+		{
+			GPGeodesy.ParseGridReference(aCords, 1, out x, out y);
 		}
 	}
 }

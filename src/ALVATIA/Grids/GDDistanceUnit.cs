@@ -1,0 +1,12 @@
+namespace ALVATIA.Grids
+{
+    public enum GDDistanceUnit
+    {
+        Feet,
+        Metres,
+        NauticalMiles,
+        NauticalMilesDecimal,
+        Miles,
+        Kilometres
+    }
+}

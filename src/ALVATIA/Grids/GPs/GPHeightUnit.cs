@@ -1,0 +1,8 @@
+namespace ALVATIA.Grids.GPs
+{
+    public enum GPHeightUnit
+    {
+        Foot,
+        Metre
+    }
+}

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using ALVATIA;
 using ALVATIA.Location;
 using ALVATIA.Models;
 using ALVATIA.Util;
 using OMN2Core.GPX;
 using TelreTra.OGrids;
 using TelreTra.Utils;
-using Xamarin.Essentials;
-using Xamarin.Forms;
 using TreeViewItemBase = OMN2Core.GPX.TreeViewItemBase;
 
 namespace ALVATIA.Map
@@ -71,7 +68,6 @@ namespace ALVATIA.Map
             get { return _name; }
             set
             {
-                base.name = value;
                 _name = value;
                 IsDirty = true;
             }
@@ -99,7 +95,8 @@ namespace ALVATIA.Map
             get => new DirtyCollection<TreeViewItemBase>
             {
                 WaypointsNode,
-                rteField
+                rteField,
+                trkField
             };
         }
 
@@ -108,6 +105,7 @@ namespace ALVATIA.Map
 
         public metadata metadata
         {
+            get { return metadataField; }
             set
             {
                 metadataField = value;
@@ -125,7 +123,7 @@ namespace ALVATIA.Map
                 wptField = value;
                 foreach (var point in wptField)
                 {
-                    point.Dirty = false;
+                    point.IsDirty = false;
                     point.PropertyChanged += IsDirty_PropertyChanged;
                 }
                 wptField.PropertyChanged += IsDirty_PropertyChanged;
@@ -143,7 +141,7 @@ namespace ALVATIA.Map
                 rteField = value;
                 foreach (var route in rteField)
                 {
-                    route.Dirty = false;
+                    route.IsDirty = false;
                     route.PropertyChanged += IsDirty_PropertyChanged;
                 }
                 rteField.PropertyChanged += IsDirty_PropertyChanged;
@@ -161,7 +159,7 @@ namespace ALVATIA.Map
                 trkField = value;
                 foreach (var track in trkField)
                 {
-                    track.Dirty = false;
+                    track.IsDirty = false;
                     track.PropertyChanged += IsDirty_PropertyChanged;
                 }
                 trkField.PropertyChanged += IsDirty_PropertyChanged;
@@ -173,6 +171,7 @@ namespace ALVATIA.Map
 
         public extensions extensions
         {
+            get { return extensionsField; }
             set
             {
                 extensionsField = value;
@@ -185,6 +184,7 @@ namespace ALVATIA.Map
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string version
         {
+            get { return versionField; }
             set
             {
                 versionField = value;
@@ -195,6 +195,7 @@ namespace ALVATIA.Map
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string creator
         {
+            get { return creatorField; }
             set
             {
                 creatorField = value;
@@ -234,7 +235,7 @@ namespace ALVATIA.Map
                     }
                     foreach (var route in Routes)
                     {
-                        foreach (var point in route.rtept)
+                        foreach (var point in route.RoutePoints)
                         {
                             _wpStyles.Add(point.WpStyle.ToString());
                         }
@@ -268,7 +269,7 @@ namespace ALVATIA.Map
                     }
                     foreach (var route in Routes)
                     {
-                        foreach (var point in route.rtept)
+                        foreach (var point in route.RoutePoints)
                         {
                             _wpStyles.Add(point.WpStyle.ToString());
                         }
@@ -358,7 +359,7 @@ namespace ALVATIA.Map
                 var wptsCnt = 0;
                 foreach (var route in Waypoints)
                 {
-                    wptsCnt += route.wpt != null ? 1 : 0;
+                    wptsCnt += route != null ? 1 : 0;
                 }
 
                 return wptsCnt.ToString();
@@ -373,7 +374,7 @@ namespace ALVATIA.Map
                 var routeCnt = 0;
                 foreach (var route in Routes)
                 {
-                    routeCnt += route.rtept != null ? 1 : 0;
+                    routeCnt += route.RoutePoints != null ? 1 : 0;
                 }
 
                 return routeCnt.ToString();
@@ -433,7 +434,7 @@ namespace ALVATIA.Map
                 var trkPtsCnt = 0;
                 foreach (var track in Tracks)
                 {
-                    trkPtsCnt += Convert.ToInt32(track.TrackPointCount);
+                    trkPtsCnt += Convert.ToInt32(track.TrackPointsCount);
                 }
 
                 return trkPtsCnt.ToString();
@@ -506,7 +507,7 @@ namespace ALVATIA.Map
             }
             foreach (var route in Routes)
             {
-                foreach (var rtePoint in route.rtept)
+                foreach (var rtePoint in route.RoutePoints)
                 {
                     rtePoint.extensions.TimeAdjusted = false;
                     rtePoint.AdjustedTime = rtePoint.time;
@@ -517,7 +518,7 @@ namespace ALVATIA.Map
             {
                 foreach (var trackSeg in track.trkseg)
                 {
-                    foreach (var trkPoint in trackSeg.trkpt)
+                    foreach (var trkPoint in trackSeg.TrackPoints)
                     {
                         trkPoint.extensions.TimeAdjusted = false;
                         trkPoint.AdjustedTime = trkPoint.time;
@@ -536,7 +537,7 @@ namespace ALVATIA.Map
             {
                 if (waypoint.extensions == null)
                 {
-                    waypoint.extensions = new Extensions();
+                    waypoint.extensions = new extensions();
                 }
                 waypoint.extensions.WptStyle = new extensionsWptStyle
                 {
@@ -546,11 +547,11 @@ namespace ALVATIA.Map
             }
             foreach (var route in Routes)
             {
-                foreach (var rtePoint in route.rtept)
+                foreach (var rtePoint in route.RoutePoints)
                 {
                     if (rtePoint.extensions == null)
                     {
-                        rtePoint.extensions = new Extensions();
+                        rtePoint.extensions = new extensions();
                     }
                     rtePoint.extensions.WptStyle = new extensionsWptStyle
                     {
@@ -563,11 +564,11 @@ namespace ALVATIA.Map
             {
                 foreach (var trackSeg in track.trkseg)
                 {
-                    foreach (var trkPoint in trackSeg.trkpt)
+                    foreach (var trkPoint in trackSeg.TrackPoints)
                     {
                         if (trkPoint.extensions == null)
                         {
-                            trkPoint.extensions = new Extensions();
+                            trkPoint.extensions = new extensions();
                         }
                         trkPoint.extensions.WptStyle = new extensionsWptStyle
                         {
@@ -636,14 +637,14 @@ namespace ALVATIA.Map
                 }
 
                 long newLastRecord =
-                    Tracks[0].trkseg[Tracks[0].trkseg.Count - 1].trkpt[
-                    Tracks[0].trkseg[Tracks[0].trkseg.Count - 1].trkpt.Count - 1].lastRow;
+                    Tracks[0].trkseg[Tracks[0].trkseg.Count - 1].TrackPoints[
+                    Tracks[0].trkseg[Tracks[0].trkseg.Count - 1].TrackPoints.Count - 1].lastRow;
 
                 trackRecordNumber = trackRecordNumber + Tracks[0].trkseg.Count;
 
                 if (trackFirstInRecord == 0)
                 {
-                    trackFirstInRecord = Tracks[0].trkseg[0].trkpt[0].lastRow - 1;
+                    trackFirstInRecord = Tracks[0].trkseg[0].TrackPoints[0].lastRow - 1;
                     trackLastInRecord = newLastRecord;
                 }
                 else

@@ -7,12 +7,9 @@ using System.Xml.Serialization;
 using TelreTra.Utils;
 using TelreTra.OGrids;
 using OMN2Core.GPX;
-using OMN3Core;
+using TelreTra;
 using Xamarin.Forms;
-using OMN3;
-using OMN3Core.Extensions;
 using TelreTra.Interfaces;
-using Microsoft.WindowsAzure.MobileServices;
 
 namespace ALVATIA.Map
 {
@@ -57,8 +54,8 @@ namespace ALVATIA.Map
         private static readonly SemaphoreSlim access = new SemaphoreSlim(1, 1);
 
 
-        private static DirtyCollection<GPX> _gpxs;
-        private static DirtyCollection<Waypoint> _waypoints;
+        private static DirtyCollection<GPX> _gpxs = new DirtyCollection<GPX>();
+        private static DirtyCollection<Waypoint> _waypoints = new DirtyCollection<Waypoint>();
         public static DirtyCollection<GPX>GPXS { get { return _gpxs; } set { _gpxs = value; } }
         public static DirtyCollection<Waypoint> Waypoints { get { return _waypoints; } set { _waypoints = value; } }
         public static bool GPXOMN1StripExtensions { get; }
@@ -120,8 +117,8 @@ namespace ALVATIA.Map
                 {
                     // ToList snapshots the matches before the flags are cleared, so the filter is
                     // not re-evaluated against items that have just changed.
-                    GPXManager.GPXS.Where(x => x.IsMouseOver == true).ToList<GPX>().ForEach(x => x.IsMouseOver = false);
-                    GPXManager.Waypoints.Where(x => x.IsMouseOver == true).ToList<Waypoint>().ForEach(x => x.IsMouseOver = false);
+                    GPXManager.GPXS.Where(x => x.MouseOver == true).ToList<GPX>().ForEach(x => x.MouseOver = false);
+                    GPXManager.Waypoints.Where(x => x.MouseOver == true).ToList<Waypoint>().ForEach(x => x.MouseOver = false);
                 });
 
         }
@@ -205,7 +202,7 @@ namespace ALVATIA.Map
                 foreach (Track track  in ogpx.Tracks.Where(x => x.Id == aId))
                 {
                     if(track != null)
-                        track.trksegs.Where(x => x.Id == aId).ToList<trkseg>().ForEach(delegate (trkseg trkseg) { trkseg.TrackPoints.Where(x => x.ForeUnknown == null && x.MapSymbol == OMN2.Enums.MapSymbols.Unknown).ToList<Waypoint>().ForEach(y => { y.MapSymbolString = aIconName; });  });
+                        track.trkseg.Where(x => x.Id == aId).ToList<trkseg>().ForEach(delegate (trkseg trkseg) { trkseg.TrackPoints.Where(x => x.ForeUnknown == null && x.MapSymbol == OMN2.Enums.MapSymbols.Unknown).ToList<Waypoint>().ForEach(y => { y.MapSymbolString = aIconName; });  });
 
                     ogpx.IsDirty = true;
                 }
@@ -309,7 +306,7 @@ namespace ALVATIA.Map
                 {
                     // Each segment inherits the track's selection flag before its points are
                     // recoloured. This step changes selection state, not just colour.
-                    track.trksegs.ToList<trkseg>().ForEach( delegate (trkseg trkseg) { trkseg.IsSelected = track.IsSelected; trkseg.TrackPoints.Where(x => x.ForeUnknown == null).ToList<Waypoint>().ForEach(trackPoint => { trackPoint.BandColor = MapColoursHelper.FromString(aStyle); }); 
+                    track.trkseg.ToList<trkseg>().ForEach( delegate (trkseg trkseg) { trkseg.IsSelected = track.IsSelected; trkseg.TrackPoints.Where(x => x.ForeUnknown == null).ToList<Waypoint>().ForEach(trackPoint => { trackPoint.BandColor = MapColoursHelper.FromString(aStyle); }); 
                                                                                      } 
                                                    ); 
                 }
@@ -323,7 +320,7 @@ namespace ALVATIA.Map
             // located by the segment id.
             foreach (GPX ogpx in GPXManager.GPXS.Where(x => x.IsSelected == true))
             {
-                ogpx.Tracks.Where(x => x.trksegs.Any(y => y.Id == lastSelectedTrvItem)).ToList<Track>().ForEach(track => { track.trksegs.Where(y => y.Id == lastSelectedTrvItem).ToList<trkseg>().ForEach(trkSeg => { trkSeg.TrackPoints.Where(point => point.ForeUnknown == null).ToList<Waypoint>().ForEach(point => point.BandColor = MapColoursHelper.FromString(aStyle)); }); });
+                ogpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == lastSelectedTrvItem)).ToList<Track>().ForEach(track => { track.trkseg.Where(y => y.Id == lastSelectedTrvItem).ToList<trkseg>().ForEach(trkSeg => { trkSeg.TrackPoints.Where(point => point.ForeUnknown == null).ToList<Waypoint>().ForEach(point => point.BandColor = MapColoursHelper.FromString(aStyle)); }); });
 
             }
 
@@ -389,7 +386,7 @@ namespace ALVATIA.Map
 
                     foreach (Track track in ogpx.Tracks)
                     {
-                        foreach (trkseg trkseg in track.trksegs)
+                        foreach (trkseg trkseg in track.trkseg)
                             foreach (Waypoint waypoint in trkseg.TrackPoints)
                                 waypoint.BandColor = MapColoursHelper.FromString(aStyle);
                         
@@ -460,7 +457,7 @@ namespace ALVATIA.Map
             // Only the first selected GPX is examined in this pass.
             if(aGpx != null)
             { 
-                TelreTra.Interfaces.IDatabaseService databaseService = AppContainer.Resolve<TelreTra.Interfaces.IDatabaseService>();
+                TelreTra.Interfaces.IDatabaseService databaseService = DependencyService.Resolve<TelreTra.Interfaces.IDatabaseService>();
                 if(databaseService != null)
                 { 
                     // The open id is looked up from the GPX's original file name, so a GPX with no
@@ -545,9 +542,9 @@ namespace ALVATIA.Map
                 aGpx.Tracks.Where(x => x.IsSelected == true).ToList<Track>().ForEach(z => z.IsSelected = (z.Id == aId));
                 // Runs after the track pass, so only tracks still selected, meaning those with id
                 // aId, have their segments filtered.
-                aGpx.Tracks.Where(x => x.IsSelected == true).ToList<Track>().ForEach(z => z.trksegs.Where(trk => trk.IsSelected == true).ToList<trkseg>().ForEach(trk => trk.IsSelected = (trk.Id == aId)));
+                aGpx.Tracks.Where(x => x.IsSelected == true).ToList<Track>().ForEach(z => z.trkseg.Where(trk => trk.IsSelected == true).ToList<trkseg>().ForEach(trk => trk.IsSelected = (trk.Id == aId)));
                 // Privates wont let me access as above
-                aGpx.Tracks.Where(x => x.IsSelected == true).ToList<Track>().ForEach(z => z.trksegs.Where(trk => trk.IsSelected == true).ToList<trkseg>().ForEach(trk => UnSelectWaypointsNotInMyCollection(trk.TrackPoints, aId)));
+                aGpx.Tracks.Where(x => x.IsSelected == true).ToList<Track>().ForEach(z => z.trkseg.Where(trk => trk.IsSelected == true).ToList<trkseg>().ForEach(trk => UnSelectWaypointsNotInMyCollection(trk.TrackPoints, aId)));
             }
 
             if (aGpx.Routes != null)
@@ -600,8 +597,8 @@ namespace ALVATIA.Map
                { 
                    // Segments are deselected first, so the next line's filter on IsSelected
                    // matches nothing and clears no points.
-                   track.trksegs.Where(y => y.IsSelected == true && y.Id != aId).ToList<trkseg>().ForEach(z => z.IsSelected = false);
-                   track.trksegs.Where(y => y.IsSelected == true && y.Id != aId).ToList<trkseg>().ForEach(z => z.TrackPoints.Where(y => y.IsSelected && y.ParentId != aId).ToList<Waypoint>().ForEach(w => w.IsSelected = false));
+                   track.trkseg.Where(y => y.IsSelected == true && y.Id != aId).ToList<trkseg>().ForEach(z => z.IsSelected = false);
+                   track.trkseg.Where(y => y.IsSelected == true && y.Id != aId).ToList<trkseg>().ForEach(z => z.TrackPoints.Where(y => y.IsSelected && y.ParentId != aId).ToList<Waypoint>().ForEach(w => w.IsSelected = false));
                }
 
                foreach(Route route in gpx1.Routes.Where(x => x.IsSelected == true))
@@ -815,11 +812,11 @@ namespace ALVATIA.Map
             GPX aSrcGpx = GPXS.Where(x => x.Tracks.Any(y =>  y.Id == srcId)).FirstOrDefault();
             if(aSrcGpx is null)
             {
-                aSrcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trksegs.Any(z => z.Id == srcId))).FirstOrDefault();
+                aSrcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
                 // This path assumes a segment with srcId exists. Otherwise aSrcGpx is null and the
                 // next lines throw.
-                Track aTrack = aSrcGpx.Tracks.Where(x => x.trksegs.Any(y => y.Id == srcId)).FirstOrDefault();
-                trkseg aSrcTrkseg = aTrack.trksegs.Where(y => y.Id == srcId).FirstOrDefault();
+                Track aTrack = aSrcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == srcId)).FirstOrDefault();
+                trkseg aSrcTrkseg = aTrack.trkseg.Where(y => y.Id == srcId).FirstOrDefault();
 
                 // Set its parentID to the dest parents id
                 aSrcTrkseg.ParentId = destId;
@@ -837,18 +834,18 @@ namespace ALVATIA.Map
 
                 // Now we have the 'definite' trackseg back we can work on freeing up the src track and assigning to the
                 // dest track (its as simple as removing it from the track trksegs)
-                int index = aTrack.trksegs.IndexOf(aSrcTrkseg);
-                aTrack.trksegs.RemoveAt(index);
+                int index = aTrack.trkseg.IndexOf(aSrcTrkseg);
+                aTrack.trkseg.RemoveAt(index);
 
 
                 // Requires a track in the destination GPX whose id equals the resolved destId.
                 Track aNewDestTrack = aDestGpx.Tracks.Where(x => x.Id == destId).FirstOrDefault();
-                aNewDestTrack.trksegs.Add(aSrcTrkseg);
+                aNewDestTrack.trkseg.Add(aSrcTrkseg);
 
                 // Now lets lookat the src track and see if it hs an emptyish trkseg object left
                 aTrack = aSrcGpx.Tracks.Where(x => x.Id == srcId).FirstOrDefault();
                 // A track left with no segments is soft-deleted rather than removed.
-                if(aTrack.trksegs.Count == 0)
+                if(aTrack.trkseg.Count == 0)
                    aTrack.IsDeleted = true;
                    
 
@@ -867,7 +864,7 @@ namespace ALVATIA.Map
                 {
                    track.Id = destId;
 
-                   foreach (var trkseg in track.trksegs)
+                   foreach (var trkseg in track.trkseg)
                    { 
                      foreach (Waypoint wp in trkseg.TrackPoints)
                      { 
@@ -914,7 +911,7 @@ namespace ALVATIA.Map
         {
 
 
-            GPX srcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trksegs.Any(z => z.Id == aId))).FirstOrDefault();
+            GPX srcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == aId))).FirstOrDefault();
 
             if (srcGpx != null)
             {
@@ -924,10 +921,10 @@ namespace ALVATIA.Map
 
                 // Removing it from the root listview doesnt add it to the stack as only the IsDeleted of the object is viewed to
                 // gray it out
-                var track = srcGpx.Tracks.Where(x => x.trksegs.Any(y => y.Id == aId)).FirstOrDefault();
+                var track = srcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == aId)).FirstOrDefault();
                 if (track != null)
                 {
-                    var trackseg = track.trksegs.Where(y => y.Id == aId).FirstOrDefault();
+                    var trackseg = track.trkseg.Where(y => y.Id == aId).FirstOrDefault();
                     if (trackseg != null)
                         trackseg.IsDeleted = true;
 
@@ -968,7 +965,7 @@ namespace ALVATIA.Map
 
 
             GPX aSrcGpx1 = GPXS.Where(x => x.Tracks.Any(y => y.Id == srcId)).FirstOrDefault();
-            GPX aSrcGpx2 = GPXS.Where(x => x.Tracks.Any(y => y.trksegs.Any(z => z.Id == srcId))).FirstOrDefault();
+            GPX aSrcGpx2 = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
  
 
             GPX aSrcGpx;
@@ -988,9 +985,9 @@ namespace ALVATIA.Map
             // Reached when srcId names a segment rather than a track.
             if (aSrcGpx is null)
             {
-                aSrcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trksegs.Any(z => z.Id == srcId))).FirstOrDefault();
-                Track aSrcTrack = aSrcGpx.Tracks.Where(x => x.trksegs.Any(y => y.Id == srcId)).FirstOrDefault();
-                trkseg aSrcTrkseg = aSrcTrack.trksegs.Where(y => y.Id == srcId).FirstOrDefault();
+                aSrcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
+                Track aSrcTrack = aSrcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == srcId)).FirstOrDefault();
+                trkseg aSrcTrkseg = aSrcTrack.trkseg.Where(y => y.Id == srcId).FirstOrDefault();
 
                 // Set its parentID to the dest parents id
                 aSrcTrkseg.ParentId = destId;
@@ -1011,27 +1008,27 @@ namespace ALVATIA.Map
                 }
 
                 // So we need all the waypoints with the parentId to be the dest id
-                aDestGpx = GPXS.Where(x => x.Tracks.Any(y => y.trksegs.Any(z => z.Id == destId))).FirstOrDefault();
+                aDestGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == destId))).FirstOrDefault();
 
 
                 // Now we have the 'definite' trackseg back we can work on freeing up the src track and assigning to the
                  // dest track (its as simple as removing it from the track trksegs)
-                 int index = aSrcTrack.trksegs.IndexOf(aSrcTrkseg);
+                 int index = aSrcTrack.trkseg.IndexOf(aSrcTrkseg);
 
                  Track aNewDestTrack = aDestGpx.Tracks.Where(x => x.Id == destId).FirstOrDefault();
 
                 // aAbove appends the segment at the end; otherwise it is placed first.
                 if (aAbove)
-                    aNewDestTrack.trksegs.Add(aSrcTrkseg);
+                    aNewDestTrack.trkseg.Add(aSrcTrkseg);
                 else
-                   aNewDestTrack.trksegs.Insert(0, aSrcTrkseg);
+                   aNewDestTrack.trkseg.Insert(0, aSrcTrkseg);
                  
 
                  // Now lets lookat the src trackseg and see if it hs an emptyish trkseg object left
-                 aSrcTrack = aSrcGpx.Tracks.Where(x => x.trksegs.Any(y => y.Id == srcId) && x.Id == aNewDestTrack.Id).FirstOrDefault();
-                 aSrcTrack.trksegs.RemoveAt(index);
+                 aSrcTrack = aSrcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == srcId) && x.Id == aNewDestTrack.Id).FirstOrDefault();
+                 aSrcTrack.trkseg.RemoveAt(index);
 
-                 if (aSrcTrack.trksegs.Count == 0)
+                 if (aSrcTrack.trkseg.Count == 0)
                         aSrcTrack.IsDeleted = true;
 
 
@@ -1050,7 +1047,7 @@ namespace ALVATIA.Map
                 {
                     track.Id = destId;
 
-                    foreach (var trkseg in track.trksegs)
+                    foreach (var trkseg in track.trkseg)
                     {
                         foreach (Waypoint wp in trkseg.TrackPoints)
                         {
@@ -1106,7 +1103,7 @@ namespace ALVATIA.Map
         {
              // The static close runs before the resolved service marks the UI as closed.
              DatabaseService.CloseDatabase(aId);
-             TelreTra.Interfaces.IDatabaseService databaseService = AppContainer.Resolve<TelreTra.Interfaces.IDatabaseService>();
+             TelreTra.Interfaces.IDatabaseService databaseService = DependencyService.Resolve<TelreTra.Interfaces.IDatabaseService>();
              databaseService.SetClosedUITrue(aId);
         }
 
@@ -1176,9 +1173,9 @@ namespace ALVATIA.Map
                 oGpx1.FileSave();
                 // Each level of the chain is null-checked, but the first lookup is assumed to
                 // succeed, since oGpx1 was selected earlier.
-                if(GPXS.FirstOrDefault(x=>x.IsSelected).Tracks.FirstOrDefault(x => x.IsSelected)?.trksegs.FirstOrDefault(x => x.IsSelected)?.TrackPoints.Any() == true)
+                if(GPXS.FirstOrDefault(x=>x.IsSelected).Tracks.FirstOrDefault(x => x.IsSelected)?.trkseg.FirstOrDefault(x => x.IsSelected)?.TrackPoints.Any() == true)
                 { 
-                   var trackPoints = GPXS.FirstOrDefault(x => x.IsSelected).Tracks.FirstOrDefault(x => x.IsSelected).trksegs.FirstOrDefault(x => x.IsSelected).TrackPoints ;
+                   var trackPoints = GPXS.FirstOrDefault(x => x.IsSelected).Tracks.FirstOrDefault(x => x.IsSelected).trkseg.FirstOrDefault(x => x.IsSelected).TrackPoints ;
                    foreach(Waypoint trackPoint in trackPoints)
                    {   
                         // Only forelat and aftlon are checked before the four values are passed to

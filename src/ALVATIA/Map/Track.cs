@@ -1,16 +1,13 @@
-using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using ALVATIA.Grids.GPs;
+using TelreTra.OGrids;
 
 using OMN2Core.GPX;
 using TelreTra.Utils;
-using TelreTra.OGrids;
-using OMN2.ID3;
 using ALVATIA.Models;
-using OMN2.ModelsDac;
-using OMN2.ModelsResources;
 
 namespace ALVATIA.Map
 {
@@ -57,7 +54,7 @@ namespace ALVATIA.Map
         #endregion
         #region OVERRIDES
         [XmlIgnore]
-        public override DirtyCollection<TreeViewItemBase> Children { set { } }
+        public override DirtyCollection<TreeViewItemBase> Children { get { return new DirtyCollection<TreeViewItemBase>(trkseg ?? new DirtyCollection<trkseg>()); } set { } }
 
         [XmlIgnore]
         public new bool ShowOnMap { get { return _showOnMap; } set { _showOnMap = value; } }
@@ -84,7 +81,7 @@ namespace ALVATIA.Map
 
                 var groupedByWpStyle = from ts in trkseg
                                        from tp in ts.TrackPoints
-                                       group tp.wpStyle ?? "" by tp.wpStyle ?? "" into g
+                                       group tp.WpStyleName ?? "" by tp.WpStyleName ?? "" into g
                                        let count = g.Count()
                                        orderby count descending
                                        select new { count, g.Key };
@@ -114,7 +111,7 @@ namespace ALVATIA.Map
 
                 var groupedByLineStyle = from ts in trkseg
                                          from tp in ts.TrackPoints
-                                         group tp.lineStyle ?? "" by tp.lineStyle ?? "" into g
+                                         group tp.LineStyleName ?? "" by tp.LineStyleName ?? "" into g
                                          let count = g.Count()
                                          orderby count descending
                                          select new { count, g.Key };
@@ -130,7 +127,7 @@ namespace ALVATIA.Map
         /// <summary>
         /// Penso che serva a dare il nome all'item del treeview e basta, non al nome del file salvato (che viene generato all'inizio del parse!!)
         /// </summary>
-        public override string name { set { _name = value; } }
+        public override string name { get { return _name; } set { _name = value; } }
 
         #endregion
         #region PROPERTIES, FIRST THE ORIGINAL XSD GPX, _THEN  THE _NEW ONES_ ADDED
@@ -194,7 +191,7 @@ namespace ALVATIA.Map
         {
             get
             {
-                return MapOverlaysLib.ResourcesWpStylesData.Select(x => x.Name).Prepend("").ToList();
+                return MelvatraStyleManager.WpStylesObs.Select(x => x.Name).Prepend("").ToList();
             }
         }
 
@@ -203,7 +200,7 @@ namespace ALVATIA.Map
         {
             get
             {
-                return MapOverlaysLib.ResourcesLineStylesData.Select(x => x.Name).Prepend("").ToList();
+                return MelvatraStyleManager.LineStylesObs.Select(x => x.Name).Prepend("").ToList();
             }
         }
 
@@ -237,13 +234,13 @@ namespace ALVATIA.Map
         {
             if (aStyleName != wpStyle?.Name)
             {
-                WpStyle tWpStyle = MapOverlaysLib.ResourcesWpStylesData.FirstOrDefault(x => x.Name == aStyleName);
+                WpStyle tWpStyle = MelvatraStyleManager.WpStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
                 trkseg.ToList().ForEach(ts => ts.TrackPoints.ToList().ForEach(tp =>
                 {
-                    if (tp.wpStyle?.StartsWith("Track::") != true)
+                    if (tp.WpStyleName?.StartsWith("Track::") != true)
                     {
-                        tp.wpStyle = tWpStyle != null ? tWpStyle.Name : null;
+                        tp.WpStyleName = tWpStyle != null ? tWpStyle.Name : null;
                     }
                 }));
             }
@@ -264,18 +261,99 @@ namespace ALVATIA.Map
             //
             if (aStyleName != lineStyle?.Name)
             {
-                LineStyle tLineStyle = MapOverlaysLib.ResourcesLineStylesData.FirstOrDefault(x => x.Name == aStyleName);
+                LineStyle tLineStyle = MelvatraStyleManager.LineStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
                 trkseg.ToList().ForEach(ts => ts.TrackPoints.ToList().ForEach(tp =>
                 {
                     // Se il nuovo stile è di livello SUPERIORE, lo assegno se il pt non ha uno stile proprio oppure ne ha uno di livello più basso
                     //
-                    if (tp.lineStyle != $"{LineStyleTypes.Bottom}" && tp.lineStyle != (tLineStyle != null ? $"{tLineStyle.LineStyleType}" : null))
+                    if (tp.LineStyleName != $"{LineStyleTypes.Bottom}" && tp.LineStyleName != (tLineStyle != null ? $"{tLineStyle.LineStyleType}" : null))
                     {
-                        tp.lineStyle = tLineStyle != null ? tLineStyle.LineStyleType.ToString() : null;
+                        tp.LineStyleName = tLineStyle != null ? tLineStyle.LineStyleType.ToString() : null;
                     }
                 }));
             }
+        }
+
+        /// <summary>
+        /// True while a tracklog is being recorded into the track's last segment.
+        /// </summary>
+        [XmlIgnore]
+        public bool Tracking { get; set; }
+
+        [XmlIgnore]
+        public string TrackSegCount => $"{trkseg?.Count ?? 0}";
+
+        /// <summary>
+        /// Starts recording: a first segment that begins at the position given.
+        /// </summary>
+        public void CreateFirstTrackSeg(GPGrid_WGS84 aStart)
+        {
+            trkseg = new DirtyCollection<trkseg>();
+            TrackSegsAdded(aStart, 1);
+        }
+
+        /// <summary>
+        /// Carries on recording in a new segment, the aCount-th of the recording, from the position given.
+        /// </summary>
+        public void TrackSegsAdded(GPGrid_WGS84 aStart, int aCount)
+        {
+            if (trkseg == null)
+                trkseg = new DirtyCollection<trkseg>();
+            var segment = new trkseg { name = $"{name}-{aCount}", Parent = this, ParentId = Id, Id = new ID(GPXManagerUniqueID.NextId) };
+            segment.AddWaypoint(new Waypoint(segment.TrackPoints, aStart) { time = System.DateTime.Now });
+            trkseg.Add(segment);
+            Tracking = true;
+            IsDirty = true;
+        }
+
+        /// <summary>
+        /// Ends the segment being recorded.
+        /// </summary>
+        public void StopTrackSeg()
+        {
+            var segment = trkseg?.LastOrDefault();
+            if (segment != null)
+                segment.IsDirty = true;
+            IsDirty = true;
+        }
+
+        /// <summary>
+        /// Turns the track round: the segments, and the points in each, in reverse order.
+        /// </summary>
+        public void Reverse()
+        {
+            if (trkseg == null)
+                return;
+            var segments = trkseg.Reverse().ToList();
+            trkseg.Clear();
+            foreach (var segment in segments)
+            {
+                var points = segment.TrackPoints?.Reverse().ToList() ?? new List<Waypoint>();
+                segment.TrackPoints?.Clear();
+                foreach (var point in points)
+                    segment.TrackPoints.Add(point);
+                trkseg.Add(segment);
+            }
+            IsReversed = true;
+            IsDirty = true;
+        }
+
+        /// <summary>
+        /// After Reverse, the point ahead of each point is the one that was behind it.
+        /// </summary>
+        public void SwapLatLons()
+        {
+            foreach (var point in trkseg?.SelectMany(x => x.TrackPoints ?? new DirtyCollection<Waypoint>()) ?? Enumerable.Empty<Waypoint>())
+                point.Swap(point.forelat, point.forelon, point.aftLat, point.aftlon);
+        }
+
+        public override async System.Threading.Tasks.Task CalculateStats()
+        {
+            var segments = trkseg?.Where(x => !x.IsDeleted).ToList() ?? new List<trkseg>();
+            foreach (var segment in segments)
+                await segment.CalculateStats();
+            SetStatsFromParts(segments);
         }
 
         #endregion
@@ -333,6 +411,7 @@ namespace ALVATIA.Map
         [XmlIgnore]
         public override DirtyCollection<TreeViewItemBase> Children
         {
+            get { return _children; }
             set { }
         }
 
@@ -340,8 +419,10 @@ namespace ALVATIA.Map
         [XmlIgnore]
         public override OMN2Core.GPX.TreeNodeType NodeType { get { return OMN2Core.GPX.TreeNodeType.Pointset; } }
 
+        [XmlIgnore]
         public override string name
         {
+            get => nameField ?? _name;
             set => nameField = value;
         }
 
@@ -361,7 +442,7 @@ namespace ALVATIA.Map
                 }
 
                 var groupedByWpStyle = from tp in TrackPoints
-                                       group tp.wpStyle ?? "" by tp.wpStyle ?? "" into g
+                                       group tp.WpStyleName ?? "" by tp.WpStyleName ?? "" into g
                                        let count = g.Count()
                                        orderby count descending
                                        select new { count, g.Key };
@@ -384,7 +465,7 @@ namespace ALVATIA.Map
                 }
 
                 var groupedByLineStyle = from tp in TrackPoints
-                                         group tp.lineStyle ?? "" by tp.lineStyle ?? "" into g
+                                         group tp.LineStyleName ?? "" by tp.LineStyleName ?? "" into g
                                          let count = g.Count()
                                          orderby count descending
                                          select new { count, g.Key };
@@ -433,7 +514,7 @@ namespace ALVATIA.Map
         {
             get
             {
-                return MapOverlaysLib.ResourcesWpStylesData.Select(x => x.Name).Prepend("").ToList();
+                return MelvatraStyleManager.WpStylesObs.Select(x => x.Name).Prepend("").ToList();
             }
         }
 
@@ -442,7 +523,7 @@ namespace ALVATIA.Map
         {
             get
             {
-                return MapOverlaysLib.ResourcesLineStylesData.Select(x => x.Name).Prepend("").ToList();
+                return MelvatraStyleManager.LineStylesObs.Select(x => x.Name).Prepend("").ToList();
             }
         }
 
@@ -468,15 +549,15 @@ namespace ALVATIA.Map
 
         public void SetWpStyle(string aStyleName)
         {
-            WpStyle tWpStyle = MapOverlaysLib.ResourcesWpStylesData.FirstOrDefault(x => x.Name == aStyleName);
+            WpStyle tWpStyle = MelvatraStyleManager.WpStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
             // A TRACK SEGMENT HAS NO EXTENSION, ALL Ts have wpStyle as null at the lowest level
             TrackPoints.ToList().ForEach(tp =>
             {
                 // Se _NON_ ha una wpStyle alta
-                if (tp.wpStyle?.StartsWith("Track::", StringComparison.OrdinalIgnoreCase) != true)
+                if (tp.WpStyleName?.StartsWith("Track::", StringComparison.OrdinalIgnoreCase) != true)
                 {
-                    tp.wpStyle = tWpStyle != null ? tWpStyle.Name : null;
+                    tp.WpStyleName = tWpStyle != null ? tWpStyle.Name : null;
                 }
             });
         }
@@ -498,19 +579,51 @@ namespace ALVATIA.Map
             //
             if (aStyleName != lineStyle?.Name)
             {
-                LineStyle tLineStyle = MapOverlaysLib.ResourcesLineStylesData.FirstOrDefault(x => x.Name == aStyleName);
+                LineStyle tLineStyle = MelvatraStyleManager.LineStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
                 // A TRACK SEGMENT HAS NO EXTENSION, ALL Ts have LineStyle as null at the lowest (=Bottom) level
                 TrackPoints.ToList().ForEach(tp =>
                 {
                     // Se il nuovo stile è di livello SUPERIORE, lo assegno se il pt non ha uno stile proprio oppure ne ha uno di minore
                     //
-                    if (tp.lineStyle != $"{LineStyleTypes.Bottom}" && tp.lineStyle != (tLineStyle != null ? $"{tLineStyle.LineStyleType}" : null))
+                    if (tp.LineStyleName != $"{LineStyleTypes.Bottom}" && tp.LineStyleName != (tLineStyle != null ? $"{tLineStyle.LineStyleType}" : null))
                     {
-                        tp.lineStyle = tLineStyle != null ? tLineStyle.LineStyleType.ToString() : null;
+                        tp.LineStyleName = tLineStyle != null ? tLineStyle.LineStyleType.ToString() : null;
                     }
                 });
             }
+        }
+
+        /// <summary>
+        /// While its track records, the segment's last segment takes the current position as a new point.
+        /// </summary>
+        public void SetLocation(OGridService.GInfo aGInfo)
+        {
+            if (!(Parent is Track track) || !track.Tracking || track.trkseg?.LastOrDefault() != this)
+                return;
+            var point = new Waypoint(TrackPoints, ALVATIA.Location.Helpers.GetLocation()) { time = DateTime.Now };
+            point.SetLocation(aGInfo);
+            AddWaypoint(point);
+        }
+
+        /// <summary>
+        /// Gives each new point its map point and its row number in the recording.
+        /// </summary>
+        public void WritePoints(OGridService.GInfo aGInfo)
+        {
+            foreach (var point in TrackPoints?.Where(x => x.lastRow == 0) ?? Enumerable.Empty<Waypoint>())
+            {
+                point.CreateWpPoint(aGInfo);
+                point.lastRow = System.Threading.Interlocked.Increment(ref _rowCount);
+            }
+        }
+
+        private static long _rowCount;
+
+        public override System.Threading.Tasks.Task CalculateStats()
+        {
+            SetStatsFromPoints(TrackPoints);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void TrkptField_CollectionChanged(
@@ -547,12 +660,12 @@ namespace ALVATIA.Map
 
             if (wpStyle != null)
             {
-                waypoint.wpStyle = wpStyle.Name;
+                waypoint.WpStyleName = wpStyle.Name;
             }
 
             if (lineStyle != null)
             {
-                waypoint.lineStyle = lineStyle.LineStyleType ==  LineStyleTypes.Top ? lineStyle.Name : $"Track::{lineStyle.LineStyleType}";
+                waypoint.LineStyleName = lineStyle.LineStyleType ==  LineStyleTypes.Top ? lineStyle.Name : $"Track::{lineStyle.LineStyleType}";
             }
             TrackPoints.Add(waypoint);
         }

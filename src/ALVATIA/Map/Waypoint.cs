@@ -4,13 +4,11 @@ namespace ALVATIA.Map {
     using System.Linq;
     using System.Xml;
     using System.Xml.Serialization;
-    using ALVATIA.Grids.Grids;
     using ALVATIA.Grids.GPs;
-    using OMN2.GPX;
     using OMN2.GPX.GPX11.Waypoints;
     using ALVATIA.Models;
     using OMN3.Map;
-    using OMN3Core.ExtensionMethods;
+    using TelreTra.ExtensionMethods;
     using TelreTra.Map;
     using TelreTra.Utils;
     using TelreTra.OGrids;
@@ -88,6 +86,10 @@ namespace ALVATIA.Map {
 
         private Dictionary<int, OPoint> points;
 
+        private string nameField;
+
+        private System.DateTime timeField;
+
         private string satField;
 
         private string srcField;
@@ -111,17 +113,18 @@ namespace ALVATIA.Map {
         [XmlIgnore] public Waypoint WaypointBefore { [MethodImpl(MethodImplOptions.NoInlining)] get; }
         [XmlIgnore] public List<string> WpStyles { [MethodImpl(MethodImplOptions.NoInlining)] get; }
         [XmlIgnore] public List<string> LineStyles { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public string LineStyleName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public string LineStyleNameDE { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        [XmlIgnore] public string LineStyleName { [MethodImpl(MethodImplOptions.NoInlining)] get; set; }
+        [XmlIgnore] public string LineStyleNameDE { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
-        public string WpStyleName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public string WpStyleNameDE { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        [XmlIgnore] public string WpStyleName { [MethodImpl(MethodImplOptions.NoInlining)] get; set; }
+        [XmlIgnore] public string WpStyleNameDE { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         /// <remarks/>
         private ALVATIA.Models.LineStyle lineStyle;
         private TelreTra.Utils.DirtyCollection<link> linkField;
         [XmlIgnore]
         public TelreTra.Utils.DirtyCollection<Waypoint> Parent {
+            get => this._parent;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 this._parent = value;
@@ -140,6 +143,7 @@ namespace ALVATIA.Map {
 
         [XmlIgnore]
         public bool IsSelected {
+            get => this._isSelected;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 this._isSelected = value;
@@ -158,6 +162,7 @@ namespace ALVATIA.Map {
 
         [XmlIgnore]
         public bool IsDirty {
+            get => this._isDirty;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 this._isDirty = value;
@@ -167,6 +172,7 @@ namespace ALVATIA.Map {
 
         [XmlIgnore]
         public bool MouseOver {
+            get => this._mouseOver;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 this._mouseOver = value;
@@ -211,6 +217,7 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool eleSpecified {
+            get => this.eleFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => this.eleFieldSpecified = value;
         }
@@ -230,8 +237,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool timeSpecified {
+            get => this.timeFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.timeFieldSpecified = true;
+            set => this.timeFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -249,8 +257,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool magvarSpecified {
+            get => this.magvarFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.magvarFieldSpecified = true;
+            set => this.magvarFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -268,8 +277,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool geoidheightSpecified {
+            get => this.geoidheightFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.geoidheightFieldSpecified = true;
+            set => this.geoidheightFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -356,8 +366,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool fixSpecified {
+            get => this.fixFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.fixFieldSpecified = true;
+            set => this.fixFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -384,8 +395,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool hdopSpecified {
+            get => this.hdopFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.hdopFieldSpecified = true;
+            set => this.hdopFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -403,8 +415,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool vdopSpecified {
+            get => this.vdopFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.vdopFieldSpecified = true;
+            set => this.vdopFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -422,8 +435,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool pdopSpecified {
+            get => this.pdopFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.pdopFieldSpecified = true;
+            set => this.pdopFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -441,8 +455,9 @@ namespace ALVATIA.Map {
         /// <remarks/>
         [XmlIgnore]
         public bool ageofdgpsdataSpecified {
+            get => this.ageofdgpsdataFieldSpecified;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => this.ageofdgpsdataFieldSpecified = true;
+            set => this.ageofdgpsdataFieldSpecified = value;
         }
 
         /// <remarks/>
@@ -509,7 +524,7 @@ namespace ALVATIA.Map {
 
                                     if (xml.ChildNodes[2].Name == "Line") {
                                         styl = this.lineStyle =
-                                                   Models.LineStyle.LineStyled.lineStyles[
+                                                   Models.MelvatraStyleManager.LineStyles[
                                                        xml.ChildNodes[2].InnerText];
                                     }
                                 }
@@ -517,14 +532,14 @@ namespace ALVATIA.Map {
                             if (styl == null) {
                                 styl =
                                     this.lineStyle =
-                                        Models.LineStyle.LineStyled.lineStyles["Orange"];
+                                        Models.MelvatraStyleManager.LineStyles["Orange"];
                             }
 
                             return this.lineStyle;
                         }
 
                         if (styl == null) {
-                            styl = this.lineStyle = Models.LineStyle.LineStyled.lineStyles["Orange"];
+                            styl = this.lineStyle = Models.MelvatraStyleManager.LineStyles["Orange"];
                         }
 
                         return styl;
@@ -566,8 +581,8 @@ namespace ALVATIA.Map {
         public Waypoint(DirtyCollection<Waypoint> aParent, wgs84Pt wgs84Pt, MapRect mapRect) {
             this.Parent = aParent;
             this.Wgs84Pt = wgs84Pt;
-            this.lat = wgs84Pt.DLat;
-            this.lon = wgs84Pt.DLon;
+            this.lat = wgs84Pt.lat;
+            this.lon = wgs84Pt.lon;
             this.ele = (decimal)wgs84Pt.DHeight;
             this.eleSpecified = true;
             this.mapRect = mapRect;
@@ -604,7 +619,7 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Waypoint(DirtyCollection<Waypoint> aParent, GPGrid_WGS84 wGS84) {
             this.Parent = aParent;
-            this.wgs84 = wGS84;
+            this.SetLocation(wGS84);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -632,7 +647,7 @@ namespace ALVATIA.Map {
             n.wpstyle = int.Parse(aStyleName);
             m.AdjTime = 0;
 
-            this.WpStyle = Models.WpStyle.WpStyled.WpStyles[int.Parse(aStyleName)];
+            this.WpStyle = Models.MelvatraStyleManager.WpStylesObs[int.Parse(aStyleName)];
             try {
                 if (this.extensions != null && this.extensions.Any != null) {
                     foreach (var v in this.extensions.Any) {
@@ -664,14 +679,14 @@ namespace ALVATIA.Map {
         /// <param name="aStyleName">Name of the a style.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetWpStyle(string aStyleName) {
-            this.WpStyle = Models.WpStyle.WpStyled.WpStyles[int.Parse(aStyleName)];
+            this.WpStyle = Models.MelvatraStyleManager.WpStylesObs[int.Parse(aStyleName)];
         }
 
         /// <summary>Sets the line style extension.</summary>
         /// <param name="aStyleName">Name of the a style.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetLineStyleExtension(string aStyleName) {
-            var styl = this.LineStyle = Models.LineStyle.LineStyled.lineStyles[aStyleName];
+            var styl = this.LineStyle = Models.MelvatraStyleManager.LineStyles[aStyleName];
             if (this.extensions != null && this.extensions.Any != null && this.extensions.Any.Length > 0) {
                 var key = this.extensions.Any;
                 var s =
@@ -700,7 +715,7 @@ namespace ALVATIA.Map {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetLineStyle(string aStyleName) {
-            this.lineStyle = Models.LineStyle.LineStyled.lineStyles[aStyleName];
+            this.lineStyle = Models.MelvatraStyleManager.LineStyles[aStyleName];
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -712,8 +727,160 @@ namespace ALVATIA.Map {
             this.lon = WGS84Value.Longitude.Value;
         }
 
+        /// <summary>
+        /// The id of the GPX, route or track segment the point is in.
+        /// </summary>
+        [XmlIgnore]
+        public ID ParentId { get; set; }
+
+        /// <summary>
+        /// The track segment of a track point.
+        /// </summary>
+        [XmlIgnore]
+        public trkseg trkseg { get; set; }
+
+        /// <summary>
+        /// Selected on the map rather than in the lists.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsMelvatraSelected { get; set; }
+
+        /// <summary>
+        /// The colour of the band drawn round the point: the highlight while it is selected.
+        /// </summary>
+        [XmlIgnore]
+        public ALVATIA.Models.LineStyle BandColor { get; set; }
+
+        [XmlIgnore]
+        public OMN2.Enums.MapSymbols MapSymbol =>
+            Enum.TryParse(this.sym, out OMN2.Enums.MapSymbols symbol) ? symbol : OMN2.Enums.MapSymbols.Unknown;
+
+        /// <summary>
+        /// The symbol the file gave, when it is none of the app's symbols.
+        /// </summary>
+        [XmlIgnore]
+        public string ForeUnknown =>
+            string.IsNullOrEmpty(this.sym) || Enum.TryParse(this.sym, out OMN2.Enums.MapSymbols _) ? null : this.sym;
+
+        [XmlIgnore]
+        public string MapSymbolString {
+            get => this.sym;
+            set {
+                this.sym = value;
+                this.IsDirty = true;
+            }
+        }
+
+        /// <summary>
+        /// The positions of the points ahead of and behind this one.
+        /// </summary>
+        [XmlIgnore] public double? forelat { get; set; }
+        [XmlIgnore] public double? forelon { get; set; }
+        [XmlIgnore] public double? aftLat { get; set; }
+        [XmlIgnore] public double? aftlon { get; set; }
+
+        [XmlIgnore]
+        public System.DateTime AdjustedTime { get; set; }
+
+        /// <summary>
+        /// The row of the recording the point was written to; 0 until it is written.
+        /// </summary>
+        [XmlIgnore]
+        public long lastRow { get; set; }
+
+        /// <summary>
+        /// The style name of a route point.
+        /// </summary>
+        [XmlIgnore]
+        public string Style {
+            get => this.extensions?.iSymbol?.wpStyle ?? this.WpStyleName;
+            set {
+                this.WpStyleName = value;
+                if (this.extensions?.iSymbol != null)
+                    this.extensions.iSymbol.wpStyle = value;
+            }
+        }
+
+        [XmlIgnore]
+        public WaypointProjection Projection => new WaypointProjection { PrevProj = new wgs84Pt(this.lon * 1000000, this.lat * 1000000) };
+
+        public class WaypointProjection
+        {
+            public wgs84Pt PrevProj { get; set; }
+        }
+
+        /// <summary>
+        /// Gives the point the fore and aft positions given, the other way round.
+        /// </summary>
+        public void Swap(double? aForeLat, double? aForeLon, double? aAftLat, double? aAftLon) {
+            this.forelat = aAftLat;
+            this.forelon = aAftLon;
+            this.aftLat = aForeLat;
+            this.aftlon = aForeLon;
+        }
+
+        public void SetBandColor() {
+            this.BandColor = this.IsSelected || this.IsMelvatraSelected
+                ? TelreTra.MapColoursHelper.FromString(ALVATIA.TestSettings.WpHighlight)
+                : null;
+        }
+
+        /// <summary>
+        /// The loaded GPX the point belongs to.
+        /// </summary>
+        public GPX GetGPX() {
+            return GPXManager.GPXS.FirstOrDefault(x => x.Waypoints?.Contains(this) == true || x.RoutePoints.Contains(this) || x.TrackPoints.Contains(this));
+        }
+
+        /// <summary>
+        /// Sets the grid reference shown for the point: in the British or Irish grid in those
+        /// countries, else its latitude and longitude.
+        /// </summary>
+        public void SetLocation(OGridService.GInfo aGInfo) {
+            IGP wgs84 = new GPGrid_WGS84 { Latitude = this.lat, Longitude = this.lon };
+            switch (aGInfo.Country?.ToUpperInvariant()) {
+                case "UK":
+                case "GB": {
+                    IGP osgb = new GPGrid_OSGB();
+                    GPConvert.ConvertTo(ref osgb, wgs84);
+                    var grid = (GPGrid_OSGB)osgb;
+                    this.GridPosition = $"{grid.squareNameValue} {grid.xValue % 100000:00000} {grid.yValue % 100000:00000}";
+                    break;
+                }
+                case "IE":
+                case "IRL": {
+                    IGP osi = new GPGrid_OSI();
+                    GPConvert.ConvertTo(ref osi, wgs84);
+                    var grid = (GPGrid_OSI)osi;
+                    this.GridPosition = $"{grid.squareNameValue} {grid.xValue % 100000:00000} {grid.yValue % 100000:00000}";
+                    break;
+                }
+                default:
+                    this.GridPosition = $"{this.lat:0.00000} {this.lon:0.00000}";
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the point's position on the map at the deepest level of detail.
+        /// </summary>
+        public void CreateWpPoint(OGridService.GInfo aGInfo) {
+            var pixel = omn3Functions.Shared.Map.GoogleMaps.LatLonToPixel(this.lat, this.lon, aGInfo.MaxLevelOfDetail);
+            this.points = this.points ?? new Dictionary<int, OPoint>();
+            this.points[aGInfo.MaxLevelOfDetail] = new OPoint((float)pixel.X, (float)pixel.Y, 0, aGInfo.MaxLevelOfDetail);
+        }
+
+        /// <summary>
+        /// The statistics of the leg from the point before this one in its list.
+        /// </summary>
+        public override System.Threading.Tasks.Task CalculateStats() {
+            int index = this._parent?.IndexOf(this) ?? -1;
+            this.SetStatsFromPoints(index > 0 ? new List<Waypoint> { this._parent[index - 1], this } : new List<Waypoint> { this });
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             var changed = this.PropertyChanged;
             changed?.Invoke(this, new PropertyChangedEventArgs(propertyName));

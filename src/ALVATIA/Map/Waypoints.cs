@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using TelreTra.Utils;
@@ -25,6 +26,7 @@ namespace ALVATIA.Map
         [XmlIgnore]
         public override DirtyCollection<TreeViewItemBase> Children
         {
+            get => _children;
             set
             {
                 // Unhook the previous collection first so it stops triggering saves after being
@@ -52,10 +54,20 @@ namespace ALVATIA.Map
 
         [XmlIgnore]
         public override string name {
+            get => "Waypoints";
             // Assigned names are dropped, keeping the node's fixed name.
             set {
                 // Intentionally ignored
             }
+        }
+
+        /// <summary>
+        /// The statistics of the waypoints of this node's GPX, in file order.
+        /// </summary>
+        public override Task CalculateStats()
+        {
+            SetStatsFromPoints(GPXManager.GPXS.FirstOrDefault(x => x.Id == GPX_ID)?.Waypoints);
+            return Task.CompletedTask;
         }
 
         /// <summary>

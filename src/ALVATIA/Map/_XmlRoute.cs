@@ -181,6 +181,12 @@ namespace ALVATIA.Map
 			PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
 		}
 
+		public override System.Threading.Tasks.Task CalculateStats()
+		{
+			SetStatsFromPoints(RoutePoints);
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
 		/// <summary>
 		/// Adds a waypoint to the routepoints
 		/// </summary>
@@ -463,12 +469,12 @@ namespace ALVATIA.Map
 								if (lineStyle == null) lineStyle = ALVATIA.Map.Shared.LineLibrary.GetLineStyle("DefaultRoutingPoint");
 
 							}
-							else lineStyle = ALVATIA.Map.Shared.LineLibrary.GetLineStyle(ALVATIA.Map.Shared.LineLibrary.WpPointStyleMatrix(point2Style.StyleName));
+							else lineStyle = ALVATIA.Map.Shared.LineLibrary.GetLineStyle(ALVATIA.Map.Shared.LineLibrary.WpPointStyleMatrix(point2Style.Name));
 
 							if (lineStyle != null)
 							{
 								// update the waypoint's iLine and iColor, ect
-								waypoint.extensions.iLine.lineStyle = lineStyle.ElementName;
+								waypoint.extensions.iLine.lineStyle = lineStyle.Name;
 								waypoint.extensions.iLine.WpProximityDetail = lineStyle.WpProximityDetail;
 							}
 						}
@@ -553,7 +559,7 @@ namespace ALVATIA.Map
 				foreach (Waypoint waypoint in this.rteptField)
 				{
 					if (waypoint.extensions != null && waypoint.extensions.iLine != null
-						&& rtePlacementLineStyles.FirstOrDefault(r => r.ElementName == aStyleName) != null)
+						&& rtePlacementLineStyles.FirstOrDefault(r => r.Name == aStyleName) != null)
 					{
 						if (waypoint.extensions.iLine.WpProximityDetail < 5000)
 						{
@@ -584,7 +590,7 @@ namespace ALVATIA.Map
 					{
 						if (waypoint.extensions != null && waypoint.extensions.iSymbol != null && waypoint.extensions.iSymbol.wpStyle != null)
 						{
-							ALVATIA.Models.WpStyle tWpStyle = routeWpStyles.SingleOrDefault(s => s.StyleName == waypoint.extensions.iSymbol.wpStyle);
+							ALVATIA.Models.WpStyle tWpStyle = routeWpStyles.SingleOrDefault(s => s.Name == waypoint.extensions.iSymbol.wpStyle);
 							if (tWpStyle == null)
 							{
 								routeWpStyles.Add(ALVATIA.Map.Shared.WpStyleLibrary.GetWpStyle(waypoint.extensions.iSymbol.wpStyle));
@@ -598,7 +604,7 @@ namespace ALVATIA.Map
 					}
 				}
 				if (routeWpStyles.Count == 0) return returnValue;
-				return routeWpStyles.OrderBy(x => x.Count).Last().StyleName;
+				return routeWpStyles.OrderBy(x => x.Count).Last().Name;
 			}
 		}
 

@@ -18,7 +18,7 @@ namespace ALVATIA.Map
             {
                 this.anyField = value;
                 NotifyPropertyChanged();
-                Changed?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Replace, value));
+                Changed?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Replace, value, value));
             }
             get { return this.anyField; }
         }

@@ -1,6 +1,3 @@
-using Newtonsoft.Json;
-using TelreTra.Interfaces;
-
 namespace ALVATIA.Models
 {
     /// <summary>
@@ -34,51 +31,95 @@ namespace ALVATIA.Models
 
         public LineStyle(string aName)
         {
+            _name = aName;
         }
 
         public string Name
         {
-            set { }
+            get { return _name; }
+            set { _name = value; }
         }
 
         public bool MarkersTick
         {
-            set { }
+            get { return _markersTick; }
+            set { _markersTick = value; }
         }
 
         public bool MarkersArrow
         {
-            set { }
+            get { return _markersArrow; }
+            set { _markersArrow = value; }
         }
 
         public byte LineAlpha
         {
-            set { }
+            get { return _lineAlpha; }
+            set { _lineAlpha = value; }
         }
 
         public byte LineRed
         {
-            set { }
+            get { return _lineRed; }
+            set { _lineRed = value; }
         }
 
         public byte LineGreen
         {
-            set { }
+            get { return _lineGreen; }
+            set { _lineGreen = value; }
         }
 
         public byte LineBlue
         {
-            set { }
+            get { return _lineBlue; }
+            set { _lineBlue = value; }
         }
 
         public int LineWidth
         {
-            set { }
+            get { return _lineWidth; }
+            set { _lineWidth = value; }
         }
 
         public bool Dirty
         {
-            set { }
+            get { return _dirty; }
+            set { _dirty = value; }
+        }
+
+        /// <summary>
+        /// Whether the style draws over (Top) or under (Bottom) the other lines.
+        /// </summary>
+        public LineStyleTypes LineStyleType { get; set; }
+
+        /// <summary>
+        /// Distance in metres within which a point counts as reached on a line of this style.
+        /// </summary>
+        public int WpProximityDetail { get; set; }
+
+        /// <summary>
+        /// An unnamed style of the given colour, e.g. 0xFF0000FF for opaque blue.
+        /// </summary>
+        public static LineStyle FromARGB(int aArgb)
+        {
+            return new LineStyle($"{aArgb:X8}")
+            {
+                LineAlpha = (byte)(aArgb >> 24),
+                LineRed = (byte)(aArgb >> 16),
+                LineGreen = (byte)(aArgb >> 8),
+                LineBlue = (byte)aArgb
+            };
+        }
+
+        public int ToInt()
+        {
+            return _lineAlpha << 24 | _lineRed << 16 | _lineGreen << 8 | _lineBlue;
+        }
+
+        public override string ToString()
+        {
+            return _name ?? "";
         }
     }
 }

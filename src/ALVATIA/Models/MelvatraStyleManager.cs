@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TelreTra.Interfaces;
 
 namespace ALVATIA.Models
 {
@@ -13,14 +12,32 @@ namespace ALVATIA.Models
         public static Dictionary<string, WpStyle> WpStyles;
         public static System.Collections.ObjectModel.ObservableCollection<WpStyle> WpStylesObs;
 
-        static MelvatraStyleManager() { }
+        /// <summary>
+        /// The line style of points and lines that have none of their own.
+        /// </summary>
+        public const string DefaultLineStyleName = "Orange";
+
+        public const string DefaultWpStyleName = "Default";
+
+        static MelvatraStyleManager()
+        {
+            LineStyles = new Dictionary<string, LineStyle>();
+            LineStylesObs = new System.Collections.ObjectModel.ObservableCollection<LineStyle>();
+            WpStyles = new Dictionary<string, WpStyle>();
+            WpStylesObs = new System.Collections.ObjectModel.ObservableCollection<WpStyle>();
+            MakeDefaultsComply();
+        }
 
         /// <summary>
         /// Empties the shared style tables.
         /// </summary>
         public static void Clear()
         {
-
+            LineStyles.Clear();
+            LineStylesObs.Clear();
+            WpStyles.Clear();
+            WpStylesObs.Clear();
+            MakeDefaultsComply();
         }
 
 
@@ -29,6 +46,18 @@ namespace ALVATIA.Models
         /// </summary>
         private static void MakeDefaultsComply()
         {
+            if (!LineStyles.ContainsKey(DefaultLineStyleName))
+            {
+                var orange = new LineStyle(DefaultLineStyleName) { LineAlpha = 255, LineRed = 255, LineGreen = 165, LineWidth = 3 };
+                LineStyles[orange.Name] = orange;
+                LineStylesObs.Add(orange);
+            }
+            if (!WpStyles.ContainsKey(DefaultWpStyleName))
+            {
+                var wpStyle = new WpStyle(DefaultWpStyleName) { ShowIcon = true, ShowName = true, Font = "Helvetica", FontSize = 12, Size = 1, TextAlpha = 255 };
+                WpStyles[wpStyle.Name] = wpStyle;
+                WpStylesObs.Add(wpStyle);
+            }
         }
     }
 }

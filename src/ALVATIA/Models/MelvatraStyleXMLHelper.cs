@@ -1,6 +1,3 @@
-using TelreTra.DataObject;
-using TelreTra.Interfaces;
-
 namespace ALVATIA.Models
 {
     /// <summary>
@@ -13,6 +10,9 @@ namespace ALVATIA.Models
         /// </summary>
         public static void SetStyleExtensionWp(ref ALVATIA.Map.extensions extensions, string aWpStyle)
         {
+            if (extensions == null)
+                extensions = new ALVATIA.Map.extensions();
+            extensions.WptStyle = new ALVATIA.Map.extensionsWptStyle { Value = aWpStyle };
         }
 
         /// <summary>
@@ -20,6 +20,9 @@ namespace ALVATIA.Models
         /// </summary>
         public static void SetStyleExtensionLine(ref ALVATIA.Map.extensions extensions, string aLineStyle)
         {
+            if (extensions == null)
+                extensions = new ALVATIA.Map.extensions();
+            extensions.LineStyle = aLineStyle;
         }
     }
 }

@@ -1,6 +1,3 @@
-using Newtonsoft.Json;
-using TelreTra.Interfaces;
-
 namespace ALVATIA.Models
 {
     /// <summary>
@@ -51,96 +48,135 @@ namespace ALVATIA.Models
 
         public WpStyle(string aName)
         {
+            _name = aName;
         }
 
         public string Name
         {
-            set { }
+            get { return _name; }
+            set { _name = value; }
         }
 
         public bool Dirty
         {
-            set { }
+            get { return _dirty; }
+            set { _dirty = value; }
         }
 
         public bool ShowIcon
         {
-            set { }
+            get { return _showIcon; }
+            set { _showIcon = value; }
         }
 
         public bool ShowName
         {
-            set { }
+            get { return _showName; }
+            set { _showName = value; }
         }
 
         public bool ShowDescription
         {
-            set { }
+            get { return _showDescription; }
+            set { _showDescription = value; }
         }
 
         public bool ShowComment
         {
-            set { }
+            get { return _showComment; }
+            set { _showComment = value; }
         }
 
         public string Font
         {
-            set { }
+            get { return _font; }
+            set { _font = value; }
         }
 
         public int FontSize
         {
-            set { }
+            get { return _fontSize; }
+            set { _fontSize = value; }
         }
 
         public double Size
         {
-            set { }
+            get { return _size; }
+            set { _size = value; }
         }
 
         public byte TextAlpha
         {
-            set { }
+            get { return _textAlpha; }
+            set { _textAlpha = value; }
         }
 
         public byte TextRed
         {
-            set { }
+            get { return _textRed; }
+            set { _textRed = value; }
         }
 
         public byte TextGreen
         {
-            set { }
+            get { return _textGreen; }
+            set { _textGreen = value; }
         }
 
         public byte TextBlue
         {
-            set { }
+            get { return _textBlue; }
+            set { _textBlue = value; }
         }
 
         public bool BackgroundUse
         {
-            set { }
+            get { return _backgroundUse; }
+            set { _backgroundUse = value; }
         }
 
         public byte BackgroundAlpha
         {
-            set { }
+            get { return _backgroundAlpha; }
+            set { _backgroundAlpha = value; }
         }
 
         public byte BackgroundRed
         {
-            set { }
+            get { return _backgroundRed; }
+            set { _backgroundRed = value; }
         }
 
         public byte BackgroundGreen
         {
-            set { }
+            get { return _backgroundGreen; }
+            set { _backgroundGreen = value; }
         }
 
         public byte BackgroundBlue
         {
-            set { }
+            get { return _backgroundBlue; }
+            set { _backgroundBlue = value; }
+        }
+
+        /// <summary>
+        /// A route point of this style takes the routing line style of its route.
+        /// </summary>
+        public bool AutomaticLineStyle { get; set; }
+
+        /// <summary>
+        /// Route points of this style keep it when the route's style is changed.
+        /// </summary>
+        public bool Immovable { get; set; }
+
+        /// <summary>
+        /// How many points use the style, while the most common one is counted.
+        /// </summary>
+        public int Count { get; set; }
+
+        public override string ToString()
+        {
+            return _name ?? "";
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using OMN3Core;
-using TelreTra.Map;
+using TelreTra;
+using OMN3.Map;
 using ALVATIA.Map;
 using OMN2Core.Utils;
 using TelreTra.OGrids;
@@ -35,22 +35,22 @@ namespace OMN2Core.GPX
                 {
                     {
                         // Search Routes
-                        foreach (Route r in g1.rte)
-                            if (await AboveArc(mapRect, aPoint, aDist, r.rtept))
+                        foreach (Route r in g1.Routes)
+                            if (await AboveArc(mapRect, aPoint, aDist, r.RoutePoints))
                             {
                                 return true;
                             }
                         // Search Tracks
-                        foreach (Track t in g1.trk)
+                        foreach (Track t in g1.Tracks)
                             foreach (trkseg tr in t.trkseg)
                             {
-                                if (await AboveArc(mapRect, aPoint, aDist, tr.trkpt))
+                                if (await AboveArc(mapRect, aPoint, aDist, tr.TrackPoints))
                                 {
                                     return true;
                                 }
                             }
                         // Search Waypoints
-                        if (await AboveArc(mapRect, aPoint, aDist, g1.wpt))
+                        if (await AboveArc(mapRect, aPoint, aDist, g1.Waypoints))
                         {
                             return true;
                         }
@@ -83,9 +83,9 @@ namespace OMN2Core.GPX
                 {
                     {
                         // Search Routes
-                        foreach (Route r in g1.rte)
+                        foreach (Route r in g1.Routes)
                         {
-                            foreach (Waypoint w in r.rtept)
+                            foreach (Waypoint w in r.RoutePoints)
                             {
                                 if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, w.lat, w.lon, aDist))
                                 {
@@ -98,19 +98,19 @@ namespace OMN2Core.GPX
                         }
                         {
                             // Search Tracks
-                            foreach (Track t in g1.trk)
+                            foreach (Track t in g1.Tracks)
                                 foreach (trkseg te in t.trkseg)
-                                    foreach (Waypoint tr in te.trkpt)
+                                    foreach (Waypoint tr in te.TrackPoints)
                                         if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, tr.lat, tr.lon, aDist))
                                         {
                                             R.aTrackHighlight = new trkpt(tr.lat, tr.lon, tr.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"));
                                             return true;
                                         }
                         }
-                        if (g1.wpt.Count > 0)
+                        if (g1.Waypoints.Count > 0)
                         {
                             // Search Waypoint
-                            foreach (Waypoint w in g1.wpt)
+                            foreach (Waypoint w in g1.Waypoints)
                                 if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, w.lat, w.lon, aDist))
                                 {
                                     R.aWaypointHighlight = new WayPt(w.lat, w.lon);
@@ -128,18 +128,18 @@ namespace OMN2Core.GPX
                 {
                     {
                         // Search Routes
-                        foreach (Route r in g1.rte)
+                        foreach (Route r in g1.Routes)
                         {
-                            foreach (Waypoint w in r.rtept)
+                            foreach (Waypoint w in r.RoutePoints)
                             {
                                 if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, w.lat, w.lon, aDist))
                                     R.aRouteHighlight = new trkpt(w.lat, w.lon, w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"));
                             }
                         }
                         // Search Tracks
-                        foreach (Track t in g1.trk)
+                        foreach (Track t in g1.Tracks)
                             foreach (trkseg te in t.trkseg)
-                                foreach (Waypoint tr in te.trkpt)
+                                foreach (Waypoint tr in te.TrackPoints)
                                     if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, ((trkpt)tr).lat, ((trkpt)tr).lon, aDist))
                                     {
                                         R.aTrackHighlight = new trkpt(((trkpt)tr).lat, ((trkpt)tr).lon,
@@ -149,10 +149,10 @@ namespace OMN2Core.GPX
                                         break;
                                     }
 
-                        if (g1.wpt.Count > 0)
+                        if (g1.Waypoints.Count > 0)
                         {
                             // Search Waypoint
-                            foreach (Waypoint w in g1.wpt)
+                            foreach (Waypoint w in g1.Waypoints)
                                 if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, w.lat, w.lon, aDist))
                                     R.aWaypointHighlight = new WayPt(w.lat, w.lon);
                         }
@@ -165,28 +165,28 @@ namespace OMN2Core.GPX
                 {
                     {
                         // Search Routes
-                        foreach (Route r in g1.rte)
+                        foreach (Route r in g1.Routes)
                         {
-                            foreach (trkpt w in r.rtept)
+                            foreach (trkpt w in r.RoutePoints)
                             {
                                 if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, w.lat, w.lon, aDist))
                                     R.aTrackMarker.Add(w);
                             }
                         }
                         // Search Tracks
-                        foreach (Track t in g1.trk)
+                        foreach (Track t in g1.Tracks)
                             foreach (trkseg te in t.trkseg)
-                                foreach (trkpt tr in te.trkpt)
+                                foreach (trkpt tr in te.TrackPoints)
                                     if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, ((trkpt)tr).lat, ((trkpt)tr).lon, aDist))
                                     {
                                         R.aTrackMarker.Add(tr);
                                         break;
                                     }
 
-                        if (g1.wpt.Count > 0)
+                        if (g1.Waypoints.Count > 0)
                         {
                             // Search Waypoint
-                            foreach (Waypoint w in g1.wpt)
+                            foreach (Waypoint w in g1.Waypoints)
                                 if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, w.lat, w.lon, aDist))
                                     R.aTrackMarker.Add(new trkpt(w.lat, w.lon));
                         }
@@ -196,7 +196,7 @@ namespace OMN2Core.GPX
                 // Only live-marker waypoints of type "bsId" are tested.
                 foreach (Waypoint wp in mapRect.Waypoints)
                 {
-                    if ((wp.Type == "bsId") && (wp.Id.Path == ApplicationSettings.LiveMarkerFolder))
+                    if ((wp.type == "bsId") && (wp.Id.Path == ApplicationSettings.LiveMarkerFolder))
                     {
                         if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, wp.lat, wp.lon, aDist))
                             R.aTrackMarker.Add(new trkpt(wp.lat, wp.lon));

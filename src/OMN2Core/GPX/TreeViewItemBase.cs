@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Xml.Serialization;
 using ALVATIA.Map;
 using OMN3.Interfaces;
@@ -8,7 +10,7 @@ using TelreTra.Map.Tiles;
 using TelreTra.Utils;
 using OMN2Core;
 using OMN2Core.GPX.GPX11;
-using OMN3Core.socket;
+using TelreTra.socket;
 using Xamarin.Forms;
 
 namespace OMN2Core.GPX
@@ -38,6 +40,7 @@ namespace OMN2Core.GPX
 		[XmlIgnore]
 		public bool IsSelected 
 		{ 
+			get => isSelected;
 			set
 			{
 				// Skips notification when nothing changes, so bindings are not refreshed for no
@@ -73,7 +76,7 @@ namespace OMN2Core.GPX
 							{
 								// Loaded point files are forced visible so the refilled points
 								// appear on the map.
-								bs.gpx.isVisible = true;
+								bs.gpx.ShowOnMap = true;
 							}
 						}
 					}
@@ -102,6 +105,7 @@ namespace OMN2Core.GPX
 		[XmlIgnore]
 		public bool MouseOver
 		{ 
+			get => mouseOver;
 			set
             {
 				if (mouseOver == value) return;
@@ -135,6 +139,84 @@ namespace OMN2Core.GPX
 			// No subscribers means no event, and no exception.
 			if (PropertyChanged != null)
 				PropertyChanged(this, new PropertyChangedEventArgs(propName));
+		}
+
+		[XmlIgnore]
+		public TreeViewItemBase Parent { get; set; }
+
+		/// <summary>
+		/// The children of each kind that are not deleted.
+		/// </summary>
+		[XmlIgnore]
+		public List<Waypoints> Filtered_Waypoints => Children?.OfType<Waypoints>().ToList() ?? new List<Waypoints>();
+
+		[XmlIgnore]
+		public List<Route> Filtered_Routes => Children?.OfType<Route>().Where(x => !x.IsDeleted).ToList() ?? new List<Route>();
+
+		[XmlIgnore]
+		public List<Track> Filtered_Tracks => Children?.OfType<Track>().Where(x => !x.IsDeleted).ToList() ?? new List<Track>();
+
+		protected string _name;
+
+		[XmlIgnore]
+		public string id;
+
+		[XmlIgnore]
+		public int OID;
+
+		/// <summary>
+		/// The id of the GPX this node belongs to.
+		/// </summary>
+		[XmlIgnore]
+		public ID GPX_ID;
+
+		protected DirtyCollection<TreeViewItemBase> _children;
+
+		/// <summary>
+		/// A deleted node stays in its list, greyed out, until its file is saved.
+		/// </summary>
+		[XmlIgnore]
+		public bool IsDeleted { get; set; }
+
+		[XmlIgnore]
+		public ID ParentId { get; set; }
+
+		public event System.Collections.Specialized.NotifyCollectionChangedEventHandler Changed;
+
+		protected void RaiseChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			Changed?.Invoke(sender, e);
+		}
+
+		/// <summary>
+		/// Saves the file of the GPX this node belongs to.
+		/// </summary>
+		public void Save()
+		{
+			var gpx = this as ALVATIA.Map.GPX ?? GPXManager.GPXS?.FirstOrDefault(x => x.Id == GPX_ID);
+			gpx?.FileSave();
+		}
+
+		public void SaveChildren()
+		{
+			foreach (var child in _children?.ToList() ?? new List<TreeViewItemBase>())
+				child.Save();
+		}
+
+		/// <summary>
+		/// Tells the bound controls that every property may have changed.
+		/// </summary>
+		public void UpdateControls()
+		{
+			NotifyPropertyChanged(string.Empty);
+		}
+
+		/// <summary>
+		/// The files a node of an imported waypoint file stands for, or null for any other node.
+		/// </summary>
+		private object waypointImportType()
+		{
+			return name != null && name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) ? new[] { name } : null;
 		}
 
 		private async void showTapped()

@@ -1,16 +1,7 @@
-using System.Runtime.CompilerServices;
-using Xamarin.Forms;
-using OMN3Core;
+using System.Collections.Generic;
 using TelreTra.Interfaces;
 using TelreTra.OGrids;
 using ALVATIA.Grids.GPs;
-using OMN3.OGridsImplementations;
-using Plugin.Connectivity;
-using Plugin.Connectivity.Abstractions;
-using OMN3.ViewModels;
-using Polly;
-using static TelreTra.Map.MapQuadLogic;
-using SkiaSharp;
 
 namespace OMN3.Map
 {
@@ -21,7 +12,7 @@ namespace OMN3.Map
 
         private readonly IMapTypeService _mapTypeService;
         private OPointRect _map;
-        private float _zoom;
+        private float _zoom = 1;
         private OPoint emptyPoint;
 
         public MapRect()
@@ -64,18 +55,51 @@ namespace OMN3.Map
         public int MapTypeId { get; private set; } = 33;
 
 
-        private OPoint CentrePoint => new OPoint { X = (_map.TLPt.X + _map.BRPt.X) / 2, Y = (_map.TLPt.Y + _map.BRPt.Y) / 2 };
+        private OPoint CentrePoint => new OPoint { X = (_map.TL.X + _map.BR.X) / 2, Y = (_map.TL.Y + _map.BR.Y) / 2 };
         public OPointRect Map => _map;
 
         private void RebuildRect(OPoint pt)
         {
             this.MapTypeId = 33;
             var wgs84pt = new ALVATIA.Grids.GPs.GPGrid_WGS84(pt);
-            _map = new OPointRect(IDMaster.Instance.OValueIDService, IDMaster.Instance.OPointService, pt + 5000, pt.X - 5000, pt.Y - 5000);
+            _map = new OPointRect(pt.X - 5000, pt.Y - 5000, pt.X + 5000, pt.Y + 5000, MapTypeId, LevelOfDetail);
 
             // The buffer is sized from the rectangle's extent, truncated to whole units.
-            BufferHeight = (int)_map.H;
-            BufferWidth = (int)_map.W;
+            BufferHeight = (int)_map.Height;
+            BufferWidth = (int)_map.Width;
+        }
+
+        private void RebuildRect()
+        {
+            RebuildRect(CentrePoint);
+        }
+
+        /// <summary>
+        /// Screen pixels a map point takes at the current zoom.
+        /// </summary>
+        public double ZoomPixelsPerPoint => _zoom;
+
+        /// <summary>
+        /// The pixels of the screen a point of the display takes.
+        /// </summary>
+        public ScreenScale Scaler { get; } = new ScreenScale();
+
+        /// <summary>
+        /// The waypoints drawn on the map besides those of the GPX documents, such as live markers.
+        /// </summary>
+        public List<ALVATIA.Map.Waypoint> Waypoints { get; } = new List<ALVATIA.Map.Waypoint>();
+
+        /// <summary>
+        /// The map point of a latitude and longitude at the map's level of detail.
+        /// </summary>
+        public (double X, double Y) ToMapPoint(double aLatitude, double aLongitude)
+        {
+            return omn3Functions.Shared.Map.GoogleMaps.LatLonToPixel(aLatitude, aLongitude, LevelOfDetail);
+        }
+
+        public class ScreenScale
+        {
+            public double ScaleValue { get; set; } = 1;
         }
 
         public void AlterZoom(float alter)
@@ -90,7 +114,7 @@ namespace OMN3.Map
         {
             // The pan offset is scaled by the rectangle's horizontal span before being added to
             // the centre.
-            var (point, acuresPP) = (this.CentrePoint, this._map.TLPt.X - this._map.TRPt.X);
+            var (point, acuresPP) = (this.CentrePoint, this._map.TL.X - this._map.TR.X);
             RebuildRect(new OPoint
             {
                 X = point.X + (uint)(acuresPP * x),

@@ -29,7 +29,7 @@ namespace OMN3.Map
         public wgs84Polygon(BinaryReader reader)
         {
         }
-        public List<wgs84Pt> Points { set{_points = value;} }
+        public List<wgs84Pt> Points { get{return _points;} set{_points = value;} }
         public wgs84Rect BoundingBox { get; }
 
         private void SetBoundingBox()

@@ -27,6 +27,10 @@ namespace OMN3.Map
 		public double lon { get { return _x / 1000000; } }
 		public double Y { set { _y = value; } }
 		public double lat { get { return _y / 1000000; } }
+		/// <summary>
+		/// Height in metres; not written to streams.
+		/// </summary>
+		public double DHeight { get; set; }
 
 		/// <summary>
 		/// Any read failure is swallowed, leaving the point at whatever was read, or zero.

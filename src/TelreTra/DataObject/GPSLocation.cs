@@ -41,7 +41,7 @@ namespace TelreTra.DataObject
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public GPSLocation(RealmTrackpoint location) : this(location.Lat, location.Lon)
+        public GPSLocation(RealmTrackpoint location) : this(location.Latitude, location.Longitude)
         { }
 
         public double Latitude { [MethodImpl(MethodImplOptions.NoInlining)] set { } }

@@ -1,4 +1,3 @@
-using TelreTra.Entities;
 using System;
 using Xamarin.Forms;
 using Realms;

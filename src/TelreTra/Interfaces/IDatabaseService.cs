@@ -258,5 +258,18 @@ namespace TelreTra.Interfaces {
         Task<StyleLineDb> GetStyleLineDbFromDbAsync (string aId);
         Task<StyleWpDb> GetStyleWpDbFromDbAsync (string aId);
         Task<MyMapsDb> GetMyMapDbAsync (string mapId);
+
+        #region Open GPX databases
+
+        /// <summary>
+        /// The id of the GPX whose database is open under that name.
+        /// </summary>
+        ID GetOpenIdFromPath (string aName);
+        /// <summary>
+        /// Tells the views that the database of that id is closed.
+        /// </summary>
+        void SetClosedUITrue (string aId);
+
+        #endregion
     }
 }

@@ -34,6 +34,10 @@ namespace TelreTra.Interfaces {
         Task StopTracklogAsync ();
         Task StopGPSAsync ();
         void UpdateSettings ();
+        /// <summary>
+        /// Resets the connection state shown for the GPS, as after connecting afresh.
+        /// </summary>
+        void SetConnected ();
 
         // Location / Service lifecycle
         Task OnDestroyAsync ();

@@ -1,7 +1,3 @@
-using OMN3Core.Domain.Enums;
-using OMN3Core.Domain.Models;
-using OMN3Core.Repository.Extensions;
-using OMN3Core.Repository.Shared;
 
 namespace TelreTra.Services
 {

@@ -12,6 +12,17 @@ namespace ALVATIA.Grids.GPs
 		{
 		}
 
+		/// <summary>
+		/// The position of a map point, a pixel at its level of detail.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] public GPGrid_WGS84(TelreTra.OGrids.OPoint aPoint)
+			: this()
+		{
+			var position = omn3Functions.Shared.Map.GoogleMaps.PixelToLatLon(aPoint.X, aPoint.Y, aPoint.LevelOfDetail);
+			Latitude = position.Latitude;
+			Longitude = position.Longitude;
+		}
+
 		public double? Latitude { get; set; }
 		public double? Longitude { get; set; }
 		public double Height { get; set; }

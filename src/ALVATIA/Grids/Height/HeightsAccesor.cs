@@ -1,16 +1,11 @@
 using System;
 
-using System.IO;
 using System.Collections.Generic;
 using System.Threading;
 
 using System.Threading.Tasks;
-using ALVATIA.Grids.GPs;
 using ALVATIA.Map;
 using OMN3.Map;
-using System.Linq;
-using TelreTra.Interfaces;
-using OMN3Core_CrossPlatform.Helpers;
 
 namespace ALVATIA.Grids.Height
 {

@@ -1,4 +1,3 @@
-using Nito.AsyncEx;
 using OMN2;
 using TelreTra.Utils;
 using System;
@@ -6,6 +5,8 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
+using ALVATIA.Grids;
+using ALVATIA.Grids.GPs;
 
 namespace OMN2Core.GPX.GPX11
 {
@@ -31,9 +32,110 @@ namespace OMN2Core.GPX.GPX11
 
         private bool isReversed;
 
+        /// <summary>
+        /// Custom formats for the bearing and the area text; the defaults apply while they are null.
+        /// </summary>
+        protected string bearingFormat, areaFormat;
+
+        /// <summary>
+        /// While non-zero, change notifications are held back.
+        /// </summary>
+        protected int _designMetricsSuppressCount;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StatsReset()
         {
+            _distance = _totalDistance = _hiddenDistance = _totalHiddenDistance = _bearing = null;
+            _minHeight = _maxHeight = _cumulativeMinHeight = _cumulativeMaxHeight = null;
+            _ascent = _descent = _totalAscent = _totalDescent = _area = null;
+            _estimatedTime = _totalEstimatedTime = null;
+        }
+
+        /// <summary>
+        /// Sets the statistics of a line through the points in order: its length, the heights it
+        /// climbs and falls through, its lowest and highest point, its bearing from first to last
+        /// point and the time from first to last point. Only points with a height count for heights.
+        /// </summary>
+        protected void SetStatsFromPoints(IList<ALVATIA.Map.Waypoint> aPoints)
+        {
+            StatsReset();
+            if (aPoints == null || aPoints.Count == 0)
+                return;
+
+            double distance = 0, ascent = 0, descent = 0;
+            double? minHeight = null, maxHeight = null, lastHeight = null;
+            for (int i = 0; i < aPoints.Count; i++)
+            {
+                var point = aPoints[i];
+                if (i > 0)
+                    distance += new GD(new GP(GPDatum.nWGS84, aPoints[i - 1].lon, aPoints[i - 1].lat), new GP(GPDatum.nWGS84, point.lon, point.lat)).GetDistance3D;
+                if (!point.eleSpecified)
+                    continue;
+                double height = (double)point.ele;
+                if (lastHeight.HasValue)
+                {
+                    if (height > lastHeight) ascent += height - lastHeight.Value;
+                    else descent += lastHeight.Value - height;
+                }
+                lastHeight = height;
+                minHeight = Math.Min(minHeight ?? height, height);
+                maxHeight = Math.Max(maxHeight ?? height, height);
+            }
+
+            Distance = distance;
+            Ascent = ascent;
+            Descent = descent;
+            if (minHeight.HasValue)
+            {
+                MinHeight = minHeight.Value;
+                MaxHeight = maxHeight.Value;
+            }
+            var first = aPoints[0];
+            var last = aPoints[aPoints.Count - 1];
+            if (aPoints.Count > 1)
+                Bearing = InitialBearing(first.lat, first.lon, last.lat, last.lon);
+            if (first.timeSpecified && last.timeSpecified)
+                EstimatedTime = last.time - first.time;
+        }
+
+        /// <summary>
+        /// Adds the statistics of the parts, as a line made of them one after another.
+        /// </summary>
+        protected void SetStatsFromParts(IEnumerable<Statistics> aParts)
+        {
+            StatsReset();
+            foreach (var part in aParts)
+            {
+                _distance = (_distance ?? 0) + (part._distance ?? 0);
+                _ascent = (_ascent ?? 0) + (part._ascent ?? 0);
+                _descent = (_descent ?? 0) + (part._descent ?? 0);
+                if (part._minHeight.HasValue)
+                    _minHeight = Math.Min(_minHeight ?? part._minHeight.Value, part._minHeight.Value);
+                if (part._maxHeight.HasValue)
+                    _maxHeight = Math.Max(_maxHeight ?? part._maxHeight.Value, part._maxHeight.Value);
+                if (part._estimatedTime.HasValue)
+                    _estimatedTime = (_estimatedTime ?? TimeSpan.Zero) + part._estimatedTime.Value;
+            }
+            OnPropertyChanged(string.Empty);
+        }
+
+        private static double InitialBearing(double aLat1, double aLon1, double aLat2, double aLon2)
+        {
+            double phi1 = aLat1 * Math.PI / 180, phi2 = aLat2 * Math.PI / 180;
+            double dLambda = (aLon2 - aLon1) * Math.PI / 180;
+            double y = Math.Sin(dLambda) * Math.Cos(phi2);
+            double x = Math.Cos(phi1) * Math.Sin(phi2) - Math.Sin(phi1) * Math.Cos(phi2) * Math.Cos(dLambda);
+            return (Math.Atan2(y, x) * 180 / Math.PI + 360) % 360;
+        }
+
+        /// <summary>
+        /// Hours and minutes, e.g. 1:05, or days as well once past a day, e.g. 2d 3:00.
+        /// </summary>
+        protected static string timeSpanFormatter(TimeSpan aTimeSpan)
+        {
+            return aTimeSpan.Days > 0
+                ? $"{aTimeSpan.Days}d {aTimeSpan.Hours}:{aTimeSpan.Minutes:00}"
+                : $"{aTimeSpan.Hours}:{aTimeSpan.Minutes:00}";
         }
 
         /// <summary>
@@ -387,15 +489,14 @@ namespace OMN2Core.GPX.GPX11
         }
         #endregion
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        protected new virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             // Change notifications are dropped while the suppress count is non-zero, so bound
             // views keep showing old text until another change is raised after the count returns
             // to zero.
             if (_designMetricsSuppressCount == 0)
             {
-                PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+                base.OnPropertyChanged(propertyName);
             }
         }
     }

@@ -2,7 +2,6 @@ using OMN3.Map;
 using TelreTra.Interfaces;
 using TelreTra.OGrids;
 using System.Collections.Generic;
-using ALVATIA.Grids.Tools;
 using ALVATIA.Grids.GPs;
 using TelreTra.DataObject;
 using ALVATIA.Grids;

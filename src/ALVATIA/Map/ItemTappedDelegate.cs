@@ -1,0 +1,4 @@
+namespace ALVATIA.Map
+{
+    public delegate void ItemTappedDelegate(object aItem);
+}

@@ -1,0 +1,8 @@
+namespace ALVATIA.Models
+{
+    public enum LineStyleTypes
+    {
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,12 @@
+namespace OMN2Core.GPX
+{
+    public enum TreeNodeType
+    {
+        Gpx,
+        Folder,
+        Pointset,
+        WaypointsTreeNode,
+        Route,
+        wpt
+    }
+}

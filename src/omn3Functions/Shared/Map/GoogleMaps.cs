@@ -1,0 +1,38 @@
+using System;
+
+namespace omn3Functions.Shared.Map
+{
+    /// <summary>
+    /// The web Mercator tile system of the map: 256-pixel tiles, 2^level tiles a side.
+    /// </summary>
+    public static class GoogleMaps
+    {
+        private const double MaxLatitude = 85.05112878;
+
+        private static double MapSize(int aLevelOfDetail) => 256.0 * Math.Pow(2, aLevelOfDetail);
+
+        /// <summary>
+        /// The pixel of a latitude and longitude at a level of detail.
+        /// </summary>
+        public static (double X, double Y) LatLonToPixel(double aLatitude, double aLongitude, int aLevelOfDetail)
+        {
+            double latitude = Math.Max(-MaxLatitude, Math.Min(MaxLatitude, aLatitude));
+            double sinLatitude = Math.Sin(latitude * Math.PI / 180);
+            double size = MapSize(aLevelOfDetail);
+            double x = (aLongitude + 180) / 360 * size;
+            double y = (0.5 - Math.Log((1 + sinLatitude) / (1 - sinLatitude)) / (4 * Math.PI)) * size;
+            return (x, y);
+        }
+
+        /// <summary>
+        /// The latitude and longitude of a pixel at a level of detail.
+        /// </summary>
+        public static (double Latitude, double Longitude) PixelToLatLon(double aX, double aY, int aLevelOfDetail)
+        {
+            double size = MapSize(aLevelOfDetail);
+            double longitude = aX / size * 360 - 180;
+            double latitude = 90 - 360 * Math.Atan(Math.Exp((aY / size - 0.5) * 2 * Math.PI)) / Math.PI;
+            return (latitude, longitude);
+        }
+    }
+}

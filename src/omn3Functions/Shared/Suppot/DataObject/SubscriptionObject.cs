@@ -1,0 +1,9 @@
+namespace omn3Functions.Shared.Suppot.DataObject
+{
+    /// <summary>
+    /// A subscription of the signed-in user, as the sync service sends it.
+    /// </summary>
+    public class SubscriptionObject
+    {
+    }
+}

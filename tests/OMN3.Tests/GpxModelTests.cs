@@ -101,6 +101,8 @@ namespace OMN3.Tests
                 var hill = Assert.Single(g.Tracks);
                 Assert.Equal("Hill", hill.name);
                 Assert.Equal(3, Assert.Single(hill.trkseg).TrackPoints.Count);
+                Assert.Equal("2", g.RoutePointCount);
+                Assert.Equal("3", g.TrackPointCount);
             }
             Assert.DoesNotContain("magvar", saved);
             string route = saved.Substring(saved.IndexOf("<rte"), saved.IndexOf("</rte>") - saved.IndexOf("<rte"));

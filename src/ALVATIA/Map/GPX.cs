@@ -389,7 +389,7 @@ namespace ALVATIA.Map
                 var rtePtsCnt = 0;
                 foreach (var route in Routes)
                 {
-                    rtePtsCnt += Convert.ToInt32(route.RoutePointCount);
+                    rtePtsCnt += route.RoutePoints?.Count ?? 0;
                 }
 
                 return rtePtsCnt.ToString();

@@ -885,17 +885,14 @@ namespace ALVATIA.Map
                 {
                     // Lastly the Source GPX needs to be thrown into the dest gpxs and reinited ^^
                     aDestGpx.Tracks.AddRange(aSrcGpx.Tracks);
-                    // OrderByDescending returns a new sequence that is discarded, so the Tracks
-                    // order is left unchanged.
-                    aDestGpx.Tracks.OrderByDescending(x => x.Id); // sort
+                    aDestGpx.Tracks = new DirtyCollection<Track>(aDestGpx.Tracks.OrderByDescending(x => x.Id.Id)); // sort
                     aDestGpx.InitAfterAssignment();
                 }
                 else
                 {
                     // Trees dont support the Oaddrange so json the 2 trackseg lists together then rebuild
                     aSrcGpx.Tracks.AddRange(aDestGpx.Tracks);
-                    // The result is discarded, as above, so the Tracks order stays as appended.
-                    aSrcGpx.Tracks.OrderByDescending(x => x.Id); // sort
+                    aSrcGpx.Tracks = new DirtyCollection<Track>(aSrcGpx.Tracks.OrderByDescending(x => x.Id.Id)); // sort
                     GPXManager.GPXS.Add(aSrcGpx.InitAfterAssignment());
                 }
 
@@ -1066,14 +1063,14 @@ namespace ALVATIA.Map
                 {
                     // Lastly the Source GPX needs to be thrown into the dest gpxs and reinited ^^
                     aDestGpx.Tracks.AddRange(aSrcGpx.Tracks);
-                    aDestGpx.Tracks.OrderByDescending(x => x.Id); // sort
+                    aDestGpx.Tracks = new DirtyCollection<Track>(aDestGpx.Tracks.OrderByDescending(x => x.Id.Id)); // sort
                     aDestGpx.InitAfterAssignment();
                 }
                 else
                 {
                     // Trees dont support the Oaddrange so json the 2 trackseg lists together then rebuild
                     aSrcGpx.Tracks.AddRange(aDestGpx.Tracks);
-                    aSrcGpx.Tracks.OrderByDescending(x => x.Id); // sort
+                    aSrcGpx.Tracks = new DirtyCollection<Track>(aSrcGpx.Tracks.OrderByDescending(x => x.Id.Id)); // sort
                     GPXManager.GPXS.Add(aSrcGpx.InitAfterAssignment());
                 }
             }

@@ -164,7 +164,15 @@ namespace ALVATIA.Map
         public DirtyCollection<trkseg> trkseg
         {
             get { return trksegField; }
-            set { trksegField = value; }
+            set
+            {
+                trksegField = value;
+                if (value != null)
+                {
+                    value.CollectionChanged += TrksegField_CollectionChanged;
+                    value.CollectionChanged += RaiseChanged;
+                }
+            }
         }
 
         /// <summary>

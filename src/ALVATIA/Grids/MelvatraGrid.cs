@@ -13,12 +13,14 @@ namespace ALVATIA.Grids
 
         public double x
         {
-            set { }
+            get { return _x; }
+            set { _x = value; }
         }
 
         public double y
         {
-            set { }
+            get { return _y; }
+            set { _y = value; }
         }
 
         public Point()
@@ -27,6 +29,8 @@ namespace ALVATIA.Grids
 
         public Point(double aX, double aY)
         {
+            _x = aX;
+            _y = aY;
         }
     }
 

@@ -148,7 +148,7 @@ namespace OMN2Core.GPX
 		/// The children of each kind that are not deleted.
 		/// </summary>
 		[XmlIgnore]
-		public List<Waypoints> Filtered_Waypoints => Children?.OfType<Waypoints>().ToList() ?? new List<Waypoints>();
+		public List<Waypoints> Filtered_Waypoints => Children?.OfType<Waypoints>().Where(x => !x.IsDeleted).ToList() ?? new List<Waypoints>();
 
 		[XmlIgnore]
 		public List<Route> Filtered_Routes => Children?.OfType<Route>().Where(x => !x.IsDeleted).ToList() ?? new List<Route>();

@@ -11,7 +11,8 @@ namespace TelreTra
         /// </summary>
         public static LineStyle FromString(string aStyle)
         {
-            if (aStyle != null && MelvatraStyleManager.LineStyles.TryGetValue(aStyle, out var style))
+            var style = ALVATIA.Map.Shared.LineLibrary.GetLineStyle(aStyle);
+            if (style != null)
                 return style;
             if (aStyle != null && uint.TryParse(aStyle.Trim().TrimStart('#'), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint argb))
                 return LineStyle.FromARGB(unchecked((int)argb));

@@ -79,7 +79,7 @@ namespace ALVATIA.Map
         /// </summary>
         public LineStyle GetRouteOfLineStyle(string aLineStyle)
         {
-            return aLineStyle != null && MelvatraStyleManager.LineStyles.TryGetValue(aLineStyle, out var style) ? style : null;
+            return Shared.LineLibrary.GetLineStyle(aLineStyle);
         }
 
         private string Get(string aKey) => Any?.FirstOrDefault(x => IsValue(x, aKey))?.InnerText;

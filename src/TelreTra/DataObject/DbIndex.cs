@@ -17,9 +17,9 @@ namespace TelreTra.DataObject
         Int32 _maxVersion;
 
         [PrimaryKey]
-        public string Quad { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public Int32 Size { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public Int32 MaxVersion { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Quad { get => _quad; set => _quad = value; }
+        public Int32 Size { get => _size; set => _size = value; }
+        public Int32 MaxVersion { get => _maxVersion; set => _maxVersion = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DbIndex() : base()

@@ -18,8 +18,8 @@ namespace TelreTra.DataObject
         Int32 _id;
 
         [PrimaryKey, AutoIncrement]
-        public Int32 Id { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public DateTime Date { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public Int32 Id { get => _id; set => _id = value; }
+        public DateTime Date { get; set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DbMapDates() : base()
@@ -36,8 +36,8 @@ namespace TelreTra.DataObject
         string _value;
 
         [PrimaryKey]
-        public string Key { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public string Value { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Key { get => _key; set => _key = value; }
+        public string Value { get => _value; set => _value = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DbProcessed() : base()
@@ -57,11 +57,11 @@ namespace TelreTra.DataObject
         byte[] _image;
 
         [PrimaryKey]
-        public string SubQuad { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public UInt16 Version { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public UInt16 Processed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public Int32 Size { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public byte[] Image { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string SubQuad { get => _subQuad; set => _subQuad = value; }
+        public UInt16 Version { get => _version; set => _version = value; }
+        public UInt16 Processed { get => _processed; set => _processed = value; }
+        public Int32 Size { get => _size; set => _size = value; }
+        public byte[] Image { get => _image; set => _image = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DbTile() : base()
@@ -80,9 +80,9 @@ namespace TelreTra.DataObject
         Int32 _size;
 
         [PrimaryKey]
-        public string SubQuad { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public UInt16 Version { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public Int32 Size { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string SubQuad { get => _subQuad; set => _subQuad = value; }
+        public UInt16 Version { get => _version; set => _version = value; }
+        public Int32 Size { get => _size; set => _size = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DbTileVersion() : base()

@@ -14,10 +14,10 @@ namespace TelreTra.DataObject
         bool _fullCoverage;
         OMN3.macOS.Map.Coverage _coverage;
 
-        public int UserId { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool FullCoverage { [MethodImpl(MethodImplOptions.NoInlining)] set { } }              // do they have all the maps or will they be more later a kind of global check
+        public int UserId { get => _userId; set => _userId = value; }
+        public bool FullCoverage { get => _fullCoverage; set => _fullCoverage = value; }              // do they have all the maps or will they be more later a kind of global check
                                                                                             // for when they arein seeing the cartography grid
-        public OMN3.macOS.Map.Coverage Coverage { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public OMN3.macOS.Map.Coverage Coverage { get => _coverage; set => _coverage = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MyCoverageBytes() : base()

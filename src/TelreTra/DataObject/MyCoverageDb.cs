@@ -16,8 +16,8 @@ namespace TelreTra.DataObject
         byte[] _myCoverageBytes;
 
         [JsonProperty(PropertyName = "id")]
-        public int Id { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public byte[] MyCoverageBytes { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public int Id { get => _id; set => _id = value; }
+        public byte[] MyCoverageBytes { get => _myCoverageBytes; set => _myCoverageBytes = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MyCoverageDb() : base()

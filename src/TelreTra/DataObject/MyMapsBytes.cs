@@ -14,8 +14,8 @@ namespace TelreTra.DataObject
     {
         int _userId;
 
-        public int UserId { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public DateTime Expires { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public int UserId { get => _userId; set => _userId = value; }
+        public DateTime Expires { get; set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MyMapsBytes() : base()

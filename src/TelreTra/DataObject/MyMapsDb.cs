@@ -26,18 +26,18 @@ namespace TelreTra.DataObject
         byte[] _myMapsBytes;
 
         [JsonProperty(PropertyName = "id")]
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Id { get => _id; set => _id = value; }
         /// <summary>
         /// Coverage and MyMapsBytes are opaque byte arrays passed through as they are.
         /// </summary>
-        public byte[] Coverage { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public string MapId { [MethodImpl(MethodImplOptions.NoInlining)] set { } }            // The MapType
-        public string mapName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }          // name of map
-        public string ProductName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public int MapTypeId { [MethodImpl(MethodImplOptions.NoInlining)] set { } }          // the standard map type - 1 Road, 2 Topo
-        public bool PermissionToDownloadMap { [MethodImpl(MethodImplOptions.NoInlining)] set { } }     // if bought, they would have permission to download individual maps.
-        public DateTime Expires { [MethodImpl(MethodImplOptions.NoInlining)] set { } }             // expire date
-        public byte[] MyMapsBytes { [MethodImpl(MethodImplOptions.NoInlining)] set { } }       // byte[] from MyMaps
+        public byte[] Coverage { get => _coverage; set => _coverage = value; }
+        public string MapId { get => _mapId; set => _mapId = value; }            // The MapType
+        public string mapName { get => _mapName; set => _mapName = value; }          // name of map
+        public string ProductName { get => _productName; set => _productName = value; }
+        public int MapTypeId { get => _mapTypeId; set => _mapTypeId = value; }          // the standard map type - 1 Road, 2 Topo
+        public bool PermissionToDownloadMap { get => _permissionToDownloadMap; set => _permissionToDownloadMap = value; }     // if bought, they would have permission to download individual maps.
+        public DateTime Expires { get; set; }             // expire date
+        public byte[] MyMapsBytes { get => _myMapsBytes; set => _myMapsBytes = value; }       // byte[] from MyMaps
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MyMapsDb() : base()

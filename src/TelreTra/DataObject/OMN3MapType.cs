@@ -30,7 +30,7 @@ namespace TelreTra.DataObject
         byte[] _coverage;
 
         [JsonProperty(PropertyName = "id")]
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Id { get => _id; set => _id = value; }
 
         /// <summary>
         /// The Azure Mobile Apps Version attribute marks this as the concurrency token. Keep the
@@ -38,31 +38,31 @@ namespace TelreTra.DataObject
         /// </summary>
         [Microsoft.WindowsAzure.MobileServices.Version]
         [JsonProperty(PropertyName = "version")]
-        public string Version { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public string Version { get => _version; set => _version = value; }
 
-        public Int32 MapTypeId { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public string ShortName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public string FullName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public Single Scale { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public GPDatum MapDatum { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public Int32 MapTypeId { get => _mapTypeId; set => _mapTypeId = value; }
+        public string ShortName { get => _shortName; set => _shortName = value; }
+        public string FullName { get => _fullName; set => _fullName = value; }
+        public Single Scale { get => _scale; set => _scale = value; }
+        public GPDatum MapDatum { get => _mapDatum; set => _mapDatum = value; }
 
         // Cartography Information
-        public Int32 CountryId { [MethodImpl(MethodImplOptions.NoInlining)] set { } }          // in case of country-specific cartography - ie. NSW etc
-        public Int32 Cartographer { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public Int32 SourceTilesY { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public Int32 CountryId { get => _countryId; set => _countryId = value; }          // in case of country-specific cartography - ie. NSW etc
+        public Int32 Cartographer { get => _cartographer; set => _cartographer = value; }
+        public Int32 SourceTilesY { get => _sourceTilesY; set => _sourceTilesY = value; }
 
         // Tile information
-        public Int32 MinLevelOfDetail { [MethodImpl(MethodImplOptions.NoInlining)] set { } }            // stored as a lod for Bing compatibility
-        public Int32 MaxLevelOfDetail { [MethodImpl(MethodImplOptions.NoInlining)] set { } }           // ditto
-        public Single MetresPerPixel { [MethodImpl(MethodImplOptions.NoInlining)] set { } }        // useful for when processing in Map Builder
+        public Int32 MinLevelOfDetail { get => _minLevelOfDetail; set => _minLevelOfDetail = value; }            // stored as a lod for Bing compatibility
+        public Int32 MaxLevelOfDetail { get => _maxLevelOfDetail; set => _maxLevelOfDetail = value; }           // ditto
+        public Single MetresPerPixel { get => _metresPerPixel; set => _metresPerPixel = value; }        // useful for when processing in Map Builder
         /// <summary>
         /// MaxProcessed is the highest Processed value a tile of this type can reach.
         /// DbTile.Processed is UInt16, so values over 65535 cannot be stored there.
         /// </summary>
-        public Int32 MaxProcessed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }              // max value of processed for each tile - useful in process tiles for Map Builder
+        public Int32 MaxProcessed { get => _maxProcessed; set => _maxProcessed = value; }              // max value of processed for each tile - useful in process tiles for Map Builder
 
         // Actual Map
-        public byte[] Coverage { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public byte[] Coverage { get => _coverage; set => _coverage = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public OMN3MapType() : base()

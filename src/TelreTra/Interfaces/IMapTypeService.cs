@@ -6,6 +6,8 @@ using ALVATIA.Map;
 using OMN3.macOS.Map;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using TelreTra.DataObject;
+using TelreTra.OGrids;
 
 namespace TelreTra.Interfaces
 {
@@ -55,5 +57,50 @@ namespace TelreTra.Interfaces
         Task<int> MaxProcessedAsync(int mapTypeId);
 
         Task<string> ShortNameAsync(int mapTypeId);
+
+        Task<OMN3MapType> GetMapTypeAsync(int mapTypeId);
+        OMN3MapType GetMapType(int mapTypeId);
+
+        /// <summary>
+        /// The map type whose coverage holds the point, a tile at its level of detail; with refresh,
+        /// the map types are read afresh from the database first.
+        /// </summary>
+        Task<OMN3MapType> GetAtPointAsync(OPoint point, bool refresh);
+
+        /// <summary>
+        /// The level of detail that many levels above the map type's deepest, and no shallower than
+        /// its shallowest.
+        /// </summary>
+        int GetLayer(int mapTypeId, int levelsAboveMax);
+
+        /// <summary>
+        /// 0 when the map type has no data at the quadkey's tile.
+        /// </summary>
+        int Coverage(string quadkey, int mapTypeId);
+
+        /// <summary>
+        /// How far, in pixels at the quadkey's level, the tile's place in the datum lies from its
+        /// place in WGS84.
+        /// </summary>
+        (double X, double Y) ConvertToDatum(GPDatum datum, string quadkey);
+
+        #region Messages
+
+        /// <summary>
+        /// Queues a message, such as "getTile", for the tile cache.
+        /// </summary>
+        void SendMessage(ProjectMessage message);
+
+        /// <summary>
+        /// The queued messages that are not served yet.
+        /// </summary>
+        List<ProjectMessage> ProjectMessages();
+
+        /// <summary>
+        /// The cache-tile messages that a "getTile" message asks for.
+        /// </summary>
+        Task<List<ProjectMessage>> CacheTileMessagesAsync(ProjectMessage message);
+
+        #endregion
     }
 }

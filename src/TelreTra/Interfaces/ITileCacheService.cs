@@ -17,7 +17,7 @@ namespace TelreTra.Interfaces
     /// </summary>
     public interface ITileCacheService
     {
-        event TileLoaded tileLoaded;
+        event TileLoaded TileLoaded;
 
         event TileDownloaded tileDownloaded;
 
@@ -26,6 +26,17 @@ namespace TelreTra.Interfaces
         /// done.
         /// </summary>
         IAsyncEnumerable<CacheTile> SubmitQuads(List<string> quads, int mapTypeId);
+
+        /// <summary>
+        /// The tiles of the quads at a level for a map type, as SubmitQuads yields them; with
+        /// cachedOnly, only those already loaded.
+        /// </summary>
+        IAsyncEnumerable<CacheTile> GetTilesAsync(int mapTypeId, List<string> quads, int level, bool cachedOnly);
+
+        /// <summary>
+        /// The deepest level of detail of the map type.
+        /// </summary>
+        int GetLod(int mapTypeId);
 
         void CheckCache(List<string> quads);
 

@@ -67,5 +67,21 @@ namespace TelreTra.Interfaces
         void RemoveAllFiles(int mapTypeId, string fileName);
 
         void RemoveFiles(int mapTypeId, string fileName);
+
+        /// <summary>
+        /// The stored image of a tile of the map type, or no bytes when no tile store holds it.
+        /// </summary>
+        Task<byte[]> LoadFileAsync(string quad, int mapTypeId);
+
+        /// <summary>
+        /// Whether the image is a placeholder that stands for a missing tile.
+        /// </summary>
+        bool IsMessageTile(SKBitmap bitmap);
+
+        /// <summary>
+        /// Deletes the tiles that were fetched one by one and stored, of every map type or of one.
+        /// </summary>
+        Task DeleteStoredTilesAsync();
+        Task DeleteStoredTilesAsync(int mapTypeId);
     }
 }

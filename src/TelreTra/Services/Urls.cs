@@ -2,8 +2,7 @@
 namespace TelreTra.Services
 {
     /// <summary>
-    /// Download server settings. Every setter accepts a value and discards it, and no getters
-    /// exist, so assigned values cannot be read back through this type.
+    /// Download server settings.
     /// </summary>
     public class Urls
     {
@@ -15,27 +14,32 @@ namespace TelreTra.Services
 
         public string Files1
         {
-            set { }
+            get => _files1;
+            set => _files1 = value;
         }
 
         public string Files2
         {
-            set { }
+            get => _files2;
+            set => _files2 = value;
         }
 
         public string Tiles1
         {
-            set { }
+            get => _tiles1;
+            set => _tiles1 = value;
         }
 
         public string Tiles2
         {
-            set { }
+            get => _tiles2;
+            set => _tiles2 = value;
         }
 
         public int MaxProcessed
         {
-            set { }
+            get => _maxProcessed;
+            set => _maxProcessed = value;
         }
     }  
 }

@@ -34,5 +34,34 @@ namespace omn3Functions.Shared.Map
             double latitude = 90 - 360 * Math.Atan(Math.Exp((aY / size - 0.5) * 2 * Math.PI)) / Math.PI;
             return (latitude, longitude);
         }
+
+        /// <summary>
+        /// The column and row of a quadkey's tile at its level, which is the quadkey's length.
+        /// </summary>
+        public static (int X, int Y) QuadKeyToTileXY(string aQuadKey)
+        {
+            int x = 0, y = 0;
+            for (int i = 0; i < aQuadKey.Length; i++)
+            {
+                int digit = aQuadKey[i] - '0';
+                if (digit < 0 || digit > 3)
+                    throw new ArgumentException($"'{aQuadKey}' is not a quadkey", nameof(aQuadKey));
+                int mask = 1 << (aQuadKey.Length - 1 - i);
+                if ((digit & 1) != 0)
+                    x |= mask;
+                if ((digit & 2) != 0)
+                    y |= mask;
+            }
+            return (x, y);
+        }
+
+        /// <summary>
+        /// The top left pixel of a quadkey's tile at its level.
+        /// </summary>
+        public static (double X, double Y) GetPixelCoordinatesFromQuadkey(string aQuadKey)
+        {
+            var tile = QuadKeyToTileXY(aQuadKey);
+            return (tile.X * 256.0, tile.Y * 256.0);
+        }
     }
 }

@@ -1,0 +1,29 @@
+namespace OMN3.Const
+{
+    /// <summary>
+    /// The keys of the settings kept in Preferences.
+    /// </summary>
+    public static class Settings
+    {
+        public const string TracklogLength = "TracklogLength";
+        public const string Location = "Location";
+        public const string AltitudeCorrection = "AltitudeCorrection";
+
+        /// <summary>
+        /// The base URL of the map server: map type catalogue, download URLs, tiles and tile stores.
+        /// Empty when there is none.
+        /// </summary>
+        public const string MapServerUrl = "MapServerUrl";
+
+        /// <summary>
+        /// The address and port on which map packages sent from another device are received.
+        /// </summary>
+        public const string SideLoadAddress = "SideLoadAddress";
+        public const string SideLoadPort = "SideLoadPort";
+
+        /// <summary>
+        /// The file the GPS device reads its fixes from, one a line. Empty when no device is connected.
+        /// </summary>
+        public const string GPSPositionsFile = "GPSPositionsFile";
+    }
+}

@@ -19,8 +19,8 @@ namespace OMN3.Map
 
 		// ==========================================================
 		// public properties				
-		public wgs84Pt BL { set { _BL = value; } }
-		public wgs84Pt TR { set { _TR = value; } }
+		public wgs84Pt BL { get { return _BL; } set { _BL = value; } }
+		public wgs84Pt TR { get { return _TR; } set { _TR = value; } }
 		// ----------------------------------------------------------
 		public wgs84Pt Centre
 		{

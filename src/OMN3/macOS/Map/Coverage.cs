@@ -17,6 +17,7 @@ namespace OMN3.macOS.Map
 		private List<wgs84Polygon> _polygons = new List<wgs84Polygon>();
 		public List<wgs84Polygon> Polygons
 		{
+			get { return _polygons; }
 			set
 			{
 				_polygons = value;
@@ -39,6 +40,41 @@ namespace OMN3.macOS.Map
 		public wgs84Pt Centre
 		{
 			get { return BoundingBox.Centre; }
+		}
+
+		public double North => System.Math.Max(BoundingBox.BL.lat, BoundingBox.TR.lat);
+		public double South => System.Math.Min(BoundingBox.BL.lat, BoundingBox.TR.lat);
+		public double West => System.Math.Min(BoundingBox.BL.lon, BoundingBox.TR.lon);
+		public double East => System.Math.Max(BoundingBox.BL.lon, BoundingBox.TR.lon);
+
+		/// <summary>
+		/// The coverage that a record holds: the number of polygons, then each polygon.
+		/// </summary>
+		public static Coverage FromBytes(byte[] bytes)
+		{
+			var polys = new List<wgs84Polygon>();
+			if (bytes != null && bytes.Length >= 4)
+				using (var reader = new System.IO.BinaryReader(new System.IO.MemoryStream(bytes)))
+				{
+					int count = reader.ReadInt32();
+					for (int i = 0; i < count; i++)
+						polys.Add(new wgs84Polygon(reader));
+				}
+			return new Coverage(polys);
+		}
+
+		public byte[] ToBytes()
+		{
+			using (var stream = new System.IO.MemoryStream())
+			{
+				var writer = new System.IO.BinaryWriter(stream);
+				writer.Write(_polygons?.Count ?? 0);
+				if (_polygons != null)
+					foreach (var poly in _polygons)
+						poly.WriteToStream(writer);
+				writer.Flush();
+				return stream.ToArray();
+			}
 		}
 
 		private void SetBoundingBox()

@@ -16,6 +16,11 @@ namespace OMN3.Const
         public const string MapServerUrl = "MapServerUrl";
 
         /// <summary>
+        /// The folder that holds the cloud's tables, one JSON file a table. Empty when there is none.
+        /// </summary>
+        public const string CloudFolder = "CloudFolder";
+
+        /// <summary>
         /// The address and port on which map packages sent from another device are received.
         /// </summary>
         public const string SideLoadAddress = "SideLoadAddress";

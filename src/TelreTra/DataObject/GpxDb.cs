@@ -43,5 +43,10 @@ namespace TelreTra.DataObject
         /// The whole file is held in memory and sent inside the record.
         /// </summary>
         public byte[] GpxBytes { get; set; }
+
+        /// <summary>
+        /// A deleted record is kept, marked, so that its deletion reaches the cloud.
+        /// </summary>
+        public bool IsDeleted { get; set; }
     }
 }

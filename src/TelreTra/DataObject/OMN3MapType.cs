@@ -62,7 +62,31 @@ namespace TelreTra.DataObject
         public Int32 MaxProcessed { get => _maxProcessed; set => _maxProcessed = value; }              // max value of processed for each tile - useful in process tiles for Map Builder
 
         // Actual Map
-        public byte[] Coverage { get => _coverage; set => _coverage = value; }
+        public byte[] Coverage { get => _coverage; set { _coverage = value; _alertContourCoverage = null; } }
+
+        /// <summary>
+        /// The rotation of the map's tiles, and of its category's: a map of a rotated category whose
+        /// own rotation is 0 is drawn from the interpolated files.
+        /// </summary>
+        public Int32 Rotation { get; set; }
+        public Int32 CategoryRotation { get; set; }
+
+        OMN3.macOS.Map.Coverage _alertContourCoverage;
+
+        [JsonIgnore, SQLite.Ignore]
+        public MapTypeCategory MapTypeCategory => new MapTypeCategory { Rotation = CategoryRotation };
+
+        /// <summary>
+        /// The coverage that Coverage's bytes hold.
+        /// </summary>
+        [JsonIgnore, SQLite.Ignore]
+        public OMN3.macOS.Map.Coverage AlertContourCoverage => _alertContourCoverage ??= OMN3.macOS.Map.Coverage.FromBytes(_coverage);
+
+        [JsonIgnore, SQLite.Ignore]
+        public System.Collections.Generic.List<OMN3.Map.wgs84Polygon> Shapes => AlertContourCoverage.Polygons;
+
+        [JsonIgnore, SQLite.Ignore]
+        public GridAttributes GridAttributes => new GridAttributes(this);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public OMN3MapType() : base()

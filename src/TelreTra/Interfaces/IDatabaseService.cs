@@ -259,6 +259,28 @@ namespace TelreTra.Interfaces {
         Task<StyleWpDb> GetStyleWpDbFromDbAsync (string aId);
         Task<MyMapsDb> GetMyMapDbAsync (string mapId);
 
+        /// <summary>
+        /// Creates the tables the store keeps.
+        /// </summary>
+        void Init ();
+        /// <summary>
+        /// The rows of the map type and zoom database last kept through IDatabaseServiceNative.
+        /// </summary>
+        List<TelreTra.Maps.MtzDataDb> GetlistMapZoom ();
+        /// <summary>
+        /// Syncs every table with the cloud.
+        /// </summary>
+        Task SyncOfflineData ();
+        Task SyncTracks ();
+        /// <summary>
+        /// Stores the GPX file's content as a record; with aSync, syncs the GPX records afterwards.
+        /// </summary>
+        Task TrackSave (string aFileName, GPX aGpx, bool aSilent, bool aSync);
+        /// <summary>
+        /// Whether the cloud can be reached; when it can, its data is loaded.
+        /// </summary>
+        Task<bool> LoadDataFromCloud_CheckIfInternet ();
+
         #region Open GPX databases
 
         /// <summary>

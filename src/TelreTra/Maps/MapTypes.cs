@@ -3,21 +3,17 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using OMN3;
-using Plugin.Connectivity;
 using System.IO;
 using Microsoft.WindowsAzure.MobileServices;
-using OMN3.Views;
 using TelreTra.Interfaces;
-using OMN3Cross;
 using Xamarin.Forms;
-using Map = TelreTra.Map.Map;
 using Stream = System.IO.Stream;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
 using Newtonsoft.Json.Linq;
 using SkiaSharp;
 using TelreTra.DataObject;
-using OMN3Core.Managers;
+using TelreTra.Managers;
 
 namespace TelreTra.Maps
 {
@@ -184,7 +180,7 @@ namespace TelreTra.Maps
             try
             {
                 // Column order matters: the database rows below are filled by index from 0 to 11.
-                using (DataTable mapTypeTable = OMN3.Application.BuildDataTable
+                using (DataTable mapTypeTable = BuildDataTable
                 (
                     "Id", typeof (int),
                     "MapTypeId", typeof (int),
@@ -203,7 +199,7 @@ namespace TelreTra.Maps
 
 
                     // The built-in rows depend on the platform; the Android list is much shorter.
-                    if (OMN3.Device.RuntimePlatform != OMN3.Device.Android)
+                    if (Device.RuntimePlatform != Device.Android)
                     {
 
                         // Row values are positional and must match the column order: Id,
@@ -290,6 +286,17 @@ namespace TelreTra.Maps
                 // On failure mapTypeZooms keeps its previous value, which may be null.
                 LogHelper.ProcessException(ex, LogType.GeneralException, "Se ha producido un error al llenar el listado" );
             }
+        }
+
+        /// <summary>
+        /// A table whose columns are given as name and type pairs, in order.
+        /// </summary>
+        private static DataTable BuildDataTable(params object[] columns)
+        {
+            var table = new DataTable();
+            for (int i = 0; i < columns.Length; i += 2)
+                table.Columns.Add((string)columns[i], (Type)columns[i + 1]);
+            return table;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace TelreTra.Maps
     /// <summary>
     /// Every column is held as a string; MtzData converts the numeric ones to float.
     /// </summary>
-    public class MtzDataDb
+    public class MtzDataDb : IDisposable
     {
         //"MapTypeID" integer NOT NULL, 
         public string MapTypeID { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
@@ -41,9 +41,32 @@ namespace TelreTra.Maps
         public string CmTileSide { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public string Cartographer { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        /// <summary>
+        /// The row's id and map type as numbers, over MapTypeZoomID and MapTypeID.
+        /// </summary>
+        [SQLite.Ignore]
+        public int Id { get => int.TryParse(MapTypeZoomID, out var id) ? id : 0; set => MapTypeZoomID = value.ToString(); }
+        [SQLite.Ignore]
+        public int MapTypeId { get => int.TryParse(MapTypeID, out var id) ? id : 0; set => MapTypeID = value.ToString(); }
+
+        public string MapTypeName { get; set; }
+        public string PkgDownload { get; set; }
+        public string PkgHistoric { get; set; }
+        public string PkgNewer { get; set; }
+        public float MIN_SIZE { get; set; }
+        public float MAX_SIZE { get; set; }
+        public float SIZE { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MtzDataDb()
         { }
+
+        /// <summary>
+        /// A row holds nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
 
 
     }

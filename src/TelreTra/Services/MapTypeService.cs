@@ -232,7 +232,7 @@ namespace TelreTra.Services
                 // that came back null is never fetched again once Files1 is set.
                 if (String.IsNullOrEmpty(mtd.Files1))
                 {
-                await _downloadUrls
+                await this
                             .GetFileUrlsSafeAsync( new FileDownloadInfo(mapType) {
                                                                                   WhichFile = FileDownloadInfo.FileType.Files,
                                                                                   Interpolated = false,
@@ -248,7 +248,7 @@ namespace TelreTra.Services
                                                         mtd.Files1 = t.Result;
                                             });
 
-                   await _downloadUrls
+                   await this
                             .GetFileUrlsSafeAsync(new FileDownloadInfo(mapType) {
                                                                                   WhichFile = FileDownloadInfo.FileType.Files,
                                                                                   Interpolated = true,
@@ -302,7 +302,7 @@ namespace TelreTra.Services
                 // two URLs are fetched one after the other on the calling thread.
                 if (String.IsNullOrEmpty(mtd.Files1))
                 {
-                    _downloadUrls
+                    this
                         .GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
                         {
                             WhichFile = FileDownloadInfo.FileType.Files,
@@ -316,7 +316,7 @@ namespace TelreTra.Services
                             })
                         .Wait();
 
-                    _downloadUrls
+                    this
                         .GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
                         {
                             WhichFile = FileDownloadInfo.FileType.Files,
@@ -386,7 +386,7 @@ namespace TelreTra.Services
                 // later calls reuse that URL whatever they pass.
                 if (String.IsNullOrEmpty(mtd.Tiles1))
                 {
-                    await _downloadUrls.GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
+                    await this.GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
                     {
                         Scale = scale,
                         FileName = FileNameSimple(latitude, longitude, scale),
@@ -395,7 +395,7 @@ namespace TelreTra.Services
                     })
                         .ContinueWith(t => { if (t.Result != null) using (_mutex.Lock()) mtd.Tiles1 = t.Result; });
 
-                    await _downloadUrls.GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
+                    await this.GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
                     {
                         Scale = scale,
                         FileName = FileNameSimple(latitude, longitude, scale),

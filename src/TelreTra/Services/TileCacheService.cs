@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using System.Net.Http;
 using System.Collections.Concurrent;
 using System.Net.Http.Headers;
@@ -43,9 +45,17 @@ namespace TelreTra.Services
 
         private static float _metresY;
 
-        private static OMN3.macOS.Map.Coverage _myMapTypeCoverage;
-        private static OMN3.macOS.Map.Coverage _mapTypeCoverage;
+        private static int _myMapTypeCoverage;
+        private static int _mapTypeCoverage;
         private static IMapTypeService _mapTypeService;
+
+        /// <summary>
+        /// The tiles whose download is waiting, by URL.
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, CacheTile> _downloads = new ConcurrentDictionary<string, CacheTile>();
+        private static readonly HttpClient _httpClient = new HttpClient();
+        private static int _downloading;
+        private readonly SemaphoreSlim _submit = new SemaphoreSlim(1, 1);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TileCacheService(IAppSettings appSettings,
@@ -85,13 +95,12 @@ namespace TelreTra.Services
 
 
 
-                    var mapTypeCoverage = await _mapTypeService.CoverageAsync(mapTypeId);
-                    // Reads the map type configuration a second time for ReverseYAxis, so one
-                    // message triggers two configuration lookups.
-                    var maxLvlOfDetail = (await _mapTypeService.GetMapTypeConfigurationAsync(mapTypeId)).MaxLvlOfDetail;
-                    var mapDatum = await _mapTypeService.MapDatumAsync(mapTypeId);
-                    var reverseYAxis = (await _mapTypeService.GetMapTypeConfigurationAsync(mapTypeId)).ReverseYAxis;
+                    var mapTypeCoverage = await _mapTypeService.Coverage(mapTypeId);
+                    var maxLvlOfDetail = await _mapTypeService.MaxZoomAsync(mapTypeId);
+                    var mapDatum = await _mapTypeService.GPDatumAsync(mapTypeId);
+                    var reverseYAxis = await _mapTypeService.ReverseYAxisAsync(mapTypeId);
                     var metresY = await _mapTypeService.MetresYAsync(mapTypeId);
+                    var tileUrl = (await _mapTypeService.Tiles1Async(mapTypeId))?.Split("{quadkey}");
 
 
                     var CacheTileMessages = await _mapTypeService
@@ -109,19 +118,21 @@ namespace TelreTra.Services
                             {
                                 CacheState = msg.msgStatus,
                                 mapTypeId = mapTypeId,
-                                Quadkey = quadKey,
-                                tile = null,
-                                status = MapTileStatus.Missing,
-                                datumShiftOffSetYAxis = 0
+                                Quad = quadKey,
+                                Image = null,
+                                Status = MapTileStatus.Missing,
+                                datumShiftOffSetYAxis = 0,
+                                preUrl = tileUrl?[0],
+                                postUrl = tileUrl?.Length > 1 ? tileUrl[1] : ""
                             };
 
-                            _myMapTypeCoverage = _mapTypeService.Coverage(tile.Quadkey, tile.mapTypeId);
+                            _myMapTypeCoverage = _mapTypeService.Coverage(tile.Quad, tile.mapTypeId);
 
                             // Coverage 0 means the map has no data for this quadkey. Such tiles
                             // come back with status Null and are never stored in _tiles.
                             if (_myMapTypeCoverage == 0)
                             {
-                                tile.status = MapTileStatus.Null;
+                                tile.Status = MapTileStatus.Null;
                                 yield return tile;
                                 continue;
                             }
@@ -133,33 +144,41 @@ namespace TelreTra.Services
                                 message.msgStatus = MsgStatus.Cached;
 
 
-                            _mapTypeCoverage = _mapTypeService.Coverage(tile.Quadkey, tile.mapTypeId);
+                            _mapTypeCoverage = _mapTypeService.Coverage(tile.Quad, tile.mapTypeId);
 
                             if (_mapTypeCoverage == 0 )
                             {
-                                tile.status = MapTileStatus.Null;
+                                tile.Status = MapTileStatus.Null;
                                 yield return tile;
                                 continue;
                             }
 
-                            var dataBytes = await _tileIOService.LoadFileAsync(tile.Quadkey, tile.mapTypeId);
+                            var dataBytes = await _tileIOService.LoadFileAsync(tile.Quad, tile.mapTypeId);
 
 
-                            // An empty file counts as Missing. The tile is yielded but not cached.
+                            // An empty file counts as Missing. The tile is yielded but not cached;
+                            // when the map type has a tile URL, it is sent to download.
                             if (dataBytes.Length == 0)
                             {
-                                tile.tile = null;
-                                tile.status = MapTileStatus.Missing;
+                                tile.Image = null;
+                                tile.Status = MapTileStatus.Missing;
+                                if (tile.preUrl != null)
+                                {
+                                    tile.URL = tile.preUrl + tile.Quad + tile.postUrl;
+                                    if (_downloads.TryAdd(tile.URL, tile))
+                                        _toDownload.Push(tile.URL);
+                                    SendToDownload();
+                                }
                                 yield return tile;
                                 continue;
                             }
                             else
                             {
-                                tile.tile = SKBitmap.Decode(dataBytes);
+                                tile.Image = SKBitmap.Decode(dataBytes);
 
                                 // If the bytes cannot be decoded, the tile is yielded with a null
                                 // bitmap and a Missing status, and it is not cached.
-                                if (tile.tile == null)
+                                if (tile.Image == null)
                                 {
                                     yield return tile;
                                     continue;
@@ -167,22 +186,22 @@ namespace TelreTra.Services
 
                                 // The IO service flags placeholder images here. They are dropped
                                 // so that a placeholder never ends up in _tiles.
-                                if (_tileIOService.IsMessageTile(tile.tile))
+                                if (_tileIOService.IsMessageTile(tile.Image))
                                 {
-                                    tile.tile = null;
-                                    tile.status = MapTileStatus.Missing;
+                                    tile.Image = null;
+                                    tile.Status = MapTileStatus.Missing;
 
                                     yield return tile;
                                     continue;
                                 }
 
-                                if (tile.status == MapTileStatus.Valid)
-                                    tile.status = MapTileStatus.loaded;
+                                if (tile.Status == MapTileStatus.Valid)
+                                    tile.Status = MapTileStatus.loaded;
                             }
 
                             // Status is still Missing at this point, so every decoded tile goes
                             // through the datum step below.
-                            if (tile.status != MapTileStatus.loaded)
+                            if (tile.Status != MapTileStatus.loaded)
                             {
                                 SKBitmap myJPEGBitmap;
 
@@ -196,7 +215,7 @@ namespace TelreTra.Services
                                 {
                                     tile.datumShiftOffSetYAxis = 0;
 
-                                    myJPEGBitmap = tile.tile;
+                                    myJPEGBitmap = tile.Image;
                                 }
 
                                 // If the Y-axis fix returns no bitmap, the tile is skipped
@@ -204,16 +223,17 @@ namespace TelreTra.Services
                                 if (myJPEGBitmap == null)
                                     continue;
 
-                                tile.tile = myJPEGBitmap;
-                                tile.status = MapTileStatus.loaded;
+                                tile.Image = myJPEGBitmap;
+                                tile.Status = MapTileStatus.loaded;
                             }
 
 
                             if (tile.preUrl != null)
-                                tile.URL = tile.preUrl + tile.Quadkey + tile.postUrl;
+                                tile.URL = tile.preUrl + tile.Quad + tile.postUrl;
 
                             // The last load of a quadkey replaces any earlier entry.
-                            _tiles.AddOrUpdate(tile.Quadkey, tile, (key, oldValue) => tile);
+                            _tiles.AddOrUpdate(tile.Quad, tile, (key, oldValue) => tile);
+                            con?.Invoke();
 
 
                             yield return tile;
@@ -226,9 +246,65 @@ namespace TelreTra.Services
         }
 
 
+        /// <summary>
+        /// Yields the quads' tiles of the map type: those loaded already from the cache, the rest
+        /// as SubmitQuads yields them, unless cachedOnly.
+        /// </summary>
+        public async IAsyncEnumerable<CacheTile> GetTilesAsync(int mapTypeId, List<string> quads, int level, bool cachedOnly)
+        {
+            var toLoad = new List<string>();
+            foreach (var quad in quads)
+            {
+                if (_tiles.TryGetValue(quad, out var cached) && cached.mapTypeId == mapTypeId && cached.Image != null)
+                    yield return cached;
+                else
+                    toLoad.Add(quad);
+            }
+
+            if (cachedOnly || toLoad.Count == 0)
+                yield break;
+
+            await foreach (var tile in SubmitQuads(toLoad, mapTypeId))
+                yield return tile;
+        }
+
+        /// <summary>
+        /// Sends the map type service a "getTile" message for the quads and yields what
+        /// CheckCacheAsync serves for it; one message is served at a time.
+        /// </summary>
+        public async IAsyncEnumerable<CacheTile> SubmitQuads(List<string> quads, int mapTypeId)
+        {
+            await _submit.WaitAsync();
+            try
+            {
+                _mapTypeService.SendMessage(new ProjectMessage { queName = "getTile", mapTypeId = mapTypeId, Quadkey = quads.FirstOrDefault() });
+                await foreach (var tile in CheckCacheAsync(quads))
+                    yield return tile;
+            }
+            finally
+            {
+                _submit.Release();
+            }
+        }
+
+        public int GetLod(int mapTypeId)
+        {
+            return _mapTypeService.GetMapType(mapTypeId)?.MaxLevelOfDetail ?? 0;
+        }
+
+        /// <summary>
+        /// Reads the coverage of every map type ahead of the tiles that need it.
+        /// </summary>
+        public async Task LoadCoverage()
+        {
+            foreach (var mapTypeId in await _mapTypeService.MapTypeIds)
+                await _mapTypeService.Coverage(mapTypeId);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InternetOn()
         {
+            SendToDownload();
         }
 
 
@@ -239,11 +315,11 @@ namespace TelreTra.Services
             // rather than left for the finalizer.
             foreach (var keyValue in _tiles)
             {
-                if (keyValue.Value.tile == null)
+                if (keyValue.Value.Image == null)
                     continue;
 
-                keyValue.Value.tile.Dispose();
-                keyValue.Value.tile = null;
+                keyValue.Value.Image.Dispose();
+                keyValue.Value.Image = null;
             }
 
             _tiles.Clear();
@@ -260,14 +336,14 @@ namespace TelreTra.Services
                 if (keyValue.Value.mapTypeId != mapTypeId)
                     continue;
 
-                if (keyValue.Value.tile == null)
+                _tiles.TryRemove(keyValue.Key, out _);
+
+                if (keyValue.Value.Image == null)
                     continue;
 
-                keyValue.Value.tile.Dispose();
-                keyValue.Value.tile = null;
+                keyValue.Value.Image.Dispose();
+                keyValue.Value.Image = null;
             }
-
-            _tiles.Clear();
 
             _tileIOService.DeleteStoredTilesAsync(mapTypeId);
         }
@@ -283,9 +359,42 @@ namespace TelreTra.Services
             }
         }
 
+        /// <summary>
+        /// Fetches the waiting tiles one by one, stores each with the stored tiles of its map type
+        /// and tells the listeners; one fetch runs at a time.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SendToDownload()
+        private async void SendToDownload()
         {
+            if (Interlocked.Exchange(ref _downloading, 1) == 1)
+                return;
+
+            try
+            {
+                while (_toDownload.TryPop(out var url))
+                {
+                    if (!_downloads.TryRemove(url, out var tile))
+                        continue;
+
+                    try
+                    {
+                        var bytes = await _httpClient.GetByteArrayAsync(url);
+                        await _tileIOService.SaveDbTile(tile.Quad, bytes, 0, 0, System.IO.Path.Combine(tile.mapTypeId.ToString(), "str"));
+                    }
+                    catch (Exception)
+                    {
+                        // The tile stays missing; it is asked for again with the next draw.
+                        continue;
+                    }
+
+                    coo?.Invoke(tile.Quad);
+                    con?.Invoke();
+                }
+            }
+            finally
+            {
+                Interlocked.Exchange(ref _downloading, 0);
+            }
         }
 
         private async Task<SKBitmap> FixYAxisAsync(
@@ -300,16 +409,16 @@ namespace TelreTra.Services
             SKBitmap tiled, myJPEGBitmap;
 
             // If the tile has no bitmap, nothing is drawn and the caller skips the tile.
-            if (tile.tile == null)
+            if (tile.Image == null)
                 return null;
 
-            tiled = tile.tile;
+            tiled = tile.Image;
 
             // Tiles are 256 x 256 pixels, so Right = Left + 255 covers pixels 0 to 255 inclusive.
             var myJPEGBitmap256 = new SKBitmap(256, 256);
 
             
-            var myZeroTilePoint = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quadkey);
+            var myZeroTilePoint = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad);
             SKRect myZeroTileRectPoints = new SKRect();
             myZeroTileRectPoints.Left = (float)myZeroTilePoint.X;
             myZeroTileRectPoints.Top = (float)myZeroTilePoint.Y;
@@ -325,7 +434,7 @@ namespace TelreTra.Services
             // Remove(maxLvlOfDetail) cuts the quadkey down to its ancestor at the map's deepest
             // level. If the quadkey has fewer characters than maxLvlOfDetail, this throws
             // ArgumentOutOfRangeException.
-            var myTilePoint = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quadkey.Remove(maxLvlOfDetail));
+            var myTilePoint = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(maxLvlOfDetail));
             SKRect myTileRectPoints = new SKRect();
             myTileRectPoints.Left = (float)myTilePoint.X;
             myTileRectPoints.Top = (float)myTilePoint.Y;
@@ -362,15 +471,15 @@ namespace TelreTra.Services
             myJPEGBitmap = new SKBitmap(256, 256);
 
             
-            var myTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quadkey);
+            var myTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quad);
 
             
             // Remove(18) requires the quadkey to have more than 18 characters. Otherwise it throws
             // ArgumentOutOfRangeException.
-            var myZeroTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quadkey.Remove(18));
+            var myZeroTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quad.Remove(18));
 
             
-            var myTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quadkey);
+            var myTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad);
             SKRect myTileRectPointsWithOffset = new SKRect();
             // The datum shift is truncated to whole pixels before it is added. For example, 3.9
             // becomes 3.
@@ -379,7 +488,7 @@ namespace TelreTra.Services
             myTileRectPointsWithOffset.Right = myTileRectPointsWithOffset.Left + 255;
             myTileRectPointsWithOffset.Bottom = myTileRectPointsWithOffset.Top + 255;
             
-            var myZeroTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quadkey.Remove(18));
+            var myZeroTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(18));
             SKRect myZeroTileRectPointsWithOffset = new SKRect();
             myZeroTileRectPointsWithOffset.Left = (float)myZeroTilePointsWithOffset.X + (int)myZeroTileDatumShiftPixels.X;
             myZeroTileRectPointsWithOffset.Top = (float)myZeroTilePointsWithOffset.Y + (int)myZeroTileDatumShiftPixels.Y;
@@ -423,17 +532,17 @@ namespace TelreTra.Services
             _mapDatum = ALVATIA.Grids.GPs.GPDatum.None;
             _reverseYAxis = false;
 
-            _myMapTypeCoverage = default(OMN3.macOS.Map.Coverage);
-            _mapTypeCoverage = default(OMN3.macOS.Map.Coverage);
+            _myMapTypeCoverage = 0;
+            _mapTypeCoverage = 0;
 
             _metresY = 0;
 
         }
 
         /// <summary>
-        /// These accessors store subscribers in con, and CheckCacheAsync never raises the event.
+        /// These accessors store subscribers in con, raised as each tile is loaded or downloaded.
         /// </summary>
-        public event TileLoaded tileLoaded
+        public event TileLoaded TileLoaded
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add => con += value;

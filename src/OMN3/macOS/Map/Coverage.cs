@@ -48,6 +48,20 @@ namespace OMN3.macOS.Map
 		public double East => System.Math.Max(BoundingBox.BL.lon, BoundingBox.TR.lon);
 
 		/// <summary>
+		/// Whether the quadkey's tile meets the coverage's bounds; an empty coverage is everywhere.
+		/// </summary>
+		public bool IntersectsTile(string quadkey)
+		{
+			if (_polygons == null || _polygons.Count == 0)
+				return true;
+
+			var tile = omn3Functions.Shared.Map.GoogleMaps.QuadKeyToTileXY(quadkey);
+			var topLeft = omn3Functions.Shared.Map.GoogleMaps.PixelToLatLon(tile.X * 256.0, tile.Y * 256.0, quadkey.Length);
+			var bottomRight = omn3Functions.Shared.Map.GoogleMaps.PixelToLatLon((tile.X + 1) * 256.0, (tile.Y + 1) * 256.0, quadkey.Length);
+			return topLeft.Longitude < East && bottomRight.Longitude > West && bottomRight.Latitude < North && topLeft.Latitude > South;
+		}
+
+		/// <summary>
 		/// The coverage that a record holds: the number of polygons, then each polygon.
 		/// </summary>
 		public static Coverage FromBytes(byte[] bytes)

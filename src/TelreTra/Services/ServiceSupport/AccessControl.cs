@@ -18,6 +18,7 @@ namespace TelreTra.Services.ServiceSupport
 
         public bool WriteAccess
         {
+            get => _writeAccess;
             set
             {
                 if (value != _writeAccess)
@@ -26,10 +27,10 @@ namespace TelreTra.Services.ServiceSupport
                     if (value == false && _sqlConnectionX != null)
                     {
                         // Change Journal mode back to memory and destroy old journal
-                        _sqlConnectionX.Execute($"pragma journal_mode=memory");
+                        _sqlConnectionX.ExecuteScalar<string>($"pragma journal_mode=memory");
 
                         // Use DELETE if file is small
-                        _sqlConnectionX.Execute($"pragma journal_mode=DELETE");
+                        _sqlConnectionX.ExecuteScalar<string>($"pragma journal_mode=DELETE");
                     }
                 }
             }
@@ -48,14 +49,16 @@ namespace TelreTra.Services.ServiceSupport
 
         public SQLiteConnection SQLiteConnection
         {
+            get => _sqlConnectionX;
             set
             {
                 if (value != _sqlConnectionX)
                 {
+                    _sqlConnectionX?.Dispose();
                     _sqlConnectionX = value;
                     if (value != null && _writeAccess)
                     {
-                        _sqlConnectionX.Execute($"pragma journal_mode={AppEnvironment.JournalMode}");
+                        _sqlConnectionX.ExecuteScalar<string>($"pragma journal_mode={AppEnvironment.JournalMode}");
                     }
                 }
             }

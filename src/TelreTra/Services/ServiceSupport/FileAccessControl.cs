@@ -6,8 +6,43 @@ namespace TelreTra.Services.ServiceSupport
 {
     public static class FileAccessControl
     {
-        private static Dictionary<string, AccessControl> _access;
+        private static Dictionary<string, AccessControl> _access = new Dictionary<string, AccessControl>();
         private static readonly object obj = new object();
+        /// <summary>
+        /// Whether the file is free to be written: no one holds it locked.
+        /// </summary>
+        public static bool HasFileWriteAccess(string fileName)
+        {
+            lock (obj)
+                return !(_access.TryGetValue(fileName, out var ac) && ac.Locked);
+        }
+
+        /// <summary>
+        /// Opens the file for writing and locks it until UnlockFile.
+        /// </summary>
+        public static void OpenConnection(string fileName)
+        {
+            lock (obj)
+            {
+                if (!_access.TryGetValue(fileName, out var ac))
+                {
+                    ac = new AccessControl { FileName = fileName };
+                    _access[fileName] = ac;
+                }
+                ac.Locked = true;
+                ac.References++;
+                ac.WriteAccess = true;
+                if (ac.SQLiteConnection == null)
+                    ac.SQLiteConnection = new SQLite.SQLiteConnection(fileName);
+            }
+        }
+
+        public static SQLite.SQLiteConnection SQLiteConnection(string fileName)
+        {
+            lock (obj)
+                return _access.TryGetValue(fileName, out var ac) ? ac.SQLiteConnection : null;
+        }
+
         public static void ReleaseConnection(string fileName)
         {
             lock (obj)

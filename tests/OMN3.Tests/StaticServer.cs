@@ -1,0 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace OMN3.Tests
+{
+    /// <summary>
+    /// The map server as DESIGN.md has it: python's static file server over a folder, on a free port
+    /// of this machine.
+    /// </summary>
+    public sealed class StaticServer : IDisposable
+    {
+        private readonly Process _process;
+
+        public StaticServer(string folder)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            _process = Process.Start(new ProcessStartInfo("python3", $"-m http.server --bind 127.0.0.1 {port}")
+            {
+                WorkingDirectory = folder,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            });
+            Url = $"http://127.0.0.1:{port}/";
+
+            using var client = new HttpClient();
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    client.GetAsync(Url).Result.Dispose();
+                    return;
+                }
+                catch (AggregateException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        public string Url { get; }
+
+        public void Dispose()
+        {
+            _process.Kill();
+            _process.WaitForExit();
+            _process.Dispose();
+        }
+    }
+}

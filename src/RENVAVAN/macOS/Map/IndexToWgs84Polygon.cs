@@ -20,7 +20,7 @@ namespace RENVAVAN.macOS.Map
         {
             var mapTypeService = App.Resolve<IMapTypeService>();
             var list = new List<wgs84Polygon>();
-            var mapType = await mapTypeService.GetAsync(mapTypeId);
+            var mapType = await mapTypeService.GetMapTypeAsync(mapTypeId);
             foreach (var tileRect in OTileRectCollection.Collection)
             {
                 // Regions at every other level are skipped, so the result holds only level-10

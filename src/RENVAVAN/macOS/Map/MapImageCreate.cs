@@ -89,7 +89,7 @@ namespace RENVAVAN.macOS.Map
                     return;
                 }
 
-                var mapType = _mapTypeService.Get(mapTypeId);
+                var mapType = _mapTypeService.GetMapType(mapTypeId);
                 var tmpRectWgs = new wgs84Rect(
                     wgsTL.Latitude,
                     wgsTL.Longitude,

@@ -25,5 +25,10 @@ namespace OMN3.Const
         /// The file the GPS device reads its fixes from, one a line. Empty when no device is connected.
         /// </summary>
         public const string GPSPositionsFile = "GPSPositionsFile";
+
+        /// <summary>
+        /// The URL of the elevation web API that corrects GPS altitudes. Empty when there is none.
+        /// </summary>
+        public const string ElevationApiUrl = "ElevationApiUrl";
     }
 }

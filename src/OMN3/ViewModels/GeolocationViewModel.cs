@@ -43,7 +43,7 @@ namespace OMN3.ViewModels
             { 
                 // The checks run in order, and the first match wins. The null check must stay
                 // before SignalDelayed, which reads Timestamp without a null guard.
-                var currentPosition = _gpsConnectionService.CurrentPosition;
+                var currentPosition = _gpsConnectionService.Location;
 
                 if (currentPosition == null)
                     return GeolocationStatus.NoSignal;
@@ -74,18 +74,18 @@ namespace OMN3.ViewModels
             }
         }
 
-        public TracklogStatus TracklogStatus => _gpsConnectionService.RecordingTracklog
+        public TracklogStatus TracklogStatus => _gpsConnectionService.TracklogRecording
             ? TracklogStatus.OnRecording
             : TracklogStatus.OnStopped;
 
-        public List<string> TracklogMenuItems => _gpsConnectionService.RecordingTracklog
+        public List<string> TracklogMenuItems => _gpsConnectionService.TracklogRecording
             ? new List<string> { "トラックログ停止" }
             : new List<string> { "トラックログ開始" };
 
         /// <summary>
         /// A fix older than one minute by local time counts as delayed.
         /// </summary>
-        bool SignalDelayed => _gpsConnectionService.CurrentPosition.Timestamp < DateTime.Now.AddMinutes(-1);
+        bool SignalDelayed => _gpsConnectionService.Location.Timestamp < DateTime.Now.AddMinutes(-1);
 
         public string IconName
         {

@@ -38,7 +38,7 @@ namespace OMN3.ViewModels
             _timer.Start();
             _timer.Elapsed += OnTimedEvent;
 
-            _gpsConnectionService.MyLocationChanged += OnMyLocationChanged;
+            _gpsConnectionService.LocationChanged += OnMyLocationChanged;
         }
         /// <summary>
         /// Raises change events for every stat straight away, then sets the timer period from the
@@ -78,7 +78,7 @@ namespace OMN3.ViewModels
         {
             get
             {
-                var accuracy = _gpsConnectionService?.MyLocation;
+                var accuracy = _gpsConnectionService?.Location;
                 return accuracy is null ? null : $"{accuracy.Accuracy} m";
             }
         }
@@ -87,7 +87,7 @@ namespace OMN3.ViewModels
         {
             get
             {
-                var alt = _gpsConnectionService?.MyLocation;
+                var alt = _gpsConnectionService?.Location;
                 return alt is null ? null : $"{alt.Altitude} m";
             }
         }
@@ -134,8 +134,8 @@ namespace OMN3.ViewModels
         {
             get
             {
-                var verAccuracy = _gpsConnectionService?.MyLocation;
-                return verAccuracy is null ? null : $"{verAccuracy.VerticalAccuracy} m";
+                var verAccuracy = _gpsConnectionService?.Location;
+                return verAccuracy is null ? null : $"{verAccuracy.AltitudeAccuracy} m";
             }
         }
 

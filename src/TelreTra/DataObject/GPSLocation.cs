@@ -30,7 +30,10 @@ namespace TelreTra.DataObject
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GPSLocation(Double latitude, Double longitude)
-        { }
+        {
+            _latitude = latitude;
+            _longitude = longitude;
+        }
 
         /// <summary>
         /// Only Latitude and Longitude are taken from the Realm objects. The other fields keep
@@ -44,21 +47,21 @@ namespace TelreTra.DataObject
         public GPSLocation(RealmTrackpoint location) : this(location.Latitude, location.Longitude)
         { }
 
-        public double Latitude { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public double Longitude { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public double Accuracy { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public double Latitude { get { return _latitude; } [MethodImpl(MethodImplOptions.NoInlining)] set { _latitude = value; } }
+        public double Longitude { get { return _longitude; } [MethodImpl(MethodImplOptions.NoInlining)] set { _longitude = value; } }
+        public double Accuracy { get { return _accuracy; } [MethodImpl(MethodImplOptions.NoInlining)] set { _accuracy = value; } }
         /// <summary>
         /// Altitude is nullable so that a fix with no altitude is not mistaken for one at zero.
         /// </summary>
-        public double? Altitude { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public double AltitudeAccuracy { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public double Heading { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public double Speed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public DateTimeOffset Timestamp { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public double? Altitude { get { return _altitude; } [MethodImpl(MethodImplOptions.NoInlining)] set { _altitude = value; } }
+        public double AltitudeAccuracy { get { return _altitudeAccuracy; } [MethodImpl(MethodImplOptions.NoInlining)] set { _altitudeAccuracy = value; } }
+        public double Heading { get { return _heading; } [MethodImpl(MethodImplOptions.NoInlining)] set { _heading = value; } }
+        public double Speed { get { return _speed; } [MethodImpl(MethodImplOptions.NoInlining)] set { _speed = value; } }
+        public DateTimeOffset Timestamp { get { return _timestamp; } [MethodImpl(MethodImplOptions.NoInlining)] set { _timestamp = value; } }
         /// <summary>
         /// Wgs84Pt and GridPoint have getters only and are derived values.
         /// </summary>
-        public wgs84Pt Wgs84Pt { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public GP GridPoint { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public wgs84Pt Wgs84Pt { [MethodImpl(MethodImplOptions.NoInlining)] get { return new wgs84Pt(_longitude * 1000000, _latitude * 1000000); } }
+        public GP GridPoint { [MethodImpl(MethodImplOptions.NoInlining)] get { return new GP(new GPGrid_WGS84 { Latitude = _latitude, Longitude = _longitude, Height = _altitude ?? 0 }); } }
     }
 }

@@ -1,9 +1,12 @@
-using OMN3.Ext;
+using OMN3.Resources;
 using System;
 using System.Linq;
+using System.Threading.Tasks;
+using ALVATIA.Grids.GPs;
 using ALVATIA.Map;
-using OMN3.Helpers;
 using OMN3.Const;
+using Plugin.Geolocator;
+using Plugin.Geolocator.Abstractions;
 using TelreTra.DataObject;
 using Realms;
 using Xamarin.Essentials;
@@ -11,6 +14,7 @@ using System.Timers;
 using Xamarin.Forms;
 using System.Threading;
 using TelreTra.Interfaces;
+using TelreTra.Utils;
 
 namespace TelreTra.Services
 {
@@ -31,13 +35,13 @@ namespace TelreTra.Services
 
 #region Properties
 
-        public GPX TracklogGpx { private get; set; }
-        public Track TracklogTrk { private get; set; }
-        public trkseg TracklogTrkseg { private get; set; }
+        public GPX TracklogGpx { get; set; }
+        public Track TracklogTrk { get; set; }
+        public trkseg TracklogTrkseg { get; set; }
 
         public bool GPSOn { get; private set; }
         public bool TracklogRecording { get; private set; }
-        public bool TracklogPaused { private get; set; }
+        public bool TracklogPaused { get; set; }
 #endregion
 
 #region Constructors
@@ -56,10 +60,12 @@ namespace TelreTra.Services
             var timerTimeout = Math.Min(
                 Math.Round(Preferences.Get(Settings.TracklogLength, 300000.0), 0),
                 300000);
+            var watching = _timer.Enabled;
 
             _timer.Stop();
 
             _timer.Interval = timerTimeout;
+            _timer.Enabled = watching;
 
             // For very long distances.
             _timer.AutoReset = true;
@@ -67,6 +73,7 @@ namespace TelreTra.Services
 
         public GPSLocation Location
         {
+            get { return _location; }
             set
             {
                 _location = value;
@@ -78,10 +85,9 @@ namespace TelreTra.Services
 
         private async void TimerOnElapsed(object sender, ElapsedEventArgs e)
         {
-            // Performs a check on the database... I guess just to see if the 
-            // database is still updating. This should only be run once 
-            // GPSService running.
-            if (!TracklogServiceRunning)
+            // Nothing to do while the GPS service runs; once it has stopped, it is either
+            // stopped for good or, when the user wants it, started again.
+            if (TracklogServiceRunning)
             {
                 return;
             }
@@ -116,7 +122,7 @@ namespace TelreTra.Services
             }
             catch (Exception f)
             {
-                OMN3Core.Log.Error(f, "GPSService");
+                TelreTra.Log.Error(f, "GPSService");
             }
         }
 
@@ -171,15 +177,20 @@ namespace TelreTra.Services
             _location.Latitude = realmLocation.Latitude;
             _location.Longitude = realmLocation.Longitude;
 
-            _location.HorizontalAccuracy = realmLocation.HorizontalAccuracy;
-            _location.VerticalAccuracy = realmLocation.VerticalAccuracy;
+            _location.Accuracy = realmLocation.Accuracy;
+            _location.AltitudeAccuracy = realmLocation.AltitudeAccuracy;
 
             _location.Heading = realmLocation.Heading;
-            _location.HeadingAccuracy = realmLocation.HeadingAccuracy;
+            _location.Speed = realmLocation.Speed;
 
             _location.Timestamp = realmLocation.Timestamp;
 
-            LocationChanged?.Invoke(_location);
+            ALVATIA.Location.Current.Location = new GPGrid_WGS84
+            {
+                Latitude = _location.Latitude, Longitude = _location.Longitude, Height = _location.Altitude ?? 0
+            };
+
+            LocationChanged?.Invoke();
         }
 
         private async void AddTrackPoint(IRealmCollection<RealmTrackpoint> sender, ChangeSet changes, Exception error)
@@ -218,46 +229,37 @@ namespace TelreTra.Services
 
                         TracklogTrk = new Track();
                         TracklogTrkseg = new trkseg();
+
+                        TracklogTrk.trkseg = new DirtyCollection<trkseg>
+                        {
+                            TracklogTrkseg
+                        };
+
+                        TracklogGpx.Tracks = new DirtyCollection<Track>
+                        {
+                            TracklogTrk
+                        };
                     }
 
-                    var gpxpt = new gpxtrkpt
+                    var gpxpt = new Waypoint(TracklogTrkseg.TrackPoints, new GPGrid_WGS84
                     {
-                        lat = (decimal) trackpoint.Latitude,
-                        lon = (decimal) trackpoint.Longitude,
-                        ele = (decimal) trackpoint.Altitude,
+                        Latitude = trackpoint.Latitude,
+                        Longitude = trackpoint.Longitude,
+                        Height = trackpoint.Altitude
+                    })
+                    {
+                        time = trackpoint.Timestamp.UtcDateTime,
 
-                        time = trackpoint.Timestamp,
-                        timeSpecified = true,
-
-                        HDOP = new gpxtrkptHDOP
-                        {
-                            Value = (decimal) trackpoint.HorizontalAccuracy
-                        },
-                        VDOP = new gpxtrkptVDOP
-                        {
-                            Value = (decimal) trackpoint.VerticalAccuracy
-                        },
-
-                        course = trackpoint.Heading,
-                        courseSpecified = true
+                        hdop = (decimal) trackpoint.Accuracy,
+                        vdop = (decimal) trackpoint.AltitudeAccuracy
                     };
 
-                    TracklogTrkseg.trkpt.Add(gpxpt);
+                    TracklogTrkseg.AddWaypoint(gpxpt);
 
                     i++;
                 }
 
-                TracklogTrk.trkseg = new[]
-                {
-                    TracklogTrkseg
-                };
-
-                TracklogGpx.trk = new[]
-                {
-                    TracklogTrk
-                };
-
-                RecordingTracklogStatusChanged?.Invoke(true, TracklogGpx);
+                RecordingTracklogStatusChanged?.Invoke();
             }
             finally
             {
@@ -300,6 +302,7 @@ namespace TelreTra.Services
             {
                 if (value)
                 {
+                    RealmHelper.SaveTracklogIntent(intent);
                     ConnectToRealm();
                     _timer.Start();
                 }
@@ -323,6 +326,191 @@ namespace TelreTra.Services
             iOSTabService.RecordingTrackId = 0;
 
             SendTracklogServiceIntent(false, null);
+        }
+
+        /// <summary>
+        /// Connects to the GPS device and keeps its fixes in the realm; GPSOn stays false when no
+        /// device is connected.
+        /// </summary>
+        public async Task StartGPSAsync()
+        {
+            if (GPSOn || !CrossGeolocator.Current.IsGeolocationAvailable)
+            {
+                return;
+            }
+
+            StartTracklogService(true, nameof(StartGPSAsync));
+            CrossGeolocator.Current.PositionChanged += OnPositionChanged;
+            GPSOn = await CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(1), 0);
+        }
+
+        public async Task StopGPSAsync()
+        {
+            if (!GPSOn)
+            {
+                return;
+            }
+
+            if (TracklogRecording)
+            {
+                await StopTracklogAsync();
+            }
+
+            CrossGeolocator.Current.PositionChanged -= OnPositionChanged;
+            await CrossGeolocator.Current.StopListeningAsync();
+            SendTracklogServiceIntent(false, null);
+            GPSOn = false;
+        }
+
+        /// <summary>
+        /// Stores a fix of the device in the realm, and while the tracklog records, a track point too.
+        /// </summary>
+        private void OnPositionChanged(object sender, PositionEventArgs e)
+        {
+            var position = e.Position;
+
+            using (var realm = RealmHelper.ForCurrentThread())
+            {
+                realm.Write(() =>
+                {
+                    realm.Add(new RealmGPSLocation
+                    {
+                        Latitude = position.Latitude, Longitude = position.Longitude,
+                        Altitude = position.Altitude, Timestamp = position.Timestamp
+                    });
+
+                    if (TracklogRecording && !TracklogPaused)
+                    {
+                        realm.Add(new RealmTrackpoint
+                        {
+                            Latitude = position.Latitude, Longitude = position.Longitude,
+                            Altitude = position.Altitude, Timestamp = position.Timestamp
+                        });
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// Takes the open GPX for the tracklog: the selected one, else the first; a new GPX when none
+        /// is open.
+        /// </summary>
+        public Task LoadTracklogGpxAsync()
+        {
+            TracklogGpx = GPXManager.GPXS.FirstOrDefault(x => x.IsSelected)
+                ?? GPXManager.GPXS.FirstOrDefault()
+                ?? new GPX().InitAfterAssignment();
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Starts a new track in the open GPX at the current position. The realm's track points start
+        /// afresh with that position, which AddTrackPoint leaves out as the segment has it already.
+        /// </summary>
+        public async Task StartTracklogAsync()
+        {
+            await LoadTracklogGpxAsync();
+
+            TracklogGpx.StartTrack();
+            TracklogTrk = TracklogGpx.Tracks.Last();
+            TracklogTrkseg = TracklogTrk.trkseg.Last();
+
+            var start = TracklogTrkseg.TrackPoints[0];
+            using (var realm = RealmHelper.ForCurrentThread())
+            {
+                realm.Write(() =>
+                {
+                    realm.RemoveAll<RealmTrackpoint>();
+                    realm.Add(new RealmTrackpoint
+                    {
+                        Latitude = start.lat, Longitude = start.lon,
+                        Altitude = (double) start.ele, Timestamp = start.time
+                    });
+                });
+            }
+
+            TracklogPaused = false;
+            TracklogRecording = true;
+            RecordingTracklogStatusChanged?.Invoke();
+        }
+
+        public Task PauseTracklogAsync()
+        {
+            TracklogPaused = true;
+            return Task.CompletedTask;
+        }
+
+        public Task ResumeTracklogAsync()
+        {
+            TracklogPaused = false;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Ends the track once the points on their way are in, and saves the GPX.
+        /// </summary>
+        public async Task StopTracklogAsync()
+        {
+            TracklogRecording = false;
+            TracklogPaused = false;
+
+            await access.WaitAsync();
+
+            try
+            {
+                TracklogGpx.StopTrack();
+            }
+            finally
+            {
+                access.Release();
+            }
+
+            RecordingTracklogStatusChanged?.Invoke();
+        }
+
+        /// <summary>
+        /// Forgets the last fix, so the position shows as just after connecting until the next one.
+        /// </summary>
+        public void SetConnected()
+        {
+            _location = null;
+            LocationChanged?.Invoke();
+        }
+
+        public Task OnDestroyAsync()
+        {
+            return StopGPSAsync();
+        }
+
+        /// <summary>
+        /// In the background the GPS service keeps running only for the tracklog or when the
+        /// Location setting asks for it.
+        /// </summary>
+        public async Task OnPauseAsync()
+        {
+            if (GPSOn && !TracklogRecording && !Preferences.Get(Settings.Location, false))
+            {
+                await CrossGeolocator.Current.StopListeningAsync();
+                SendTracklogServiceIntent(false, null);
+            }
+        }
+
+        public Task OnResumeAsync()
+        {
+            return RestartIfNeededAsync();
+        }
+
+        /// <summary>
+        /// Starts the GPS service again when the GPS is on but the service has stopped.
+        /// </summary>
+        public async Task RestartIfNeededAsync()
+        {
+            if (GPSOn && !TracklogServiceRunning)
+            {
+                StartTracklogService(true, RealmHelper.TracklogIntent()._type_);
+                await CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(1), 0);
+            }
         }
     }
 }

@@ -25,5 +25,13 @@ namespace OMN3.Const
         /// The file the GPS device reads its fixes from, one a line. Empty when no device is connected.
         /// </summary>
         public const string GPSPositionsFile = "GPSPositionsFile";
+
+        /// <summary>
+        /// The blob storage accounts, shared and user data: account names and base64 keys.
+        /// </summary>
+        public const string StorageAccount = "StorageAccount";
+        public const string StorageKey = "StorageKey";
+        public const string UserDataStorageAccount = "UserDataStorageAccount";
+        public const string UserDataStorageKey = "UserDataStorageKey";
     }
 }

@@ -1,6 +1,3 @@
-using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.MobileServices.SQLiteStore;
-using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
 
 namespace TelreTra.Azure

@@ -1,4 +1,3 @@
-using Foundation;
 using System;
 using System.Net.NetworkInformation;
 using System.Collections.Generic;

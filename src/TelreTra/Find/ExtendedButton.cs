@@ -20,7 +20,7 @@ namespace TelreTra.Find
         [Bindable(true)]
         public object Tag
         {
-            // Tag is write-only here; the value is stored only in TagProperty.
+            get { return GetValue(TagProperty); }
             set { SetValue(TagProperty, value); }
         }
         #endregion

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using OMN3Cross;
 
 namespace TelreTra.Helpers
 {
@@ -76,5 +75,32 @@ namespace TelreTra.Helpers
 			{ "NIÑO", "NIÑO" }
 		};
 
+		/// <summary>
+		/// Folds the accented letters of a text to plain letters, word by word; a word found in the
+		/// special dictionary (compared in upper case) is replaced by its entry instead.
+		/// </summary>
+		public static string FoldAccents(string text)
+		{
+			if (text == null)
+				return null;
+
+			var words = text.Split(' ');
+			for (int i = 0; i < words.Length; i++)
+			{
+				if (specialDictionary.TryGetValue(words[i].ToUpperInvariant(), out var special))
+				{
+					words[i] = special;
+					continue;
+				}
+
+				var letters = words[i].ToCharArray();
+				for (int j = 0; j < letters.Length; j++)
+					if (dictionary.TryGetValue(letters[j], out var plain))
+						letters[j] = plain;
+				words[i] = new string(letters);
+			}
+
+			return string.Join(" ", words);
+		}
 	}
 }

@@ -1,12 +1,10 @@
 using TelreTra.Find;
 using System.Runtime.CompilerServices;
-using OMN3Core.Managers;
 
 namespace TelreTra.Helpers
 {
 	/// <summary>
-	/// Holds a coordinate as degree, minute and second parts with a hemisphere for each axis; the
-	/// properties are write-only.
+	/// Holds a coordinate as degree, minute and second parts with a hemisphere for each axis.
 	/// </summary>
 	public class Coordinate
 	{
@@ -34,6 +32,7 @@ namespace TelreTra.Helpers
 
         public LatitudLocation LatLocation
 		{
+			get { return mLatLocation; }
 			set
 			{
 			    mLatLocation = value;
@@ -42,6 +41,7 @@ namespace TelreTra.Helpers
 
          public double LatitudDegrees
 		{
+			get { return mLatDegree; }
 			set
 			{
 			    mLatDegree = value;
@@ -52,6 +52,7 @@ namespace TelreTra.Helpers
 
 		public double LatitudMinutes
 		{
+			get { return mLatMinutes; }
 			set
 			{
 			    mLatMinutes = value;
@@ -61,6 +62,7 @@ namespace TelreTra.Helpers
 
 		public double LatitudSeconds
 		{
+			get { return mLatSeconds; }
 			set
 			{
 
@@ -70,6 +72,7 @@ namespace TelreTra.Helpers
 
 		public LongitudLocation LonLocation
 		{
+			get { return mLonLocation; }
 			set
 			{
 
@@ -79,6 +82,7 @@ namespace TelreTra.Helpers
 
 		public double LongitudDegrees
 		{
+			get { return mLonDegree; }
 			set
 			{
 				mLonDegree = value;
@@ -88,6 +92,7 @@ namespace TelreTra.Helpers
 
 		public double LongitudMinutes
 		{
+			get { return mLonMinutes; }
 			set
 			{
 				mLonMinutes = value;
@@ -96,6 +101,7 @@ namespace TelreTra.Helpers
 
 		public double LongitudSeconds
 		{
+			get { return mLonSeconds; }
 			set
 			{
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using TelreTra.Find;
 using System.Runtime.CompilerServices;
 
@@ -31,18 +33,39 @@ namespace TelreTra.Helpers
 		public const string Pattern4 = @"^[NS] \d{1,} \d{1,} \d{1,}(\.[0-9]+)? [EW] \d{1,} \d{1,} \d{1,}(\.[0-9]+)?";
 
 		/// <summary>
-		/// Shared static state: parsing is not thread-safe, and coordinate must be assigned before
-		/// any Initialize method runs.
+		/// Shared static state: parsing is not thread-safe.
 		/// </summary>
 		private static Coordinate coordinate;
 		private static string value;
 
+		/// <summary>
+		/// Reads a coordinate written in one of the four patterns; the longer patterns are tried
+		/// first, as the shorter ones also match their start.
+		/// </summary>
+		/// <exception cref="FormatException">The text fits none of the patterns.</exception>
+		public static Coordinate Parse(string text)
+		{
+			value = text;
+			coordinate = new Coordinate();
+
+			if (Regex.IsMatch(value, Pattern4))
+				InitializePatter4();
+			else if (Regex.IsMatch(value, Pattern3))
+				InitializePatter3();
+			else if (Regex.IsMatch(value, Pattern2))
+				InitializePatter2();
+			else if (Regex.IsMatch(value, Pattern1))
+				InitializePatter1();
+			else
+				throw new FormatException($"'{text}' is not a coordinate.");
+
+			return coordinate;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void LoadLatDegrees(string degree)
 		{
-			// double.Parse uses the current culture, so on a locale with a comma decimal separator
-			// "40.5" does not parse as 40.5.
-			var latitudDegreeValue = double.Parse(degree);
+			var latitudDegreeValue = double.Parse(degree, CultureInfo.InvariantCulture);
 			coordinate.LatitudDegrees = latitudDegreeValue;
 
 
@@ -51,7 +74,7 @@ namespace TelreTra.Helpers
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void LoadLonDegrees(string degree)
 		{
-			var longitudDegreeValue = double.Parse(degree);
+			var longitudDegreeValue = double.Parse(degree, CultureInfo.InvariantCulture);
 			coordinate.LongitudDegrees = longitudDegreeValue;
 		}
 
@@ -83,14 +106,14 @@ namespace TelreTra.Helpers
 			LoadLatDegrees(latitud);
 
 			var latitudMinute = fields[1];
-			var latitudMinutes = double.Parse(latitudMinute);
+			var latitudMinutes = double.Parse(latitudMinute, CultureInfo.InvariantCulture);
 			coordinate.LatitudMinutes = latitudMinutes;
 
 			var longitud = fields[2];
 			LoadLonDegrees(longitud);
 
 			var longitudMinute = fields[3];
-			var longitudMinuteValue = double.Parse(longitudMinute);
+			var longitudMinuteValue = double.Parse(longitudMinute, CultureInfo.InvariantCulture);
 			coordinate.LongitudMinutes = longitudMinuteValue;
 			coordinate.LatLocation = LatitudLocation.North;
 			coordinate.LonLocation = LongitudLocation.West;
@@ -106,12 +129,12 @@ namespace TelreTra.Helpers
 			LoadLatDegrees(latitud);
 
 			var latitudMinute = fields[1];
-			var latitudMinutes = double.Parse(latitudMinute);
+			var latitudMinutes = double.Parse(latitudMinute, CultureInfo.InvariantCulture);
 			coordinate.LatitudMinutes = latitudMinutes;
 
 
 			var latitudSeconds = fields[2];
-			var latitudSecondsValue = double.Parse(latitudSeconds);
+			var latitudSecondsValue = double.Parse(latitudSeconds, CultureInfo.InvariantCulture);
 			coordinate.LatitudSeconds = latitudSecondsValue;
 
 
@@ -120,11 +143,11 @@ namespace TelreTra.Helpers
 
 
 			var longitudMinute = fields[4];
-			var longitudMinutes = double.Parse(longitudMinute);
+			var longitudMinutes = double.Parse(longitudMinute, CultureInfo.InvariantCulture);
 			coordinate.LongitudMinutes = longitudMinutes;
 
 			var longitudSeconds = fields[5];
-			var longitudSecondsValue = double.Parse(longitudSeconds);
+			var longitudSecondsValue = double.Parse(longitudSeconds, CultureInfo.InvariantCulture);
 			coordinate.LongitudSeconds = longitudSecondsValue;
 			coordinate.LatLocation = LatitudLocation.North;
 			coordinate.LonLocation = LongitudLocation.West;
@@ -151,17 +174,17 @@ namespace TelreTra.Helpers
 			}
 
 			var degree = fields[1];
-			var latitudDegree = double.Parse(degree);
+			var latitudDegree = double.Parse(degree, CultureInfo.InvariantCulture);
 			coordinate.LatitudDegrees = latitudDegree;
 
 
 			var minutes = fields[2];
-			var latitudMinutes = double.Parse(minutes);
+			var latitudMinutes = double.Parse(minutes, CultureInfo.InvariantCulture);
 			coordinate.LatitudMinutes = latitudMinutes;
 
 
 			var seconds = fields[3];
-			var latitudSeconds = double.Parse(seconds);
+			var latitudSeconds = double.Parse(seconds, CultureInfo.InvariantCulture);
 			coordinate.LatitudSeconds = latitudSeconds;
 
 			if (fields[4] == "E")
@@ -176,15 +199,15 @@ namespace TelreTra.Helpers
 
 			// The fields are found by position: [0] N/S, [1-3] latitude, [4] E/W, [5-7] longitude.
 			degree = fields[5];
-			var longitudDegree = double.Parse(degree);
+			var longitudDegree = double.Parse(degree, CultureInfo.InvariantCulture);
 			coordinate.LongitudDegrees = longitudDegree;
 
 			minutes = fields[6];
-			var longitudMinutes = double.Parse(minutes);
+			var longitudMinutes = double.Parse(minutes, CultureInfo.InvariantCulture);
 			coordinate.LongitudMinutes = longitudMinutes;
 
 			seconds = fields[7];
-			var longitudSeconds = double.Parse(seconds);
+			var longitudSeconds = double.Parse(seconds, CultureInfo.InvariantCulture);
 			coordinate.LongitudSeconds = longitudSeconds;
 		}
 	}

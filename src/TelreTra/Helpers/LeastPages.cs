@@ -25,28 +25,28 @@ namespace TelreTra.Helpers
 
                 // TR always takes the larger x and BL the smaller, so Width stays non-negative
                 // whichever way the line runs.
-                if (aPointOutside.x > aaPointInside.x)
+                if (aPointOutside.X > aaPointInside.X)
                 {
-					lRect.TR.x = aPointOutside.x;
-					lRect.BL.x = aaPointInside.x;
+					lRect.Right = aPointOutside.X;
+					lRect.Left = aaPointInside.X;
 				}
                 else
                 {
-					lRect.TR.x = aaPointInside.x;
-					lRect.BL.x = aPointOutside.x;
+					lRect.Right = aaPointInside.X;
+					lRect.Left = aPointOutside.X;
                 }
 
                 // For y the order is reversed: TR takes the smaller y and BL the larger, so y
                 // grows downward here.
-                if (aPointOutside.y < aaPointInside.y)
+                if (aPointOutside.Y < aaPointInside.Y)
                 {
-					lRect.TR.y = aPointOutside.y;
-					lRect.BL.y = aaPointInside.y;
+					lRect.Top = aPointOutside.Y;
+					lRect.Bottom = aaPointInside.Y;
 				}
 				else
 				{
-					lRect.TR.y = aaPointInside.y;
-					lRect.BL.y = aPointOutside.y;
+					lRect.Top = aaPointInside.Y;
+					lRect.Bottom = aPointOutside.Y;
 				}
 
                 // The new box is appended and becomes current, keeping aCurrentBB equal to the
@@ -58,15 +58,17 @@ namespace TelreTra.Helpers
             { // reorient the current box to include the point
                 // Only the outside point is added, so the inside point must already lie within the
                 // current box. The box only ever grows in one direction per axis on each call.
-                if (aPointOutside.x > aBBList[aCurrentBB].TR.x)
-                    aBBList[aCurrentBB].TR.x = aPointOutside.x;
-                else if (aPointOutside.x < aBBList[aCurrentBB].BL.x)
-                    aBBList[aCurrentBB].BL.x = aPointOutside.x;
+                var lBB = aBBList[aCurrentBB];
+                if (aPointOutside.X > lBB.TR.X)
+                    lBB.Right = aPointOutside.X;
+                else if (aPointOutside.X < lBB.BL.X)
+                    lBB.Left = aPointOutside.X;
 
-                if (aPointOutside.y < aBBList[aCurrentBB].TR.y)
-                    aBBList[aCurrentBB].TR.y = aPointOutside.y;
-                else if (aPointOutside.y > aBBList[aCurrentBB].BL.y)
-                    aBBList[aCurrentBB].BL.y = aPointOutside.y;
+                if (aPointOutside.Y < lBB.TR.Y)
+                    lBB.Top = aPointOutside.Y;
+                else if (aPointOutside.Y > lBB.BL.Y)
+                    lBB.Bottom = aPointOutside.Y;
+                aBBList[aCurrentBB] = lBB;
             }
 
             return;
@@ -80,35 +82,35 @@ namespace TelreTra.Helpers
         private static void find_intersection(OPointRect aBB, OPoint aPointInside, OPoint aPointOutside, ref Double aLengthAlong)
         {
             // check if the aPointInside is inside the MapTile
-            if (aBB.Contains(aPointInside.x, aPointInside.y))
+            if (aBB.Contains(aPointInside.X, aPointInside.Y))
             {
                 // If the outside x lies strictly between the side edges, the line leaves through
                 // the top or bottom. The length is then just the y difference, signed so that it
                 // comes out positive in either case.
-                if (aPointOutside.x < aBB.TR.x && aPointOutside.x > aBB.BL.x) // along the top or botton
+                if (aPointOutside.X < aBB.TR.X && aPointOutside.X > aBB.BL.X) // along the top or botton
                 {
-                    if (aPointOutside.y > aBB.TR.y) // along the top
-                        aLengthAlong = aPointOutside.y - aPointInside.y;
+                    if (aPointOutside.Y > aBB.TR.Y) // along the top
+                        aLengthAlong = aPointOutside.Y - aPointInside.Y;
                     else // along the bottom
-                        aLengthAlong = -1.0 * (aPointOutside.y - aPointInside.y);
+                        aLengthAlong = -1.0 * (aPointOutside.Y - aPointInside.Y);
                 }
                 else // along the Sides
                 { // will need to determine if going out of top, bottom or side
 
                     Double lx;
                     // lx is the outside point's x distance past the edge it crossed. For example,
-                    // with TR.x = 100 and an outside x of 130, lx = 30.
-                    if (aPointOutside.x > aBB.TR.x) // along the right side
-                        lx = aPointOutside.x - aBB.TR.x;
+                    // with TR.X = 100 and an outside x of 130, lx = 30.
+                    if (aPointOutside.X > aBB.TR.X) // along the right side
+                        lx = aPointOutside.X - aBB.TR.X;
                     else // along the left side
-                        lx = aPointOutside.x - aBB.BL.x;
+                        lx = aPointOutside.X - aBB.BL.X;
 
                     // lx is the point where the line crosses the left or right maptile edge.
                     // The gradient of the line anywhere is dy/dx, so the length along the
                     // Line is ((A-C)/(y1-y2))* SQRT(((y1-y2)^2+(x1-x2)^2)
-                    Double lLengthAlong = ((aPointInside.x - lx) /
-                        (aPointInside.y - aPointOutside.y)) *
-                        Math.Sqrt(Math.Pow(aPointInside.y - aPointOutside.y, 2) + Math.Pow(aPointInside.x - aPointOutside.x, 2));
+                    Double lLengthAlong = ((aPointInside.X - lx) /
+                        (aPointInside.Y - aPointOutside.Y)) *
+                        Math.Sqrt(Math.Pow(aPointInside.Y - aPointOutside.Y, 2) + Math.Pow(aPointInside.X - aPointOutside.X, 2));
 
                     // Half the diagonal is the cut-off. For a 300 by 400 box the diagonal is 500,
                     // so only lengths under 250 are kept.
@@ -120,16 +122,24 @@ namespace TelreTra.Helpers
                     {
                         // If the length is not under half the diagonal, aLengthAlong is left
                         // untouched.
-                        if (aPointOutside.y > aBB.TR.y) // along the top
-                            aLengthAlong = aPointOutside.y - aPointInside.y;
+                        if (aPointOutside.Y > aBB.TR.Y) // along the top
+                            aLengthAlong = aPointOutside.Y - aPointInside.Y;
                         else // along the bottom
-                            aLengthAlong = -1.0 * (aPointOutside.y - aPointInside.y);
+                            aLengthAlong = -1.0 * (aPointOutside.Y - aPointInside.Y);
                     }
                 }
             }
 
             // its outside or went around, so ignore it - we probably went around an entire tile if it went around
             return;
+        }
+
+        /// <summary>
+        /// Whether the point lies in the box, edges included.
+        /// </summary>
+        private static bool Contains(this OPointRect aBB, float aX, float aY)
+        {
+            return aX >= aBB.BL.X && aX <= aBB.TR.X && aY >= aBB.TR.Y && aY <= aBB.BL.Y;
         }
 	}
 }

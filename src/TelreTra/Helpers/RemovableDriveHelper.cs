@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using OMN3Cross;
 
 namespace TelreTra.Helpers
 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using TelreTra.Find;
 using System.Runtime.CompilerServices;
 
@@ -32,6 +33,7 @@ namespace TelreTra.Helpers
 		// Current version of the file
         public int Version
 		{
+			get { return mVersion; }
 			set
 			{
 			   mVersion = value;
@@ -40,6 +42,7 @@ namespace TelreTra.Helpers
 
 		public int NumPlaces
 		{
+			get { return mNumPlaces; }
 			set
 			{
 			    mNumPlaces = value;
@@ -51,10 +54,42 @@ namespace TelreTra.Helpers
 		/// </summary>
 		public SortedFileIndex[] Indices
 		{
+			get { return mIndices; }
 			set
 			{
                 mIndices = value;
 			}
+		}
+
+		/// <summary>
+		/// Writes the magic number, the version, the number of places and the index entries, each
+		/// entry after one byte with the length of its prefix.
+		/// </summary>
+		internal void WriteToStream(BinaryWriter writer)
+		{
+			writer.Write(MagicNumber);
+			writer.Write(mVersion);
+			writer.Write(mNumPlaces);
+			writer.Write(mIndices.Length);
+			foreach (var index in mIndices)
+			{
+				writer.Write((byte)index.FourFirstCaracters.Length);
+				index.WriteToStream(writer);
+			}
+		}
+
+		/// <exception cref="InvalidDataException">The stream does not start with the magic number.</exception>
+		internal static SortedFileHeader ReadFromStream(BinaryReader reader)
+		{
+			if (!reader.ReadBytes(MagicNumber.Length).SequenceEqual(MagicNumber))
+				throw new InvalidDataException("Not a sorted place file.");
+
+			var header = new SortedFileHeader { Version = reader.ReadInt32(), NumPlaces = reader.ReadInt32() };
+			var indices = new SortedFileIndex[reader.ReadInt32()];
+			for (int i = 0; i < indices.Length; i++)
+				indices[i] = SortedFileIndex.ReadFromStream(reader, reader.ReadByte());
+			header.Indices = indices;
+			return header;
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using TelreTra.Find;
 using System.Runtime.CompilerServices;
-using OMN3Core.Managers;
 
 namespace TelreTra.Helpers
 {
@@ -18,6 +17,7 @@ namespace TelreTra.Helpers
 		int offset;
 		public string FourFirstCaracters
 		{
+			get { return day; }
 			set
 			{
 			    day = value;
@@ -26,6 +26,7 @@ namespace TelreTra.Helpers
 
 		public int Offset
 		{
+			get { return offset; }
 			set
 			{
 			    offset = value;
@@ -58,6 +59,15 @@ namespace TelreTra.Helpers
 			}
 			// Four-byte little-endian offset written after the prefix bytes.
 			writer.Write(offset);
+		}
+
+		/// <summary>
+		/// Reads an entry written by WriteToStream whose prefix has the given number of letters.
+		/// </summary>
+		internal static SortedFileIndex ReadFromStream(BinaryReader reader, int length)
+		{
+			var letters = Array.ConvertAll(reader.ReadBytes(length), b => (char)b);
+			return new SortedFileIndex { day = new string(letters), offset = reader.ReadInt32() };
 		}
 	}
 }

@@ -1,8 +1,8 @@
+using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using TelreTra.Find;
 using System.Runtime.CompilerServices;
-using OMN3Core.Managers;
 
 namespace TelreTra.Helpers
 {
@@ -14,11 +14,12 @@ namespace TelreTra.Helpers
 		Place place;
 
 		/// <summary>
-		/// Sets the place.
+		/// Gets or sets the place.
 		/// </summary>
 		/// <value>The place.</value>
 		public Place Place
 		{
+			get { return place; }
 			set
 			{ 
 			    place = value;
@@ -54,6 +55,45 @@ namespace TelreTra.Helpers
 					writer.Write(b);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Reads a string written by WriteString; null comes back empty.
+		/// </summary>
+		internal static string ReadString(BinaryReader reader)
+		{
+			var first = reader.ReadByte();
+			if (first == 0)
+				return "";
+
+			var length = first | reader.ReadByte() << 8 | reader.ReadByte() << 16 | reader.ReadByte() << 24;
+			return Encoding.UTF8.GetString(reader.ReadBytes(length));
+		}
+
+		/// <summary>
+		/// Writes the name, the position and the custom columns of the place.
+		/// </summary>
+		internal void WriteToStream(BinaryWriter writer)
+		{
+			WriteString(writer, place.Name);
+			writer.Write(place.Lat);
+			writer.Write(place.Lon);
+			writer.Write(place.CustomColumns?.Count ?? 0);
+			foreach (var column in place.CustomColumns ?? new List<CustomColumn>())
+			{
+				WriteString(writer, column.Name);
+				WriteString(writer, column.Value);
+			}
+		}
+
+		internal static SortedFilePlaceEntry ReadFromStream(BinaryReader reader)
+		{
+			var place = new Place { Name = ReadString(reader), Lat = reader.ReadDouble(), Lon = reader.ReadDouble() };
+			var count = reader.ReadInt32();
+			place.CustomColumns = new List<CustomColumn>(count);
+			for (int i = 0; i < count; i++)
+				place.CustomColumns.Add(new CustomColumn { Name = ReadString(reader), Value = ReadString(reader) });
+			return new SortedFilePlaceEntry { Place = place };
 		}
 	}
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using TelreTra.Find;
 
@@ -37,6 +39,81 @@ namespace TelreTra.Helpers
             get => fileName;
 
             protected set => fileName = value;
+        }
+
+        /// <summary>
+        /// Writes the places to the file sorted on the first four letters of their first name,
+        /// behind a header whose index gives where the places of each prefix start.
+        /// </summary>
+        public void Write(IEnumerable<Place> places)
+        {
+            var entries = places.Select(place =>
+            {
+                var index = new SortedFileIndex();
+                index.MakeFourLetters(place);
+                return (Index: index, Place: place);
+            }).OrderBy(e => e.Index.FourFirstCaracters, StringComparer.Ordinal)
+              .ThenBy(e => e.Place.Name, StringComparer.Ordinal).ToList();
+
+            var indices = new List<SortedFileIndex>();
+            using (var body = new MemoryStream())
+            {
+                var bodyWriter = new BinaryWriter(body);
+                foreach (var entry in entries)
+                {
+                    if (indices.Count == 0 || indices[indices.Count - 1].FourFirstCaracters != entry.Index.FourFirstCaracters)
+                    {
+                        entry.Index.Offset = (int)body.Position;
+                        indices.Add(entry.Index);
+                    }
+                    new SortedFilePlaceEntry { Place = entry.Place }.WriteToStream(bodyWriter);
+                }
+                bodyWriter.Flush();
+
+                lock (Lock)
+                    using (var file = File.Create(fileName))
+                    {
+                        var writer = new BinaryWriter(file);
+                        new SortedFileHeader { Version = SortedFileHeader.LastVersion, NumPlaces = entries.Count, Indices = indices.ToArray() }.WriteToStream(writer);
+                        writer.Flush();
+                        body.WriteTo(file);
+                    }
+            }
+        }
+
+        /// <summary>
+        /// Finds the places whose name starts with the text, compared in upper case with accents
+        /// folded; only the places under the index entries for the text's first letters are read.
+        /// </summary>
+        public List<Place> Search(string text)
+        {
+            var key = new SortedFileIndex();
+            key.MakeFourLetters(new Place { Name = text });
+            var wanted = CharHelper.FoldAccents(text).ToUpperInvariant();
+            var found = new List<Place>();
+
+            lock (Lock)
+                using (var reader = new BinaryReader(File.OpenRead(fileName)))
+                {
+                    var indices = SortedFileHeader.ReadFromStream(reader).Indices;
+                    var start = reader.BaseStream.Position;
+                    for (int i = 0; i < indices.Length; i++)
+                    {
+                        if (!indices[i].FourFirstCaracters.StartsWith(key.FourFirstCaracters, StringComparison.Ordinal))
+                            continue;
+
+                        var end = i + 1 < indices.Length ? start + indices[i + 1].Offset : reader.BaseStream.Length;
+                        reader.BaseStream.Position = start + indices[i].Offset;
+                        while (reader.BaseStream.Position < end)
+                        {
+                            var place = SortedFilePlaceEntry.ReadFromStream(reader).Place;
+                            if (CharHelper.FoldAccents(place.Name).ToUpperInvariant().StartsWith(wanted, StringComparison.Ordinal))
+                                found.Add(place);
+                        }
+                    }
+                }
+
+            return found;
         }
 
         /// <summary>

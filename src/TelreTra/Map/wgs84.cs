@@ -1,13 +1,12 @@
-using GeoCoordinatePortable;
 using ALVATIA.Grids;
 using OMN3.Map;
-using TelreTra.Azure;
 using ALVATIA.Grids.GPs;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using faster.Testing;
 
 namespace TelreTra.Map
 {
@@ -166,10 +165,10 @@ namespace TelreTra.Map
 
 														for (var s = 0; s < outerRing.Count; s += 1)
 														{
-															// Each point becomes its own Polygon entry in
-															// OuterRings, in ring order.
-															gbbConverted.OuterRings.Add(new Polygon(
-																new GP(outerRing[s][0], outerRing[s][1], Wgs84)));
+															// Each point is added to the polygon's points,
+															// in ring order.
+															gbbConverted.Points.Add(new wgs84Pt(
+																outerRing[s][0] * 1000000, outerRing[s][1] * 1000000));
 														}
 													}
 												}
@@ -181,8 +180,8 @@ namespace TelreTra.Map
 												// of iPoly.
 												for (int j = 0; j < (gbbFeature.geometry.coordinates[0] as List<double[]>).Count; j += 1)
 												{
-													gbbConverted.OuterRings.Add(new Polygon(
-														new GP((gbbFeature.geometry.coordinates[0] as List<double[]>)[j][0], (gbbFeature.geometry.coordinates[0] as List<double[]>)[j][1], Wgs84)));
+													gbbConverted.Points.Add(new wgs84Pt(
+														(gbbFeature.geometry.coordinates[0] as List<double[]>)[j][0] * 1000000, (gbbFeature.geometry.coordinates[0] as List<double[]>)[j][1] * 1000000));
 												}
 
 											}
@@ -218,10 +217,10 @@ namespace TelreTra.Map
 
 		public SideFromGbb(GP gp1, GP gp2)
 		{
-			_x1 = (gp1.Y < gp2.Y) ? gp1.X : gp2.X;
-			_y1 = (gp1.Y < gp2.Y) ? gp1.Y : gp2.Y;
-			_x2 = (gp1.Y < gp2.Y) ? gp2.X : gp1.X;
-			_y2 = (gp1.Y < gp2.Y) ? gp2.Y : gp1.Y;
+			_x1 = (gp1.yValue < gp2.yValue) ? gp1.xValue : gp2.xValue;
+			_y1 = (gp1.yValue < gp2.yValue) ? gp1.yValue : gp2.yValue;
+			_x2 = (gp1.yValue < gp2.yValue) ? gp2.xValue : gp1.xValue;
+			_y2 = (gp1.yValue < gp2.yValue) ? gp2.yValue : gp1.yValue;
 		}
 
 		public SideFromGbb(double x1, double y1, double x2, double y2)

@@ -1,7 +1,5 @@
 using System.Collections.ObjectModel;
 using omn3Functions.Shared.Suppot.DataObject;
-using omn3Functions.MobilityServices;
-using Microsoft.AppCenter.Crashes;
 using System.Runtime.CompilerServices;
 
 namespace TelreTra.Models

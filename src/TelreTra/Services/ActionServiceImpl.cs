@@ -3,16 +3,7 @@ using System.Net.NetworkInformation;
 using Foundation;
 using Newtonsoft.Json;
 using ALVATIA.Map;
-using OMN3.Download;
-using OMN3.Renderer.Map;
-using OMN3.Services;
-using OMN3Core.Domain.Interfaces.Services;
-using OMN3Core.Domain.Interfaces.Services.Tile;
-using OMN3Core.Domain.MetaModels;
-using OMN3Core.Enums;
-using OMN3Core.Managers;
 using TelreTra.Map;
-using OMN3Core.Shared;
 using TelreTra.Utils;
 using Xamarin.Essentials;
 

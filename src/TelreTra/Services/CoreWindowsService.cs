@@ -1,12 +1,8 @@
 using System.ComponentModel;
+using System.Threading.Tasks;
 using AppKit;
 using Foundation;
-using OMN2MauiApp;
-using OMN3.Renderer.Map;
 using TelreTra.Interfaces.CoreWindows;
-using OMN3Core.Maui.Photos;
-using OMN3Core.Service;
-using OMN3Mac;
 
 namespace TelreTra.Services
 {
@@ -32,6 +28,14 @@ namespace TelreTra.Services
 
         public void Window_Closing(object sender, CancelEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The core window keeps nothing of its own to save.
+        /// </summary>
+        public Task Save()
+        {
+            return Task.CompletedTask;
         }
     }
 }

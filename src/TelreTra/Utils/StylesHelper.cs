@@ -6,14 +6,9 @@ using System.Threading.Tasks;
 using AppKit;
 using Foundation;
 using ALVATIA.Map;
-using OMN3.Renderer.Map;
-using OMN3.Services;
-using OMN3Core.Domain.Extensions;
-using OMN3Core.Domain.Models;
+using OMN3.Map;
 using TelreTra.Map;
-using TelreTra.Models.Map;
-using Realms;
-using Realms.Sync;
+using TelreTra.Map.Tiles;
 using SkiaSharp;
 using Track = ALVATIA.Map.Track;
 
@@ -105,12 +100,12 @@ namespace TelreTra.Utils
                 // "flag.txt" becomes "flag". The *.txt filter guarantees a dot.
                 action = action.Substring(0, action.Length - (action.Length - lastIndexOfDot));
 
-                Icons.SharedInstance.GetCompleteImage(action);
+                IconPool.GetCompleteImage(action);
 
                 // Items have an empty title and show only a 35x35 image of the icon.
                 var waypointIcon = new NSMenuItem("")
                 {
-                    Image = ImageHelper.ImageFromSkBitmap(await Icons.SharedInstance.GetCompleteImage(action), new CoreGraphics.CGSize(35, 35)),
+                    Image = ImageHelper.ImageFromSkBitmap(await IconPool.GetCompleteImage(action), new CoreGraphics.CGSize(35, 35)),
                 };
 
                 // Items are wired to the route-context handler.

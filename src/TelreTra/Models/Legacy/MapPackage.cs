@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Newtonsoft.Json;
-using Microsoft.Extensions.Logging;
 using System.Runtime.Serialization;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,6 @@ using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TelreTra.DataObject;
-using TelreTra.Services.ServiceSupport;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -63,5 +63,19 @@ namespace omn3Functions.Shared.Map
             var tile = QuadKeyToTileXY(aQuadKey);
             return (tile.X * 256.0, tile.Y * 256.0);
         }
+
+        /// <summary>
+        /// The quadkey of a tile's column and row at a level.
+        /// </summary>
+        public static string TileXYToQuadKey(int aX, int aY, int aLevelOfDetail)
+        {
+            var quad = new System.Text.StringBuilder();
+            for (int i = aLevelOfDetail; i > 0; i--)
+            {
+                int mask = 1 << (i - 1);
+                quad.Append((char)('0' + ((aX & mask) != 0 ? 1 : 0) + ((aY & mask) != 0 ? 2 : 0)));
+            }
+            return quad.ToString();
+        }
     }
 }

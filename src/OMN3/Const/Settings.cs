@@ -35,5 +35,13 @@ namespace OMN3.Const
         /// The URL of the elevation web API that corrects GPS altitudes. Empty when there is none.
         /// </summary>
         public const string ElevationApiUrl = "ElevationApiUrl";
+
+        /// <summary>
+        /// The blob storage accounts, shared and user data: account names and base64 keys.
+        /// </summary>
+        public const string StorageAccount = "StorageAccount";
+        public const string StorageKey = "StorageKey";
+        public const string UserDataStorageAccount = "UserDataStorageAccount";
+        public const string UserDataStorageKey = "UserDataStorageKey";
     }
 }

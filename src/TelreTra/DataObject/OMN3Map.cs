@@ -102,5 +102,10 @@ namespace TelreTra.DataObject
             get { return _polygons; }
             set { _polygons = value; }
         }
+
+        /// <summary>
+        /// Set when the record is deleted on the server and kept only to pass that on.
+        /// </summary>
+        public bool Deleted { get; set; }
     }
 }

@@ -77,6 +77,16 @@ namespace TelreTra.Interfaces
 
         bool IsServiceLoaded();
 
+        /// <summary>
+        /// The coverage of a map, or of all the maps of a product.
+        /// </summary>
+        Task<Coverage> GetMyMapCoverage(Map.Map map);
+
+        /// <summary>
+        /// The coverage of the downloaded maps among the maps given.
+        /// </summary>
+        Task<Coverage> GetMyMapCompletedLayer(string layerName, IEnumerable<Map.Map> maps);
+
         void Reset();
     }
 }

@@ -4,28 +4,17 @@ using System.Collections.Generic;
 using TelreTra.Extensions;
 using System.Linq;
 using System.Threading.Tasks;
-using RENVAVAN.Tips;
 using Xamarin.Forms;
 using SYS = System.IO;
 
 
-using Polly;
 using System.Collections.Concurrent;
 using System.Threading;
-using Polly.Retry;
 using TelreTra.Map.Slots;
 using System.Threading.Tasks.Dataflow;
-using Nito.AsyncEx.Synchronous;
-using static RENVAVAN.Map;
 using Nito.AsyncEx;
 using TelreTra.Models;
 using TelreTra.Definitions;
-using TelreTra.DataObject;
-using TelreTra.Maps;
-using TelreTra.Maps.MyMaps;
-using RENVAVAN.macOS;
-using macOS.Map;
-using RENVAVAN.macOS.Interfaces;
 
 namespace TelreTra.Map
 {
@@ -144,7 +133,7 @@ namespace TelreTra.Map
                 // empty list.
                 this.DbFileNames = new AsyncLazy<List<string>>(async () =>
                 {
-                    TelreTra.Interfaces.IFilePathService tertileService = null;
+                    TelreTra.Interfaces.IFilePathService tertileService = _filePathService;
                     if (!(tertileService.IsNull()) && !string.IsNullOrEmpty(tertileService.TilesPath))
                     {
                         // The directory is created if absent and then checked again, so a failed
@@ -221,9 +210,9 @@ namespace TelreTra.Map
             }
         }
 
-        private RENVAVAN.macOS.Map.Coverage _coverage;
+        private OMN3.macOS.Map.Coverage _coverage;
 
-        public RENVAVAN.macOS.Map.Coverage Coverage
+        public OMN3.macOS.Map.Coverage Coverage
         {
             get => _coverage;
             set => SetProperty(ref _coverage, value);
@@ -245,10 +234,10 @@ namespace TelreTra.Map
         }
 
         [JsonIgnore]
-        public long TotalSize => Slots.Sum(s => s.SlotSize);
+        public long TotalSize => Slots.Sum(s => s.Size);
 
         [JsonIgnore]
-        public long TotalSizeOnDisk => Slots.Where(s => s.SlotStatus == SlotStatus.SUCCESS).Sum(s => s.SlotSize);
+        public long TotalSizeOnDisk => Slots.Where(s => s.SlotStatus == SlotStatus.SUCCESS).Sum(s => s.Size);
 
         private bool isExpanded;
         public bool IsExpanded
@@ -313,11 +302,10 @@ namespace TelreTra.Map
         {
             private set
             {
-                // The status is derived from the message. Only that exact literal sets DONE. Any
-                // other value, including null or empty, sets IN_PROGRESS. The status is set before
-                // the message property changes, so handlers of the message change already see the
-                // new status.
-                DownloadStatus = value == "Sam S00000000x" ? DownloadStatus.DONE :
+                // The status is set with the message: DONE once every slot succeeded, else
+                // IN_PROGRESS. It is set before the message property changes, so handlers of the
+                // message change already see the new status.
+                DownloadStatus = !_slots.IsEmpty && _slots.Values.All(s => s.SlotStatus == SlotStatus.SUCCESS) ? DownloadStatus.DONE :
                 DownloadStatus.IN_PROGRESS;
                 // The stored text has the slot counter appended, for example "text (3/10)" when 3
                 // of 10 slots succeeded. The getter therefore never returns the assigned value
@@ -336,7 +324,7 @@ namespace TelreTra.Map
         /// <summary>
         /// Map tile collection
         /// </summary>
-        private readonly ConcurrentDictionary<string, Slot> _slots;
+        private readonly ConcurrentDictionary<string, Slot> _slots = new ConcurrentDictionary<string, Slot>();
 
         private string FileExtension => ".db3";
 
@@ -422,6 +410,11 @@ namespace TelreTra.Map
             if (!tileMaps.Any())
             {
                 return new List<string>();
+            }
+
+            foreach (var tileMap in tileMaps)
+            {
+                _slots.TryAdd(tileMap.GridId, tileMap);
             }
 
             var gridIds = tileMaps.Select(f => f.GridId).ToList();

@@ -1,3 +1,5 @@
+using TelreTra.Map.Slots;
+
 namespace TelreTra.Map
 {
     /// <summary>
@@ -40,7 +42,9 @@ namespace TelreTra.Map
         long sizeOnDisk;
         bool download;
         public long Size {
+            get => size;
             set {
+                size = value;
             }
         }
         public long SizeOnDisk {
@@ -51,8 +55,14 @@ namespace TelreTra.Map
             set {
             }
         }
+        /// <summary>
+        /// The name of the tile store, a quadkey, without its extension.
+        /// </summary>
+        public string GridId { get; set; }
+        public SlotStatus SlotStatus { get; set; }
         public Slot() {
         }
+        public override string ToString() => GridId;
     }
 
 }

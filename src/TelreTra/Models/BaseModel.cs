@@ -1,4 +1,4 @@
-using Microsoft.AppCenter.Crashes;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
@@ -27,6 +27,18 @@ namespace TelreTra.Models
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
             => RaisePropertyChanged(propertyName);
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged, unless the field already holds it.
+        /// </summary>
+        protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(storage, value))
+                return false;
+            storage = value;
+            RaisePropertyChanged(propertyName);
+            return true;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void NotifyPropertyChanged(string propName)

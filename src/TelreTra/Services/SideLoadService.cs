@@ -41,7 +41,16 @@ namespace TelreTra.Services
 
             while (runFlag)
             {
-                TcpClient clientSocket = serverSocket.AcceptTcpClient();
+                TcpClient clientSocket;
+                try
+                {
+                    clientSocket = serverSocket.AcceptTcpClient();
+                }
+                catch (SocketException) when (!runFlag)
+                {
+                    break;
+                }
+
                 clientHandler.startSideload(clientSocket, packagesFolder);
             }
         }
@@ -58,7 +67,7 @@ namespace TelreTra.Services
             serverSocket.Stop();
 
             if (thread != null)
-                thread.Abort();
+                thread.Join();
         }
     }
 
@@ -90,7 +99,7 @@ namespace TelreTra.Services
 
             while (packetSize > 0)
             {
-                numBytesRead = networkStream.Read(bytesFrom, 0, packetSize);
+                networkStream.ReadExactly(bytesFrom, 0, packetSize);
 
                 var fnLen = BitConverter.ToInt32(bytesFrom, 0) / 4;
                 var fnArr = new byte[fnLen];

@@ -1,13 +1,13 @@
-using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using OMN3.BBDD_.Helper;
 using OMN3.Map.Pkg;
-using OMN3Cross;
-using TelreTra.Map;
 using TelreTra.Map.Connectivity;
-using OMN3Core.Managers;
+using TelreTra.Managers;
+using TelreTra.Maps.Pkgs;
+using TelreTra.Services;
 
 namespace TelreTra.Maps.MyMaps
 {
@@ -23,12 +23,17 @@ namespace TelreTra.Maps.MyMaps
         /// </summary>
         public static List<Map> maps = null;
 
+        /// <summary>
+        /// The maps the list of maps shows.
+        /// </summary>
+        public static ObservableCollection<Map> ListedMaps { get; } = new ObservableCollection<Map>();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Init()
         {
 
             // Setting this flag only changes the in-memory Properties dictionary.
-            OMN3.Application.Current.Properties["IsFirst_use"] = false;
+            Xamarin.Forms.Application.Current.Properties["IsFirst_use"] = false;
 
 
         }
@@ -41,32 +46,32 @@ namespace TelreTra.Maps.MyMaps
             // All groups of "Map" objects are flattened, and soft-deleted maps are dropped.
             maps = DataManager.GetInstance().SelectAll("Map")
                 .SelectMany(pair => pair.Value.Cast<TelreTra.DataObject.OMN3Map>())
-                .Where(m => !m.Deleted).Cast<Map>().ToList();
+                .Where(m => !m.Deleted).Select(MyMapsService.ToMap).ToList();
 
-            LogHelper.SimpleTrace("ListMaps", "Loaded the list of maps!!!");
+            Trace.WriteLine("Loaded the list of maps!!!", "ListMaps");
 
-            OMN3.Views.MapListView.Current.Maps.Clear();
+            ListedMaps.Clear();
             foreach (Map m in maps)
             {
                 // Maps of type 65 stay in the list but are kept out of the list view, export path
                 // cleanup and size update.
-                if (m.Holder.MapTypeID == 65) continue;
-                OMN3.Application.mapExportsPath.Remove(OMN3.DataObject.ExportPath.GetPath(m.Id));
-                OMN3.Maps.Maps.UpdateSizeOnDisk(m);
-                OMN3.Views.MapListView.Current.Maps.Add(new OMN3.Views.MapType { Map = m });
+                if (m.MapTypeId == 65) continue;
+                Xamarin.Forms.Application.Current.Properties.Remove(PkgHelper.ExportPath(m.MapId));
+                UpdateSizeOnDisk(m);
+                ListedMaps.Add(m);
             }
             // update the PkgManager list of Maps (Type and ID of map)
-            PkgManager.GetInstance().Map = maps.Where(suba => suba.Holder.MapTypeID ==
-                 OMN3.Maps_Types.MapTypes.MapTypeIDAnotaciones()).Cast<Map>().ToList();
+            PkgManager.GetInstance().Map = maps.Where(suba => suba.MapTypeId ==
+                 PkgManager.MapTypeIDAnotaciones).Cast<Map>().ToList();
 
-            LogHelper.SimpleTrace("ListMaps", "Pkg Map list loaded!!!");
+            Trace.WriteLine("Pkg Map list loaded!!!", "ListMaps");
             // get tha available maps from the servers
             PkgManager.GetInstance().MakeAvailableMapList();
 
-            LogHelper.SimpleTrace("List maps", "Available map list loaded");
+            Trace.WriteLine("Available map list loaded", "List maps");
 
             // Runs after the available-map list is built and before downloads start.
-            OMN3.Maps.Maps.FillOMN3List(true);
+            FillOMN3List(true);
 
             // start the download processes
             CoordinadorDescargas.Current.IniciarDescargas();
@@ -75,15 +80,36 @@ namespace TelreTra.Maps.MyMaps
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void LoadMaps()
         {
-            OMN3.Maps_Types.MapTypes.Load();
-            LogHelper.SimpleTrace("mapas", "cargando ");
-            App.Instance.MapDownloader = new MapDownloader();
+            CoordinadorDescargas.Current.MapTypes.Init();
+            Trace.WriteLine("cargando ", "mapas");
+            CoordinadorDescargas.Current.MapDownloader = new DownloadServiceNew(CoordinadorDescargas.Current.MapTypes);
             // LoadMaps reloads the types and replaces the downloader on every call, but loads the
             // maps only once.
             if (maps == null)
             {
                 maps = new List<Map>();
                 Load();
+            }
+        }
+
+        /// <summary>
+        /// Takes the sizes of the map's tile stores from disk.
+        /// </summary>
+        public static void UpdateSizeOnDisk(Map map) => map.UpdateSizeOnDisk();
+
+        /// <summary>
+        /// Lists the available maps that are not listed yet, after emptying the list first when asked.
+        /// </summary>
+        public static void FillOMN3List(bool clear)
+        {
+            if (clear)
+            {
+                ListedMaps.Clear();
+            }
+
+            foreach (var map in PkgManager.GetInstance().AvailableMaps.Where(m => !ListedMaps.Contains(m)))
+            {
+                ListedMaps.Add(map);
             }
         }
     }

@@ -1,6 +1,4 @@
 using System;
-using Newtonsoft.Json;
-using OMN3Cross;
 
 namespace TelreTra.Maps.MyMaps
 {
@@ -30,11 +28,9 @@ namespace TelreTra.Maps.MyMaps
            
         }
 
-        /// <summary>
-        /// Write-only; nothing in this class reads the value back.
-        /// </summary>
         public MapStatus Status
         {
+            get => mStatus;
             set
             {
                 mStatus = value;
@@ -45,6 +41,7 @@ namespace TelreTra.Maps.MyMaps
 
         public string MapID
         {
+            get => mMapID;
             set
             {
                 mMapID = value;
@@ -54,6 +51,7 @@ namespace TelreTra.Maps.MyMaps
 
         public int MapTypeID
         {
+            get => mMapTypeID;
             set
             {
                 mMapTypeID = value;
@@ -63,6 +61,7 @@ namespace TelreTra.Maps.MyMaps
 
         public long Size
         {
+            get => mSize;
             set
             {
                 mSize = value;
@@ -74,6 +73,7 @@ namespace TelreTra.Maps.MyMaps
 
         public long SizeOnDisk
         {
+            get => mSizeOnDisk;
             set
             {
                 mSizeOnDisk = value;

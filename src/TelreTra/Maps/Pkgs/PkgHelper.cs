@@ -1,10 +1,3 @@
-using Newtonsoft.Json.Linq;
-using OMN3.Map.Pkg;
-using OMN3.Views;
-using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices.ComTypes;
-using OMN3Cross;
-
 namespace TelreTra.Maps.Pkgs
 {
     public static class PkgHelper
@@ -13,5 +6,11 @@ namespace TelreTra.Maps.Pkgs
         /// Day-month-year with a four-digit year, so 5 March 2020 is "05-03-2020".
         /// </summary>
         public const string SourceDateFormat = "dd-MM-yyyy";
+
+        /// <summary>
+        /// The file a map's package is exported to.
+        /// </summary>
+        public static string ExportPath(string mapId) =>
+            System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "Exports", mapId + ".sqlitedb");
     }
 }

@@ -17,11 +17,7 @@ namespace OMN3.Tests
 
         public StaticServer(string folder)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
+            int port = FreePort();
             _process = Process.Start(new ProcessStartInfo("python3", $"-m http.server --bind 127.0.0.1 {port}")
             {
                 WorkingDirectory = folder,
@@ -46,6 +42,15 @@ namespace OMN3.Tests
         }
 
         public string Url { get; }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
 
         public void Dispose()
         {

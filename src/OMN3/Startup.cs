@@ -10,6 +10,10 @@ using OMN3.ViewModels;
 using Realms;
 using Plugin.Connectivity;
 using OMN3.Helpers;
+using OMN3.Util;
+using omn3Functions.Shared.Suppot.Interfaces;
+using TelreTra.Interfaces;
+using TelreTra.Services;
 
 namespace OMN3
 {
@@ -95,6 +99,17 @@ namespace OMN3
         private static void InitServices(IServiceCollection services)
         {
             services.AddSingleton<ServicesConstants>();
+            services.AddSingleton<IAppSettings, StaticSettings>();
+            services.AddSingleton<IDatabaseService>(_ => new DatabaseService(new SQLite.SQLiteConnection(App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory));
+            services.AddSingleton<IMapTypeService, MapTypeService>();
+            services.AddSingleton<IDownloadServiceNew, DownloadServiceNew>();
+            services.AddSingleton<TileIO>();
+            services.AddSingleton<ITileIOService>(p => p.GetRequiredService<TileIO>());
+            services.AddSingleton<IFilePathService>(p => p.GetRequiredService<TileIO>());
+            services.AddSingleton<ITileCacheService, TileCacheService>();
+            services.AddSingleton<IMyMapsService, MyMapsService>();
+            services.AddSingleton<IGPSConnectionService, GPSConnectionService>();
+            services.AddSingleton<SideLoadService>();
             services.AddSingleton<GPSLogHostedService>();
             services.AddSingleton<GPSFileRecordingLogHostedService>();
             services.AddSingleton<GPSRealmRecordingLogHostedService>();

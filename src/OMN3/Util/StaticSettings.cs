@@ -10,7 +10,7 @@ namespace OMN3.Util
     /// straight through to that instance, so it must be assigned before any member is used. Most
     /// settings are write-only here.
     /// </summary>
-    public class StaticSettings : BaseViewModel
+    public class StaticSettings : BaseViewModel, omn3Functions.Shared.Suppot.Interfaces.IAppSettings
     {
         /// <summary>
         /// Single backing store for all static members. Every read or write goes through it, so a

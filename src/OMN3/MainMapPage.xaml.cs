@@ -1,5 +1,5 @@
 using OMN3.Controls;
-using OMN3Core;
+using TelreTra;
 using OMN3Core.CustomObjects;
 using OMN3Core.Mapbox;
 using TelreTra.Models.Mapbox;

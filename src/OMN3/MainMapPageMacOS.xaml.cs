@@ -1,5 +1,5 @@
 using OMN3.Controls;
-using OMN3Core;
+using TelreTra;
 using OMN3Core.Annotations;
 using OMN3Core.State;
 using OMN3Core.CustomObjects;

@@ -11,7 +11,7 @@ using OMN3.Map;
 using OMN3.ViewModels;
 using OMN3.Views;
 using OMN3core.Repositories.Maps;
-using OMN3Core;
+using TelreTra;
 using TelreTra.Interfaces;
 using OMN3.Interfaces;
 using SkiaSharp;

@@ -10,6 +10,7 @@ using TelreTra.Services;
 using OMN3.Abstractions;
 using XLabs.Ioc;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.Services
 {
     /// <summary>

@@ -2,6 +2,7 @@ using OMN3.ViewModels;
 using System.IO.Compression;
 using System.Collections.ObjectModel;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.Services
 {
     /// <summary>

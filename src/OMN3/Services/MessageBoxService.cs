@@ -1,5 +1,5 @@
 using OMN3.Alert;
-using OMN3Core;
+using TelreTra;
 using TelreTra.Interfaces;
 using System;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,5 @@
 using OMN3.Interfaces;
-using OMN3Core;
+using TelreTra;
 using TelreTra.Map;
 using TelreTra.OGrids;
 using OMN3Core.Properties;

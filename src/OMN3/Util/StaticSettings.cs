@@ -3,6 +3,7 @@ using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.Util
 {
     /// <summary>

@@ -9,6 +9,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public partial class CopyFilesViewModel : BaseViewModel

@@ -2,7 +2,7 @@ using Microsoft.AppCenter.Analytics;
 using OMN3.Commands;
 using OMN2.Helpers;
 using ALVATIA.Map;
-using OMN2.ViewModels;
+using OMN2Core.GPX.GPX11;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;

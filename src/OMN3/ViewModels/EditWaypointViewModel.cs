@@ -5,6 +5,7 @@ using OMN2.Controls;
 using TelreTra.DataObject;
 using Xamarin.Forms;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public class EditWaypointViewModel : BaseViewModel, INotifyPropertyChanged

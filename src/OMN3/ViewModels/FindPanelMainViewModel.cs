@@ -1,5 +1,6 @@
 using System.Drawing;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>

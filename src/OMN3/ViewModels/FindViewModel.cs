@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Input;
 using OMN2.Services;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>

@@ -5,6 +5,7 @@ using ALVATIA.Map;
 using OMN3.Helpers;
 using OMN2Core.Data.Loader;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>

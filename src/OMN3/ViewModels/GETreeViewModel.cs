@@ -13,6 +13,7 @@ using OMN3.Models;
 using OMN2Core.Enums;
 using Xamarin.Forms;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>

@@ -18,6 +18,7 @@ using OMN3.Models;
 using OMN3.Views;
 using Xamarin.Forms;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public partial class GMViewModel : BaseViewModel

@@ -7,6 +7,7 @@ using Polly;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Forms;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>

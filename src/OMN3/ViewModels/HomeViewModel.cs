@@ -13,6 +13,7 @@ using OMN3.Models;
 using OMN3.Models.Panels;
 using OMN3.Panels;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
 	/// <summary>

@@ -10,6 +10,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public partial class IconManagerViewModel : BaseViewModel

@@ -7,6 +7,7 @@ namespace OMN3.ViewModels
     using OMN3Core.ViewModels;
     using Xamarin.Forms;
 
+    using OMN2Core.GPX.GPX11;
     public partial class LoginViewModel : BaseViewModel, INotifyPropertyChanged
     {
         string _ButtonText;

@@ -4,7 +4,7 @@ namespace OMN3.ViewModels
     using System.Windows.Input;
     using OMN2.Extensions;
     using ALVATIA.Grids.GPs;
-    using OMN2.ViewModels;
+    using OMN2Core.GPX.GPX11;
     using Xamarin.Forms;
 
     public partial class MainViewModel : BaseViewModel

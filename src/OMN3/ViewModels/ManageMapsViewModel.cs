@@ -3,7 +3,7 @@ namespace OMN3.ViewModels
     using System;
     using System.Threading.Tasks;
     using ALVATIA.Map;
-    using OMN2.ViewModels;
+    using OMN2Core.GPX.GPX11;
     using XLabs.Ioc;
     using Xamarin.Forms;
     using System.Collections.ObjectModel;

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using OMN2.I18N;
 using ALVATIA.Map;
-using OMN2.ViewModels;
+using OMN2Core.GPX.GPX11;
 using OMN3.Models;
 using OMN3.Utils.ExternalAccess;
 using OMN3Core.Components;
@@ -19,8 +19,8 @@ using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
 using OMN2;
 using OMN3.Utils;
-using OMN3Core;
-using OMN3Core.Managers;
+using TelreTra;
+using TelreTra.Managers;
 using Xamarin.Forms;
 
 #if __IOS__

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Polly;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public class RowPlace

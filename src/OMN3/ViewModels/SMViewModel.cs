@@ -9,6 +9,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public class SMViewModel : BaseViewModel

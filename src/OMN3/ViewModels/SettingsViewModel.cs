@@ -22,6 +22,7 @@ using Color = System.Drawing.Color;
 using IoPath = System.IO.Path;
 using TelreTra.Services.Models;
 
+using OMN2Core.GPX.GPX11;
 #endregion
 
 namespace OMN3.ViewModels

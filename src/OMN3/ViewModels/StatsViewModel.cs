@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using XLabs.Platform.Services.GPS;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     public class StatsViewModel : BaseViewModel

@@ -6,6 +6,7 @@ using OMN3.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
+using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
 namespace OMN2Core.GPX.GPX11
@@ -20,6 +23,26 @@ namespace OMN2Core.GPX.GPX11
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Raises the change of the property the expression names, as in () => Items.
+        /// </summary>
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        {
+            OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
+        }
+
+        /// <summary>
+        /// Stores the value and raises its change, when it is a change.
+        /// </summary>
+        protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(storage, value))
+                return false;
+            storage = value;
+            OnPropertyChanged(propertyName);
+            return true;
         }
 
         // Create the OnPropertyChanged method to raise the event 

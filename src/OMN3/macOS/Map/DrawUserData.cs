@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ALVATIA.Map;
-using OMN3Core;
+using TelreTra;
 using TelreTra.OGrids;
 using OMN2Core;
 using TelreTra.Map;

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ZALLETRA2.Grids.GPs;
+using ALVATIA.Grids.GPs;
 using RENVAVAN.Map;
-using ZALLETRA3Core;
-using ZALLETRA3Core.Interfaces;
-using ZALLETRA3Core.Map;
-using ZALLETRA3Core.OGrids;
+using TelreTra;
+using TelreTra.Interfaces;
+using TelreTra.Map;
+using TelreTra.OGrids;
 using SkiaSharp;
 using Xamarin.Forms;
 

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RENVAVAN.Map;
-using ZALLETRA3Core.Map;
-using ZALLETRA3Core.OGrids;
+using TelreTra.Map;
+using TelreTra.OGrids;
 using SkiaSharp;
 
 namespace RENVAVAN.macOS.Map

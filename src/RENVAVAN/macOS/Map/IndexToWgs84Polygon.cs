@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RENVAVAN.Map;
-using ZALLETRA3Core.Interfaces;
-using ZALLETRA3Core.Map;
-using ZALLETRA3Core.OGrids;
+using TelreTra.Interfaces;
+using TelreTra.Map;
+using TelreTra.OGrids;
 
 namespace RENVAVAN.macOS.Map
 {

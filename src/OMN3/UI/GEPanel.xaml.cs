@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Platform.Services;
 using OMN3.GPXEditor;
 
 namespace OMN3.UI

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using Acr.UserDialogs;
 using OMN3.Commands;
 using ALVATIA.Map;
 using Xamarin.Essentials;

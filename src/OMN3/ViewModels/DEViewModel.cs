@@ -1,3 +1,4 @@
+using Acr.UserDialogs;
 using Microsoft.AppCenter.Analytics;
 using OMN3.Commands;
 using OMN2.Helpers;

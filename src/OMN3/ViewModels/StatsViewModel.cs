@@ -6,7 +6,6 @@ using OMN3.Extensions;
 using OMN3.Services;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using XLabs.Platform.Services.GPS;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels

@@ -1,6 +1,5 @@
-// Stand-in for Acr.UserDialogs: the dialogs are put through Xamarin.Forms' own alerts and prompts of
-// the application's main page, on the main thread.
-using System.IO;
+// Stand-in for Acr.UserDialogs: the alerts are put through Xamarin.Forms' own alert of the
+// application's main page, on the main thread.
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -14,18 +13,6 @@ namespace Acr.UserDialogs
         {
             return Device.InvokeOnMainThreadAsync(() =>
                 Application.Current.MainPage.DisplayAlert(title, message, okText));
-        }
-
-        /// <summary>
-        /// Asks for a folder, starting at path; a relative answer is taken under root. Gives an empty
-        /// string when the person cancels.
-        /// </summary>
-        public async Task<string> FilePickerAsync(string path, string root)
-        {
-            var answer = await Device.InvokeOnMainThreadAsync(() =>
-                Application.Current.MainPage.DisplayPromptAsync("Choose folder", "Folder (relative to " + root + ")",
-                    initialValue: path));
-            return string.IsNullOrEmpty(answer) ? string.Empty : Path.Combine(root ?? string.Empty, answer);
         }
     }
 }

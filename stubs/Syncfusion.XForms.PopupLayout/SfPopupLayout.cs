@@ -1,7 +1,9 @@
 // Stand-in for SfPopupLayout of Syncfusion's Xamarin popup (Syncfusion.XForms.PopupLayout): a Forms
-// content view that holds a popup, its PopupView, which is open or closed; opening and closing raise
+// content view with a popup, its PopupView. Opening the popup shows it over the application's main
+// page as a modal page; its buttons run their commands and close it. Opening and closing raise
 // Opened and Closed.
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Syncfusion.XForms.PopupLayout
@@ -12,27 +14,26 @@ namespace Syncfusion.XForms.PopupLayout
             BindableProperty.Create(nameof(IsOpen), typeof(bool), typeof(SfPopupLayout), false,
                 propertyChanged: (b, o, n) => ((SfPopupLayout)b).OnIsOpenChanged((bool)n));
 
+        private ContentPage _page;
+
         public SfPopupLayout()
         {
-            PopupView = new PopupView { Parent = this };
+            PopupView = new PopupView(this);
         }
 
         public event EventHandler Opened;
 
         public event EventHandler Closed;
 
-        /// <summary>
-        /// The popup shown over the layout while it is open.
-        /// </summary>
         public PopupView PopupView { get; }
 
         /// <summary>
-        /// What the popup shows.
+        /// What the popup shows between its header and its buttons.
         /// </summary>
         public View View
         {
-            get => PopupView.Content;
-            set => PopupView.Content = value;
+            get => PopupView.Body.Content;
+            set => PopupView.Body.Content = value;
         }
 
         public bool IsOpen
@@ -47,7 +48,7 @@ namespace Syncfusion.XForms.PopupLayout
         }
 
         /// <summary>
-        /// Opens the popup with its top left corner at x, y of the layout.
+        /// Opens the popup with its top left corner at x, y.
         /// </summary>
         public void ShowPopup(double x, double y)
         {
@@ -63,19 +64,38 @@ namespace Syncfusion.XForms.PopupLayout
 
         private void OnIsOpenChanged(bool isOpen)
         {
-            PopupView.IsVisible = isOpen;
-            (isOpen ? Opened : Closed)?.Invoke(this, EventArgs.Empty);
+            var navigation = Application.Current?.MainPage?.Navigation;
+            if (isOpen)
+            {
+                if (PopupView.ContentTemplate != null)
+                {
+                    View = (View)PopupView.ContentTemplate.CreateContent();
+                }
+
+                _page = new ContentPage { Title = PopupView.HeaderTitle, Content = PopupView };
+                navigation?.PushModalAsync(_page);
+                Opened?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+
+            if (navigation != null && navigation.ModalStack.LastOrDefault() == _page)
+            {
+                navigation.PopModalAsync();
+            }
+
+            if (_page != null)
+            {
+                _page.Content = null;
+                _page = null;
+            }
+
+            Closed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    /// <summary>
-    /// The popup of an SfPopupLayout: a content view, visible while the popup is open.
-    /// </summary>
-    public class PopupView : ContentView
+    public enum AppearanceMode
     {
-        public PopupView()
-        {
-            IsVisible = false;
-        }
+        OneButton,
+        TwoButton
     }
 }

@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Microsoft.AppCenter.Analytics;
 using OMN3.Commands;
 using OMN2.Helpers;

@@ -24,13 +24,23 @@ namespace SkiaSharp.Views.Forms
             set => SetValue(EnableTouchEventsProperty, value);
         }
 
+        /// <summary>
+        /// Paints a raster surface of the view's size by raising PaintSurface, and keeps the image;
+        /// before the view is laid out there is nothing to paint.
+        /// </summary>
         public void InvalidateSurface()
         {
-            var image = SurfacePainter.Paint(this, (surface, info) =>
-                PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface, info)));
-            if (image != null)
+            if (Width <= 0 || Height <= 0)
             {
-                _image = image;
+                return;
+            }
+
+            var info = new SKImageInfo((int)Math.Ceiling(Width), (int)Math.Ceiling(Height));
+            using (var surface = SKSurface.Create(info))
+            {
+                PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface, info));
+                surface.Canvas.Flush();
+                _image = surface.Snapshot();
             }
         }
 

@@ -24,10 +24,5 @@ namespace SkiaSharp.Views.Forms
         /// Where the touch is, in the view's pixels.
         /// </summary>
         public SKPoint Location { get; }
-
-        /// <summary>
-        /// Set by a handler that takes the touch, to be told of the touch's later moves.
-        /// </summary>
-        public bool Handled { get; set; }
     }
 }

@@ -8,6 +8,7 @@ using Microsoft.Extensions.Hosting;
 using ALVATIA.Map;
 using OMN3.Download;
 using OMN3.Helpers;
+using OMN3.Interfaces;
 using OMN3.Services;
 using OMN3.Services.HostedServices.Mapping;
 using OMN3.Services.HostedServices.Satellite;
@@ -32,6 +33,14 @@ namespace OMN3
         private GeolocationViewModel _GeolocationViewModel;
         private string _importPath;
 
+        /// <summary>
+        /// The app as the macOS head starts it, with its main-thread dispatcher.
+        /// </summary>
+        public App(IDispatchOnUIThread dispatcher) : this("appsettings.json")
+        {
+            UIDispatcher = dispatcher;
+        }
+
         public App(string appsettings)
         {
             // Startup.Init must run before any view-model property below, since they all resolve
@@ -51,6 +60,9 @@ namespace OMN3
 
             // The sync indicator starts hidden and is shown only by ShowActivityIndicator.
             grSync.IsVisible = false;
+
+            ThemeManager.LoadTheme();
+            MainPage = new HomePage { BindingContext = new HomeViewModel() };
         }
 
         protected override async void OnStart()
@@ -58,8 +70,7 @@ namespace OMN3
             // A false result means the Application Support folder is not writable, and the app
             // continues in a limited mode.
             bool standardAccessLevel = ApplicationSettingsDir.AccessLevel(
-                NSFileManager.DefaultManager.DisplayName(Environment.GetEnvironmentVariable("HOME") +
-                                                         "/library/Application Support/OMN3"));
+                Environment.GetEnvironmentVariable("HOME") + "/Library/Application Support/OMN3");
 
             if (standardAccessLevel == false)
             {
@@ -112,6 +123,57 @@ namespace OMN3
         }
 
         public static App SharedApp { get; private set; }
+
+        public static IDispatchOnUIThread UIDispatcher { get; private set; }
+
+        public static double StatusBarHeight { get; set; }
+
+        public static double BottomBarHeight { get; set; }
+
+        /// <summary>
+        /// The name under which the analytics record what the person does in the windows.
+        /// </summary>
+        public const string UIInteraction = "UI Interaction";
+
+        /// <summary>
+        /// The app's data folder.
+        /// </summary>
+        public static string appDir => Xamarin.Essentials.FileSystem.AppDataDirectory;
+
+        /// <summary>
+        /// The app's database.
+        /// </summary>
+        public static string DBPath => System.IO.Path.Combine(appDir, "omn3.db3");
+
+        public static IServiceProvider serviceProvider => Startup.ServiceProvider;
+
+        public static T Resolve<T>() => Startup.ServiceProvider.GetRequiredService<T>();
+
+        public static Task DisplayAlertAsync(string title, string message, string cancel)
+        {
+            return Current.MainPage.DisplayAlert(title, message, cancel);
+        }
+
+        public static Task AlertAsync(string message)
+        {
+            return DisplayAlertAsync("OzMapNav", message, "OK");
+        }
+
+        /// <summary>
+        /// The text the person enters, null when they cancel.
+        /// </summary>
+        public static Task<string> RequestInputAsync(string title, string message, string accept, string text)
+        {
+            return Current.MainPage.DisplayPromptAsync(title, message, accept, "Cancel", initialValue: text);
+        }
+
+        /// <summary>
+        /// The path of a file the person chooses, null when they cancel.
+        /// </summary>
+        public static Task<string> RequestFilePath()
+        {
+            return RequestInputAsync("Open", "The path of the file", "Open", "");
+        }
 
         /// <summary>
         /// Each view model is resolved once on first access and cached here, so scoped

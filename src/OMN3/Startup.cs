@@ -3,6 +3,8 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using OMN3.Download;
 using ALVATIA.Map;
 using OMN3.Services;
@@ -85,6 +87,13 @@ namespace OMN3
             // Scoped services are resolved from this root provider, so each one lives as long as
             // the host.
             ServiceProvider = host.Services;
+
+            // The other ways the code looks services up reach the same container.
+            DependencyResolver.ResolveUsing(type => ServiceProvider.GetService(type));
+            var databaseService = ServiceProvider.GetRequiredService<IDatabaseService>();
+            DependencyService.RegisterSingleton(databaseService);
+            DependencyService.RegisterSingleton((IDatabaseServiceNative)databaseService);
+            Caliburn.Micro.IoC.GetInstance = (type, key) => ServiceProvider.GetService(type);
         }
 
         private static void ConfigureServices(HostBuilderContext ctx, IServiceCollection services)
@@ -114,6 +123,7 @@ namespace OMN3
             services.AddSingleton<GPSFileRecordingLogHostedService>();
             services.AddSingleton<GPSRealmRecordingLogHostedService>();
             services.AddSingleton<MapGeoStore>();
+            services.AddSingleton<SMViewModel>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -49,6 +49,19 @@ namespace AppKit
             Title = title;
         }
 
+        public NSMenuItem(string title, ObjCRuntime.Selector selectorAction, string charCode) : this(title)
+        {
+            Action = selectorAction;
+            KeyEquivalent = charCode;
+        }
+
+        /// <summary>
+        /// The selector the item sends when it is chosen.
+        /// </summary>
+        public ObjCRuntime.Selector Action { get; set; }
+
+        public string KeyEquivalent { get; set; }
+
         public string Title { get; set; }
 
         public NSImage Image { get; set; }

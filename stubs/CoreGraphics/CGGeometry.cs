@@ -39,5 +39,13 @@ namespace CoreGraphics
         public CGPoint Location { get; set; }
 
         public CGSize Size { get; set; }
+
+        public double X => Location.X;
+
+        public double Y => Location.Y;
+
+        public double Width => Size.Width;
+
+        public double Height => Size.Height;
     }
 }

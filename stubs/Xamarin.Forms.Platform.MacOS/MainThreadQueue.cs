@@ -22,6 +22,8 @@ namespace Xamarin.Forms.Platform.MacOS
             SynchronizationContext.SetSynchronizationContext(new QueueSynchronizationContext());
         }
 
+        public static bool HasPending => !_actions.IsEmpty;
+
         public static void Post(Action aAction)
         {
             _actions.Enqueue(aAction);

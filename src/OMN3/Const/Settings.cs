@@ -43,5 +43,10 @@ namespace OMN3.Const
         public const string StorageKey = "StorageKey";
         public const string UserDataStorageAccount = "UserDataStorageAccount";
         public const string UserDataStorageKey = "UserDataStorageKey";
+
+        /// <summary>
+        /// Where a Garmin handheld is mounted. Empty when there is none.
+        /// </summary>
+        public const string HandheldMountPoint = "HandheldMountPoint";
     }
 }

@@ -1,10 +1,9 @@
 using AppKit;
 using Foundation;
-using OMN3.Views;
 using Xamarin.Forms;
 using OMN3.Controls;
 using TelreTra.Interfaces;
-using OMN3.DataObject;
+using TelreTra.DataObject;
 using SkiaSharp.Views.Forms;
 using OMN3.macOS.Services;
 
@@ -62,12 +61,33 @@ namespace OMN3.macOS
 			get { return _window; }
 		}
 
+		/// <summary>
+		/// The menu bar, an item for each action below.
+		/// </summary>
+		NSMenu MainMenu
+		{
+			get
+			{
+				var menu = new NSMenu("OzMapNav");
+				foreach (var (title, selector, key) in new[]
+				{
+					("Print", "printOMN:", "p"), ("Help", "helpOMN:", "?"), ("Zoom In", "zoomIn:", "+"), ("Zoom Out", "zoomOut:", "-"),
+					("Manage Maps", "manageMaps:", "m"), ("GPX Manager", "gpxManager:", "g"), ("GPX Editor", "gpxEditor:", "e"),
+					("Waypoint Style Manager", "waypointStyleManager:", ""), ("Line Style Manager", "lineStyleManager:", ""),
+					("Icon Manager", "iconManager:", "i"), ("Settings", "settings:", ","), ("Find", "find:", "f"), ("Quit", "quit:", "q")
+				})
+					menu.AddItem(new NSMenuItem(title, new ObjCRuntime.Selector(selector), key));
+				return menu;
+			}
+		}
+
 		public override void DidFinishLaunching(NSNotification notification)
 		{
 			// The Forms app is loaded only after launch, with a dispatcher bound to this delegate
 			// for main-thread calls.
 			LoadApplication(new App(new DispatchAdapter(this)));
 			_window.MakeKeyAndOrderFront(this);
+			base.DidFinishLaunching(notification);
 
 			System.AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 		}
@@ -117,19 +137,11 @@ namespace OMN3.macOS
 		}
 
 		/// <summary>
-		/// The local function is not awaited, so Terminate runs right after the close starts and
-		/// WillTerminate runs again on its own.
+		/// Terminate runs WillTerminate, which closes the stores.
 		/// </summary>
 		[Action("quit:")]
 		public void quitAction(NSObject sender)
 		{
-			var appDelegate = NSApplication.SharedApplication.Delegate;
-			async void de(object o, System.EventArgs e)
-			{
-				await RealmHelper.Instance.CloseAllAsync();
-				appDelegate.WillTerminate(new NSNotification());
-			}
-			de(null, null);		
 			NSApplication.SharedApplication.Terminate(null);
 		}
 		[Action("manageMaps:")]

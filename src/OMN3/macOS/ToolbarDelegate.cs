@@ -6,19 +6,47 @@ using OMN3.macOS.Controls;
 namespace OMN3.macOS
 {
 	/// <summary>
-	/// The identifier fields are static readonly with no initialiser here, so they stay null.
+	/// The main window's toolbar: print, RTW, PE, find and the map list.
 	/// </summary>
 	public class ToolbarDelegate : NSToolbarDelegate
 	{
-		public static readonly string toolbarItemPrint;
-		public static readonly string toolbarItemRTW;
-		public static readonly string toolbarItemPE;
-		public static readonly string toolbarItemFind;
-		public static readonly string toolbarItemMaps;
+		public static readonly string toolbarItemPrint = "Print";
+		public static readonly string toolbarItemRTW = "RTW";
+		public static readonly string toolbarItemPE = "PE";
+		public static readonly string toolbarItemFind = "Find";
+		public static readonly string toolbarItemMaps = "Maps";
 
 		private MapPopup mapPopup;
 		private NSToolbar toolbar;
 		private bool gridInitialzed;
+
+		public override string[] DefaultItemIdentifiers(NSToolbar toolbar)
+		{
+			return new[] { toolbarItemPrint, toolbarItemRTW, toolbarItemPE, toolbarItemFind, toolbarItemMaps };
+		}
+
+		public override string[] AllowedItemIdentifiers(NSToolbar toolbar)
+		{
+			return DefaultItemIdentifiers(toolbar);
+		}
+
+		public override NSToolbarItem WillInsertItem(NSToolbar toolbar, string itemIdentifier, bool willBeInserted)
+		{
+			this.toolbar = toolbar;
+			var item = new NSToolbarItem(itemIdentifier) { Label = itemIdentifier, Target = this };
+			if (itemIdentifier == toolbarItemMaps)
+			{
+				mapPopup = new MapPopup();
+				mapPopup.Activated += PopupBtn_Activated;
+				item.View = mapPopup;
+			}
+			else
+			{
+				item.Action = new ObjCRuntime.Selector(itemIdentifier == toolbarItemPrint ? "printItem:"
+					: itemIdentifier == toolbarItemRTW ? "rtwItem:" : itemIdentifier == toolbarItemPE ? "peItem:" : "findItem:");
+			}
+			return item;
+		}
 
 		/// <summary>
 		/// Export maps this to the Objective-C toolbar notification selector.

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Plugin.Geolocator;
 using Realms;
 using TelreTra.Interfaces;
@@ -10,9 +11,25 @@ namespace TelreTra.DataObject
     /// <summary>
     /// The realm the GPS service keeps its fixes and track points in, and the state of that service.
     /// </summary>
-    public static class RealmHelper
+    public class RealmHelper
     {
         private static ServiceIntent _tracklogIntent = new ServiceIntent();
+
+        private RealmHelper()
+        {
+        }
+
+        public static RealmHelper Instance { get; } = new RealmHelper();
+
+        /// <summary>
+        /// Stops the GPS device that fills the realm, and closes the realm.
+        /// </summary>
+        public async Task CloseAllAsync()
+        {
+            if (CrossGeolocator.Current.IsListening)
+                await CrossGeolocator.Current.StopListeningAsync();
+            ForCurrentThread().Dispose();
+        }
 
         public static string RealmPath => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "gps.realm");
 

@@ -1,12 +1,10 @@
 using AppKit;
 using Foundation;
-using OMN3.Content;
 using Xamarin.Forms;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfDataGrid;
 using System.ComponentModel;
 using static AppKit.NSTableView;
-using OMN3.Views;
 
 namespace OMN3.macOS.Windows
 {

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using TelreTra.Interfaces;
+
+namespace OMN3.Services.HostedServices.Mapping
+{
+    /// <summary>
+    /// The offline maps on this machine: the map types that have tile stores in the tiles folder.
+    /// </summary>
+    public static class MapPlugin
+    {
+        public static List<int> InstalledMapTypeIds { get; private set; } = new List<int>();
+
+        public static async Task SearchForOMapsAsync()
+        {
+            var tilesPath = App.Resolve<IFilePathService>().TilesPath;
+            InstalledMapTypeIds = await Task.Run(() => !Directory.Exists(tilesPath)
+                ? new List<int>()
+                : Directory.GetDirectories(tilesPath)
+                    .Where(folder => Directory.EnumerateFiles(folder, "*.db3", SearchOption.AllDirectories).Any())
+                    .Select(folder => int.TryParse(Path.GetFileName(folder), out var id) ? id : 0)
+                    .Where(id => id > 0)
+                    .OrderBy(id => id)
+                    .ToList());
+        }
+    }
+}

@@ -1,28 +1,11 @@
-using Foundation;
-using OMN3.Span;
 using OMN3.UI;
-using OMN2Core;
-using OMN2Core.Drawing;
+using OMN3.Utils;
 using Realms;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
-using Syncfusion.SfRadialMenu.XForms;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using OMN2Core.RTB;
 using static OMN2Core.RTB.RTB;
-using System.Security.AccessControl;
-using System.Net.Http;
-using Newtonsoft.Json;
-using OMN3.UI.MapLayers;
-using Xamarin.Essentials;
-
-using Task = System.Threading.Tasks.Task;
-using Microsoft.AppCenter.Analytics;
 
 namespace OMN3
 {
@@ -31,15 +14,17 @@ namespace OMN3
         public HomePage()
         {
             InitializeComponent();
+            StaticDataNew.Map = globalMap;
+            StaticDataNew.OnGEToggle = Map_OnGEToggle;
         }
 
         public void ZoomInTapped(object sender, EventArgs e)
         {
-            globalMap.ZoomInOnScreen();
+            globalMap.ZoomIn();
         }
         public void ZoomOutTapped(object sender, EventArgs e)
         {
-            globalMap.ZoomOutOnScreen();
+            globalMap.ZoomOut();
         }
 
         // Update the bounds of the side panels
@@ -271,19 +256,19 @@ namespace OMN3
         }
         private void FindTapped(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new Search(), true);
+            Navigation.PushModalAsync(new FindPanelMainMacOS(), true);
         }
 
         private void GMTapped(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new GlobalMarkersEditor(), true);
+            Navigation.PushModalAsync(new GM(), true);
         }
 
         private void PrinterTapped(object sender, EventArgs e)
         {
             // Printing is silently skipped when no printer object has been created.
             if (App.rtbPrinter != null)
-                App.rtbPrinter.EnableKRT2Printer();
+                App.rtbPrinter.Show();
         }
         // Button event handler for the hamberger os quick action buttons
         private void SettingsTapped(object sender, EventArgs e)

@@ -100,6 +100,7 @@ namespace OMN3
         {
             services.AddSingleton<ServicesConstants>();
             services.AddSingleton<IAppSettings, StaticSettings>();
+            services.AddSingleton<IJsonSettingsService, JsonSettingsService>();
             services.AddSingleton<IDatabaseService>(_ => new DatabaseService(new SQLite.SQLiteConnection(App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory));
             services.AddSingleton<IMapTypeService, MapTypeService>();
             services.AddSingleton<IDownloadServiceNew, DownloadServiceNew>();

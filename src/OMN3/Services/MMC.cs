@@ -1,61 +1,50 @@
 using System;
+using System.Threading.Tasks;
 using AppKit;
 using CoreGraphics;
-using CoreLocation;
 using Foundation;
 using ALVATIA.Grids.GPs;
-using OMN2.GridUtils;
 using ALVATIA.Map;
 using OMN3.CoreWindows;
 using OMN3.Map;
+using OMN3.Utils;
 using OMN3.ViewModels;
-using OMN3.Views;
-using OMN3core.Repositories.Maps;
 using TelreTra;
 using TelreTra.Interfaces;
 using OMN3.Interfaces;
 using SkiaSharp;
-using static ALVATIA.Map.APIMap;
-using SkiaSharp.Views.Mac;
-using MapSnakes = OMN2.GridUtils.MapSnakes;
-using Size = OMNGraphicsModel.Size;
 using Xamarin.Forms.PlatformConfiguration;
 
 namespace OMN3.Services
 {
     /// <summary>
-    /// Implements IMMC for the map display; the map's state is pushed in through write-only setters
-    /// and read back through get-only properties.
+    /// Implements IMMC over the map the home page shows (StaticDataNew.Map): its state is pushed in
+    /// through the setters and read back through the getters.
     /// </summary>
     public class MMC : IMMC
     {
         public int DisplayOrientation { get; private set; }
 
-        /// <summary>
-        /// Write-only: there is no getter, so callers cannot read the zoom back from here.
-        /// </summary>
         public float Zoom
         {
+            get => StaticDataNew.Map.Zoom;
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                StaticDataNew.Map.Zoom = value;
             }
         }
 
-        /// <summary>
-        /// Get-only auto property, so it can be assigned only in the constructor.
-        /// </summary>
-        public int MapTypeId { get; }
-        public Waypoint CentreWP { get; }
+        public int MapTypeId => StaticDataNew.Map.MapTypeId;
+        public Waypoint CentreWP => StaticDataNew.Map.CentreWP;
 
-        /// <summary>
-        /// Write-only like Zoom; the locked state cannot be read back through this property.
-        /// </summary>
         public bool Locked
         {
+            get => StaticDataNew.Map.Locked;
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                StaticDataNew.Map.Locked = value;
             }
         }
 
@@ -78,7 +67,28 @@ namespace OMN3.Services
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async void SpeedRender(bool forceRedraw = true)
         {
+            StaticDataNew.Map.SpeedRender(forceRedraw);
         }
+
+        public Task<GPGrid_WGS84> GetCentreAsync() => StaticDataNew.Map.GetCentreAsync();
+
+        public Task SetCentre(GPGrid_WGS84 value, bool SetGPSCentreOff = true) => StaticDataNew.Map.SetCentre(value, SetGPSCentreOff);
+
+        public Task SetMapTypeId(int value) => StaticDataNew.Map.SetMapTypeId(value);
+
+        public Task<Location> GetLocation() => StaticDataNew.Map.GetLocation();
+
+        public Task SetLocation(Location value) => StaticDataNew.Map.SetLocation(value);
+
+        public Task SetCentreWP(Waypoint value, bool SetGPSCentreOff = true) => StaticDataNew.Map.SetCentreWP(value, SetGPSCentreOff);
+
+        public Task CentreOnGpx(GPX aGpx) => StaticDataNew.Map.CentreOnGpx(aGpx);
+
+        public int Rotation() => StaticDataNew.Map.Rotation();
+
+        public Task ChangeMap(int mtzi) => StaticDataNew.Map.ChangeMap(mtzi);
+
+        public Task AddWaypointAsync(GPGrid_WGS84 wGS84) => StaticDataNew.Map.AddWaypointAsync(wGS84);
 
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

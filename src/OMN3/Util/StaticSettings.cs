@@ -17,7 +17,7 @@ namespace OMN3.Util
         /// Single backing store for all static members. Every read or write goes through it, so a
         /// null value makes every member throw.
         /// </summary>
-        private static OMN3.Models.StaticSettingsXML _staticSettingsXml;
+        private static OMN3.Models.StaticSettingsXML _staticSettingsXml = new OMN3.Models.StaticSettingsXML();
 
         /// <summary>
         /// Write-only. The value is stored on the shared settings object.

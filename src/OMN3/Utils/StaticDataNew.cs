@@ -1,4 +1,3 @@
-using Microsoft.Azure.Mobile.Sync;
 using ALVATIA.Grids;
 using ALVATIA.Grids.GPs;
 using ALVATIA.Map;
@@ -10,7 +9,6 @@ using TelreTra.Interfaces;
 using TelreTra.Interfaces.CoreWindows;
 using TelreTra.Services;
 using TelreTra.Utils;
-using OMN2.ViewModels;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
@@ -18,8 +16,8 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Timers;
 using Xamarin.Forms;
-using Syncfusion.XForms.RadialMenu;
-using static OMN3.Services.StateSettingsService;
+using OMN3.UI;
+using ID = OMN3.Services.StateSettingsService.ID;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace OMN3.Utils
@@ -103,7 +101,7 @@ namespace OMN3.Utils
 
         public static string LockedOrientation { set => _lockedOrientation = value; }
 
-        public static IMMC Map { set => _Map = value; }
+        public static IMMC Map { get => _Map; set => _Map = value; }
 
         public static bool IsMapFocused { set => _isMapFocused = value; }
 

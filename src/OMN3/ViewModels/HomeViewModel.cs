@@ -1,17 +1,10 @@
 using OMN3.Interfaces;
-using Syncfusion.SfPopupLayout.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using OMN2.Data.DataManager;
-using OMN2.Data.Helpers;
 using ALVATIA.Map;
-using OMN2Core.Data.Managers;
-using Syncfusion.SfDataGrid.XForms;
-using static OMN2.Data.DataManager.WaypointDataStore;
-using OMN2Core.Enums;
+using ALVATIA.Util;
+using Caliburn.Micro;
 using OMN3.Models;
-using OMN3.Models.Panels;
-using OMN3.Panels;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
@@ -38,6 +31,8 @@ namespace OMN3.ViewModels
 		{
 			Title = "Home";
 		}
+
+		public string Title { get; set; }
 
 		public GMViewModel GMVM
 		{

@@ -19,5 +19,13 @@ namespace TelreTra.DataObject
 
         public string Email { get; set; }
         public string Password { get; set; }
+
+        /// <summary>
+        /// True when both an email and a password are held.
+        /// </summary>
+        public bool IsValid()
+        {
+            return !string.IsNullOrEmpty(Email) && !string.IsNullOrEmpty(Password);
+        }
     }
 }

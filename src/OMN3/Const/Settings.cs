@@ -43,5 +43,10 @@ namespace OMN3.Const
         public const string StorageKey = "StorageKey";
         public const string UserDataStorageAccount = "UserDataStorageAccount";
         public const string UserDataStorageKey = "UserDataStorageKey";
+
+        /// <summary>
+        /// When the track list was last synchronised, in milliseconds from 1 January of year 1.
+        /// </summary>
+        public const string LastSyncTrackList = "LastSyncTrackList";
     }
 }

@@ -1,7 +1,5 @@
-using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using TelreTra.Helpers;
-using Syncfusion.Data.Extensions;
 
 namespace OMN3.Controls
 {

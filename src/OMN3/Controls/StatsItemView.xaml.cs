@@ -12,6 +12,7 @@ namespace OMN3.Controls
     {
         public StatsItemView()
         {
+            InitializeComponent();
         }
 
         public string Title

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
 using System.Timers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,6 +11,21 @@ namespace OMN3.Controls
 {
     public partial class StatsView : RelativeLayout
     {
+        private readonly Dictionary<int, (string, string, string, string, string)> dict = new Dictionary<int, (string, string, string, string, string)>();
+        private readonly StatsViewStyle showitems = new StatsViewStyle();
+        private ICommand _detailsClickedCommand;
+
+        public static readonly BindableProperty ViewStyleProperty = BindableProperty.Create(nameof(ViewStyle), typeof(StatsViewStyle), typeof(StatsView), null, propertyChanged: OnPropertyChanged);
+        public static readonly BindableProperty StandardRowsProperty = BindableProperty.Create(nameof(StandardRows), typeof(int), typeof(StatsView), 0, propertyChanged: OnPropertyChanged);
+        public static readonly BindableProperty ExtendedRowsProperty = BindableProperty.Create(nameof(ExtendedRows), typeof(int), typeof(StatsView), 0, propertyChanged: OnPropertyChanged);
+        public static readonly BindableProperty MinimizedProperty = BindableProperty.Create(nameof(Minimized), typeof(bool), typeof(StatsView), false, propertyChanged: OnPropertyChanged);
+
+        /// <summary>
+        /// Tapping a tile reports its entry, by its key, through ItemSelected.
+        /// </summary>
+        private ICommand DetailsClickedCommand => _detailsClickedCommand ?? (_detailsClickedCommand = new Command<int>(aKey =>
+            ItemSelected?.Invoke(this, new StatsItemEventArgs { ItemIndex = aKey, Item = dict[aKey].Item2 })));
+
         /// <summary>
         /// Seeds twenty tiles keyed 1 to 20 in order, so Add can use Count + 1 as the next key and
         /// the keys stay contiguous.

@@ -31,6 +31,20 @@ namespace OMN3.Map
         {
             ReadFromStream(reader);
         }
+
+        public wgs84Polygon(List<wgs84Pt> points)
+        {
+            _points = new List<wgs84Pt>(points);
+        }
+
+        /// <summary>
+        /// Adds the points to the end of the outline.
+        /// </summary>
+        public void Append(List<wgs84Pt> points)
+        {
+            _points.AddRange(points);
+            _boundingBoxSet = false;
+        }
         public List<wgs84Pt> Points { get{return _points;} set{_points = value;} }
         public wgs84Rect BoundingBox { get { SetBoundingBox(); return _boundingBox; } }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using TelreTra.Grids.GIDs;
 using TelreTra.OGrids;
 
 namespace OMN3.Map

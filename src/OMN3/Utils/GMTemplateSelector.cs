@@ -1,3 +1,5 @@
+using ALVATIA.Map;
+using OMN3.ViewModels;
 using Xamarin.Forms;
 
 namespace OMN3.Utils
@@ -40,6 +42,27 @@ namespace OMN3.Utils
         public DataTemplate TrackSegmentTemplate {
             set {
                 _trackSegmentTemplate = value;
+            }
+        }
+
+        /// <summary>
+        /// Folders, files, tracks and track segments each have their template; any other item is
+        /// content.
+        /// </summary>
+        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        {
+            switch (item)
+            {
+                case GpxFolder _:
+                    return _folderTemplate;
+                case RENVAVAN.ViewModels.GpxFile _:
+                    return _fileTemplate;
+                case Track _:
+                    return _trackTemplate;
+                case trkseg _:
+                    return _trackSegmentTemplate;
+                default:
+                    return _contentTemplate;
             }
         }
     }

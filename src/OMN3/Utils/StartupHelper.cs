@@ -1,4 +1,3 @@
-using Microsoft.Azure.Mobile.Sync;
 using OMN3.Services;
 using TelreTra.Interfaces;
 using System;

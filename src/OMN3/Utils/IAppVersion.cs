@@ -1,0 +1,7 @@
+namespace OMN3.Utils
+{
+    public interface IAppVersion
+    {
+        string GetVersion();
+    }
+}

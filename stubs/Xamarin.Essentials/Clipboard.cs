@@ -1,0 +1,24 @@
+// Stand-in for Xamarin.Essentials.Clipboard, whose netstandard build throws on this OS: the text
+// copied is held for the program to paste.
+using System.Threading.Tasks;
+
+namespace Xamarin.Essentials
+{
+    public static class Clipboard
+    {
+        private static string _text;
+
+        public static bool HasText => !string.IsNullOrEmpty(_text);
+
+        public static Task SetTextAsync(string text)
+        {
+            _text = text;
+            return Task.CompletedTask;
+        }
+
+        public static Task<string> GetTextAsync()
+        {
+            return Task.FromResult(_text);
+        }
+    }
+}

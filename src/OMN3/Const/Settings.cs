@@ -45,6 +45,11 @@ namespace OMN3.Const
         public const string UserDataStorageKey = "UserDataStorageKey";
 
         /// <summary>
+        /// Where a Garmin handheld is mounted. Empty when there is none.
+        /// </summary>
+        public const string HandheldMountPoint = "HandheldMountPoint";
+
+        /// <summary>
         /// When the track list was last synchronised, in milliseconds from 1 January of year 1.
         /// </summary>
         public const string LastSyncTrackList = "LastSyncTrackList";

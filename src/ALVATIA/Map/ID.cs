@@ -27,6 +27,11 @@ namespace ALVATIA.Map
 		/// </summary>
 		public string Path { get; set; }
 
+		/// <summary>
+		/// The folder and the id together, e.g. LiveMarkers/12.
+		/// </summary>
+		public string PathAndFile => $"{Path}/{_id}";
+
 		public override bool Equals(object obj) => obj is ID other && other._id == _id;
 
 		public override int GetHashCode() => _id;

@@ -187,6 +187,14 @@ namespace ALVATIA.Map
             set { lineStyle = value; }
         }
 
+        /// <summary>
+        /// The colour of the track's line style; blue when it has none.
+        /// </summary>
+        public SkiaSharp.SKColor TrackColor()
+        {
+            return lineStyle == null ? SkiaSharp.SKColors.Blue : new SkiaSharp.SKColor(lineStyle.LineRed, lineStyle.LineGreen, lineStyle.LineBlue, lineStyle.LineAlpha);
+        }
+
         [XmlIgnore]
         public WpStyle WpStyle
         {

@@ -734,6 +734,21 @@ namespace ALVATIA.Map {
         public ID ParentId { get; set; }
 
         /// <summary>
+        /// What kind of GPX point this is: a track point, a route point or a waypoint.
+        /// </summary>
+        [XmlIgnore]
+        public BaseTypesGPX BaseType => trkseg != null ? BaseTypesGPX.trkpt
+            : _parentType == OMN2Core.GPX.TreeNodeType.Route ? BaseTypesGPX.rtept : BaseTypesGPX.wpt;
+
+        /// <summary>
+        /// The name, with the point's place in its list when another point there has the same name.
+        /// </summary>
+        public string GetUniqueName()
+        {
+            return _parent != null && _parent.Any(x => x != this && x.name == name) ? $"{name} ({_parent.IndexOf(this) + 1})" : name;
+        }
+
+        /// <summary>
         /// The track segment of a track point.
         /// </summary>
         [XmlIgnore]

@@ -360,6 +360,14 @@ namespace ALVATIA.Map
             }
         }
 
+		/// <summary>
+		/// The colour of the route's line style; red when it has none.
+		/// </summary>
+		public SkiaSharp.SKColor RouteColor()
+		{
+			return lineStyle == null ? SkiaSharp.SKColors.Red : new SkiaSharp.SKColor(lineStyle.LineRed, lineStyle.LineGreen, lineStyle.LineBlue, lineStyle.LineAlpha);
+		}
+
 		[System.Xml.Serialization.XmlIgnoreAttribute()]
 		public ALVATIA.Models.LineStyle LineStyle
 		{

@@ -131,7 +131,7 @@ namespace OMN2Core.GPX
 		bool _showOnMap;
 
 		[XmlIgnore]
-		public bool ShowOnMap { set => _showOnMap = value; }
+		public bool ShowOnMap { get => _showOnMap; set => _showOnMap = value; }
 
 		// Create the OnPropertyChanged method to raise the event 
 		public void NotifyPropertyChanged(string propName)

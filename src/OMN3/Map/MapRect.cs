@@ -23,6 +23,16 @@ namespace OMN3.Map
         }
 
         public int BufferWidth { get; private set; }
+
+        /// <summary>
+        /// The size of the screen area the map is drawn in, in pixels.
+        /// </summary>
+        public SkiaSharp.SKSize DisplayArea { get; set; }
+
+        /// <summary>
+        /// How far the map is being dragged, in pixels, until the drag ends.
+        /// </summary>
+        public SkiaSharp.SKPoint Moving { get; set; }
         public int BufferHeight { get; private set; }
 
         /// <summary>

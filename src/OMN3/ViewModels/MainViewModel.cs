@@ -23,6 +23,11 @@ namespace OMN3.ViewModels
         {
         }
 
+        /// <summary>
+        /// The grid cell of the map's centre; empty until the map has a centre.
+        /// </summary>
+        public GridCell GPGrid_WGS84 { get; set; } = new GridCell(null, null);
+
         public ICommand MapsDropDownOpenedCommand
         {
             get
@@ -92,11 +97,11 @@ namespace OMN3.ViewModels
                 _selectedMap = value;
                 // Every map selection resets Zoom to the platform default before the derived
                 // properties are recomputed.
-                double defaultZoom = Device.OnPlatform(OMN3Core.Mobile.DefaultMap_ZoomLevel_iOS, OMN3Core.Mobile.DefaultMap_ZoomLevel_Droid, OMN3Core.Mobile.DefaultMap_ZoomLevel_macOS);
+                double defaultZoom = Device.OnPlatform(TelreTra.Mobile.DefaultMap_ZoomLevel_iOS, TelreTra.Mobile.DefaultMap_ZoomLevel_Droid, TelreTra.Mobile.DefaultMap_ZoomLevel_macOS);
                 Zoom = defaultZoom;
                 OnPropertyChanged(nameof(Zoom));
                 // GPGrid_WGS84 is re-announced only when the two-level grid projection is enabled.
-                if (OMN3Core.Mobile.UseTwoLevelGridProjection)
+                if (TelreTra.Mobile.UseTwoLevelGridProjection)
                 {
                     OnPropertyChanged(nameof(GPGrid_WGS84));
                 }
@@ -127,7 +132,7 @@ namespace OMN3.ViewModels
             // Related maps to the gps grid
             if (this.GPGrid_WGS84.IsEmpty != true)
             {
-                IGP grid = null;
+                MapGrid grid = null;
                 int level = 0;
                 // Level 0 is tried first, then level 1; the first non-null grid wins.
                 while (grid == null && level <= 1)

@@ -27,6 +27,15 @@ namespace TelreTra.Utils
                 Watch(item, true);
         }
 
+        /// <summary>
+        /// The item after the given one; after the last, the first when wrapping, else the last.
+        /// </summary>
+        public T Next(T item, bool wrap)
+        {
+            int index = IndexOf(item) + 1;
+            return index < Count ? this[index] : wrap ? this[0] : this[Count - 1];
+        }
+
         public void AddRange(IEnumerable<T> items)
         {
             foreach (var item in items.ToList())

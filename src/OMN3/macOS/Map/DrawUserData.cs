@@ -9,7 +9,8 @@ using OMN2Core;
 using TelreTra.Map;
 using TelreTra.Map.Tiles;
 using SkiaSharp;
-using SkiaSharp.Views.Forms;
+using OMN3.Map;
+using OMN3.Resources;
 
 namespace OMN3.macOS.Map
 {
@@ -42,12 +43,12 @@ namespace OMN3.macOS.Map
         {
             // PLot the position
             SKColor aColour = new SKColor(0xff, 0xff, 0x00);
-            MarkWaypoint(canvas, mapRect, tP1, aColour, OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint);
+            MarkWaypoint(canvas, mapRect, tP1, aColour, TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint);
 
             // Write text to the right
             int fntSize = (int) (mapRect.ZoomPixelsPerPoint*1.5*SKMapTiles.OMapFontSizeScale()*1.25);
-            if (fntSize < OMN3Core.ApplicationSettings.ConstMinTextToDraw) fntSize = OMN3Core.ApplicationSettings.ConstMinTextToDraw;
-            if (fntSize > OMN3Core.ApplicationSettings.ConstMaxTextToDraw) fntSize = OMN3Core.ApplicationSettings.ConstMaxTextToDraw;
+            if (fntSize < TelreTra.ApplicationSettings.ConstMinTextToDraw) fntSize = TelreTra.ApplicationSettings.ConstMinTextToDraw;
+            if (fntSize > TelreTra.ApplicationSettings.ConstMaxTextToDraw) fntSize = TelreTra.ApplicationSettings.ConstMaxTextToDraw;
             // Only rebuild the typeface when the size actually changes, so repeated draws at one
             // zoom reuse the same bold face.
             if (_fontSize != fntSize)
@@ -80,11 +81,11 @@ namespace OMN3.macOS.Map
             // readable on any map colour.
             _skPaint.IsStroke = false;
             _skPaint.Color = new SKColor(0xff, 0xff, 0xff);
-            canvas.DrawText(txt, tP1.X + OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint, tP1.Y - 5, _skPaint);
+            canvas.DrawText(txt, tP1.X + TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint, tP1.Y - 5, _skPaint);
             _skPaint.IsStroke = true;
             _skPaint.Color = new SKColor(0xff, 0x60, 0xa0);
-            canvas.DrawText(txt, tP1.X + OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint, tP1.Y - 5, _skPaint);
-            canvas.DrawCircle(tP1.X, tP1.Y, OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint, _skPaint);
+            canvas.DrawText(txt, tP1.X + TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint, tP1.Y - 5, _skPaint);
+            canvas.DrawCircle(tP1.X, tP1.Y, TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint, _skPaint);
             // Leaves the shared paint in fill mode for the next user.
             _skPaint.IsStroke = false;
         }
@@ -100,10 +101,10 @@ namespace OMN3.macOS.Map
             SKPaint p1 = new SKPaint(); p1.StrokeWidth = 5; p1.Color = aColour;
             // Write text to the right
 
-            string txt = resources.Names.AppResources.WayPoint; //"Pnt"
+            string txt = AppResources.WayPoint; //"Pnt"
             if (aWp.BaseType == BaseTypesGPX.wpt)
             {
-                txt = ">> " + resources.Names.AppResources.Point; // "Point"
+                txt = ">> " + AppResources.Point; // "Point"
                 if (aWp.name != null)
                 {
                     txt = "(" + aWp.GetUniqueName() + ")";
@@ -118,7 +119,7 @@ namespace OMN3.macOS.Map
             }
             p1.IsStroke = false;
             // The handle is drawn before the text so the label is not hidden under the ring.
-            MarkWaypointHandle(canvas, mapRect, pt, aColour, OMN3Core.ApplicationSettings.ConstPointsGimerDrawPoint);
+            MarkWaypointHandle(canvas, mapRect, pt, aColour, TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint);
 
             canvas.DrawText(txt, pt.X, pt.Y - 5, p1);
         }
@@ -173,7 +174,7 @@ namespace OMN3.macOS.Map
                     // skipped.
                     if (g1.Id.Path == ApplicationSettings.LiveMarkerFolder)
                     {
-                        List<Waypoint> sortedPoints = g1.wpt.OrderBy(o => o.Id.PathAndFile).ToList();
+                        List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
                         using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
                         {
                             while (wen.MoveNext())
@@ -203,7 +204,7 @@ namespace OMN3.macOS.Map
                     else
                     {
 
-                        List<Route> sortedRoutes = g1.rte.OrderBy(o => o.Id.PathAndFile).ToList();
+                        List<Route> sortedRoutes = g1.Routes.OrderBy(o => o.Id.PathAndFile).ToList();
                         using (IEnumerator<Route> ren = sortedRoutes.GetEnumerator())
                         {
                             while (ren.MoveNext())
@@ -213,10 +214,10 @@ namespace OMN3.macOS.Map
                                 // the same time as an earlier one is dropped, so the first point
                                 // wins.
                                 OrderedDictionary<String, Waypoint> sortedWps = new OrderedDictionary<string, Waypoint>();
-                                foreach (Waypoint w in r1.rtept)
+                                foreach (Waypoint w in r1.RoutePoints)
                                     if (!sortedWps.ContainsKey(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")))
                                         sortedWps.Add(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), w);
-                                MapList routePoints = new MapList(sortedWps);
+                                List<Waypoint> routePoints = new List<Waypoint>(sortedWps.Values);
                                 SKPoint lastPoint = new SKPoint(0,0);
                                 // Throws if the route has no points once deduplicated, because
                                 // Last on an empty sequence fails.
@@ -230,7 +231,7 @@ namespace OMN3.macOS.Map
                                     if (w != last)
                                     {
                                         SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
-                                        if (r1.isVisible)
+                                        if (r1.ShowOnMap)
                                         {
                                             await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, r1.RouteColor());
                                         }
@@ -241,7 +242,7 @@ namespace OMN3.macOS.Map
                             }
                         }
 
-                        List<Track> sortedTracks = g1.trk.OrderBy(o => o.Id.PathAndFile).ToList();
+                        List<Track> sortedTracks = g1.Tracks.OrderBy(o => o.Id.PathAndFile).ToList();
                         using (IEnumerator<Track> ren = sortedTracks.GetEnumerator())
                         {
                             while (ren.MoveNext())
@@ -251,17 +252,17 @@ namespace OMN3.macOS.Map
                                 // The pixel length is summed over every track in the file, not
                                 // only t1, so all tracks in a file share one icon spacing.
                                 double t1Len = 0;
-                                foreach (Track w in g1.trk.OrderBy(o => o.Id.PathAndFile))
+                                foreach (Track w in g1.Tracks.OrderBy(o => o.Id.PathAndFile))
                                 {
                                     foreach (trkseg t in w.trkseg)
                                     {
-                                        foreach (Waypoint w1 in t.trkpt)
+                                        foreach (Waypoint w1 in t.TrackPoints)
                                         {
                                             // When the file is in track-selected mode, only
                                             // visible tracks count toward the length.
-                                            if (!g1.trkSelected || (w.isVisible))
+                                            if (!OMN2Core.GPX.GPX11.GPX.GPXMatch.trkSelected || (w.ShowOnMap))
                                             {
-                                                Waypoint w2 = t.trkpt.Next(w1, true);
+                                                Waypoint w2 = t.TrackPoints.Next(w1, true);
                                                 // Next with wrap-around returns the same point for a
                                                 // one-point segment, which adds no length.
                                                 if (w1 != w2)
@@ -288,14 +289,14 @@ namespace OMN3.macOS.Map
                                     {
                                         trkseg t = trksegen.Current;
                                         OrderedDictionary<String, Waypoint> sortedWps = new OrderedDictionary<string, Waypoint>();
-                                        foreach (Waypoint w in t.trkpt)
+                                        foreach (Waypoint w in t.TrackPoints)
                                             if (!sortedWps.ContainsKey(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")))
                                                 sortedWps.Add(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), w);
-                                        MapList trackPoints = new MapList(sortedWps);
+                                        List<Waypoint> trackPoints = new List<Waypoint>(sortedWps.Values);
                                         double trkLength = 0;
                                         SKPoint lastPoint = new SKPoint(0, 0);
                                         Waypoint last = trackPoints.Last();
-                                        if (t1.isVisible)
+                                        if (t1.ShowOnMap)
                                         {
                                             foreach (Waypoint w in trackPoints)
                                             {
@@ -329,7 +330,7 @@ namespace OMN3.macOS.Map
                         }
                         if (ApplicationSettings.ShowMarkers)
                         {
-                            List<Waypoint> sortedPoints = g1.wpt.OrderBy(o => o.Id.PathAndFile).ToList();
+                            List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
                             using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
                             {
                                 while (wen.MoveNext())
@@ -367,7 +368,7 @@ namespace OMN3.macOS.Map
             int markerWidthIntvlHalf = ApplicationSettings.ConstPointsHighlightRings;
 
             SKPaint p1 = new SKPaint();
-            foreach (trkpt w in R.aTrackHighlight.trkpt)
+            foreach (OMN2Core.GPX.trkpt w in R.aTrackMarker)
             {
                 if (w != null)
                 {
@@ -392,6 +393,13 @@ namespace OMN3.macOS.Map
                     }
                 }
             }
+        }
+        /// <summary>
+        /// The icon a waypoint is drawn with: its symbol.
+        /// </summary>
+        private static string showWayPointIcon(Waypoint wp)
+        {
+            return wp.sym;
         }
         #endregion Waypoints
     }

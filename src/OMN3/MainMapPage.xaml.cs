@@ -1,10 +1,8 @@
 using OMN3.Controls;
+using OMN3.UI;
 using TelreTra;
-using OMN3Core.CustomObjects;
-using OMN3Core.Mapbox;
-using TelreTra.Models.Mapbox;
-using OMN3Core.State;
-using OMN3Core.ViewModels;
+using TelreTra.CustomObjects;
+using TelreTra.State;
 using TelreTra.Services;
 using System;
 using System.ComponentModel;
@@ -42,7 +40,7 @@ namespace OMN3
         {
             // The state location is recorded before navigating so the state manager knows the main
             // map was the last screen.
-            Application.StateManager.Location = OMN3State.StateLocation.MainMap;
+            App.StateManager.Location = OMN3State.StateLocation.MainMap;
             Device.BeginInvokeOnMainThread(async () =>
             {
                 await Navigation.PushAsync(new StatsPage());
@@ -51,19 +49,19 @@ namespace OMN3
 
         private void CompassClicked(object sender, EventArgs e)
         {
-            Application.StateManager.Location = OMN3State.StateLocation.MainMap;
+            App.StateManager.Location = OMN3State.StateLocation.MainMap;
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await Navigation.PushModalAsync(Application.MainCompassPage);
+                await Navigation.PushModalAsync(App.MainCompassPage);
             });
         }
 
         private void MenuClicked(object sender, EventArgs e)
         {
-            Application.StateManager.Location = OMN3State.StateLocation.MainMap;
+            App.StateManager.Location = OMN3State.StateLocation.MainMap;
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await Navigation.PushAsync(new SettingsPage());
+                await Navigation.PushAsync(new Settings());
             });
         }
 
@@ -72,7 +70,7 @@ namespace OMN3
             GeolocationService.Instance.AutoCentre = !GeolocationService.Instance.AutoCentre;
             // The icon follows the AutomaticMapPosition setting, not the AutoCentre value just
             // toggled, so the two can differ.
-            GpsButton.BackgroundImage = BooleanMapper<string>.GetResultByTrigger(OMN3Core.State.SettingsState.Instance.AutomaticMapPosition, "gpson", "gpsoff");
+            GpsButton.BackgroundImage = BooleanMapper<string>.GetResultByTrigger(TelreTra.State.SettingsState.Instance.AutomaticMapPosition, "gpson", "gpsoff");
         }
 
         void Handle_LongPressed(object sender, EventArgs e)
@@ -155,7 +153,7 @@ namespace OMN3
                 {
                     // The refresh runs on the main thread because the map overlay is UI state and
                     // the statistics event may come from elsewhere.
-                    MapExtensions.MapExtensions._ListeningDistances.Refresh(OMN3Core.State.StatisticsState.Instance.Statistics.Areas.ToList());
+                    MapExtensions.MapExtensions._ListeningDistances.Refresh(TelreTra.State.StatisticsState.Instance.Statistics.Areas.ToList());
                 });
             }
         }

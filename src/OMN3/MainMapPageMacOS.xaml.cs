@@ -1,11 +1,7 @@
 using OMN3.Controls;
+using OMN3.UI;
 using TelreTra;
-using OMN3Core.Annotations;
-using OMN3Core.State;
-using OMN3Core.CustomObjects;
-using OMN3Core.Mapbox;
-using TelreTra.Models.Mapbox;
-using OMN3Core.ViewModels;
+using TelreTra.State;
 using TelreTra.Services;
 using Syncfusion.SfRadialMenu.XForms;
 using System;
@@ -58,7 +54,7 @@ namespace OMN3
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await Navigation.PushModalAsync(Application.CompassBindingPage);
+                await Navigation.PushModalAsync(App.CompassBindingPage);
             });
         }
 
@@ -86,11 +82,11 @@ namespace OMN3
             Grid.SetRow(StatsButton, 1);
             Grid.SetRow(ImproveButton, 1);
             Grid.SetRow(MarkObservationButton, 1);
-            Grid.SetZIndex(MapOptions, 1);
-            Grid.SetZIndex(ImproveButton, 1);
-            Grid.SetZIndex(CompassButton, 1);
-            Grid.SetZIndex(StatsButton, 1);
-            Grid.SetZIndex(MarkObservationButton, 1);
+            SetZIndex(MapOptions, 1);
+            SetZIndex(ImproveButton, 1);
+            SetZIndex(CompassButton, 1);
+            SetZIndex(StatsButton, 1);
+            SetZIndex(MarkObservationButton, 1);
         }
 
         private void UnlockScreen()
@@ -103,11 +99,22 @@ namespace OMN3
             Grid.SetRow(StatsButton, 0);
             Grid.SetRow(ImproveButton, 0);
             Grid.SetRow(MarkObservationButton, 0);
-            Grid.SetZIndex(MapOptions, 2);
-            Grid.SetZIndex(ImproveButton, 2);
-            Grid.SetZIndex(CompassButton, 2);
-            Grid.SetZIndex(StatsButton, 2);
-            Grid.SetZIndex(MarkObservationButton, 2);
+            SetZIndex(MapOptions, 2);
+            SetZIndex(ImproveButton, 2);
+            SetZIndex(CompassButton, 2);
+            SetZIndex(StatsButton, 2);
+            SetZIndex(MarkObservationButton, 2);
+        }
+
+        /// <summary>
+        /// Puts the view above the map for a z-index above 1, else below it.
+        /// </summary>
+        private static void SetZIndex(View aView, int aZIndex)
+        {
+            if (aZIndex > 1)
+                ((Layout)aView.Parent).RaiseChild(aView);
+            else
+                ((Layout)aView.Parent).LowerChild(aView);
         }
 
         void LockedMapTouched(object sender, EventArgs e)

@@ -7,6 +7,21 @@ namespace OMN3.Controls
     {
         public event EventHandler LongPressed;
 
+        private string _backgroundImage;
+
+        /// <summary>
+        /// The name of the image the button shows.
+        /// </summary>
+        public string BackgroundImage
+        {
+            get => _backgroundImage;
+            set
+            {
+                _backgroundImage = value;
+                ImageSource = value;
+            }
+        }
+
         /// <summary>
         /// Raises LongPressed, with the button itself as sender.
         /// </summary>

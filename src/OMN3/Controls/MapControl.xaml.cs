@@ -187,6 +187,24 @@ namespace OMN3.Controls
             SpeedRender();
         }
 
+        /// <summary>
+        /// Whether the map page shows its compass button.
+        /// </summary>
+        public bool CompassButtonVisible { get; set; }
+
+        /// <summary>
+        /// Keeps the map clear of the panels above and below it.
+        /// </summary>
+        public void SetPaddingTop(double aTop)
+        {
+            Padding = new Thickness(Padding.Left, aTop, Padding.Right, Padding.Bottom);
+        }
+
+        public void SetPaddingBottom(double aBottom)
+        {
+            Padding = new Thickness(Padding.Left, Padding.Top, Padding.Right, aBottom);
+        }
+
         // Re-draw map without blank
         private void TileCacheOnTileLoaded()
         {

@@ -233,9 +233,9 @@ namespace OMN3.Controls
                 VerticalOptions = LayoutOptions.Fill
             };
 
-            relativeLayout.Children.Add(FFF);
-            relativeLayout.Children.Add(BV);
-            relativeLayout.Children.Add(new StackLayout
+            ((ICollection<View>)relativeLayout.Children).Add(FFF);
+            ((ICollection<View>)relativeLayout.Children).Add(BV);
+            ((ICollection<View>)relativeLayout.Children).Add(new StackLayout
             {
                 Children =
                 {

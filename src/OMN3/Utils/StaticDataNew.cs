@@ -13,6 +13,7 @@ using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
 using Xamarin.Forms;
@@ -259,17 +260,17 @@ namespace OMN3.Utils
         /// </summary>
         async private static void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            List<GPX> dirties = SMHelper.GetInstance().GetServices().CoreSessionService.GetDirtyList();
-            IDatabaseService databaseService = ServiceLocator.Current.Provider.GetRequiredService<IDatabaseService>();
+            List<GPX> dirties = GPXManager.GPXS.Where(x => x.IsDirty).ToList();
+            IDatabaseService databaseService = App.serviceProvider.GetRequiredService<IDatabaseService>();
             if ((dirties.Count > 0) && StaticData.NetworkIsAvailable && StaticDataNew.LoggedIn)
             {
                 foreach (GPX dirty in dirties)
                 {
                     // If the Log does not have a track yet, we cannot save it.
-                    if (dirty.ID != -3619)
+                    if (dirty.Id.Id != -3619)
                     {
                         Debug.WriteLine("AUTOSAVE BEFORE TRACK SAVE");
-                        await databaseService.TrackSave(dirty._FileName, dirty, false, true);
+                        await databaseService.TrackSave(dirty.FileName, dirty, false, true);
                     }
                 }
             }

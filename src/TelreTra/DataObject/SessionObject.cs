@@ -19,6 +19,15 @@ namespace TelreTra.DataObject
         public DateTime Finished { get; set; }
         public string GUID { get { return guid; } set { guid = value; } }
         public SessionObjectPlatform SessionObjectPlatform { get { return platform; } set { platform = value; } }
+
+        /// <summary>
+        /// Starts the session now, under a new id.
+        /// </summary>
+        public void Init()
+        {
+            Started = DateTime.Now;
+            guid = Guid.NewGuid().ToString();
+        }
         
     }
 }

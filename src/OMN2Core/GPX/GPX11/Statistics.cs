@@ -353,6 +353,7 @@ namespace OMN2Core.GPX.GPX11
         {
             // The setter raises CumulativeDistanceFormatted, not TotalDistanceFormatted, so
             // bindings must use that name or they will not refresh.
+            get { return _totalDistance ?? 0; }
             set { _totalDistance = value; this.OnPropertyChanged("CumulativeDistanceFormatted"); }
         }
 

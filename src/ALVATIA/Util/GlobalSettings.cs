@@ -14,7 +14,7 @@ namespace ALVATIA.Util
         public const string EditWaypointViewModel = nameof(EditWaypointViewModel);
 
         /// <summary>
-        /// True when the maps come from a Linux map server, which the home page's sync button serves.
+        /// Whether the home page shows its sync button.
         /// </summary>
         public static bool IsLinuxMap { get; set; }
 

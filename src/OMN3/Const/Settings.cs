@@ -48,5 +48,10 @@ namespace OMN3.Const
         /// Where a Garmin handheld is mounted. Empty when there is none.
         /// </summary>
         public const string HandheldMountPoint = "HandheldMountPoint";
+
+        /// <summary>
+        /// When the track list was last synchronised, in milliseconds from 1 January of year 1.
+        /// </summary>
+        public const string LastSyncTrackList = "LastSyncTrackList";
     }
 }

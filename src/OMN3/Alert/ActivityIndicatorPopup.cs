@@ -4,13 +4,16 @@ using Xamarin.Forms;
 namespace OMN3.Alert
 {
     /// <summary>
-    /// Busy indicator; the constructor only calls the SfPopupLayout base constructor.
+    /// Busy indicator: a running activity indicator with neither header nor buttons.
     /// </summary>
     public class ActivityIndicatorPopup : SfPopupLayout
     {
         public ActivityIndicatorPopup()
             : base()
         {
+            PopupView.ShowHeader = false;
+            PopupView.ShowFooter = false;
+            PopupView.ContentTemplate = new DataTemplate(() => new ActivityIndicator { IsRunning = true });
         }
     }
 }

@@ -14,9 +14,22 @@ namespace OMN3.Alert
         public AlertPopup(string title, string message, TaskCompletionSource<object> tcs, int fontSize = 0)
             : base()
         {
+            _TaskCompletionSource = tcs;
+            PopupView.HeaderTitle = title;
+            PopupView.AppearanceMode = AppearanceMode.OneButton;
+            PopupView.AcceptButtonText = "OK";
+            PopupView.AcceptCommand = new Command(AcceptClicked);
+            PopupView.ContentTemplate = new DataTemplate(() =>
+            {
+                var label = new Label { Text = message, Margin = 10 };
+                if (fontSize > 0)
+                    label.FontSize = fontSize;
+                return label;
+            });
         }
         private void AcceptClicked()
         {
+            _TaskCompletionSource.TrySetResult(true);
         }
     }
 }

@@ -1,13 +1,11 @@
 using System;
 using System.Windows.Input;
-using Xamarin.Forms;
-using OMN3.Models;
 
 
 namespace OMN3.Commands
 {
     /// <summary>
-    /// Wraps delegates as an ICommand; only the parameterless action runs on Execute.
+    /// Wraps delegates as an ICommand; the string and bool actions receive the command parameter.
     /// </summary>
     public class RelayCommand : ICommand
     {
@@ -15,6 +13,7 @@ namespace OMN3.Commands
         private readonly Action _execute;
         private readonly Action<string> _executeString;
         private Action<bool> setRelatedMaps;
+        private bool _isEnabled = true;
 
         public RelayCommand(Action execute)
         {
@@ -26,7 +25,7 @@ namespace OMN3.Commands
             _canExecute = canExecute;
         }
         /// <summary>
-        /// The string action is stored but Execute never passes it a value.
+        /// The string action receives the command parameter as a string.
         /// </summary>
         public RelayCommand(Action<string> executeMyCommand, Func<bool> canExecute)
         {
@@ -38,32 +37,46 @@ namespace OMN3.Commands
             this.setRelatedMaps = setRelatedMaps;
         }
 
+        public event EventHandler CanExecuteChanged;
+
         /// <summary>
-        /// Handlers go to CommandManager.RequerySuggested rather than a list held here.
+        /// A disabled command cannot execute, whatever its predicate says.
         /// </summary>
-        public event EventHandler CanExecuteChanged
+        public bool IsEnabled
         {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-        /// <summary>
-        /// No predicate means the command is always executable; the parameter is ignored.
-        /// </summary>
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute();
-        }
-        public void Execute(object parameter)
-        {
-            _execute();
+            get => _isEnabled;
+            set
+            {
+                if (_isEnabled == value)
+                    return;
+                _isEnabled = value;
+                RaiseCanExecuteChanged();
+            }
         }
 
         /// <summary>
-        /// Asks CommandManager to requery every subscribed command, not only this one.
+        /// No predicate means the command is always executable while enabled; the parameter is ignored.
+        /// </summary>
+        public bool CanExecute(object parameter)
+        {
+            return _isEnabled && (_canExecute == null || _canExecute());
+        }
+        public void Execute(object parameter)
+        {
+            if (_executeString != null)
+                _executeString(parameter as string);
+            else if (setRelatedMaps != null)
+                setRelatedMaps(parameter is bool value && value);
+            else
+                _execute();
+        }
+
+        /// <summary>
+        /// Tells this command's subscribers to ask CanExecute again.
         /// </summary>
         public void RaiseCanExecuteChanged()
         {
-            CommandManager.InvalidateRequerySuggested();
+            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

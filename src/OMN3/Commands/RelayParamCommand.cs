@@ -25,10 +25,14 @@ namespace OMN3.Commands
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged
+        public event EventHandler CanExecuteChanged;
+
+        /// <summary>
+        /// Tells this command's subscribers to ask CanExecute again.
+        /// </summary>
+        public void RaiseCanExecuteChanged()
         {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
+            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// A null predicate means always executable.

@@ -43,5 +43,27 @@ namespace OMN3.Const
         public const string StorageKey = "StorageKey";
         public const string UserDataStorageAccount = "UserDataStorageAccount";
         public const string UserDataStorageKey = "UserDataStorageKey";
+
+        /// <summary>
+        /// The GPX editor grid: whether the selected row is shown on the map, and which column
+        /// groups are shown.
+        /// </summary>
+        public const string GEShowRecordsOnMap = "GEShowRecordsOnMap";
+        public const string GEIndex = "GEIndex";
+        public const string GETimeGPS = "GETimeGPS";
+        public const string GEReferenceGPS = "GEReferenceGPS";
+        public const string GERelativePosition = "GERelativePosition";
+        public const string GEAbsolutePosition = "GEAbsolutePosition";
+        public const string GEEditingActive = "GEEditingActive";
+
+        /// <summary>
+        /// The folder GPX files are saved to with "save as"; empty for the app's data folder.
+        /// </summary>
+        public const string GpxFolder = "GpxFolder";
+
+        /// <summary>
+        /// The datum new and imported GPX files are marked with, a GPDatum name.
+        /// </summary>
+        public const string GpxDatum = "GpxDatum";
     }
 }

@@ -9,6 +9,8 @@ namespace OMN3.Resources
     {
         private static readonly ResourceManager _resourceManager = new ResourceManager(typeof(AppResources));
 
+        public static ResourceManager ResourceManager => _resourceManager;
+
         public static string Tracklog_GPSServiceNotRunning => _resourceManager.GetString(nameof(Tracklog_GPSServiceNotRunning));
     }
 }

@@ -45,6 +45,11 @@ namespace OMN3.Const
         public const string UserDataStorageKey = "UserDataStorageKey";
 
         /// <summary>
+        /// Where a Garmin handheld is mounted. Empty when there is none.
+        /// </summary>
+        public const string HandheldMountPoint = "HandheldMountPoint";
+
+        /// <summary>
         /// The GPX editor grid: whether the selected row is shown on the map, and which column
         /// groups are shown.
         /// </summary>

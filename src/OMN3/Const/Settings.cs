@@ -70,5 +70,15 @@ namespace OMN3.Const
         /// The datum new and imported GPX files are marked with, a GPDatum name.
         /// </summary>
         public const string GpxDatum = "GpxDatum";
+
+        /// <summary>
+        /// The GM page's monitoring options, as JSON.
+        /// </summary>
+        public const string GMMonitoring = "GMMonitoring";
+
+        /// <summary>
+        /// Whether a waypoint's details open in a window of their own.
+        /// </summary>
+        public const string DisplayWaypointInfoWindow = "DisplayWaypointInfoWindow";
     }
 }

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using ALVATIA.Map;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,16 +11,16 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GEEditorInfoPanel()
         {
-
+            InitializeComponent();
+            GPXManager.GPXSelectionEventUpdate += GPXManager_GPXSelectionEventUpdate;
         }
         /// <summary>
-        /// The method takes no sender arguments, so it is meant to be subscribed to a parameterless
-        /// notification rather than wired from the layout.
+        /// Subscribed to the GPX manager's selection notification: the panel shows the selected GPX.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void GPXManager_GPXSelectionEventUpdate()
         {
-
+            BindingContext = GPXManager.SelectedGpx;
         }
     }
 }

@@ -1,7 +1,4 @@
-using OMN3.Maptz;
-using OMN3.Maptz.MapFeatures;
-using OMN3.ViewModels;
-using OMN3.XLabs;
+using ALVATIA.Map;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfPopupLayout.XForms;
 using System;
@@ -46,12 +43,9 @@ namespace OMN3.UI
                     BackgroundColor = Color.FromRgba(0, 0, 0, 108);
                 }
 
-                // The GPX manager sends "UpdateSelection" to move the grid selection. Nothing in
+                // The GPX manager's selection notification moves the grid selection. Nothing in
                 // the shown code unsubscribes.
-                MessagingCenter.Subscribe<ViewModels.GPXManager>(this, "UpdateSelection", (sender) =>
-                {
-                    GPXManager_GPXSelectionEventUpdate();
-                });
+                GPXManager.GPXSelectionEventUpdate += GPXManager_GPXSelectionEventUpdate;
             }
             catch (Exception ex)
             {
@@ -106,7 +100,7 @@ namespace OMN3.UI
                 // Non-short-circuit OR: both comparisons are evaluated every time. An index
                 // outside the collection ends the handler.
                 if ((GPXManager.selectedIndex < 0) |
-                    (GPXManager.selectedIndex >= GPXManager._GPXCollection.Count))
+                    (GPXManager.selectedIndex >= GPXManager.Waypoints.Count))
                 {
                     return;
                 }
@@ -119,10 +113,10 @@ namespace OMN3.UI
                         {
                             if (DataGrid.View.Records[GPXManager.selectedIndex].IsSelected == true)
                             {
-                                UserBreadCrumb o = (UserBreadCrumb)DataGrid.View.Records[GPXManager.selectedIndex].Data;
+                                Waypoint o = (Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data;
 
                                 object Entity = (object)o;
-                                GPXManager.SelectedBreadCrumb = (UserBreadCrumb)Entity;
+                                GPXManager.SelectedBreadCrumb = (Waypoint)Entity;
                                 GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                                 // moveToPosition is true only while MaptzEvent runs, so listeners
@@ -209,10 +203,10 @@ namespace OMN3.UI
                     GPXManager.selectedIndex = DataGrid.ResolveToRowIndex((int)e.Point.Y);
 
                     // Get the record entity based on row index
-                    UserBreadCrumb o = (UserBreadCrumb)DataGrid.GetRecordEntryAtRowIndex(GPXManager.selectedIndex);
+                    Waypoint o = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(GPXManager.selectedIndex);
 
                     object Entity = (object)o;
-                    GPXManager.SelectedBreadCrumb = (UserBreadCrumb)Entity;
+                    GPXManager.SelectedBreadCrumb = (Waypoint)Entity;
                     GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                     GPXManager.moveToPosition = true;

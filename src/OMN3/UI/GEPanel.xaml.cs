@@ -2,8 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Platform.Services;
-using OMN3.GPXEditor;
 
 namespace OMN3.UI
 {
@@ -13,6 +11,7 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GEPanel()
         {
+            InitializeComponent();
         }
 
         /// <summary>

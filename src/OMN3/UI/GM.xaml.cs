@@ -1,8 +1,6 @@
 using Microsoft.AppCenter.Crashes;
-using OMN3.Entities;
+using OMN3.Common;
 using OMN3.ViewModels;
-using Plugin.Geolocator;
-using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +19,8 @@ namespace OMN3.UI
         {
             this.InitializeComponent();
             this.Title = "General Mode";
+            GMVM = new GMViewModel();
+            GMVM.RefreshUI = RefreshUI;
         }
 
         #endregion Constructors ****************************************************
@@ -389,7 +389,7 @@ namespace OMN3.UI
 
                 // Fire-and-forget: the GENERAL map layer is updated on a background thread, and
                 // this method does not wait for it or see its exceptions.
-                Task t = Task.Run(() => Statics.UpdateMapLayersCallback((int)OMN3.Syncfusion.CenterLine.EMapLayer.GENERAL, false));
+                Task t = Task.Run(() => Statics.UpdateMapLayersCallback((int)Statics.EMapLayer.GENERAL, false));
             }
             catch (Exception ex)
             {

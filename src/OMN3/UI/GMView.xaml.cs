@@ -1,4 +1,3 @@
-using OMN3.GM;
 using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
@@ -12,6 +11,7 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GMView()
         {
+            InitializeComponent();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,3 @@
-using OMN3.Entities;
-using OMN3.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

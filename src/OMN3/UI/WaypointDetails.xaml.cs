@@ -1,11 +1,13 @@
 using System;
+using ALVATIA.Grids.GPs;
 using ALVATIA.Map;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NetTopologySuite.Geometries;
 using Microsoft.AppCenter.Analytics;
 using System.Collections.Generic;
-using OMN3.Utilities;
+using omn3Functions.Shared.Map;
+using SkiaSharp;
+using TelreTra.Interfaces;
 using Point = NetTopologySuite.Geometries.Point;
 
 namespace OMN3.UI
@@ -28,24 +30,25 @@ namespace OMN3.UI
             InitializeComponent();
            
            
-            WPName.Text = waypoint.Name;
+            WPName.Text = waypoint.name;
+            var ground = GroundWaypoint(waypoint);
 
             String Instructions = "Find the main image to identify the waypoint. " +
                                   "You can also use the OS Paper Map to cross-reference.";
 
             // This builds HTML-style text with the name in bold, then the nav point, the grid
             // reference as northing then easting, and lat/lon.
-            String navwptinfo = "<b>" + waypoint.Name + "</b>" + " <br/> " +
-                                 "NNN: " + waypoint.NavPoint.ToString() + "<br/>" +
-                                 "NNO: Grid Reference: " + waypoint.GroundWaypoint.Northing.ToString() + ", " + waypoint.GroundWaypoint.Easting.ToString() + "<br/>" +
-                                 "NNP: Lat: " + waypoint.WGS84Waypoint.Latitude.ToString() + ", " + "Lon: " +
-                                 waypoint.WGS84Waypoint.Longitude.ToString();
+            String navwptinfo = "<b>" + waypoint.name + "</b>" + " <br/> " +
+                                 "NNN: " + waypoint.sym + "<br/>" +
+                                 "NNO: Grid Reference: " + ground.yValue.ToString() + ", " + ground.xValue.ToString() + "<br/>" +
+                                 "NNP: Lat: " + waypoint.lat.ToString() + ", " + "Lon: " +
+                                 waypoint.lon.ToString();
 
          
             // This point is built as (latitude, longitude), which is the reverse of the
             // easting/northing order used on the next line.
-            MapImage.Source = ViewUtils.GetImageFromSearch(new Point(waypoint.WGS84Waypoint.Latitude, waypoint.WGS84Waypoint.Longitude));
-            MapImage2.Source = ViewUtils.GetImageFromSearch(new Point(waypoint.GroundWaypoint.Easting, waypoint.GroundWaypoint.Northing, 1));
+            MapImage.Source = GetImageFromSearch(new Point(waypoint.lat, waypoint.lon));
+            MapImage2.Source = GetImageFromSearch(new Point(ground.xValue, ground.yValue, 1));
 
 
             tbInstruction.Text = Instructions;
@@ -56,7 +59,40 @@ namespace OMN3.UI
         }
 
 
-        public static Waypoint SelectedWaypointPoint { set { _selectedWaypoint = value; } }
+        public static Waypoint SelectedWaypointPoint { get { return _selectedWaypoint; } set { _selectedWaypoint = value; } }
+
+        /// <summary>
+        /// The point on the British National Grid.
+        /// </summary>
+        private static GPGrid_OSGB GroundWaypoint(Waypoint aWaypoint)
+        {
+            IGP ground = new GPGrid_OSGB();
+            GPConvert.ConvertTo(ref ground, new GPGrid_WGS84 { Latitude = aWaypoint.lat, Longitude = aWaypoint.lon });
+            return (GPGrid_OSGB)ground;
+        }
+
+        /// <summary>
+        /// The stored map tile at zoom level 16 around the point: latitude and longitude, or
+        /// easting and northing on the National Grid when Z is 1. Null when no tile is stored.
+        /// </summary>
+        private static ImageSource GetImageFromSearch(Point aPoint)
+        {
+            double latitude = aPoint.X, longitude = aPoint.Y;
+            if (aPoint.Z == 1)
+            {
+                IGP wgs84 = new GPGrid_WGS84();
+                GPConvert.ConvertTo(ref wgs84, new GPGrid_OSGB(GPGeodesy.BritishSquare(aPoint.X, aPoint.Y), aPoint.X, aPoint.Y));
+                latitude = ((GPGrid_WGS84)wgs84).Latitude ?? 0;
+                longitude = ((GPGrid_WGS84)wgs84).Longitude ?? 0;
+            }
+            var pixel = GoogleMaps.LatLonToPixel(latitude, longitude, 16);
+            var quad = GoogleMaps.TileXYToQuadKey((int)(pixel.X / 256), (int)(pixel.Y / 256), 16);
+            var image = (App.serviceProvider?.GetService(typeof(ITileIOService)) as ITileIOService)?.LoadSkImage(quad);
+            if (image == null)
+                return null;
+            var bytes = image.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            return ImageSource.FromStream(() => new System.IO.MemoryStream(bytes));
+        }
         
 
         void EditTapped(object sender, EventArgs e)
@@ -76,13 +112,13 @@ namespace OMN3.UI
 
 
             // This throws if no waypoint has been set, because oSelW is dereferenced here.
-            ViewUtils.main._mapForm.HighlighMarkerAtWGS84Position(oSelW.WGS84Waypoint,1);
+            GPXManager.SelectItemById(oSelW.Id);
 
-            ViewUtils.main._mapView.GoToWGS84Position(oSelW.WGS84Waypoint);
-            ViewUtils.main._mapView.GoToWGS84Position(oSelW.WGS84Waypoint);
+            Statics.Map?.SetCentreWP(oSelW);
 
             // ZOOM Level 16 is 5 * 2 * 2 * 2 = 40
-            ViewUtils.main._mapView.rendererManager.Zoom(40);
+            if (Statics.Map != null)
+                Statics.Map.Zoom = 16;
         }
 
 

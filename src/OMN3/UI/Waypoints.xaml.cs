@@ -9,6 +9,8 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using ALVATIA.Map;
 using OMN2.View;
+using Xamarin.Essentials;
+using Settings = OMN3.Const.Settings;
 
 namespace OMN3.UI
 {
@@ -25,7 +27,7 @@ namespace OMN3.UI
             // The binding context is a ListMode that holds this page, not the viewModel passed to
             // the constructor.
             BindingContext = new ListMode(this);
-            Waypointcoll.ItemsSource = DataManager.AllWayPoints;
+            Waypointcoll.ItemsSource = GPXManager.AllWayPoints;
             ReloadList();
 
             // Any property change on the label advances to the next waypoint ID and centres the
@@ -39,21 +41,21 @@ namespace OMN3.UI
 
                         // A missing ID gives IndexOf -1, which becomes 0, so the list starts from
                         // the first waypoint.
-                        int WPIndex = DataManager.GetListOfAllWaypointIDs().IndexOf(this.SelectedWaypointID);
+                        int WPIndex = GPXManager.GetListOfAllWaypointIDs().IndexOf(this.SelectedWaypointID);
                         WPIndex++;
                         // Stepping past the end wraps back to 0, but an empty ID list would still
                         // throw on the next line.
-                        if (WPIndex >= DataManager.GetListOfAllWaypointIDs().Count)
+                        if (WPIndex >= GPXManager.GetListOfAllWaypointIDs().Count)
                         {
                             WPIndex = 0;
                         }
 
-                        this.SelectedWaypointID = DataManager.GetListOfAllWaypointIDs()[WPIndex];
-                        Waypoint wp = DataManager.AllWayPoints.Find(delegate (Waypoint x) { return x.ID == this.SelectedWaypointID; });
+                        this.SelectedWaypointID = GPXManager.GetListOfAllWaypointIDs()[WPIndex];
+                        Waypoint wp = GPXManager.AllWayPoints.Find(delegate (Waypoint x) { return x.Id == this.SelectedWaypointID; });
 
-                        if (wp != null)
+                        if (wp != null && Statics.Map != null)
                         {
-                            ViewUtils.main._mapView.GoToWGS84Position(wp.WGS84Waypoint);
+                            await Statics.Map.SetCentreWP(wp);
 
                         }
                     }
@@ -80,7 +82,7 @@ namespace OMN3.UI
                 Crashes.TrackError(ex);
             }
 
-            ViewUtils.main._mapForm.OverlayForm._overlayPointDetailView.loadSelectedOverlays(Selected.ID);
+            GPXManager.SelectItemById(Selected.Id);
             // Make this pane invisible so we show the more details one
             EditTitleLabel.IsVisible = false;
             ListPanel.IsVisible = false;
@@ -88,8 +90,8 @@ namespace OMN3.UI
 
             // The overlay list is reloaded before the selected overlays are loaded a second time,
             // so the details match fresh data.
-            ViewUtils.main._mapForm.OverlayForm._overlayListUI.loadData(new DataProvider());
-            ViewUtils.main._mapForm.OverlayForm._overlayPointDetailView.loadSelectedOverlays(Selected.ID);
+            ReloadList();
+            GPXManager.SelectItemById(Selected.Id);
         }
 
         async void InfoTapped(object sender, EventArgs e)
@@ -111,6 +113,28 @@ namespace OMN3.UI
 
         #region Implementation
 
+        /// <summary>
+        /// The id of the waypoint the map was last moved to.
+        /// </summary>
+        public ID SelectedWaypointID { get; set; }
+
+        /// <summary>
+        /// Whether a waypoint's details open in a window of their own.
+        /// </summary>
+        public static bool DisplayWaypointInfoWindow
+        {
+            get => Preferences.Get(Settings.DisplayWaypointInfoWindow, true);
+            set => Preferences.Set(Settings.DisplayWaypointInfoWindow, value);
+        }
+
+        /// <summary>
+        /// Lists the waypoints of the loaded GPX files afresh.
+        /// </summary>
+        void ReloadList()
+        {
+            Waypointcoll.ItemsSource = GPXManager.AllWayPoints;
+        }
+
 
         void ShowInfo()
         {
@@ -122,7 +146,7 @@ namespace OMN3.UI
                 if (Waypoints.DisplayWaypointInfoWindow == true)
                 {
 
-                        WaypointDetails waypointInfo = new WaypointDetails(SelectedWaypointPoint);
+                        WaypointDetails waypointInfo = new WaypointDetails(WaypointDetails.SelectedWaypointPoint);
 
                 await Navigation.PushAsync(waypointInfo);
                     myPopup.IsVisible = false;

@@ -1,6 +1,3 @@
-using Microsoft.AppCenter.Analytics;
-using OMN3.Commands;
-using OMN2.Helpers;
 using ALVATIA.Map;
 using OMN2Core.GPX.GPX11;
 using System.Collections.Generic;
@@ -9,12 +6,10 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.AppCenter.Crashes;
-using OMN2.Controls;
-using ALVATIA.Models;
-using TelreTra.Helpers;
-using Shape = ALVATIA.Map.Shape;
 using System.Collections.Specialized;
+using OMN3.CoreWindows;
+using OMN3.Resources;
+using Xamarin.Essentials;
 
 namespace OMN3.ViewModels
 {
@@ -30,9 +25,9 @@ namespace OMN3.ViewModels
         /// </summary>
         private void GpxManagerOnGpxSelectionEventUpdate()
         {
-            DataManager.GpxManager.GpxSelectionEvent -= GpxManagerOnGpxSelectionEventUpdate;
+            GPXManager.GPXSelectionEventUpdate -= GpxManagerOnGpxSelectionEventUpdate;
             Update();
-            DataManager.GpxManager.GpxSelectionEvent += GpxManagerOnGpxSelectionEventUpdate;
+            GPXManager.GPXSelectionEventUpdate += GpxManagerOnGpxSelectionEventUpdate;
         }
 
         /// <summary>
@@ -40,9 +35,9 @@ namespace OMN3.ViewModels
         /// </summary>
         private void RoutePlottingUpdate()
         {
-            DataManager.GpxManager.RoutePlottingEvent -= RoutePlottingUpdate;
+            GPXManager.RoutePlottingEvent -= RoutePlottingUpdate;
             _statisticsViewModel.Reset();
-            DataManager.GpxManager.RoutePlottingEvent += RoutePlottingUpdate;
+            GPXManager.RoutePlottingEvent += RoutePlottingUpdate;
         }
 
         private void GPXSchanged(object sender, NotifyCollectionChangedEventArgs args)
@@ -58,23 +53,22 @@ namespace OMN3.ViewModels
             IsDirty = false;
             IsAnyDirty = false;
 
-            DataManager.OnGPXLoadStartEvent += Update;
-            DataManager.MapLoaded += UpdateColours;
-            MapManager.MapLoaded += UpdateColours;
-            DataManager.GpxManager.GpxSelectionEvent += GpxManagerOnGpxSelectionEventUpdate;
-            DataManager.GpxManager.RoutePlottingEvent += RoutePlottingUpdate;
+            GPXManager.GPXLoadStartEvent += Update;
+            GPXManager.GPXLoadedEvent += UpdateColours;
+            GPXManager.GPXSelectionEventUpdate += GpxManagerOnGpxSelectionEventUpdate;
+            GPXManager.RoutePlottingEvent += RoutePlottingUpdate;
             PropertyChanged += IsDirty_PropertyChanged;
-            DataManager.DetailedInfo.GPXs.CollectionChanged += GPXSchanged;
+            GPXManager.GPXS.CollectionChanged += GPXSchanged;
             _statisticsViewModel = new StatisticsViewModel();
 
             // Whenever the statistics change, the buttons that depend on them re-evaluate.
             _statisticsViewModel.PropertyChanged += (sender, args) =>
             {
-                OnPropertyChanged(() => RenameEnabled);
-                OnPropertyChanged(() => NewEnabled);
-                OnPropertyChanged(() => OpenGMEnabled);
-                OnPropertyChanged(() => ProfileEnabled);
-                OnPropertyChanged(() => ProfileHeader);
+                RaisePropertyChanged(() => RenameEnabled);
+                RaisePropertyChanged(() => NewEnabled);
+                RaisePropertyChanged(() => OpenGMEnabled);
+                RaisePropertyChanged(() => ProfileEnabled);
+                RaisePropertyChanged(() => ProfileHeader);
             };
         }
         #endregion
@@ -87,19 +81,24 @@ namespace OMN3.ViewModels
 
         public bool GpxFileOpen { get; private set; }
 
-        public bool GPXSelected { get; }
+        public bool GPXSelected { get; private set; }
 
-        public bool RenameEnabled { get; }
+        public bool RenameEnabled { get; private set; }
 
-        public bool NewEnabled { get; }
+        public bool NewEnabled { get; private set; }
 
-        public bool OpenGMEnabled { get; }
+        public bool OpenGMEnabled { get; private set; }
 
-        public bool ProfileEnabled { get; }
+        public bool ProfileEnabled { get; private set; }
 
-        public string ProfileHeader { get; }
+        public string ProfileHeader { get; private set; }
 
-        public bool DeleteEnabled { get; }
+        public bool DeleteEnabled { get; private set; }
+
+        /// <summary>
+        /// The view model of the GPX manager's window, once it is open.
+        /// </summary>
+        public OpenViewModel OpenView { get; private set; }
 
         #endregion
 
@@ -107,7 +106,7 @@ namespace OMN3.ViewModels
 
         private void IsDirty_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(() => NewEnabled);
+            RaisePropertyChanged(() => NewEnabled);
         }
 
         /// <summary>
@@ -118,23 +117,71 @@ namespace OMN3.ViewModels
         {
             _statisticsViewModel.Update();
 
-            IsDirty = MapManager.IsDirty();
-            IsAnyDirty = DataManager.IsDirty();
-            GpxFileOpen = DataManager.DetailedInfo.OpenGPXList.Count > 0;
+            IsDirty = GPXManager.SelectedGpx?.IsDirty == true;
+            IsAnyDirty = GPXManager.IsDirty();
+            GpxFileOpen = GPXManager.GPXS.Count > 0;
             UpdateGPXSelected();
-            OnPropertyChanged(() => RenameEnabled);
-            OnPropertyChanged(() => NewEnabled);
-            OnPropertyChanged(() => OpenGMEnabled);
-            OnPropertyChanged(() => ProfileEnabled);
-            OnPropertyChanged(() => ProfileHeader);
-            OnPropertyChanged(() => DeleteEnabled);
-            OnPropertyChanged(() => IsDirty);
-            OnPropertyChanged(() => IsAnyDirty);
-            OnPropertyChanged(() => GpxFileOpen);
+            RaisePropertyChanged(() => RenameEnabled);
+            RaisePropertyChanged(() => NewEnabled);
+            RaisePropertyChanged(() => OpenGMEnabled);
+            RaisePropertyChanged(() => ProfileEnabled);
+            RaisePropertyChanged(() => ProfileHeader);
+            RaisePropertyChanged(() => DeleteEnabled);
+            RaisePropertyChanged(() => IsDirty);
+            RaisePropertyChanged(() => IsAnyDirty);
+            RaisePropertyChanged(() => GpxFileOpen);
         }
+
+        /// <summary>
+        /// What can be done depends on the selected GPX: rename, delete and the profile need one,
+        /// a new file and the manager wait for the selected one's changes to be saved.
+        /// </summary>
+        private void UpdateGPXSelected()
+        {
+            var gpx = GPXManager.SelectedGpx;
+            GPXSelected = gpx != null;
+            RenameEnabled = GPXSelected;
+            DeleteEnabled = GPXSelected;
+            NewEnabled = !IsDirty;
+            OpenGMEnabled = !IsDirty;
+            ProfileEnabled = gpx?.Tracks?.Count > 0 || gpx?.Routes?.Count > 0;
+            ProfileHeader = gpx?.name;
+        }
+
         public void UpdateColours()
         {
-            OnPropertyChanged(() => RenameEnabled);
+            RaisePropertyChanged(() => RenameEnabled);
+        }
+
+        /// <summary>
+        /// Writes every changed GPX to its file.
+        /// </summary>
+        public void Save()
+        {
+            foreach (var gpx in GPXManager.GPXS.Where(x => x.IsDirty).ToList())
+                gpx.FileSave();
+            Update();
+        }
+
+        /// <summary>
+        /// Works out the statistics of the loaded GPX files, then refreshes the state when asked.
+        /// </summary>
+        public async Task GetFlightAsync(bool aUpdate)
+        {
+            await Task.WhenAll(GPXManager.GPXS.ToList().Select(x => x.CalculateStats()));
+            if (aUpdate)
+                Update();
+        }
+
+        /// <summary>
+        /// Opens the GPX manager's window over the open view model.
+        /// </summary>
+        public async Task OpenNewFullScreenPageXFAsync()
+        {
+            OpenView = App.SharedApp.OpenVM;
+            var window = new OpenWindow();
+            await window.Init();
+            window.Show();
         }
         /// <summary>
         /// Runs on a worker task so the folder picker and the file writes do not block the UI.
@@ -145,33 +192,34 @@ namespace OMN3.ViewModels
             {
                 // Saves the selected track. If nothing is selected, the first open track is saved.
                 var gpx =
-                    DataManager.DetailedInfo.OpenGPXList.FirstOrDefault(x =>
-                        x == DataManager.DetailedInfo.SelectedGpx);
+                    GPXManager.GPXS.FirstOrDefault(x =>
+                        x == GPXManager.SelectedGpx);
                 if (gpx == null)
-                    gpx = DataManager.DetailedInfo.OpenGPXList.FirstOrDefault();
+                    gpx = GPXManager.GPXS.FirstOrDefault();
 
-                var oldFile = gpx?.FullName;
-                var path = string.IsNullOrWhiteSpace(Settings.ValidateGpxFolder)
-                    ? MapHelpers.GetDataOrExternalStoragePath() : Settings.ValidateGpxFolder;
+                var oldFile = gpx?.FileName;
+                var gpxFolder = Preferences.Get(OMN3.Const.Settings.GpxFolder, "");
+                var path = string.IsNullOrWhiteSpace(gpxFolder) || !Directory.Exists(gpxFolder)
+                    ? App.appDir : gpxFolder;
 
                 var folder =
-                    await UserDialogs.Instance.FilePickerAsync(path, Settings.MapRoot);
+                    await App.RequestInputAsync(AppResources.SaveAs, AppResources.SaveAsFolder, AppResources.OK, path);
 
-                // The NoGpxFolderSet value means no folder was picked, so nothing is saved.
-                if (folder.Equals(Settings.NoGpxFolderSet))
+                // An empty answer means no folder was picked, so nothing is saved.
+                if (string.IsNullOrEmpty(folder))
                     return;
 
-                if (gpx?.Legs.Count == 2 && gpx.Legs[0].Markers.Count == 1)
+                if (gpx?.Routes.Count == 2 && gpx.Routes[0].RoutePoints.Count == 1)
                 {
                     // When the track being saved is the selected one, the selection moves to the
                     // new file and the old file is deleted. The file is only removed after the new
                     // one has been opened.
-                    var fix = (new FileInfo(oldFile).Name == DataManager.DetailedInfo.SelectedGpx.Name);
+                    var fix = (new FileInfo(oldFile).Name == new FileInfo(GPXManager.SelectedGpx.FileName).Name);
 
                     if (fix)
-                        DataManager.DetailedInfo.SelectedGpx =
-                            DataManager.DetailedInfo.OpenFileOMap(gpx.SaveAspFileName(gpx, folder));
-                    else DataManager.DetailedInfo.OpenFileOMap(gpx.SaveAspFileName(gpx, folder));
+                        GPXManager.SelectedGpx =
+                            GPXManager.OpenFile(GPXManager.SaveAsFile(gpx, folder));
+                    else GPXManager.OpenFile(GPXManager.SaveAsFile(gpx, folder));
                     if (fix)
                     {
                         if (File.Exists(oldFile))
@@ -181,10 +229,10 @@ namespace OMN3.ViewModels
                     return;
                 }
 
-                var list = DataManager.DetailedInfo.SelectedGpxPoints;
+                var list = GPXManager.SelectedWaypoints;
 
                 // Saves every marker to a CSV file in the chosen folder.
-                list = DataManager.DetailedInfo.AllMarkers;
+                list = GPXManager.AllMarkers;
                 Thread.Sleep(500);
                 list.CopyToCsv(folder, 0, "csv");
                 Thread.Sleep(500);
@@ -195,7 +243,7 @@ namespace OMN3.ViewModels
         {
             // The open list is copied first, so that changing the flags cannot break the loop if a
             // handler edits the list.
-            var list = new List<GPX>(DataManager.DetailedInfo.OpenGPXList);
+            var list = new List<GPX>(GPXManager.GPXS);
             list.ForEach(x =>
             {
                 x.IsIndependent = false;

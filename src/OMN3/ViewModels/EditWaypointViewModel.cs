@@ -1,9 +1,6 @@
 using ALVATIA.Map;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using OMN2.Controls;
-using TelreTra.DataObject;
-using Xamarin.Forms;
+using System.Linq;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
@@ -15,30 +12,36 @@ namespace OMN3.ViewModels
         #region constructor
         public EditWaypointViewModel()
         {
+            GPXManager.GPXSelectionEventUpdate += GpxManagerOnGpxSelectionEventUpdate;
         }
         #endregion
 
         #region properties
-        public bool Enabled { get; }
         /// <summary>
-        /// These setters write straight into the waypoint's fields, so the waypoint must be set
-        /// before any of them is used.
+        /// Editing is possible while a waypoint is selected.
         /// </summary>
-        public string Name { set => SetValue(ref _waypoint.Name, value); }
-        public string Comment { set => SetValue(ref _waypoint.Comment, value); }
-        public string Desc { set => SetValue(ref _waypoint.Desc, value); }
+        public bool Enabled => _waypoint != null;
+        /// <summary>
+        /// These setters write straight into the waypoint, so the waypoint must be set before any
+        /// of them is used.
+        /// </summary>
+        public string Name { get => _waypoint?.name; set { _waypoint.name = value; OnPropertyChanged(); } }
+        public string Comment { get => _waypoint?.cmt; set { _waypoint.cmt = value; OnPropertyChanged(); } }
+        public string Desc { get => _waypoint?.desc; set { _waypoint.desc = value; OnPropertyChanged(); } }
         #endregion
 
         #region methods 
 
         /// <summary>
-        /// Unsubscribes and subscribes again in one step, so the handler stays attached exactly
-        /// once.
+        /// Takes the selected waypoint. Unsubscribes and subscribes again in one step, so the
+        /// handler stays attached exactly once.
         /// </summary>
         private void GpxManagerOnGpxSelectionEventUpdate()
         {
-            DataManager.GpxManager.GpxSelectionEvent -= GpxManagerOnGpxSelectionEventUpdate;
-            DataManager.GpxManager.GpxSelectionEvent += GpxManagerOnGpxSelectionEventUpdate;
+            GPXManager.GPXSelectionEventUpdate -= GpxManagerOnGpxSelectionEventUpdate;
+            _waypoint = GPXManager.SelectedWaypoints.FirstOrDefault();
+            OnPropertyChanged(string.Empty);
+            GPXManager.GPXSelectionEventUpdate += GpxManagerOnGpxSelectionEventUpdate;
         }
         #endregion
     }

@@ -1,9 +1,7 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using OMN2.Data.Helpers;
+using System.Linq;
 using ALVATIA.Map;
-using OMN3.Helpers;
-using OMN2Core.Data.Loader;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
@@ -44,22 +42,37 @@ namespace OMN3.ViewModels
             set => _pageSize = value;
         }
 
+        /// <summary>
+        /// Adds the next page of the loaded points to the items.
+        /// </summary>
         public void LoadMoreItems()
         {
+            var points = GPXManager.Waypoints.ToList();
+            TotalKeys = points.Count;
+            NewItems = new ObservableCollection<Waypoint>(points.Skip(position).Take(_pageSize));
+            foreach (var waypoint in newItems)
+            {
+                waypoint.PropertyChanged += Waypoint_PropertyChanged;
+                _items.Add(waypoint);
+            }
+            Position = position + newItems.Count;
         }
 
         public ObservableCollection<Waypoint> Items
         {
+            get => _items;
             set => _items = value;
         }
 
         public ObservableCollection<Waypoint> NewItems
         {
+            get => newItems;
             set => newItems = value;
         }
 
         public Waypoint Selected
         {
+            get => selected;
             set => selected = value;
         }
 
@@ -70,10 +83,13 @@ namespace OMN3.ViewModels
 
         public void RefreshColumns()
         {
+            GPXManager.RefreshGEColumns?.Invoke();
         }
 
         private void RegisterWaypointPropertyChanged()
         {
+            foreach (var waypoint in _items)
+                waypoint.PropertyChanged += Waypoint_PropertyChanged;
         }
 
         /// <summary>
@@ -82,15 +98,27 @@ namespace OMN3.ViewModels
         private void ClearList()
         {
             foreach (var waypoint in _items)
-                waypoint.ClearDirty();
+                waypoint.IsDirty = false;
         }
 
+        /// <summary>
+        /// A changed point's row is brought up to date.
+        /// </summary>
         private void Waypoint_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            UpdateGrid?.Invoke((Waypoint)sender);
         }
 
+        /// <summary>
+        /// Starts again from the first page.
+        /// </summary>
         public void Reset()
         {
+            foreach (var waypoint in _items ?? new ObservableCollection<Waypoint>())
+                waypoint.PropertyChanged -= Waypoint_PropertyChanged;
+            Items = new ObservableCollection<Waypoint>();
+            Position = 0;
+            LoadMoreItems();
         }
 
         public delegate System.Threading.Tasks.Task UpdateGridDelegate(Waypoint waypoint);

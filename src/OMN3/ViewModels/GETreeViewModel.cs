@@ -4,13 +4,10 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using OMN2.Data;
 using ALVATIA.Map;
-using OMN2Core.Data.Loader;
-using OMN3.Helpers;
 using OMN2Core.GPX;
 using OMN3.Models;
-using OMN2Core.Enums;
+using RENVAVAN.ViewModels;
 using Xamarin.Forms;
 
 using OMN2Core.GPX.GPX11;
@@ -32,13 +29,23 @@ namespace OMN3.ViewModels
         {
         }
 
+        /// <summary>
+        /// Renames are saved through the editor's view model.
+        /// </summary>
+        public GETreeViewModel(DEViewModel deViewModel)
+        {
+            _DEViewModel = deViewModel;
+        }
+
         public ObservableCollection<TreeViewItemBase> Items
         {
+            get => _items;
             set => _items = value;
         }
 
         public TreeViewItemBase SelectedItem
         {
+            get => _SelectedItem;
             set => _SelectedItem = value;
         }
 
@@ -82,18 +89,39 @@ namespace OMN3.ViewModels
 
         private void ExpandItem(TreeViewItemBase treeItem)
         {
+            treeItem.Expand();
         }
 
         private void CollapseItem(TreeViewItemBase treeItem)
         {
+            treeItem.Collapse();
         }
 
         public void ShowInfo()
         {
         }
 
+        /// <summary>
+        /// Takes the selected route, track, segment or GPX out of the loaded documents.
+        /// </summary>
         public void Delete()
         {
+            switch (_SelectedItem)
+            {
+                case Route route:
+                    GPXManager.RemoveRoute(route.Id);
+                    break;
+                case Track track:
+                    GPXManager.RemoveTrack(track.Id);
+                    break;
+                case trkseg segment:
+                    GPXManager.RemoveTrackSeg(segment.Id);
+                    break;
+                case GPX gpx:
+                    GPXManager.GPXS.Remove(gpx);
+                    break;
+            }
+            RefreshItems();
         }
 
         /// <summary>
@@ -122,8 +150,13 @@ namespace OMN3.ViewModels
             });
         }
 
+        /// <summary>
+        /// The tree's items are the loaded GPX documents.
+        /// </summary>
         private void RefreshItems()
         {
+            Items = new ObservableCollection<TreeViewItemBase>(GPXManager.GPXS);
+            RefreshList();
         }
     }
 }

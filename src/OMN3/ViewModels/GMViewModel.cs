@@ -1,21 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using AppKit;
-using OMN2.Location;
-using OMN2.LogServices;
+using System.Threading.Tasks;
 using ALVATIA.Map;
-using ALVATIA.Models;
-using OMN2.Resources;
-using OMN2.Services;
-using OMN2.SyncServices;
+using OMN3.Resources;
 using OMN2Core.GPX;
-using OMN3.Models;
-using OMN3.Views;
+using RENVAVAN.ViewModels;
+using GpxFile = RENVAVAN.ViewModels.GpxFile;
 using Xamarin.Forms;
 
 using OMN2Core.GPX.GPX11;
@@ -54,10 +50,15 @@ namespace OMN3.ViewModels
             deViewModel = new DEViewModel();
 
             deViewModel.GetFlightAsync(true);
+
+            CommandNewGPX = new Command(OnNewGPX);
+            CommandImportGPX = new Command(OnImportGPX);
+            CommandExportGPX = new Command(OnExportGPX);
         }
 
         public object SelectedItem
         {
+            get => selectedItem;
             set
             {
                 if (selectedItem == value)
@@ -75,6 +76,7 @@ namespace OMN3.ViewModels
 
         public ObservableCollection<INotifyPropertyChanged> Items
         {
+            get => items;
             set
             {
                 items = value;
@@ -86,6 +88,7 @@ namespace OMN3.ViewModels
 
         public bool IsProcessing
         {
+            get => isProcessing;
             set
             {
                 isProcessing = value;
@@ -96,6 +99,7 @@ namespace OMN3.ViewModels
 
         public bool IsInAction
         {
+            get => isInAction;
             set
             {
                 isInAction = value;
@@ -106,26 +110,32 @@ namespace OMN3.ViewModels
 
         public Command CommandNewFolder
         {
+            get => commandNewFolder;
             set { commandNewFolder = value; }
         }
         public Command CommandNewGPX
         {
+            get => commandNewGPX;
             set { commandNewGPX = value; }
         }
         public Command CommandImportGPX
         {
+            get => commandImportGPX;
             set { commandImportGPX = value; }
         }
         public Command CommandExportGPX
         {
+            get => commandExportGPX;
             set { commandExportGPX = value; }
         }
         public Command CommandSync
         {
+            get => commandSync;
             set { commandSync = value; }
         }
         public Command<GMItem> CommandMove
         {
+            get => commandMove;
             set { commandMove = value; }
         }
 
@@ -159,39 +169,31 @@ namespace OMN3.ViewModels
        
 
         /// <summary>
-        /// Removes from the current pilot's selection every point that belongs to the track,
-        /// matched by ID, then clears the map's current point and file selection.
+        /// Takes out of the selection every point that belongs to the file's tracks, matched by ID,
+        /// then clears the map's current point and file selection.
         /// </summary>
-        void UnSelectChildren(Track track)
+        void UnSelectChildren(BaseGpxFile gpxFile)
         {
-            // Returns early when no pilot is set, which also leaves the map's point and file
-            // selection unchanged.
-            var note = ALVATIA.Map.Globals.myPilotMapView.CurrentPilote;
-
-            if (note == null)
-                return;
-
-            var pointsThroughBaseGpx = track.Segments.SelectMany(x => x);
-            if (note.SelectedItems != null && note.SelectedItems.Count() > 0)
+            var pointsThroughBaseGpx = gpxFile.Tracks.SelectMany(x => x.trkseg).SelectMany(x => x.TrackPoints);
+            if (GPXManager.SelectedWaypoints.Count() > 0)
             {
-                // The selection is copied to a list first, because items are removed from the live
-                // collection while looping.
-                var items = note.SelectedItems.ToList();
+                // The selection is copied to a list first, because items leave it while looping.
+                var items = GPXManager.SelectedWaypoints.ToList();
 
                 foreach (var itemSelected in items)
                 {
-                    var point = pointsThroughBaseGpx.Where(x => x.ID == itemSelected.ID).FirstOrDefault();
+                    var point = pointsThroughBaseGpx.Where(x => x.Id == itemSelected.Id).FirstOrDefault();
 
                     if (point != null)
                     {
-                        note.SelectedItems.Remove(itemSelected);
+                        itemSelected.IsSelected = false;
 
-                        Debug.WriteLine($"Removing item { itemSelected.Name }");
+                        Debug.WriteLine($"Removing item { itemSelected.name }");
                     }
                 }
             }
 
-            Debug.WriteLine($"Pilot now has { note.SelectedItems?.Count() ?? 0 } items selected");
+            Debug.WriteLine($"Now { GPXManager.SelectedWaypoints.Count() } items are selected");
             Controller.CurrentMapView.UnSelectCurrenPoint();
             Controller.CurrentMapView.UnSelectCurrenGpx();
         }
@@ -213,7 +215,7 @@ namespace OMN3.ViewModels
                     gpxFile.ShowOnMap = true;
                     foreach (var track in gpxFile.Tracks)
                     {
-                        track.ColorLine = gpxFile.ColorLine;
+                        track.LineStyle = gpxFile.ColorLine;
                     }
                     Controller.CurrentMapView.ShowGpxFileOnMap((BaseGpxFile)gpxFile);
 
@@ -243,7 +245,7 @@ namespace OMN3.ViewModels
                                 var fileToShow = context.GetGpxFileFromName(gpxFile2.Name);
                                 foreach (var track in fileToShow.Tracks)
                                 {
-                                    track.ColorLine = fileToShow.ColorLine;
+                                    track.LineStyle = fileToShow.ColorLine;
                                 }
                                 Controller.CurrentMapView.ShowGpxFileOnMap(fileToShow);
 
@@ -312,7 +314,7 @@ namespace OMN3.ViewModels
                                 Controller.CurrentMapView.LockMovementOnGpx(false);
                                 Controller.CurrentMapView.LockZoomOnGpx(false);
                                 Controller.CurrentMapView.UnSelectCurrenGpx();
-                                UnSelectChildren(gpx.Gpx as Track);
+                                UnSelectChildren(gpx.Gpx);
                             }
 
 
@@ -353,7 +355,7 @@ namespace OMN3.ViewModels
                 {
                     folder.Elements.CollectionChanged -= OnCollectionChanged;
                 }
-                TreeViewItemBase parent;
+                GpxFolder parent;
                 // Anything that is not a GpxFolder is cast to GpxFile, so another TreeViewItemBase
                 // subtype would throw here.
                 if (item is GpxFolder)
@@ -362,7 +364,7 @@ namespace OMN3.ViewModels
                 }
                 else
                 {
-                    parent = ((GpxFile)item).ParentFolder;
+                    parent = ((GpxFile)item).GmParent;
                 }
 
                 if(parent != null)
@@ -389,8 +391,8 @@ namespace OMN3.ViewModels
                     var folder = item as GpxFile;
                     if (folder != null)
                     {
-                        var options = "GPX File name - Color mode - ShowOnMap - Display color - Gpx file color\n";
-                        options += $"        {folder.Name} - {folder.ColorMode} - {folder.ShowOnMap} - {folder.DisplayColor} - {folder.ColorLine}";
+                        var options = "GPX File name - ShowOnMap - Gpx file color\n";
+                        options += $"        {folder.Name} - {folder.ShowOnMap} - {folder.ColorLine}";
                         Debug.WriteLine(options);
                     }
                 }
@@ -578,8 +580,44 @@ namespace OMN3.ViewModels
             }
             else
             {
-                deViewModel.OpenView.OnPropertyChanged("LocationFolder");
+                deViewModel.OpenView.NotifyPropertyChanged("LocationFolder");
             }
+        }
+
+        /// <summary>
+        /// A folder's files or sub-folders changed: the files are written to the gallery and the
+        /// view is refreshed.
+        /// </summary>
+        void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            using (var context = new GalleryContext())
+            {
+                context.SaveOrUpdateItems(e.NewItems?.OfType<GpxFile>() ?? Enumerable.Empty<GpxFile>());
+            }
+            RefreshUI?.Invoke();
+        }
+
+        /// <summary>
+        /// A GPX file read from the path, to be kept in the data folder's GPX folder.
+        /// </summary>
+        GpxFile GetGpxFromUrl(string path, string dir)
+        {
+            var gpx = GPX.LoadFile(path);
+            gpx.FileName = Path.Combine(dir, Globals.DirIdentifier, Path.GetFileName(path));
+            return new GpxFile(gpx);
+        }
+
+        /// <summary>
+        /// Writes the files into the folder the person gives (or the folder of the file path given).
+        /// </summary>
+        async Task OnSaveFilesFromBundle(List<GpxFile> list)
+        {
+            var path = await App.RequestFilePath();
+            if (string.IsNullOrEmpty(path))
+                return;
+            var folder = Directory.Exists(path) ? path : Path.GetDirectoryName(path);
+            foreach (var file in list)
+                GPXManager.SaveAsFile(file.Gpx, folder);
         }
     }
 }

@@ -1,31 +1,16 @@
-using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
-using Newtonsoft.Json.Linq;
-using OMN2.I18N;
 using ALVATIA.Map;
 using OMN2Core.GPX.GPX11;
-using OMN3.Models;
-using OMN3.Utils.ExternalAccess;
-using OMN3Core.Components;
-using TelreTra.DataObject;
-using TelreTra.Interfaces;
+using OMN3.CoreWindows;
+using RENVAVAN.ViewModels;
+using GpxFile = RENVAVAN.ViewModels.GpxFile;
 using TelreTra.Utils;
 
-using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.MobileServices.SQLiteStore;
-using Microsoft.WindowsAzure.MobileServices.Sync;
-using Newtonsoft.Json;
-using OMN2;
-using OMN3.Utils;
-using TelreTra;
-using TelreTra.Managers;
 using Xamarin.Forms;
-
-#if __IOS__
-using OMN3.Utils.ExternalAccess;
-#endif
 
 #if __MAC__
 using AppKit;
@@ -57,7 +42,7 @@ namespace OMN3.ViewModels
             _gpxFiles = new DirtyCollection<GpxFile>();
             _folders = new ObservableCollection<GpxFolder>();
 
-            MessagingCenter.Subscribe<OpenWindow, string>(this, OMN2.Utils.MESSAGE_SELECTED_CHANGED, (sender, arg) => { SetSelections(); });
+            MessagingCenter.Subscribe<OpenWindow, string>(this, OpenWindow.MESSAGE_SELECTED_CHANGED, (sender, arg) => { SetSelections(); });
             MessagingCenter.Subscribe<OpenWindow, string>(this, "Import", (sender, arg) => { Import(); });
             MessagingCenter.Subscribe<OpenWindow, string>(this, "ImportFile", (sender, arg) => { Import(); });
             MessagingCenter.Subscribe<OpenWindow, string>(this, "SaveFile", (sender, arg) => { SaveFileToLocalFolder(); });
@@ -69,6 +54,7 @@ namespace OMN3.ViewModels
         public bool ForceReload { set => forceReload = value; }
         public ObservableCollection<GpxFolder> Folders
         {
+            get => _folders;
             set
             {
                 _folders = value;
@@ -82,6 +68,7 @@ namespace OMN3.ViewModels
 
         public DirtyCollection<GpxFile> GpxFiles
         {
+            get => _gpxFiles;
             set
             {
                 _gpxFiles = value;
@@ -140,6 +127,28 @@ namespace OMN3.ViewModels
 
         void OnSelectFileIndexChange()
         {
+        }
+
+        /// <summary>
+        /// Opens the GPX file the person names and lists it.
+        /// </summary>
+        async void Import()
+        {
+            var path = await App.RequestFilePath();
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+                return;
+            _gpxFiles.Add(new GpxFile(GPXManager.OpenFile(path)));
+        }
+
+        /// <summary>
+        /// Keeps the listed files in the GPX manager's own folder.
+        /// </summary>
+        void SaveFileToLocalFolder()
+        {
+            using (var context = new GalleryContext())
+            {
+                context.SaveOrUpdateItems(_gpxFiles.ToList());
+            }
         }
         #endregion
 
@@ -215,6 +224,24 @@ namespace OMN3.ViewModels
     {
         ObservableCollection<GpxFile> _gpxs;
 
+        public override OMN2Core.GPX.TreeNodeType NodeType => OMN2Core.GPX.TreeNodeType.Folder;
+
+        /// <summary>
+        /// The folder's files and sub-folders.
+        /// </summary>
+        public ObservableCollection<GMItem> Elements { get; } = new ObservableCollection<GMItem>();
+
+        /// <summary>
+        /// The folder it is in; null at the top level.
+        /// </summary>
+        public new GpxFolder Parent { get => base.Parent as GpxFolder; set => base.Parent = value; }
+
+        /// <summary>
+        /// The span of every point of the folder's files, however deep.
+        /// </summary>
+        public GpxBounds fullBounds => new GpxBounds(SatPlanSupport.GetAllGpxFile(Elements).Select(x => x.Gpx)
+            .SelectMany(x => x.Waypoints.Concat(x.RoutePoints).Concat(x.TrackPoints)));
+
 
         #region setters
         public ObservableCollection<GpxFile> Gpxs
@@ -233,8 +260,9 @@ namespace OMN3.ViewModels
         {
 
         }
-        public string Name
+        public override string Name
         {
+            get => _name;
             set
             {
                 _name = value;

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RENVAVAN.ViewModels;
+
+namespace OMN3.ViewModels
+{
+    /// <summary>
+    /// The GPX manager's files and folders as they are kept on disk: a folder of the app's data
+    /// folder (Globals.DirIdentifier) whose sub-folders are the manager's folders and whose .gpx
+    /// files are its GPX files.
+    /// </summary>
+    public class GalleryContext : IDisposable
+    {
+        public GalleryContext()
+        {
+            Directory.CreateDirectory(Root);
+        }
+
+        public static string Root => Path.Combine(App.appDir, Globals.DirIdentifier);
+
+        /// <summary>
+        /// The stored file of that name, wherever it is; null when there is none.
+        /// </summary>
+        public GpxFile GetGpxFileFromName(string aName)
+        {
+            var path = Directory.EnumerateFiles(Root, aName + ".gpx", SearchOption.AllDirectories).FirstOrDefault();
+            return path == null ? null : new GpxFile { Name = aName, FileName = path };
+        }
+
+        /// <summary>
+        /// The stored folders with their files and sub-folders.
+        /// </summary>
+        public List<GpxFolder> GetGpxFolders()
+        {
+            return Directory.EnumerateDirectories(Root).OrderBy(x => x).Select(x => ReadFolder(x, null)).ToList();
+        }
+
+        /// <summary>
+        /// The files stored at the top level.
+        /// </summary>
+        public List<GpxFile> GetGpxFiles()
+        {
+            return ReadFiles(Root, null).ToList();
+        }
+
+        /// <summary>
+        /// Writes each file into its folder, and returns them.
+        /// </summary>
+        public List<GpxFile> SaveOrUpdateItems(IEnumerable<GpxFile> aFiles)
+        {
+            var files = aFiles.ToList();
+            foreach (var file in files)
+            {
+                var folder = FolderPath(file.GmParent);
+                Directory.CreateDirectory(folder);
+                file.FileName = Path.Combine(folder, file.Name + ".gpx");
+                file.Gpx.FileName = file.FileName;
+                file.Gpx.FileSave();
+            }
+            return files;
+        }
+
+        public static string FolderPath(GpxFolder aFolder)
+        {
+            return aFolder == null ? Root : Path.Combine(FolderPath(aFolder.Parent), aFolder.Name);
+        }
+
+        private static GpxFolder ReadFolder(string aPath, GpxFolder aParent)
+        {
+            var folder = new GpxFolder { Name = Path.GetFileName(aPath), Parent = aParent };
+            foreach (var subFolder in Directory.EnumerateDirectories(aPath).OrderBy(x => x))
+                folder.Elements.Add(ReadFolder(subFolder, folder));
+            foreach (var file in ReadFiles(aPath, folder))
+                folder.Elements.Add(file);
+            return folder;
+        }
+
+        private static IEnumerable<GpxFile> ReadFiles(string aPath, GpxFolder aFolder)
+        {
+            return Directory.EnumerateFiles(aPath, "*.gpx").OrderBy(x => x)
+                .Select(x => new GpxFile { Name = Path.GetFileNameWithoutExtension(x), FileName = x, GmParent = aFolder });
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

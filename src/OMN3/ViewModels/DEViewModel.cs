@@ -1,4 +1,5 @@
 using ALVATIA.Map;
+using GPX = ALVATIA.Map.GPX;
 using OMN2Core.GPX.GPX11;
 using System.Collections.Generic;
 using System.ComponentModel;

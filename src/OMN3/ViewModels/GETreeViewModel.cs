@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using ALVATIA.Map;
+using GPX = ALVATIA.Map.GPX;
 using OMN2Core.GPX;
 using OMN3.Models;
 using RENVAVAN.ViewModels;

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ALVATIA.Map;
+using GPX = ALVATIA.Map.GPX;
 using OMN3.Resources;
 using OMN2Core.GPX;
 using RENVAVAN.ViewModels;

@@ -51,7 +51,7 @@ namespace OMN3.ViewModels
         #region bindings
 
         
-        public bool ForceReload { set => forceReload = value; }
+        public bool ForceReload { get => forceReload; set => forceReload = value; }
         public ObservableCollection<GpxFolder> Folders
         {
             get => _folders;
@@ -64,7 +64,10 @@ namespace OMN3.ViewModels
 
         
 
-        public bool RenameEnabled { get; }
+        /// <summary>
+        /// One file at a time can be renamed.
+        /// </summary>
+        public bool RenameEnabled => _singleFileSelected;
 
         public DirtyCollection<GpxFile> GpxFiles
         {
@@ -83,6 +86,7 @@ namespace OMN3.ViewModels
 
         public int SelectedFileIndexValue
         {
+            get => _selectedFileIndexValue;
             set
             {
                 _selectedFileIndexValue = value;
@@ -90,9 +94,10 @@ namespace OMN3.ViewModels
             }
         }
 
-        public bool OpenFileEnabled { set { _openFileEnabled = value; _folderSelected = value; } }
+        public bool OpenFileEnabled { get => _openFileEnabled; set { _openFileEnabled = value; _folderSelected = value; } }
         public bool DeleteEnabled
         {
+            get => _deleteEnabled;
             set
             {
                 _deleteEnabled = value;
@@ -102,6 +107,7 @@ namespace OMN3.ViewModels
         }
         public bool SingleFileSelected
         {
+            get => _singleFileSelected;
             set
             {
                 _singleFileSelected = value;
@@ -110,6 +116,7 @@ namespace OMN3.ViewModels
         }
         public bool SomethingSelected
         {
+            get => _somethingSelected;
             set
             {
                 _somethingSelected = value;
@@ -125,8 +132,15 @@ namespace OMN3.ViewModels
 
 
 
+        /// <summary>
+        /// A listed file is selected, or none when the index is outside the list.
+        /// </summary>
         void OnSelectFileIndexChange()
         {
+            var selected = _selectedFileIndexValue >= 0 && _selectedFileIndexValue < _gpxFiles.Count;
+            SingleFileSelected = selected;
+            SomethingSelected = selected;
+            DeleteEnabled = selected;
         }
 
         /// <summary>
@@ -246,6 +260,7 @@ namespace OMN3.ViewModels
         #region setters
         public ObservableCollection<GpxFile> Gpxs
         {
+            get => _gpxs;
             set
             {
                 _gpxs = value;

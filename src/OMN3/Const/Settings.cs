@@ -53,5 +53,36 @@ namespace OMN3.Const
         /// When the track list was last synchronised, in milliseconds from 1 January of year 1.
         /// </summary>
         public const string LastSyncTrackList = "LastSyncTrackList";
+
+        /// The GPX editor grid: whether the selected row is shown on the map, and which column
+        /// groups are shown.
+        /// </summary>
+        public const string GEShowRecordsOnMap = "GEShowRecordsOnMap";
+        public const string GEIndex = "GEIndex";
+        public const string GETimeGPS = "GETimeGPS";
+        public const string GEReferenceGPS = "GEReferenceGPS";
+        public const string GERelativePosition = "GERelativePosition";
+        public const string GEAbsolutePosition = "GEAbsolutePosition";
+        public const string GEEditingActive = "GEEditingActive";
+
+        /// <summary>
+        /// The folder GPX files are saved to with "save as"; empty for the app's data folder.
+        /// </summary>
+        public const string GpxFolder = "GpxFolder";
+
+        /// <summary>
+        /// The datum new and imported GPX files are marked with, a GPDatum name.
+        /// </summary>
+        public const string GpxDatum = "GpxDatum";
+
+        /// <summary>
+        /// The GM page's monitoring options, as JSON.
+        /// </summary>
+        public const string GMMonitoring = "GMMonitoring";
+
+        /// <summary>
+        /// Whether a waypoint's details open in a window of their own.
+        /// </summary>
+        public const string DisplayWaypointInfoWindow = "DisplayWaypointInfoWindow";
     }
 }

@@ -172,7 +172,10 @@ namespace OMN3
         /// </summary>
         public static Task<string> RequestFilePath()
         {
-            return RequestInputAsync("Open", "The path of the file", "Open", "");
+            var panel = NSOpenPanel.OpenPanel;
+            panel.Title = "Open";
+            panel.CanChooseFiles = true;
+            return Task.FromResult(panel.RunModal() == 1 ? panel.Url.Path : null);
         }
 
         /// <summary>

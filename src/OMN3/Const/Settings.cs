@@ -43,5 +43,11 @@ namespace OMN3.Const
         public const string StorageKey = "StorageKey";
         public const string UserDataStorageAccount = "UserDataStorageAccount";
         public const string UserDataStorageKey = "UserDataStorageKey";
+
+        /// <summary>
+        /// The folder the printer writes each page to, as a PNG; its folders are further printers.
+        /// Empty when there is no printer.
+        /// </summary>
+        public const string PrinterFolder = "PrinterFolder";
     }
 }

@@ -22,8 +22,16 @@ namespace OMN3.Map
         public Location(wgs84Pt wgs84Pt, int mapTypeId)
         {
         }
+        public Location(double latitude, double longitude)
+        {
+            _WGS84Pt = new wgs84Pt(longitude * 1000000, latitude * 1000000);
+        }
+
+        public double Latitude { get => _WGS84Pt.lat; set => _WGS84Pt.Y = value * 1000000; }
+        public double Longitude { get => _WGS84Pt.lon; set => _WGS84Pt.X = value * 1000000; }
+
         /// <summary>
-        /// Properties are write-only; no member here reads the fields back.
+        /// These properties are write-only; only Latitude and Longitude read the position back.
         /// </summary>
         public wgs84Pt WGS84Pt { set { _WGS84Pt = value; } }
         public int MapTypeId { set { _MapTypeId = value; } }

@@ -32,6 +32,10 @@ namespace OMN3.Map
             ReadFromStream(reader);
         }
         public List<wgs84Pt> Points { get{return _points;} set{_points = value;} }
+        /// <summary>
+        /// The section of the map's index the polygon outlines.
+        /// </summary>
+        public int SectionId { get; set; }
         public wgs84Rect BoundingBox { get { SetBoundingBox(); return _boundingBox; } }
 
         private void SetBoundingBox()

@@ -8,7 +8,7 @@ namespace OMN3.UI
     {
         public FindPanelMain()
         {
-            // Builds the three tabs declared in the XAML: records, visits and routes.
+            // Builds the three tabs declared in the XAML: find, grid reference and UTM grid reference.
             InitializeComponent();
         }
     }

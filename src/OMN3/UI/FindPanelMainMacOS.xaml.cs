@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using OMN2.Media;
 using OMN2.View;
-using OMN3.Utilities;
+using OMN3.Utils;
 
 using Xamarin.Essentials;
 using Microsoft.AppCenter.Analytics;

@@ -11,7 +11,7 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FindView()
         {
-
+            InitializeComponent();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MapFocused(bool isFocused)

@@ -11,6 +11,7 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GridRefView()
         {
+            InitializeComponent();
         }
 
         /// <summary>

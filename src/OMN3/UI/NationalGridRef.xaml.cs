@@ -4,7 +4,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using OMN3.Converters.Spatial;
 
 
 namespace OMN3.UI {

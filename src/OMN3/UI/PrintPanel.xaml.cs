@@ -1,6 +1,8 @@
 using OMN3.Droid;
 using OMN3.Printing;
+using OMN3.Resources;
 using OMN3.ViewModels;
+using OMN3.ViewModels.MyMaps;
 using Syncfusion.SfBusyIndicator.XForms;
 using System;
 using System.Threading.Tasks;
@@ -14,7 +16,14 @@ namespace OMN3.UI
     {
         private PrintPanel()
         {
+            InitializeComponent();
+            PrintingVM.PropertyChanged += PrintingViewModel_PropertyChanged;
         }
+
+        /// <summary>
+        /// The app printer's settings and progress.
+        /// </summary>
+        private PrintingViewModel PrintingVM => App.rtbPrinter.PrintingVM;
 
         /// <summary>
         /// Reacts only to "PrintProgress" changes. The page counter title is refreshed here too, so
@@ -81,14 +90,14 @@ namespace OMN3.UI
                         chkPrintToScale.IsChecked = false;
                         // DisplayAlert is not awaited, so the handler returns while the alert is
                         // still showing.
-                        Application.Current.MainPage.DisplayAlert(Resource1.Error, Resource1.PrintImageZoomMustBeManual, Resource1.OK);
+                        Application.Current.MainPage.DisplayAlert(AppResources.Error, AppResources.PrintImageZoomMustBeManual, AppResources.OK);
                         return;
                     }
 
                     if (PrintingVM.ZoomSelection == "Auto")
                     {
                         chkPrintToScale.IsChecked = false;
-                        Application.Current.MainPage.DisplayAlert(Resource1.Error, Resource1.PrintImageZoomMustBeManual, Resource1.OK);
+                        Application.Current.MainPage.DisplayAlert(AppResources.Error, AppResources.PrintImageZoomMustBeManual, AppResources.OK);
                         return;
                     }
                 }

@@ -2,18 +2,13 @@ using System;
 using System.Collections.Generic;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
-using OMN2.Media;
 using OMN2.Search;
 using OMN2.View;
-using OMN2.View.GISUtil;
-using OMN2.View.Overlay;
-using OMN3.Assets;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Analytics;
-using OMN3.UI.Extensions;
-using OMN3.Utilities;
+using OMN3.Utils;
 using Point = NetTopologySuite.Geometries.Point;
 
 
@@ -127,7 +122,7 @@ namespace OMN3.UI
             string lsUserInputNorth = "";
 
             // Indices 0, 1, 2 and 4 use separate easting and northing boxes; 3 and 5 take one full
-            // reference from gStaticMap.
+            // reference from btnStaticMap.
             if (gPrecisionPicker.SelectedIndex == 0 || gPrecisionPicker.SelectedIndex == 1 || gPrecisionPicker.SelectedIndex == 2 || gPrecisionPicker.SelectedIndex == 4)
             {
                 lsUserInputEast = tbEast.Text;
@@ -138,7 +133,7 @@ namespace OMN3.UI
             }
             else
             {
-                lsUserInputEast = gStaticMap.Text;
+                lsUserInputEast = btnStaticMap.Text;
                 lsUserInputNorth = "";
                 lsUTMText = $"Zone: {ViewUtils.GetUTMZone(false)} Full Grid Reference: {lsUserInputEast}";
 
@@ -292,7 +287,7 @@ namespace OMN3.UI
             }
             else
             {
-                lsUserInputEast = gStaticMap.Text;
+                lsUserInputEast = btnStaticMap.Text;
                 lsUserInputNorth = "";
 
             }
@@ -340,5 +335,26 @@ namespace OMN3.UI
 
 
         #endregion Public Methods
+
+        /// <summary>
+        /// Shows a short notice over the page.
+        /// </summary>
+        private void DisplayToast(string message)
+        {
+            _ = DisplayAlert("", message, "OK");
+        }
+
+        /// <summary>
+        /// Whether the text gave a latitude and longitude; a notice says so when it did not.
+        /// </summary>
+        private bool SearchCoordsUTM_CheckValidInput(Measurement measurement, string text)
+        {
+            if (measurement.Latitude != null && measurement.Longitude != null
+                && Math.Abs(measurement.Latitude.Value) <= 90 && Math.Abs(measurement.Longitude.Value) <= 180)
+                return true;
+
+            DisplayToast($"\"{text}\" is not a latitude and longitude");
+            return false;
+        }
     }
 }

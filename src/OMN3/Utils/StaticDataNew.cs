@@ -103,7 +103,7 @@ namespace OMN3.Utils
 
         public static string LockedOrientation { set => _lockedOrientation = value; }
 
-        public static IMMC Map { set => _Map = value; }
+        public static IMMC Map { get => _Map; set => _Map = value; }
 
         public static bool IsMapFocused { set => _isMapFocused = value; }
 
@@ -183,7 +183,7 @@ namespace OMN3.Utils
         /// </summary>
         public static bool LoggedIn { get => _LoggedIn; set => _LoggedIn = value; }
 
-        public static GPGrid_WGS84 FindPlaceResult { set => _FindPlaceResult = value; }
+        public static GPGrid_WGS84 FindPlaceResult { get => _FindPlaceResult; set => _FindPlaceResult = value; }
 
         public static bool ForceRepaint { set => _ForceRepaint = value; }
 

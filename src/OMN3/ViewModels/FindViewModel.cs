@@ -8,6 +8,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Linq;
+using System.IO;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Security.Cryptography;
+using TelreTra.Helpers;
+using TelreTra.Interfaces;
 using System.Windows.Input;
 using OMN2.Services;
 
@@ -282,10 +288,127 @@ namespace OMN3.ViewModels
                     let result = record.ToFindResult(i++)
                     select result) ;
 
-                SearchColumns = _columns;
+                Columns = _columns;
         }
 
         public event EventHandler<EventArgs> RequestClose;
+
+        private static readonly HttpClient _httpClient = new HttpClient();
+
+        /// <summary>
+        /// The folder of the gazetteer's place files, one file or more a search option, each named
+        /// after its option, such as "Roads.places" or "Roads_UK.places".
+        /// </summary>
+        private static string GazetteerFolder => Path.Combine(App.appDir, "Gazetteers");
+
+        /// <summary>
+        /// Runs the search in the background; with aShowInfoPanel, the details of the item selected
+        /// are shown.
+        /// </summary>
+        private void Search(bool aShowInfoPanel)
+        {
+            ShowInfoPanel = aShowInfoPanel;
+            Searching = true;
+            _backgroundWorker = new BackgroundWorker();
+            _backgroundWorker.DoWork += backgroundWorker_DoWork;
+            _backgroundWorker.RunWorkerCompleted += (s, e) => Searching = false;
+            _backgroundWorker.RunWorkerAsync();
+        }
+
+        private void UpdateMessage(string aMessage)
+        {
+            Progress = aMessage;
+        }
+
+        /// <summary>
+        /// The place files held, each with the option it is for.
+        /// </summary>
+        private List<Tuple<string, FindPlaceFilter>> currentlyDownloQadedStatus(bool aIsMobile)
+        {
+            if (!Directory.Exists(GazetteerFolder))
+                return new List<Tuple<string, FindPlaceFilter>>();
+            return Directory.GetFiles(GazetteerFolder, "*.places")
+                .Select(f => Tuple.Create(f, Enum.TryParse(Path.GetFileNameWithoutExtension(f).Split('_')[0], out FindPlaceFilter option) ? option : FindPlaceFilter.Places))
+                .ToList();
+        }
+
+        /// <summary>
+        /// Downloads the map server's gazetteers that are not held yet, each to the place file
+        /// named after its match, which begins with the option it is for.
+        /// </summary>
+        private async Task<bool> LoadIfNeeded()
+        {
+            Directory.CreateDirectory(GazetteerFolder);
+            foreach (var gazetteer in await App.Resolve<IDatabaseService>().GetGazetteerAsync())
+            {
+                var file = Path.Combine(GazetteerFolder, gazetteer.Match + ".places");
+                if (!File.Exists(file))
+                    File.WriteAllBytes(file, await _httpClient.GetByteArrayAsync(gazetteer.Url));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the three columns' layouts into the configuration, which becomes the details'
+        /// when its key is the current option's.
+        /// </summary>
+        private void SaveCustomColumns(string aKey, List<CustomColumn> aColumns, ColumnConfig aConfig)
+        {
+            aConfig.Col1 = aColumns[0];
+            aConfig.Col2 = aColumns[1];
+            aConfig.Col3 = aColumns[2];
+            aConfig.Columns = aColumns.Select(c => new Column { Header = c.HeaderText, DataField = c.Name }).ToList();
+            if (aKey == _currentOption.ToString())
+                ColumnConfig = aConfig;
+        }
+
+        /// <summary>
+        /// The places whose name starts with the text in the option's place files; the results
+        /// grid takes the option's columns: roads' and postcodes' have keys of their own.
+        /// </summary>
+        private Task<List<Place>> findTextAsync(FindPlaceFilter aOption, string aText, Dictionary<string, List<CustomColumn>> aColumns,
+            List<Tuple<string, FindPlaceFilter>> aFiles)
+        {
+            return Task.Run(() =>
+            {
+                var key = aOption == FindPlaceFilter.Roads ? "aRoad" : aOption == FindPlaceFilter.Postcodes ? "aPostcode" : aOption.ToString();
+                _columns = aColumns[key].Select(c => new Column { Header = c.HeaderText, DataField = c.Name }).ToList();
+                var places = new List<Place>();
+                foreach (var file in aFiles.Where(f => f.Item2 == aOption))
+                    using (var placeFile = new SortedListFile(file.Item1))
+                        places.AddRange(placeFile.Search(aText));
+                return places;
+            });
+        }
+
+        /// <summary>
+        /// The first or the second column's value of the item selected.
+        /// </summary>
+        private string formatValue(bool aFirst)
+        {
+            var row = _searchResultSelectedItem as RowPlace;
+            return aFirst ? row?.Col1 : row?.Col2;
+        }
+
+        private string formatValue()
+        {
+            return (_searchResultSelectedItem as RowPlace)?.Col3;
+        }
+
+        private string CalculateFileChecksumAsString(string aPath)
+        {
+            using (var sha = SHA256.Create())
+            using (var file = File.OpenRead(aPath))
+                return Convert.ToHexString(sha.ComputeHash(file));
+        }
+
+        /// <summary>
+        /// Takes the place files out of the gazetteer's zip into the gazetteer folder.
+        /// </summary>
+        private void UpdateFileMapData(string aPath)
+        {
+            ZipFile.ExtractToDirectory(aPath, GazetteerFolder, true);
+        }
         
         /// <summary>
         /// Throws if ColumnConfig has not been assigned.

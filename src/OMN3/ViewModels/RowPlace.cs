@@ -1,11 +1,18 @@
 using System.Collections.Generic;
 using Polly;
+using TelreTra.Find;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
+    /// <summary>
+    /// One row of the find results grid; the grid's columns show Col1 to Col3. Index is the row's
+    /// place among the results.
+    /// </summary>
     public class RowPlace
     {
+        public int Index { get; set; }
+
         public string Name { get; set; }
         public string Position { get; set; }
 
@@ -32,6 +39,15 @@ namespace OMN3.ViewModels
         {
             set { SetProperty(ref _Columns, value); }
         }
+
+        /// <summary>
+        /// The layouts of the three columns.
+        /// </summary>
+        public CustomColumn Col1 { get; set; }
+        public CustomColumn Col2 { get; set; }
+        public CustomColumn Col3 { get; set; }
+
+        public bool HasCustomColumns { get; set; }
     }
 
     /// <summary>

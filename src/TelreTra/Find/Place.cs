@@ -102,11 +102,11 @@ namespace TelreTra.Find
         /// The place as a row of the results grid: Col1 to Col3 take the values of the custom
         /// columns of those names.
         /// </summary>
-        public FindResult ToFindResult(int aIndex)
+        public OMN3.ViewModels.RowPlace ToFindResult(int aIndex)
         {
             string Column(string aName) => _customColumns?.Find(c => c.Name == aName)?.Value;
 
-            return new FindResult
+            return new OMN3.ViewModels.RowPlace
             {
                 Index = aIndex,
                 Name = _name,

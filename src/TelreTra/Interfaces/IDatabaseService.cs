@@ -281,6 +281,11 @@ namespace TelreTra.Interfaces {
         /// </summary>
         Task<bool> LoadDataFromCloud_CheckIfInternet ();
 
+        /// <summary>
+        /// The grid points of a map image drawn in the rectangle, with their heights.
+        /// </summary>
+        Task<OMN3.macOS.Map.GridData> GetGrid (OMN3.Map.MapRect mapRect, SkiaSharp.SKRect drawRect);
+
         #region Open GPX databases
 
         /// <summary>

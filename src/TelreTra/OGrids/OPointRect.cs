@@ -74,6 +74,14 @@ namespace TelreTra.OGrids
         public OPoint BR { [MethodImpl(MethodImplOptions.NoInlining)] get => new OPoint(_skRect.Right, _skRect.Bottom, MapTypeId, LevelOfDetail); }
         public OPoint TL { [MethodImpl(MethodImplOptions.NoInlining)] get => new OPoint(_skRect.Left, _skRect.Top, MapTypeId, LevelOfDetail); }
 
+        /// <summary>
+        /// The corners clockwise from the top left, each also read as a longitude and latitude.
+        /// </summary>
+        public OPoint Point1 => new OPoint(_skRect.Left, _skRect.Top);
+        public OPoint Point2 => new OPoint(_skRect.Right, _skRect.Top);
+        public OPoint Point3 => new OPoint(_skRect.Right, _skRect.Bottom);
+        public OPoint Point4 => new OPoint(_skRect.Left, _skRect.Bottom);
+
         public float Width { [MethodImpl(MethodImplOptions.NoInlining)] get => (_skRect.Right - _skRect.Left); }
         public float Height { [MethodImpl(MethodImplOptions.NoInlining)] get => (_skRect.Bottom - _skRect.Top); }
 

@@ -60,6 +60,14 @@ namespace TelreTra.OGrids
         public OPoint BL { [MethodImpl(MethodImplOptions.NoInlining)] get => new OPoint(_skRect.Left, _skRect.Bottom, MapTypeId, LevelOfDetail); }
         public OPoint TR { [MethodImpl(MethodImplOptions.NoInlining)] get => new OPoint(_skRect.Right, _skRect.Top, MapTypeId, LevelOfDetail); }
 
+        public OTile TopLeftTile => new OTile(_skRect.Left, _skRect.Top, MapTypeId, LevelOfDetail);
+        public OTile BottomRightTile => new OTile(_skRect.Right, _skRect.Bottom, MapTypeId, LevelOfDetail);
+
+        /// <summary>
+        /// The section of the map's index the rectangle is.
+        /// </summary>
+        public int SectionId { get; set; }
+
         public float Width { [MethodImpl(MethodImplOptions.NoInlining)] get => (_skRect.Right - _skRect.Left); }
         public float Height { [MethodImpl(MethodImplOptions.NoInlining)] get => (_skRect.Bottom - _skRect.Top); }
     }

@@ -555,6 +555,25 @@ namespace TelreTra.Services
 
         #endregion
 
+        #region Map images
+
+        /// <summary>
+        /// The points of a grid over the image, with the height at each of them.
+        /// </summary>
+        public async Task<OMN3.macOS.Map.GridData> GetGrid(OMN3.Map.MapRect mapRect, SkiaSharp.SKRect drawRect)
+        {
+            var grid = await OMN3.macOS.Map.DrawGridTextLogoOnMap.GetLinesAndPoints(drawRect, mapRect);
+            for (var i = 0; i < grid.tRes.Count; i++)
+            {
+                var point = grid.tRes[i];
+                point.Value = (await ALVATIA.Grids.GPs.GpsManager.GetGpDatumAsync(point.Longitude, point.Latitude))?.value ?? 0;
+                grid.tRes[i] = point;
+            }
+            return grid;
+        }
+
+        #endregion
+
         #region Open GPX databases
 
         public ID GetOpenIdFromPath(string aName)

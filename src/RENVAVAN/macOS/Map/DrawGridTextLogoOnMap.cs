@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using ALVATIA.Grids.GPs;
-using RENVAVAN.Map;
+using OMN3.Map;
 using TelreTra;
 using TelreTra.Interfaces;
 using TelreTra.Map;
 using TelreTra.OGrids;
 using SkiaSharp;
-using Xamarin.Forms;
 
-namespace RENVAVAN.macOS.Map
+namespace OMN3.macOS.Map
 {
     public static class DrawGridTextLogoOnMap
     {
@@ -56,7 +56,7 @@ namespace RENVAVAN.macOS.Map
             // All text sizes and the logo are measured against this rectangle, which starts at the
             // canvas origin.
             var gdaSKRect = new SKRect(0, 0, (float) w, (float) h);
-            var databaseService = DependencyService.Resolve<IDatabaseService>();
+            var databaseService = App.Resolve<IDatabaseService>();
 
             //getting point values
             var pointValues = await databaseService.GetGrid(mapRect, gdaSKRect);
@@ -126,7 +126,7 @@ namespace RENVAVAN.macOS.Map
             {
                 // gps grids lines
                 var tPs = await GetLinesAndPoints(gdaSKRect, mapRect);
-                foreach (var tP in tPs.Item1)
+                foreach (var tP in GridLines(tPs.tPointsListX, p => p.X))
                 {
                     // Only the first list's lines set the colour; the second list reuses whatever
                     // colour the paint last had.
@@ -134,7 +134,7 @@ namespace RENVAVAN.macOS.Map
                     canvas.DrawLine(tP.Point1.X, tP.Point1.Y, tP.Point2.X, tP.Point2.Y, linePaint);
                 }
 
-                foreach (var tP in tPs.Item2)
+                foreach (var tP in GridLines(tPs.tPointsListY, p => p.Y))
                     canvas.DrawLine(tP.Point1.X, tP.Point1.Y, tP.Point2.X, tP.Point2.Y, linePaint);
             }
 
@@ -168,7 +168,7 @@ namespace RENVAVAN.macOS.Map
             }
         }
 
-        static async Task<GridData> GetLinesAndPoints(SKRect drawSKRect, MapRect mapRect)
+        internal static async Task<GridData> GetLinesAndPoints(SKRect drawSKRect, MapRect mapRect)
         {
             var res = new GridData
             {
@@ -181,9 +181,9 @@ namespace RENVAVAN.macOS.Map
             // so a step below 1 pixel never advances.
             var diffX = (float) drawSKRect.Width / 50;
             var diffY = (float) drawSKRect.Height / 50;
-            var mapTypeService = DependencyService.Resolve<IMapTypeService>();
+            var mapTypeService = App.Resolve<IMapTypeService>();
             var tmpPoint =
-                new OPoint((long) mapRect.TopLeftTile.X, (long) mapRect.TopLeftTile.Y, mapRect.Level);
+                new OPoint((long) mapRect.TopLeftTile.X, (long) mapRect.TopLeftTile.Y, mapRect.LevelOfDetail);
             var mapType = await mapTypeService.GetAtPointAsync(tmpPoint, false);
             var tX = mapRect.Real_TopLeft;
             var bX = mapRect.Real_BottomRight;
@@ -278,6 +278,16 @@ namespace RENVAVAN.macOS.Map
         }
 
         /// <summary>
+        /// The lines between the points one after another that are on one line of the screen, the
+        /// same X or Y as the key gives.
+        /// </summary>
+        static IEnumerable<(OPoint Point1, OPoint Point2)> GridLines(List<Tuple<OPoint, string>> points, Func<OPoint, float> key)
+        {
+            return points.GroupBy(p => (int)key(p.Item1))
+                .SelectMany(g => g.Zip(g.Skip(1), (a, b) => (a.Item1, b.Item1)));
+        }
+
+        /// <summary>
         /// Returns "H" for a datum outside ±180/±90 and an empty string when no datum is found.
         /// </summary>
         static async Task<string> GetPointValueFromGps(double x, double y)
@@ -305,15 +315,15 @@ namespace RENVAVAN.macOS.Map
         {
             var res = new OPoint();
             var wgsPoint = await GridGraph.ScreenToAuraAsync(point.X, point.Y, mapRect, drawRect, true);
-            var mapTypeService = DependencyService.Resolve<IMapTypeService>();
-            var tmpPoint = new OPoint((long) mapRect.TopLeftTile.X, (long) mapRect.TopLeftTile.Y, mapRect.Level);
+            var mapTypeService = App.Resolve<IMapTypeService>();
+            var tmpPoint = new OPoint((long) mapRect.TopLeftTile.X, (long) mapRect.TopLeftTile.Y, mapRect.LevelOfDetail);
             var mapType = await mapTypeService.GetAtPointAsync(tmpPoint, false);
             // Positions beyond ±180 longitude or ±85 latitude get the fixed "HHHHH" label.
             if (wgsPoint.Longitude <= -180 || wgsPoint.Longitude >= 180 ||
                 wgsPoint.Latitude <= -85 || wgsPoint.Latitude >= 85)
                 return "HHHHH";
 
-            var tile = await GridGraph.Wgs84ToTileAsync(wgsPoint.Latitude, wgsPoint.Longitude, mapType, mapRect.Level);
+            var tile = await GridGraph.Wgs84ToTileAsync(wgsPoint.Latitude, wgsPoint.Longitude, mapType, mapRect.LevelOfDetail);
             res = GridGraph.TileToAuraPixels(tile);
             // The identifier is the two pixel values written together with no separator.
             return $"{res.Px}{res.Py}";

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using RENVAVAN.Map;
+using OMN3.Map;
 using TelreTra.Map;
 using TelreTra.OGrids;
 using SkiaSharp;
 
-namespace RENVAVAN.macOS.Map
+namespace OMN3.macOS.Map
 {
     public static partial class DrawObjectOnMap
     {
@@ -17,12 +17,12 @@ namespace RENVAVAN.macOS.Map
         {
             var poly = new wgs84Polygon
             {
-                Polygon = new List<wgs84Pt>
+                Points = new List<wgs84Pt>
                 {
-                    new wgs84Pt {Lat = rect.wgs84NW.Latitude, Lon = rect.wgs84NW.Longitude},
-                    new wgs84Pt {Lat = rect.wgs84NE.Latitude, Lon = rect.wgs84NE.Longitude},
-                    new wgs84Pt {Lat = rect.wgs84SE.Latitude, Lon = rect.wgs84SE.Longitude},
-                    new wgs84Pt {Lat = rect.wgs84SW.Latitude, Lon = rect.wgs84SW.Longitude}
+                    new wgs84Pt(rect.BL.lon * 1000000, rect.TR.lat * 1000000),
+                    new wgs84Pt(rect.TR.lon * 1000000, rect.TR.lat * 1000000),
+                    new wgs84Pt(rect.TR.lon * 1000000, rect.BL.lat * 1000000),
+                    new wgs84Pt(rect.BL.lon * 1000000, rect.BL.lat * 1000000)
                 }
             };
 
@@ -39,7 +39,7 @@ namespace RENVAVAN.macOS.Map
             var wgs84Pt1 = new wgs84Pt();
 
             var cnt = 0;
-            foreach (var wgs84Pt in poly.Polygon)
+            foreach (var wgs84Pt in poly.Points)
             {
                 cnt++;
                 if (cnt != 1)
@@ -48,15 +48,15 @@ namespace RENVAVAN.macOS.Map
             }
 
             // Closing segment; with one point it draws a zero-length line.
-            await DrawLineOnMap(wgs84Pt1, poly.Polygon.First(), canvas, mapRect, width, colour);
+            await DrawLineOnMap(wgs84Pt1, poly.Points.First(), canvas, mapRect, width, colour);
         }
 
         public static async Task DrawLineOnMap(wgs84Pt pt1, wgs84Pt pt2, SKCanvas canvas, MapRect mapRect,
             int width,
             SKColor colour)
         {
-            var pt1x = await ConvertToSkPaintAsync(pt1.Lon, pt1.Lat, mapRect);
-            var pt2x = await ConvertToSkPaintAsync(pt2.Lon, pt2.Lat, mapRect);
+            var pt1x = await ConvertToSkPaintAsync(pt1.lon, pt1.lat, mapRect);
+            var pt2x = await ConvertToSkPaintAsync(pt2.lon, pt2.lat, mapRect);
 
             var linePaint = new SKPaint
             {

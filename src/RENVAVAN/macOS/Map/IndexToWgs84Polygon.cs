@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using RENVAVAN.Map;
+using OMN3.Map;
 using TelreTra.Interfaces;
 using TelreTra.Map;
 using TelreTra.OGrids;
 
-namespace RENVAVAN.macOS.Map
+namespace OMN3.macOS.Map
 {
     /// <summary>
     /// Builds one outline per level-10 tile region from the static tile-rectangle collection.
@@ -25,7 +25,7 @@ namespace RENVAVAN.macOS.Map
             {
                 // Regions at every other level are skipped, so the result holds only level-10
                 // regions, or is empty if there are none.
-                if (tileRect.Level != 10)
+                if (tileRect.LevelOfDetail != 10)
                     continue;
 
                 var polygon = new wgs84Polygon
@@ -34,9 +34,9 @@ namespace RENVAVAN.macOS.Map
                 };
 
                 var wgs84Pt55 = GridGraph.GetWgs84FromTile(tileRect.TopLeftTile, mapType);
-                polygon.Polygon.Add(wgs84Pt55);
+                polygon.Points.Add(wgs84Pt55);
                 var wgs84Pt56 = GridGraph.GetWgs84FromTile(tileRect.BottomRightTile, mapType);
-                polygon.Polygon.Add(wgs84Pt56);
+                polygon.Points.Add(wgs84Pt56);
                 list.Add(polygon);
             }
             return list;

@@ -6,16 +6,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using ALVATIA.Grids.GPs;
-using RENVAVAN.Map;
-using RENVAVAN.Map.SearchResults;
+using OMN3.Map;
 using TelreTra.Interfaces;
 using TelreTra.Map;
 using TelreTra.OGrids;
-using ZALLETRA3Core.OMapping.MapObjects;
 using SkiaSharp;
 using Timer = System.Threading.Timer;
 
-namespace RENVAVAN.macOS.Map
+namespace OMN3.macOS.Map
 {
     public partial class MapImage : IDisposable
     {
@@ -62,6 +60,11 @@ namespace RENVAVAN.macOS.Map
             _DrawTilesTimer.AutoReset = true;
             _DrawTilesTimer.Enabled = false;
         }
+
+        /// <summary>
+        /// The image drawn last.
+        /// </summary>
+        public SKBitmap Bitmap => _bitmap;
 
         public void Dispose()
         {
@@ -120,7 +123,7 @@ namespace RENVAVAN.macOS.Map
                     {
                         canvas.Clear();
                         // Draw Tile Satellite
-                        await foreach (var cacheTile in _tileCacheService.GetTilesAsync(_mapTypeId, _requiredTiles, _mapRect.Level, false))
+                        await foreach (var cacheTile in _tileCacheService.GetTilesAsync(_mapTypeId, _requiredTiles, _mapRect.LevelOfDetail, false))
                         {
                             if (cacheTile.Iy < _mapRect.Real_TopLeft.Y || cacheTile.Iy > maxTile)
                                 continue;

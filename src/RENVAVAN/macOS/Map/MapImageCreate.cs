@@ -2,22 +2,20 @@ using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using ALVATIA.Grids.GPs;
-using RENVAVAN.Map;
-using RENVAVAN.Map.SearchResults;
+using OMN3.Map;
 using TelreTra;
 using TelreTra.Interfaces;
 using TelreTra.Map;
 using TelreTra.OGrids;
-using ZALLETRA3Core.OGrids.Graph;
-using ZALLETRA3Core.OMapping.MapObjects;
+using TelreTra.OGrids.Graph;
 using SkiaSharp;
 
-namespace RENVAVAN.macOS.Map
+namespace OMN3.macOS.Map
 {
     public partial class MapImage
     {
         public async Task BuildBitmap(int mapTypeId, bool drawUserData, bool printGridLines,
-            bool printGridNumbers, double[] dimensions, OPointRect pointRect)
+            bool printGridNumbers, double[] dimensions, OPointRect? pointRect)
         {
             await CreatingImage.WaitAsync();
             // A null rectangle means the size is derived from the WGS84 span rather than given.
@@ -91,21 +89,21 @@ namespace RENVAVAN.macOS.Map
 
                 var mapType = _mapTypeService.GetMapType(mapTypeId);
                 var tmpRectWgs = new wgs84Rect(
-                    wgsTL.Latitude,
-                    wgsTL.Longitude,
-                    wgsBR.Latitude,
-                    wgsBR.Longitude
+                    wgsTL.Longitude * 1000000,
+                    wgsBR.Latitude * 1000000,
+                    wgsBR.Longitude * 1000000,
+                    wgsTL.Latitude * 1000000
                 );
 
                 var tmpScreen = MercatorProjection.FromTileToXY(MercatorProjection.FromWGS84ToTile(tmpRectWgs, mapType));
 
                 if (dimensions != null && sizeZeroed)
                 {
-                    pointRect = new OPointRect(new OPoint(0, 0), new OPoint((long)(tmpScreen.Point2.X - tmpScreen.Point1.X), (long)(tmpScreen.Point2.Y - tmpScreen.Point1.Y)));
+                    pointRect = new OPointRect(new OPoint(0, 0), new OPoint((long)(tmpScreen.Point2.X - tmpScreen.Point1.X), (long)(tmpScreen.Point3.Y - tmpScreen.Point1.Y)));
                     // Widens dimensions[0] by the width difference, rounded.
-                    if (Math.Abs(pointRect.Width - dimensions[0]) < tmpScreen.Point2.X - tmpScreen.Point1.X)
+                    if (Math.Abs(pointRect.Value.Width - dimensions[0]) < tmpScreen.Point2.X - tmpScreen.Point1.X)
                     {
-                        dimensions[0] = Math.Round(dimensions[0] + Math.Abs(pointRect.Width - dimensions[0]));
+                        dimensions[0] = Math.Round(dimensions[0] + Math.Abs(pointRect.Value.Width - dimensions[0]));
                     }
                 }
                 else
@@ -113,7 +111,7 @@ namespace RENVAVAN.macOS.Map
                     pointRect = pointRect ?? new OPointRect(new OPoint(0, 0), new OPoint(1920, 1200));
                     if (dimensions == null)
                         dimensions = new[]
-                            {Math.Round(Math.Abs(pointRect.Point1.X - pointRect.Point2.X) * 1d), Math.Round(Math.Abs(pointRect.Point1.Y - pointRect.Point4.Y) * 1d)};
+                            {Math.Round(Math.Abs(pointRect.Value.Point1.X - pointRect.Value.Point2.X) * 1d), Math.Round(Math.Abs(pointRect.Value.Point1.Y - pointRect.Value.Point4.Y) * 1d)};
                     else
                         //we need to guarantee the calc
                         dimensions = new[] { dimensions[0] + dimensions[0] % 256, dimensions[1] + dimensions[1] % 256 };

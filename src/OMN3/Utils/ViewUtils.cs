@@ -1,0 +1,38 @@
+using OMN2.Search;
+using OMN2.View;
+using Xamarin.Forms;
+
+namespace OMN3.Utils
+{
+    /// <summary>
+    /// The main view and what its pages share.
+    /// </summary>
+    public static class ViewUtils
+    {
+        public static Main main { get; } = new Main();
+
+        public static string FindTitle => "Find";
+
+        /// <summary>
+        /// The position the UTM grid reference page read last.
+        /// </summary>
+        public static Measurement UTMSearch { get; set; }
+
+        /// <summary>
+        /// The pictures of a grid square at each precision.
+        /// </summary>
+        public static ImageSource m1 { get; } = ImageSource.FromFile("m1.png");
+        public static ImageSource m10 { get; } = ImageSource.FromFile("m10.png");
+        public static ImageSource m100 { get; } = ImageSource.FromFile("m100.png");
+        public static ImageSource m1000 { get; } = ImageSource.FromFile("m1000.png");
+
+        /// <summary>
+        /// The UTM zone references are read in, with its hemisphere or without.
+        /// </summary>
+        public static string GetUTMZone(bool aWithHemisphere)
+        {
+            var zone = main.MGR100kID ?? "";
+            return aWithHemisphere ? zone : zone.TrimEnd('N', 'S');
+        }
+    }
+}

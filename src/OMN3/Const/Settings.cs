@@ -45,6 +45,11 @@ namespace OMN3.Const
         public const string UserDataStorageKey = "UserDataStorageKey";
 
         /// <summary>
+        /// Where a Garmin handheld is mounted. Empty when there is none.
+        /// </summary>
+        public const string HandheldMountPoint = "HandheldMountPoint";
+
+        /// <summary>
         /// The folder the printer writes each page to, as a PNG; its folders are further printers.
         /// Empty when there is no printer.
         /// </summary>

@@ -22,5 +22,7 @@ namespace OMN3.Resources
         public static string MapsLoaded => _resourceManager.GetString(nameof(MapsLoaded));
 
         public static string MapPlace => _resourceManager.GetString(nameof(MapPlace));
+
+        public static string FindTitle => _resourceManager.GetString(nameof(FindTitle));
     }
 }

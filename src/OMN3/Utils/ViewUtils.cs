@@ -1,5 +1,6 @@
 using OMN2.Search;
 using OMN2.View;
+using OMN3.Resources;
 using Xamarin.Forms;
 
 namespace OMN3.Utils
@@ -11,7 +12,7 @@ namespace OMN3.Utils
     {
         public static Main main { get; } = new Main();
 
-        public static string FindTitle => "Find";
+        public static string FindTitle => AppResources.FindTitle;
 
         /// <summary>
         /// The position the UTM grid reference page read last.

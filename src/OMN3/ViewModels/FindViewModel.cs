@@ -224,8 +224,6 @@ namespace OMN3.ViewModels
 
         async void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            Refresh();
-
             UpdateMessage("Loading Search");
 
             // Must run before findTextAsync, which takes these tuples.
@@ -273,6 +271,8 @@ namespace OMN3.ViewModels
                 {
                     SaveCustomColumns(item.Key, item.Value, new ColumnConfig { HasCustomColumns = false });
                 }
+
+                Refresh();
 
 
                 List<Place> places;

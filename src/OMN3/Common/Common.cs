@@ -16,5 +16,15 @@ namespace OMN3.Common
         /// The gear factors that can be applied; the first stands for none.
         /// </summary>
         public static List<LANUD> GearFactors { get; } = new List<LANUD> { new LANUD(RecordNone) };
+
+        /// <summary>
+        /// The maps a print can be made of.
+        /// </summary>
+        public enum MapType
+        {
+            Google
+        }
+
+        public const string OMNYellowColor = "#FFCC00";
     }
 }

@@ -84,5 +84,10 @@ namespace OMN3.Const
         /// Whether a waypoint's details open in a window of their own.
         /// </summary>
         public const string DisplayWaypointInfoWindow = "DisplayWaypointInfoWindow";
+
+        /// The folder the printer writes each page to, as a PNG; its folders are further printers.
+        /// Empty when there is no printer.
+        /// </summary>
+        public const string PrinterFolder = "PrinterFolder";
     }
 }

@@ -43,5 +43,18 @@ namespace OMN3.Resources
         public static string SaveAs => _resourceManager.GetString(nameof(SaveAs));
 
         public static string SaveAsFolder => _resourceManager.GetString(nameof(SaveAsFolder));
+        public static string Error => _resourceManager.GetString(nameof(Error));
+
+        public static string OK => _resourceManager.GetString(nameof(OK));
+
+        public static string PrintImageZoomMustBeManual => _resourceManager.GetString(nameof(PrintImageZoomMustBeManual));
+
+        public static string GotoTitle => _resourceManager.GetString(nameof(GotoTitle));
+
+        public static string MapsLoaded => _resourceManager.GetString(nameof(MapsLoaded));
+
+        public static string MapPlace => _resourceManager.GetString(nameof(MapPlace));
+
+        public static string FindTitle => _resourceManager.GetString(nameof(FindTitle));
     }
 }

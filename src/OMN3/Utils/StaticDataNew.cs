@@ -182,7 +182,7 @@ namespace OMN3.Utils
         /// </summary>
         public static bool LoggedIn { get => _LoggedIn; set => _LoggedIn = value; }
 
-        public static GPGrid_WGS84 FindPlaceResult { set => _FindPlaceResult = value; }
+        public static GPGrid_WGS84 FindPlaceResult { get => _FindPlaceResult; set => _FindPlaceResult = value; }
 
         public static bool ForceRepaint { set => _ForceRepaint = value; }
 

@@ -8,6 +8,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -83,22 +84,41 @@ namespace Plugin.Geolocator
             int end = Array.LastIndexOf(bytes, (byte)'\n') + 1;
             foreach (string line in Encoding.UTF8.GetString(bytes, 0, end).Split('\n'))
             {
-                string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length < 2)
+                var position = Parse(line);
+                if (position == null)
                     continue;
-                var position = new Position
-                {
-                    Latitude = double.Parse(parts[0], CultureInfo.InvariantCulture),
-                    Longitude = double.Parse(parts[1], CultureInfo.InvariantCulture),
-                    Altitude = parts.Length > 2 ? double.Parse(parts[2], CultureInfo.InvariantCulture) : 0,
-                    Timestamp = parts.Length > 3 ? DateTimeOffset.Parse(parts[3], CultureInfo.InvariantCulture) : DateTimeOffset.Now
-                };
                 if (_last != null && Metres(_last, position) < aMinimumDistance)
                     continue;
                 _last = position;
                 PositionChanged?.Invoke(this, new PositionEventArgs(position));
             }
             return aFrom + end;
+        }
+
+        /// <summary>
+        /// The fix of the file's last line.
+        /// </summary>
+        public Task<Position> GetPositionAsync(TimeSpan? timeout = null)
+        {
+            if (!IsGeolocationAvailable)
+                return Task.FromResult<Position>(null);
+            using (var stream = new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var reader = new StreamReader(stream))
+                return Task.FromResult(reader.ReadToEnd().Split('\n').Select(Parse).LastOrDefault(x => x != null));
+        }
+
+        private static Position Parse(string aLine)
+        {
+            string[] parts = aLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length < 2)
+                return null;
+            return new Position
+            {
+                Latitude = double.Parse(parts[0], CultureInfo.InvariantCulture),
+                Longitude = double.Parse(parts[1], CultureInfo.InvariantCulture),
+                Altitude = parts.Length > 2 ? double.Parse(parts[2], CultureInfo.InvariantCulture) : 0,
+                Timestamp = parts.Length > 3 ? DateTimeOffset.Parse(parts[3], CultureInfo.InvariantCulture) : DateTimeOffset.Now
+            };
         }
 
         private static double Metres(Position a, Position b)
@@ -123,6 +143,8 @@ namespace Plugin.Geolocator.Abstractions
         Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance);
 
         Task<bool> StopListeningAsync();
+
+        Task<Position> GetPositionAsync(TimeSpan? timeout = null);
     }
 
     public class Position
@@ -132,6 +154,8 @@ namespace Plugin.Geolocator.Abstractions
         public double Longitude { get; set; }
 
         public double Altitude { get; set; }
+
+        public double Accuracy { get; set; }
 
         public DateTimeOffset Timestamp { get; set; }
     }

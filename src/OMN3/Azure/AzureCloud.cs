@@ -3,7 +3,6 @@ using OMN3.Droid.Support;
 #endif
 
 using OMN3.Alert;
-using OMN3.Message;
 using Xamarin.Forms;
 
 namespace OMN3.Azure

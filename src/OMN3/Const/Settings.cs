@@ -43,5 +43,10 @@ namespace OMN3.Const
         public const string StorageKey = "StorageKey";
         public const string UserDataStorageAccount = "UserDataStorageAccount";
         public const string UserDataStorageKey = "UserDataStorageKey";
+
+        /// <summary>
+        /// The folder of the sign-in service's accounts file. Empty when there is none.
+        /// </summary>
+        public const string AccountsFolder = "AccountsFolder";
     }
 }

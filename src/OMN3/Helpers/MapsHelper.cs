@@ -35,6 +35,18 @@ namespace OMN3.Helpers
                 (!File.Exists($@"{ServicesConstants.CacheDirectory}/{mapFileQueue.MapFileQueueDictionary.First().Key}.tempdownloadsuccessful"))) {
 
                 var mapFile = new MapFileQueue().MapFileQueueDictionary.First();
+
+                // The marker is written once the file is in, before the entry leaves the queue.
+                using (var client = new PatientWebClientFast())
+                {
+                    client.DownloadFile(mapFile.Value, $@"{ServicesConstants.WorkingDirectory}/{mapFile.Key}");
+                }
+
+                File.WriteAllText($@"{ServicesConstants.CacheDirectory}/{mapFile.Key}.tempdownloadsuccessful", "");
+                mapFileQueue.MapFileQueueDictionary.Remove(mapFile.Key);
+                mapFileQueue.Save();
+
+                ProcessNextMap();
             }   
         }
     }

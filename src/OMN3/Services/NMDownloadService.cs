@@ -1,11 +1,8 @@
 using System.Net.Http;
 using Microsoft.AppCenter.Analytics;
-using OMN2.GridUtils;
 using ALVATIA.Map;
 using Microsoft.AppCenter.Crashes;
 using System.Collections.Concurrent;
-
-using OMN3.Views;
 
 using Xamarin.Forms;
 

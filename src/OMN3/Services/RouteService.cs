@@ -2,9 +2,7 @@ using OMN3.Interfaces;
 using TelreTra;
 using TelreTra.Map;
 using TelreTra.OGrids;
-using OMN3Core.Properties;
 using ALVATIA.Map;
-using OMN2.GridUtils;
 using TelreTra.Utils;
 using Xamarin.Forms;
 using OMN3.Map;
@@ -79,6 +77,8 @@ namespace OMN3.Services
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static RouteService()
         {
+            startRouteAccess = new SemaphoreSlim(1, 1);
+            addWaypoitAccess = new SemaphoreSlim(1, 1);
         }
     }
 }

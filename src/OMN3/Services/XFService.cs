@@ -3,6 +3,7 @@ using TelreTra.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using ALVATIA.Map;
+using System.Threading.Tasks;
 
 namespace OMN3.Services
 {
@@ -11,10 +12,11 @@ namespace OMN3.Services
         private string _currentOrientation;
 
         /// <summary>
-        /// Write-only; every assignment goes through SetOrientation.
+        /// Every assignment goes through SetOrientation.
         /// </summary>
         public string CurrentOrientation
         {
+            get { return _currentOrientation; }
             set { SetOrientation(value); }
         }
 
@@ -27,6 +29,14 @@ namespace OMN3.Services
         {
         }
 
+        /// <summary>
+        /// Stops the GPS, which ends and saves a tracklog being recorded.
+        /// </summary>
+        public Task FastShutDown()
+        {
+            return App.GPSConnectionService.OnDestroyAsync();
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void OpenBatteryOptimizationSettings()
         {
@@ -35,6 +45,7 @@ namespace OMN3.Services
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SetOrientation(string orientation)
         {
+            _currentOrientation = orientation;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 
 using OMN3;
-using OMN3.Data;
 
 namespace OMN3.UI {
 	[XamlCompilation(XamlCompilationOptions.Compile)]

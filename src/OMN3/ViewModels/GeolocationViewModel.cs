@@ -17,6 +17,7 @@ namespace OMN3.ViewModels
     public class GeolocationViewModel : BaseViewModel
     {
         private IGPSConnectionService _gpsConnectionService;
+        private bool _centred;
 
         public GeolocationViewModel()
         {
@@ -25,6 +26,7 @@ namespace OMN3.ViewModels
             // Without this subscription the track log status would not refresh when recording
             // starts or stops.
             _gpsConnectionService.RecordingTracklogStatusChanged += GpsConnectionServiceOnRecordingTracklogStatusChanged;
+            _gpsConnectionService.LocationChanged += LocationUpdated;
         }
 
         public void GpsConnectionServiceOnRecordingTracklogStatusChanged()
@@ -49,26 +51,26 @@ namespace OMN3.ViewModels
                 if (currentPosition == null)
                     return GeolocationStatus.NoSignal;
 
-                if (!currentPosition.Timestamp.HasValue)
+                if (currentPosition.Timestamp == default)
                     return GeolocationStatus.NoTimestamp;
 
-                // NoData is returned only when every one of these readings is missing; any single
-                // value lets the check pass.
-                if (!currentPosition.Latitude.HasValue
+                // NoData is returned only when every one of these readings is missing (zero, or
+                // no altitude); any single value lets the check pass.
+                if (currentPosition.Latitude == 0
                     && !currentPosition.Altitude.HasValue
-                    && !currentPosition.AltitudeAccuracy.HasValue
-                    && !currentPosition.Longitude.HasValue
-                    && !currentPosition.Speed.HasValue
-                    && !currentPosition.Accuracy.HasValue
+                    && currentPosition.AltitudeAccuracy == 0
+                    && currentPosition.Longitude == 0
+                    && currentPosition.Speed == 0
+                    && currentPosition.Accuracy == 0
                 )
                     return GeolocationStatus.NoData;
 
                 if (SignalDelayed)
                     return GeolocationStatus.Delayed;
 
-                // Accuracy 9.9 counts as accurate and 10 as low. A missing Accuracy becomes 0, so
-                // it counts as accurate.
-                if (currentPosition.Accuracy.GetValueOrDefault() >= 10)
+                // Accuracy 9.9 counts as accurate and 10 as low. A missing Accuracy is 0, so it
+                // counts as accurate.
+                if (currentPosition.Accuracy >= 10)
                     return GeolocationStatus.SignalLow;
 
                 return GeolocationStatus.Accurate;
@@ -110,7 +112,7 @@ namespace OMN3.ViewModels
         }
         public void UserMovedMap()
         {
-            IsCurrentCentred = false;
+            Centred = false;
         }
 
         async void LocationUpdated()

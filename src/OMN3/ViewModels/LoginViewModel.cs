@@ -4,7 +4,6 @@ namespace OMN3.ViewModels
     using System.ComponentModel;
     using System.Windows.Input;
     using TelreTra.Interfaces;
-    using OMN3Core.ViewModels;
     using Xamarin.Forms;
 
     using OMN2Core.GPX.GPX11;
@@ -12,6 +11,7 @@ namespace OMN3.ViewModels
     {
         string _ButtonText;
         string _email;
+        string _password;
         string _labelLoginSignup;
         string _SignInLabelText;
         bool SignInMode;
@@ -122,6 +122,17 @@ namespace OMN3.ViewModels
             set
             {
                 _email = value;
+            }
+        }
+
+        /// <summary>
+        /// Write-only like Email: the value is read only by LoginAsync.
+        /// </summary>
+        public string Password
+        {
+            set
+            {
+                _password = value;
             }
         }
 

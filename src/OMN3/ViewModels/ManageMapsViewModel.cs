@@ -4,12 +4,10 @@ namespace OMN3.ViewModels
     using System.Threading.Tasks;
     using ALVATIA.Map;
     using OMN2Core.GPX.GPX11;
-    using XLabs.Ioc;
     using Xamarin.Forms;
     using System.Collections.ObjectModel;
     using TelreTra.Map;
     using TelreTra.Interfaces;
-    using OMN3Core.Entity;
 
     public partial class ManageMapsViewModel : BaseViewModel
     {
@@ -17,6 +15,7 @@ namespace OMN3.ViewModels
         readonly Command commandSync;
         object selectedItem;
         ObservableCollection<Map> items;
+        bool _isSyncRunning;
 
         public bool CanExecuteSync { get; private set; }
 
@@ -29,9 +28,8 @@ namespace OMN3.ViewModels
         {
             this.commandSync = new Command(this.Update);
 
-            // Registers this instance's handler as the callback run on the map. A later instance
-            // replaces it.
-            MapService.RunOnMap = Map_RunProcessOnMap;
+            // Subscribes this instance's handler to the event a map's download command raises.
+            Map.RunProcessOnMap += Map_RunProcessOnMap;
 
             UpdateSelectOnMapStatus();
         }
@@ -40,7 +38,7 @@ namespace OMN3.ViewModels
         {
             // Waits one second before reading the completed layer from the current Items.
             await Task.Delay(1000);
-            var wgs84 = (await IoC.Resolve<TelreTra.Interfaces.IMyMapsService>().GetMyMapCompletedLayer("Map", this.Items)); 
+            var wgs84 = (await App.Resolve<TelreTra.Interfaces.IMyMapsService>().GetMyMapCompletedLayer("Map", this.Items)); 
             MessagingCenter.Send(this, MainPage_Content.SelectedLayer, wgs84);
         }
 
@@ -117,15 +115,40 @@ namespace OMN3.ViewModels
             ExecuteSync(Device.RuntimePlatform == Device.iOS);
         }
 
+        /// <summary>
+        /// Brings the maps in from the cloud and lists them afresh; a silent sync leaves Message as it is.
+        /// </summary>
+        async void ExecuteSync(bool aSilent)
+        {
+            IsSyncRunning = true;
+            try
+            {
+                var database = App.Resolve<IDatabaseService>();
+                bool synced = await database.LoadDataFromCloud_CheckIfInternet();
+                var myMaps = App.Resolve<IMyMapsService>();
+                myMaps.Reset();
+                this.Items = await myMaps.VisibleMaps();
+                if (!aSilent)
+                {
+                    Message = synced ? null : "No connection to the cloud; the maps listed are those known here.";
+                }
+            }
+            catch (Exception e)
+            {
+                Message = e.Message;
+            }
+            finally
+            {
+                IsSyncRunning = false;
+            }
+        }
+
         async void ProcessSelectedMap(object item)
         {
             if(item is Map)
             {
-                var value = await IoC.Resolve<TelreTra.Interfaces.IMyMapsService>().GetMyMapCoverage((Map)item);
-                // The grid offsets are taken relative to the coverage minimum. For example, a
-                // layer offset of 12 with MinGridX 10 gives 2.
-                var wgs84 = ALVATIA.Map.MapService_NonMobile_Extension.GetGPGrid_WGS84_AndZoom(value.Layer.GridX, value.Layer.GridY, value.Layer.MapName, value.Layer.GridXOffset - value.MinGridX, value.Layer.GridYOffset - value.MinGridY);
-                MessagingCenter.Send(this, MainPage_Content.SelectedLayer, wgs84);
+                var value = await App.Resolve<TelreTra.Interfaces.IMyMapsService>().GetMyMapCoverage((Map)item);
+                MessagingCenter.Send(this, MainPage_Content.SelectedLayer, value);
             }
         }
     }

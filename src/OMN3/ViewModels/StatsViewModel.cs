@@ -6,7 +6,6 @@ using OMN3.Extensions;
 using OMN3.Services;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using XLabs.Platform.Services.GPS;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
@@ -61,6 +60,11 @@ namespace OMN3.ViewModels
             }
         }
 
+        private void OnMyLocationChanged()
+        {
+            OnTimedEvent(this, null);
+        }
+
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
             OnPropertyChanged(nameof(Accuracy));
@@ -93,7 +97,7 @@ namespace OMN3.ViewModels
             }
         }
 
-        public string Direction => _gpsConnectionService?.Coordinates.DirectionCardinalString;
+        public string Direction => _gpsConnectionService?.Location?.DirectionCardinalString;
 
         public double CompassDirection
         {

@@ -37,10 +37,13 @@ namespace OMN3.ViewModels
         }
         public SyncViewModel() 
         {
+            OMN3.Azure.AzureCloud.SyncEvent += Handler;
         }
 
         private void Handler(double aPct, string aMessage)
         {
+            Message = aMessage;
+            ProgressValue = aPct;
         }
     }
 

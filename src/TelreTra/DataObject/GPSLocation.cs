@@ -59,6 +59,10 @@ namespace TelreTra.DataObject
         public double Speed { get { return _speed; } [MethodImpl(MethodImplOptions.NoInlining)] set { _speed = value; } }
         public DateTimeOffset Timestamp { get { return _timestamp; } [MethodImpl(MethodImplOptions.NoInlining)] set { _timestamp = value; } }
         /// <summary>
+        /// The heading as the nearest of the sixteen points of the compass, N, NNE, NE ... NNW.
+        /// </summary>
+        public string DirectionCardinalString => "N NNE NE ENE E ESE SE SSE S SSW SW WSW W WNW NW NNW".Split(' ')[(int)Math.Round((_heading % 360 + 360) % 360 / 22.5) % 16];
+        /// <summary>
         /// Wgs84Pt and GridPoint have getters only and are derived values.
         /// </summary>
         public wgs84Pt Wgs84Pt { [MethodImpl(MethodImplOptions.NoInlining)] get { return new wgs84Pt(_longitude * 1000000, _latitude * 1000000); } }

@@ -23,6 +23,12 @@ namespace TelreTra.DataObject
         [Preserve]
         [WovenProperty]
         public string Name { get; set; }
+        /// <summary>
+        /// The id of the user whose device took the fix.
+        /// </summary>
+        [Preserve]
+        [WovenProperty]
+        public string DatabaseId { get; set; }
         [Preserve]
         [WovenProperty]
         public double Accuracy { get; set; }

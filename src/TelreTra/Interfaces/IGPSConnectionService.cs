@@ -11,6 +11,17 @@ namespace TelreTra.Interfaces {
         event NotifyTracklogStatusChanged RecordingTracklogStatusChanged;
 
         GPSLocation Location { get; }
+        /// <summary>
+        /// The last fix's time, its speed in metres a second and its UTM grid reference; null
+        /// while there is no fix.
+        /// </summary>
+        System.DateTimeOffset? LastTimestamp { get; }
+        double? Speed { get; }
+        string GridSquare { get; }
+        /// <summary>
+        /// The length of the tracklog segment being recorded, null when there is none.
+        /// </summary>
+        string DistanceFormatted { get; }
         GPX TracklogGpx { get; }
         Track TracklogTrk { get; }
         /// <summary>

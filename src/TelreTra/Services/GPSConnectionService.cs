@@ -83,6 +83,38 @@ namespace TelreTra.Services
             }
         }
 
+        public DateTimeOffset? LastTimestamp => _location?.Timestamp;
+
+        public double? Speed => _location?.Speed;
+
+        public string GridSquare
+        {
+            get
+            {
+                if (_location == null)
+                {
+                    return null;
+                }
+
+                IGP point = new GPGrid_WGS84 { Latitude = _location.Latitude, Longitude = _location.Longitude };
+                return ((GPBase)new GPUTM(GPDatum.nWGS84).ConvertToGeneric(ref point)).ToStringUnit();
+            }
+        }
+
+        public string DistanceFormatted
+        {
+            get
+            {
+                if (TracklogTrkseg == null)
+                {
+                    return null;
+                }
+
+                TracklogTrkseg.CalculateStats();
+                return TracklogTrkseg.DistanceFormatted;
+            }
+        }
+
         private async void TimerOnElapsed(object sender, ElapsedEventArgs e)
         {
             // Nothing to do while the GPS service runs; once it has stopped, it is either

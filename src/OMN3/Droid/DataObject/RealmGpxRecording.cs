@@ -1,6 +1,5 @@
 using System;
 using Realms;
-using Realms.Sync;
 
 namespace OMN3.Droid.DataObject
 {

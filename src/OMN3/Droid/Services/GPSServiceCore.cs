@@ -6,7 +6,7 @@ using OMN3.Droid.DataObject;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Realms;
-using Realms.Sync;
+using TelreTra.DataObject;
 using Timer = System.Timers.Timer;
 
 namespace OMN3.Droid.Services
@@ -66,15 +66,15 @@ namespace OMN3.Droid.Services
                     {
                         _position = position;
                         
-                        var realm = await Realm.GetInstanceAsync();
+                        var realm = RealmHelper.ForCurrentThread();
 
-                        await realm.WriteAsync(() =>
+                        realm.Write(() =>
                         {
                             // Each fix is stored with the current cloud user's id and a UTC
                             // timestamp.
-                            realm.Add(new RealmGpsLocation
+                            realm.Add(new RealmGPSLocation
                             {
-                                DatabaseId = RealmRouteClient.Client.CurrentUser.Id,
+                                DatabaseId = OMN3.Util.StaticSettings.LongUserId,
                                 Timestamp = DateTimeOffset.UtcNow,
                                 Latitude = position.Latitude,
                                 Longitude = position.Longitude,

@@ -1,7 +1,6 @@
 using OMN3.Map;
 using TelreTra.Interfaces;
 using TelreTra.OGrids;
-using ALVATIA.Grids.Tools;
 using ALVATIA.Grids.GPs;
 using TelreTra.DataObject;
 using ALVATIA.Grids;
@@ -16,7 +15,7 @@ namespace OMN3.macOS.Services
 	{
 		private bool _zone_Changed = false;
 		private OMN3.macOS.Map.Coverage _MapCoverage;
-		public bool FullCoverage { set { _zone_Changed = value; } }
-		public OMN3.macOS.Map.Coverage Coverage { set { _MapCoverage = value; } }
+		public bool FullCoverage { get { return _zone_Changed; } set { _zone_Changed = value; } }
+		public OMN3.macOS.Map.Coverage Coverage { get { return _MapCoverage; } set { _MapCoverage = value; } }
 	}
 }

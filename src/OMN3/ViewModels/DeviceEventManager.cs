@@ -1,0 +1,20 @@
+using System;
+
+namespace OMN3.ViewModels
+{
+    /// <summary>
+    /// Tells the window which page to show next.
+    /// </summary>
+    public static class DeviceEventManager
+    {
+        /// <summary>
+        /// Raised with the name of the page to switch to, e.g. "LoginToMainReload".
+        /// </summary>
+        public static event EventHandler<string> SwitchPage;
+
+        public static void RaisSwitchPageEvent(object sender, string page)
+        {
+            SwitchPage?.Invoke(sender, page);
+        }
+    }
+}

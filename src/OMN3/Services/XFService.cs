@@ -27,6 +27,7 @@ namespace OMN3.Services
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async void ShutDown()
         {
+            await FastShutDown();
         }
 
         /// <summary>

@@ -116,26 +116,25 @@ namespace OMN3.ViewModels
         }
 
         /// <summary>
-        /// Brings the maps in from the cloud and lists them afresh; a silent sync leaves Message as it is.
+        /// Brings the maps in from the cloud and lists them afresh; a failure shows in Message unless
+        /// the sync is silent.
         /// </summary>
         async void ExecuteSync(bool aSilent)
         {
             IsSyncRunning = true;
             try
             {
-                var database = App.Resolve<IDatabaseService>();
-                bool synced = await database.LoadDataFromCloud_CheckIfInternet();
+                await App.Resolve<IDatabaseService>().LoadDataFromCloud_CheckIfInternet();
                 var myMaps = App.Resolve<IMyMapsService>();
                 myMaps.Reset();
                 this.Items = await myMaps.VisibleMaps();
-                if (!aSilent)
-                {
-                    Message = synced ? null : "No connection to the cloud; the maps listed are those known here.";
-                }
             }
             catch (Exception e)
             {
-                Message = e.Message;
+                if (!aSilent)
+                {
+                    Message = e.Message;
+                }
             }
             finally
             {

@@ -45,6 +45,11 @@ namespace OMN3.Const
         public const string UserDataStorageKey = "UserDataStorageKey";
 
         /// <summary>
+        /// Where a Garmin handheld is mounted. Empty when there is none.
+        /// </summary>
+        public const string HandheldMountPoint = "HandheldMountPoint";
+
+        /// <summary>
         /// The folder of the sign-in service's accounts file. Empty when there is none.
         /// </summary>
         public const string AccountsFolder = "AccountsFolder";

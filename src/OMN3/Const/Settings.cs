@@ -89,5 +89,9 @@ namespace OMN3.Const
         /// Empty when there is no printer.
         /// </summary>
         public const string PrinterFolder = "PrinterFolder";
+
+        /// The folder of the sign-in service's accounts file. Empty when there is none.
+        /// </summary>
+        public const string AccountsFolder = "AccountsFolder";
     }
 }

@@ -268,7 +268,7 @@ namespace OMN3
         {
             // Printing is silently skipped when no printer object has been created.
             if (App.rtbPrinter != null)
-                App.rtbPrinter.Show();
+                App.rtbPrinter.EnableKRT2Printer();
         }
         // Button event handler for the hamberger os quick action buttons
         private void SettingsTapped(object sender, EventArgs e)

@@ -45,8 +45,6 @@ namespace OMN3.Resources
         public static string SaveAsFolder => _resourceManager.GetString(nameof(SaveAsFolder));
         public static string Error => _resourceManager.GetString(nameof(Error));
 
-        public static string OK => _resourceManager.GetString(nameof(OK));
-
         public static string PrintImageZoomMustBeManual => _resourceManager.GetString(nameof(PrintImageZoomMustBeManual));
 
         public static string GotoTitle => _resourceManager.GetString(nameof(GotoTitle));

@@ -15,6 +15,7 @@ namespace OMN3.Commands
         private readonly Action _execute;
         private readonly Action<string> _executeString;
         private Action<bool> setRelatedMaps;
+        private bool _isEnabled = true;
 
         public RelayCommand(Action execute)
         {
@@ -47,11 +48,24 @@ namespace OMN3.Commands
             remove { CommandManager.RequerySuggested -= value; }
         }
         /// <summary>
-        /// No predicate means the command is always executable; the parameter is ignored.
+        /// No predicate means the command is executable while enabled; the parameter is ignored.
         /// </summary>
         public bool CanExecute(object parameter)
         {
-            return _canExecute == null || _canExecute();
+            return _isEnabled && (_canExecute == null || _canExecute());
+        }
+
+        /// <summary>
+        /// False keeps the command from executing, whatever the predicate says.
+        /// </summary>
+        public bool IsEnabled
+        {
+            get => _isEnabled;
+            set
+            {
+                _isEnabled = value;
+                RaiseCanExecuteChanged();
+            }
         }
         public void Execute(object parameter)
         {

@@ -43,5 +43,41 @@ namespace OMN3.Const
         public const string StorageKey = "StorageKey";
         public const string UserDataStorageAccount = "UserDataStorageAccount";
         public const string UserDataStorageKey = "UserDataStorageKey";
+
+        /// <summary>
+        /// How positions are shown for Great Britain, Ireland and France (CoordinateFlaggedType flags).
+        /// </summary>
+        public const string PositionFormatG = "PositionFormatG";
+        public const string PositionFormatI = "PositionFormatI";
+        public const string PositionFormatF = "PositionFormatF";
+
+        /// <summary>
+        /// Whether the hover (AppDataColorType flags), edit, selected and selected-entity colours are used.
+        /// </summary>
+        public const string KeepHoverColour = "KeepHoverColour";
+        public const string KeepEditColour = "KeepEditColour";
+        public const string KeepColour = "KeepColour";
+        public const string KeepSelectedEntityColour = "KeepSelectedEntityColour";
+
+        /// <summary>
+        /// Set while the map data is being moved to another folder.
+        /// </summary>
+        public const string MovingMapData = "MovingMapData";
+
+        /// <summary>
+        /// The folder the map data (the tile stores) is kept in; the Tiles folder of the app data
+        /// folder when none is set.
+        /// </summary>
+        public const string TileIODir = "TileIODir";
+
+        /// <summary>
+        /// Whether tapping a waypoint shows its information window.
+        /// </summary>
+        public const string DisplayWaypointInfoWindow = "DisplayWaypointInfoWindow";
+
+        /// <summary>
+        /// The address of the site where the user manages subscriptions. Empty when there is none.
+        /// </summary>
+        public const string SubscriptionsUrl = "SubscriptionsUrl";
     }
 }

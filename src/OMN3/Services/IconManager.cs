@@ -8,12 +8,9 @@ using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using TelreTra.Interfaces;
 using SkiaSharp;
-using XLabs.Ioc;
 using System.Threading;
 using System.Diagnostics.CodeAnalysis;
-using Syncfusion.SfRadialMenu.XForms;
 using System.Net.Http;
-using Foundation;
 using Xamarin.Essentials;
 
 namespace OMN3.Services
@@ -476,7 +473,7 @@ namespace OMN3.Services
                                     folder.MelvatraIcon.CategoryName = aNewFolderName;
                                     // Waits on database updates while the folder is out of grb, so
                                     // observers see it missing until the icons are updated.
-                                    await OMN3Core.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(folder.MelvatraIcon);
+                                    await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(folder.MelvatraIcon);
                                     break;
                             }
 
@@ -484,7 +481,7 @@ namespace OMN3.Services
                             foreach (MelvatraIcon icon in folder.MelvatraIcons)
                             {
                                 icon.CategoryName = aNewFolderName;
-                                await OMN3Core.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(icon, true);
+                                await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(icon, true);
                             }
 
                             // Add it back to Directory
@@ -556,7 +553,7 @@ namespace OMN3.Services
                                         copyOfIcon.Parent = await CreateFolderFromIconAsync(copyOfIcon, aNewFolderName);
 
                                         // Update directory in database
-                                        await OMN3Core.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(copyOfIcon);
+                                        await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(copyOfIcon);
                                         // Returns here with the lock already released, skipping
                                         // the release below.
                                         return await DeleteIconAsync(aMelvatraIcon);
@@ -596,7 +593,7 @@ namespace OMN3.Services
                                             tmp3.CategoryName = aNewFolderName;
 
                                         // Update directory in database
-                                        await OMN3Core.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(aMelvatraIcon);
+                                        await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(aMelvatraIcon);
                                         break;
                                 }
 
@@ -619,7 +616,7 @@ namespace OMN3.Services
                     }
 
                     // Update icon and release.
-                    await OMN3Core.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(aMelvatraIcon);
+                    await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(aMelvatraIcon);
                     access.Release();
                     flag = true;
                     break;
@@ -652,7 +649,7 @@ namespace OMN3.Services
             newMelvatraIcon.Parent = await CreateFolderFromIconAsync(newMelvatraIcon, aNewFolderName);
 
             // Update directory in database
-            await OMN3Core.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(newMelvatraIcon);
+            await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(newMelvatraIcon);
 
             return true;
         }

@@ -4,11 +4,7 @@ using SkiaSharp;
 using Xamarin.Forms;
 using TelreTra.DataObject;
 using System.IO.Compression;
-using OMN3.ViewModels;
-using SkiaSharp.Views.Forms;
-using TelreTra.Services;
 using OMN3.Abstractions;
-using XLabs.Ioc;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.Services
@@ -39,6 +35,7 @@ namespace OMN3.Services
         }
         public string Id
         {
+            get => _id;
             set
             {
                 _id = value;
@@ -46,6 +43,7 @@ namespace OMN3.Services
         }
         public string DisplayName
         {
+            get => _displayName;
             set
             {
                 _displayName = value;
@@ -59,16 +57,51 @@ namespace OMN3.Services
             }
         }
 
+        /// <summary>
+        /// The name of the folder the icon is filed under; the same value FolderName sets.
+        /// </summary>
+        public string CategoryName
+        {
+            get => _folderName;
+            set => _folderName = value;
+        }
+
         public bool IsSelected {
+            get => _isSelected;
             set {
-                _isSelected = value;
+                SetProperty(ref _isSelected, value);
             }
         }
 
         public string IconName
         {
             get => _IconName;
+            set => _IconName = value;
         }
+
+        /// <summary>
+        /// The folder that holds the icon, or whose own icon it is.
+        /// </summary>
+        public MelvatraIconFolder Parent { get; set; }
+
+        public Color TintColor { get; set; } = DefaultStyles.iconFGColor;
+
+        public Color FavorColor { get; set; } = DefaultStyles.iconBGColor;
+
+        public Color TintedTextColor { get; set; } = DefaultStyles.iconBGColor;
+
+        /// <summary>
+        /// Position of the icon among its folder's icons.
+        /// </summary>
+        public int Index { get; set; }
+
+        public SKImage Icon
+        {
+            get => _icon;
+            set => SetProperty(ref _icon, value);
+        }
+
+        public ImageSource IconSource => iconSource;
         public bool Favourite
         {
             get => _favourite;
@@ -107,15 +140,78 @@ namespace OMN3.Services
                _iconBitmapAsync(_IconName);
             }
         }
+        /// <summary>
+        /// Gives the icon its folder, key and shown name in one go.
+        /// </summary>
+        public void Initialise(string aFolderName, string aIconName, string aDisplayName)
+        {
+            CategoryName = aFolderName;
+            IconName = aIconName;
+            DisplayName = aDisplayName;
+        }
+
+        /// <summary>
+        /// A new icon with the same values, image and folder; its selection is not copied.
+        /// </summary>
+        public MelvatraIcon CreateCopy()
+        {
+            return new MelvatraIcon
+            {
+                _id = _id,
+                _IconName = _IconName,
+                _displayName = _displayName,
+                _folderName = _folderName,
+                _favourite = _favourite,
+                _bytes = _bytes,
+                _iconDb = _iconDb,
+                _icon = _icon,
+                iconSource = iconSource,
+                Parent = Parent,
+                TintColor = TintColor,
+                FavorColor = FavorColor,
+                TintedTextColor = TintedTextColor,
+                Index = Index
+            };
+        }
+
+        /// <summary>
+        /// A copy outside any folder.
+        /// </summary>
+        public MelvatraIcon Clone()
+        {
+            var copy = CreateCopy();
+            copy.Parent = null;
+            return copy;
+        }
+
+        /// <summary>
+        /// A copy outside any folder, filed under aFolderName and shown by that name, as a
+        /// folder's own icon.
+        /// </summary>
+        public MelvatraIcon Clone(string aFolderName)
+        {
+            var copy = Clone();
+            copy.CategoryName = aFolderName;
+            copy.DisplayName = aFolderName;
+            return copy;
+        }
+
         public async void ClearBytes()
         {
+            _bytes = null;
         }
          public async void Dispose()
         {
+            ClearBytes();
+            _icon?.Dispose();
+            _icon = null;
+            iconSource = null;
         }
 
         private async void _IconDbAsync(string aIconName)
         {
+            _iconDb = await DependencyService.Get<IDbOps>().FindIconDb(aIconName);
+            _bytes = _iconDb?.IconBytes;
         }
 
         #region PrivateMethodsAsync

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ALVATIA.Map;
-using OMN2.View;
-using OMN3.Utilities;
+using OMN3.Util;
+using OMN3.Utils;
 
 
 using Xamarin.Essentials;
@@ -53,44 +53,35 @@ namespace OMN3.UI
         void SelectedColorSelected(object sender, ColorEventArgs e)
         {
 
-            Main main = ViewUtils.main;
             Symbol symbol = e.FromColor;
-            // Each colour choice is saved immediately, so a cancelled page keeps changes already
+            // Each colour choice is stored immediately, so a cancelled page keeps changes already
             // made.
-            main.SelectedColor = symbol;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.SelectedColor = symbol.ToColor();
         }
 
         void PrimaryColorSelected(object sender, ColorEventArgs e)
         {
 
-            Main main = ViewUtils.main;
             Symbol symbol = e.FromColor;
 
-            main.PrimaryHoverColor = symbol;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.PrimaryHoverColor = symbol.ToColor();
         }
 
         void SecondaryColorSelected(object sender, ColorEventArgs e)
         {
-            Main main = ViewUtils.main;
             Symbol symbol = e.FromColor;
-            main.SecondaryHoverColor = symbol;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.SecondaryHoverColor = symbol.ToColor();
         }
 
         void EditColorSelected(object sender, ColorEventArgs e)
         {
-            Main main = ViewUtils.main;
             Symbol symbol = e.FromColor;
 
-            main.EditColor = symbol;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.EditColor = symbol.ToColor();
         }
 
         /// <summary>
-        /// Reset sets the page swatches and the stored values to magenta but does not call
-        /// SaveEditingSetting, so the reset is not persisted until another change saves.
+        /// Reset sets the page swatches and the stored values to magenta.
         /// </summary>
         void BtnReset_Clicked(object sender, EventArgs e)
         {
@@ -99,19 +90,18 @@ namespace OMN3.UI
             Secondary.Color = Color.Magenta;
             EditColor.Color = Color.Magenta;
 
-            ViewUtils.main.SelectedColor = System.Drawing.Color.Magenta;
-            ViewUtils.main.PrimaryHoverColor = System.Drawing.Color.Magenta;
-            ViewUtils.main.SecondaryHoverColor = System.Drawing.Color.Magenta;
-            ViewUtils.main.EditColor = System.Drawing.Color.Magenta;
+            StaticSettings.SelectedColor = Color.Magenta;
+            StaticSettings.PrimaryHoverColor = Color.Magenta;
+            StaticSettings.SecondaryHoverColor = Color.Magenta;
+            StaticSettings.EditColor = Color.Magenta;
         }
         #endregion Public Methods
         void ChkGrabHandleEditing_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
             // Set settings value
-            ViewUtils.main.GrabHandleEditing = ChkGrabHandleEditing.IsChecked;
-            // The setting is saved before the analytics call, so an analytics failure cannot lose
+            StaticSettings.GrabHandleEditOnly = ChkGrabHandleEditing.IsChecked;
+            // The setting is stored before the analytics call, so an analytics failure cannot lose
             // it.
-            ViewUtils.main.SaveEditingSetting();
             var eventProperties = new Dictionary<string, string> { { Analytics.PropertyNames.Label, "Grab handles setting" },
                 { Analytics.PropertyNames.Value, e.Value.ToString()} };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
@@ -120,8 +110,7 @@ namespace OMN3.UI
 
         void ChkEditColor_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            ViewUtils.main.UseEditingColor = ChkEditColor.IsChecked;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.EditUse = ChkEditColor.IsChecked;
             var eventProperties = new Dictionary<string, string> { { Analytics.PropertyNames.Label, "Use Editing Color" },
                 { Analytics.PropertyNames.Value, e.Value.ToString()} };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
@@ -129,8 +118,7 @@ namespace OMN3.UI
 
         void ChkSecondaryHoverColor_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            ViewUtils.main.UseSecondaryColor = ChkSecondaryHoverColor.IsChecked;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.SecondaryHoverUse = ChkSecondaryHoverColor.IsChecked;
             var eventProperties = new Dictionary<string, string> { { Analytics.PropertyNames.Label, "Secondary hover color" },
                 { Analytics.PropertyNames.Value, e.Value.ToString()} };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
@@ -138,8 +126,7 @@ namespace OMN3.UI
 
         void ChkPrimaryHoverColor_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            ViewUtils.main.UsePrimaryColor = ChkPrimaryHoverColor.IsChecked;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.PrimaryHoverUse = ChkPrimaryHoverColor.IsChecked;
             var eventProperties = new Dictionary<string, string> { { Analytics.PropertyNames.Label, "Primary hover color" },
                 { Analytics.PropertyNames.Value, e.Value.ToString()} };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
@@ -148,8 +135,7 @@ namespace OMN3.UI
         void ChkGrabHandles_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
             // Save grab handles setting
-            ViewUtils.main.VertexGrabHandles = ChkGrabHandles.IsChecked;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.GrabHandle = ChkGrabHandles.IsChecked;
             var eventProperties = new Dictionary<string, string> { { Analytics.PropertyNames.Label, "Grab handles" },
                 { Analytics.PropertyNames.Value, e.Value.ToString()} };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
@@ -158,8 +144,7 @@ namespace OMN3.UI
         void ChkProtectedMode_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
             // Save handles setting
-            ViewUtils.main.UsingProtectedMode = ChkProtectedMode.IsChecked;
-            ViewUtils.main.SaveEditingSetting();
+            StaticSettings.ProtectedEdit = ChkProtectedMode.IsChecked;
             var eventProperties = new Dictionary<string, string> { { Analytics.PropertyNames.Label, "Protected mode" },
                 { Analytics.PropertyNames.Value, e.Value.ToString()} };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);

@@ -1,16 +1,9 @@
 using System;
-using OMN3.Services;
-using Realms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using OMN3.Models;
 using Syncfusion.XForms.RadialMenu;
 using System.ComponentModel;
 using OMN3.ViewModels;
-
-using XLabs.Ioc;
-
-using Plugin.Connectivity;
 
 namespace OMN3.UI
 {
@@ -52,7 +45,7 @@ namespace OMN3.UI
                     TextColor = Color.Black,
                     IconWidthRequest = 20,
                     IconHeightRequest = 20,
-                    Command = new DelegateCommand(o => ItemSelected(g, null))
+                    Command = new Command(o => ItemSelected(g, null))
                 };
 
                 menu.Items.Add(item);
@@ -79,8 +72,8 @@ namespace OMN3.UI
         
         private void ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            // The tapped item must be a DelegateCommand, otherwise ip is null and Execute throws.
-            DelegateCommand ip = e.Item as DelegateCommand;
+            // The tapped item must be a Command, otherwise ip is null and Execute throws.
+            Command ip = e.Item as Command;
             ip.Execute("");
         }
 
@@ -90,7 +83,7 @@ namespace OMN3.UI
 
         private void PickerUnfocused(object sender, EventArgs e)
         {
-            DelegateCommand ip = ((Picker)sender).SelectedItem as DelegateCommand;
+            Command ip = ((Picker)sender).SelectedItem as Command;
             ip.Execute("");
         }
 

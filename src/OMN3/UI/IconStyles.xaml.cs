@@ -1,11 +1,8 @@
 using System;
 using System.CodeDom.Compiler;
 using OMN3.Services;
-using Realms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using OMN3.UI;
-using XLabs.Ioc;
 
 namespace OMN3.UI
 {

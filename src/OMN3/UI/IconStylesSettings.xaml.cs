@@ -4,7 +4,6 @@ using OMN3.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using OMN3.ViewModels;
-using OMN3.Models;
 
 namespace OMN3.UI
 {

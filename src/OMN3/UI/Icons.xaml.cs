@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using OMN3.Services;
 using OMN3.UI;
-using Realms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -21,9 +20,9 @@ namespace OMN3.UI
 
         private void IconTapped(object sender, ItemTappedEventArgs e)
         {
-            // Sends null when the tapped item is not an RIcon, which listeners cannot tell from a
+            // Sends null when the tapped item is not a MelvatraIcon, which listeners cannot tell from a
             // cleared icon.
-            var rIcon = e.Item as RIcon;
+            var rIcon = e.Item as MelvatraIcon;
 
             MessagingCenter.Send("iconSelected", "iconSelected", rIcon);
             
@@ -33,7 +32,7 @@ namespace OMN3.UI
         public void ClearIconClicked(object sender, EventArgs e)
         {
             // A null icon under the "iconSelected" message means the icon was cleared.
-            MessagingCenter.Send<string, RIcon>("iconSelected", "iconSelected", null);
+            MessagingCenter.Send<string, MelvatraIcon>("iconSelected", "iconSelected", null);
 
             Close();
         }
@@ -42,7 +41,7 @@ namespace OMN3.UI
         {
             // Same sender, different message name, so listeners tell "more icons" apart from a
             // selection.
-            MessagingCenter.Send<string, RIcon>("iconSelected", "MOREICONS", null);
+            MessagingCenter.Send<string, MelvatraIcon>("iconSelected", "MOREICONS", null);
 
             Close();
         }

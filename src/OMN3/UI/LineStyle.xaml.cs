@@ -1,11 +1,9 @@
 using System;
 using System.CodeDom.Compiler;
 using OMN3.Services;
-using OMN3.UI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using SkiaSharp.Views.Forms;
 using SkiaSharp;
 
 namespace OMN3.UI

@@ -1,11 +1,8 @@
 using System;
 
-using OMN3.UI;
-
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using SkiaSharp.Views.Forms;
 
 namespace OMN3.UI {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
@@ -24,9 +21,11 @@ namespace OMN3.UI {
 		}
 
 		public void OnCancel(Object sender, EventArgs e) {
+			Close();
 		}
 
 		public void Close() {
+			Navigation.PopAsync();
 		}
 	}
 }

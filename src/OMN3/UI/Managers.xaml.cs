@@ -19,6 +19,7 @@ namespace OMN3.UI {
 		}
 
 		public void OnCancel(Object sender, EventArgs e) {
+			Navigation.PopAsync();
 		}
 	}
 }

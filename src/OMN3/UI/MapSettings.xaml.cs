@@ -11,6 +11,7 @@ namespace OMN3.UI {
 
 		public MapSettings() {
 			InitializeComponent();
+			FillExtendedRowsPicker();
 		}
 
 

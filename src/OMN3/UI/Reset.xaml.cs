@@ -34,6 +34,7 @@ namespace OMN3.UI {
 		}
 
 		private async void CancelPageClicked(Object sender, EventArgs e) {
+			await Navigation.PopAsync();
 		}
 	}
 }

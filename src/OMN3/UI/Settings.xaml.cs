@@ -21,6 +21,7 @@ namespace OMN3.UI {
 		}
 
 		private void OnCancel(Object sender, EventArgs e) {
+			Navigation.PopAsync();
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SkiaSharp.Views.Forms;
 
 using OMN3.UI;
 

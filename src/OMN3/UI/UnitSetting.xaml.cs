@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
-using OMN3.Utilities;
+using ALVATIA.Grids;
+using ALVATIA.Grids.GPs;
+using OMN3.Util;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Analytics;
@@ -14,7 +16,7 @@ namespace OMN3.UI
         {
             InitializeComponent();
             
-            // The list order defines the stored CeilingHeight value: 0 is Feet, 1 is Meters.
+            // The list order follows GPHeightUnit: 0 is Feet, 1 is Meters.
             var lHeight = new List<String>
             {
                 "Feet",
@@ -24,9 +26,9 @@ namespace OMN3.UI
             heightPicker.ItemsSource = lHeight;
             // The saved index selects the item directly, so it must stay within the two entries
             // above.
-            heightPicker.SelectedIndex = ViewUtils.main.CeilingHeight;
+            heightPicker.SelectedIndex = (int)StaticSettings.HeightUnit;
 
-            // The list order defines the stored DistanceUnit value, for example 4 means Miles.
+            // The list order follows GDDistanceUnit, for example 4 means Miles.
             var lDistance = new List<String>
             {
                 "Feet",
@@ -38,7 +40,7 @@ namespace OMN3.UI
             };
 
             distancePicker.ItemsSource = lDistance;
-            distancePicker.SelectedIndex = ViewUtils.main.DistanceUnit;
+            distancePicker.SelectedIndex = (int)StaticSettings.DistanceUnit;
         }
 
         /// <summary>
@@ -56,16 +58,13 @@ namespace OMN3.UI
 
              if (index == 0)
              {
-                 ViewUtils.main.CeilingHeight = index;
+                 StaticSettings.HeightUnit = (GPHeightUnit)index;
              }
              else if (index == 1)
              {
-                 ViewUtils.main.CeilingHeight = index;
+                 StaticSettings.HeightUnit = (GPHeightUnit)index;
              }
-        
-            // Height is saved through the display settings, while distance is saved through the
-            // unit settings.
-            ViewUtils.main.SaveDisplaySetting();
+
         }
 
 
@@ -82,10 +81,9 @@ namespace OMN3.UI
             Analytics.TrackEvent("UI Used", eventProperties);
 
             var index = distancePicker.SelectedIndex;
-            // The index is stored unchanged, so reordering lDistance changes what saved values
-            // mean.
-            ViewUtils.main.DistanceUnit = index;
-            ViewUtils.main.SaveUnitSetting();
+            // The index is stored as the unit of that position, so reordering lDistance changes
+            // what saved values mean.
+            StaticSettings.DistanceUnit = (GDDistanceUnit)index;
 
             
         }
@@ -102,14 +100,12 @@ namespace OMN3.UI
 
             if (index == 0)
             {
-                ViewUtils.main.CeilingHeight = index;
+                StaticSettings.HeightUnit = (GPHeightUnit)index;
             }
             else if (index == 1)
             {
-                ViewUtils.main.CeilingHeight = index;
+                StaticSettings.HeightUnit = (GPHeightUnit)index;
             }
-
-            ViewUtils.main.SaveDisplaySetting();
         }
     }
 }

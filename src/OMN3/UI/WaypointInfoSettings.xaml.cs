@@ -1,4 +1,4 @@
-using OMN3.Utilities;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -16,10 +16,9 @@ namespace OMN3.UI
         {
             // Get Sender
             var temp = (Switch)sender;
-            // The toggle is written straight to the shared view instance, then saved as an overlay
-            // setting.
-            ViewUtils.main.viewMain.inst.DisplayWaypointInfoWindow = temp.IsToggled;
-            ViewUtils.main.SaveOverlaySetting();
+            // The toggle is kept as the setting that says whether waypoints show their
+            // information window.
+            Preferences.Set(OMN3.Const.Settings.DisplayWaypointInfoWindow, temp.IsToggled);
         }
     }
 

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
 using ALVATIA.Map;
-using OMN2.View;
-using OMN3.Utilities;
+using OMN3.Utils;
 
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Analytics;
-using EditMode = OMN2.View.EditMode;
 
 namespace OMN3.UI
 {
@@ -74,6 +72,7 @@ namespace OMN3.UI
 
         public void OnCancel(object sender, EventArgs e)
         {
+            Navigation.PopAsync();
         }
 
 

@@ -307,22 +307,22 @@ namespace OMN3.Util
         /// <summary>
         /// detailed settings for the default wp icon
         /// </summary>
-        public static string DefaultWpIcon { set => _staticSettingsXml.DefaultWpIcon = value; }
+        public static string DefaultWpIcon { get => _staticSettingsXml.DefaultWpIcon; set => _staticSettingsXml.DefaultWpIcon = value; }
 
         /// <summary>
         /// detailed settings for the default rt icon
         /// </summary>
-        public static string DefaultRtIcon { set => _staticSettingsXml.DefaultRtIcon = value; }
+        public static string DefaultRtIcon { get => _staticSettingsXml.DefaultRtIcon; set => _staticSettingsXml.DefaultRtIcon = value; }
 
         /// <summary>
         /// detailed settings for the default tk icon
         /// </summary>
-        public static string DefaultTkIcon { set => _staticSettingsXml.DefaultTkIcon = value; }
+        public static string DefaultTkIcon { get => _staticSettingsXml.DefaultTkIcon; set => _staticSettingsXml.DefaultTkIcon = value; }
 
         /// <summary>
         /// email address or UID of the user account
         /// </summary>
-        public static string Email { set => _staticSettingsXml.Email = value; }
+        public static string Email { get => _staticSettingsXml.Email; set => _staticSettingsXml.Email = value; }
         /// <summary>
         /// Password
         /// </summary>
@@ -462,17 +462,17 @@ namespace OMN3.Util
         /// Writes UIDUnits.DistanceUnit, which is a different field from the DistanceUnit that
         /// Refresh turns into a string.
         /// </summary>
-        public static ALVATIA.Grids.GDDistanceUnit DistanceUnit { set => _staticSettingsXml.UIDUnits.DistanceUnit = value; }
+        public static ALVATIA.Grids.GDDistanceUnit DistanceUnit { get => _staticSettingsXml.UIDUnits.DistanceUnit; set => _staticSettingsXml.UIDUnits.DistanceUnit = value; }
 
         /// <summary>
         /// Writes UIDUnits.HeightUnit, not the HeightUnit field that UnitsHeightImperial sets.
         /// </summary>
-        public static ALVATIA.Grids.GPs.GPHeightUnit HeightUnit { set => _staticSettingsXml.UIDUnits.HeightUnit = value; }
+        public static ALVATIA.Grids.GPs.GPHeightUnit HeightUnit { get => _staticSettingsXml.UIDUnits.HeightUnit; set => _staticSettingsXml.UIDUnits.HeightUnit = value; }
 
         /// <summary>
         /// Stored in the underscore-suffixed field of the shared settings object.
         /// </summary>
-        public static int OsgbPrecision { set => _staticSettingsXml.OsgbPrecision_ = value; }
+        public static int OsgbPrecision { get => _staticSettingsXml.OsgbPrecision_; set => _staticSettingsXml.OsgbPrecision_ = value; }
 
         public static bool OsgbUsePrefixLetters { set => _staticSettingsXml.OsgbUsePrefixLetter = value; }
 
@@ -545,7 +545,7 @@ namespace OMN3.Util
         /// <summary>
         /// Sync folder path
         /// </summary>
-        public static string UsersSyncFolder_GPX { set => _staticSettingsXml.UsersSyncFolder_GPX = value; }
+        public static string UsersSyncFolder_GPX { get => _staticSettingsXml.UsersSyncFolder_GPX; set => _staticSettingsXml.UsersSyncFolder_GPX = value; }
 
         public static bool ValidUserId
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using Acr.UserDialogs;
 using OMN3.Commands;
 using ALVATIA.Map;
 using Xamarin.Essentials;
@@ -24,6 +25,14 @@ namespace OMN3.ViewModels
 
         public CopyFilesViewModel()
         {
+            CopyCommand = new RelayCommand(Copy);
+            CancelCopyCommand = new RelayCommand(ExecuteCancelCopyCommand) { IsEnabled = false };
+
+            tBackgroundWorker.WorkerReportsProgress = true;
+            tBackgroundWorker.WorkerSupportsCancellation = true;
+            tBackgroundWorker.DoWork += bw_DoWork;
+            tBackgroundWorker.ProgressChanged += bw_ProgressChanged;
+            tBackgroundWorker.RunWorkerCompleted += bw_RunWorkerCompleted;
         }
 
         #endregion
@@ -42,22 +51,22 @@ namespace OMN3.ViewModels
 
         public int Progress
         {
-            set => SetValue(ref _progress, value);
+            set => SetProperty(ref _progress, value);
         }
 
         public string SourceDirectory
         {
-            set => SetValue(ref _sourceDirectory, value);
+            set => SetProperty(ref _sourceDirectory, value);
         }
 
         public string DestinationDirectory
         {
-            set => SetValue(ref _destinationDirectory, value);
+            set => SetProperty(ref _destinationDirectory, value);
         }
 
         public string ProgressString
         {
-            set => SetValue(ref _progressString, value);
+            set => SetProperty(ref _progressString, value);
         }
 
 
@@ -179,7 +188,7 @@ namespace OMN3.ViewModels
                 Device.BeginInvokeOnMainThread(async () =>
                     await UserDialogs.Instance.AlertAsync("Error", ex.Message, "OK"));
 
-                Utils.LogError(new[] {"CopyFilesViewModel: bw_DoWorkRepair: " + ex.Message});
+                TelreTra.Log.Error(ex, "CopyFilesViewModel: bw_DoWorkRepair");
             }
         }
 

@@ -8,17 +8,17 @@ namespace OMN3.ViewModels
         public bool Dirty
         {
             get => _dirty;
-            set => SetValue(value, ref _dirty);
+            set => SetProperty(ref _dirty, value);
         }
 
         public string Id
         {
             get => _id;
-            set => SetValue(value, ref _id);
+            set => SetProperty(ref _id, value);
         }
 
         /// <summary>
-        /// Name skips SetValue, so changing it raises no change notification.
+        /// Name skips SetProperty, so changing it raises no change notification.
         /// </summary>
         public string Name
         {
@@ -28,24 +28,24 @@ namespace OMN3.ViewModels
 
         /// <summary>
         /// Speed, Ascent and Descent are the rates used to estimate times. Each change goes through
-        /// SetValue, so it can be observed.
+        /// SetProperty, so it can be observed.
         /// </summary>
         public double Speed
         {
             get => _speed;
-            set => SetValue(value, ref _speed);
+            set => SetProperty(ref _speed, value);
         }
 
         public double Ascent
         {
             get => _ascent;
-            set => SetValue(value, ref _ascent);
+            set => SetProperty(ref _ascent, value);
         }
 
         public double Descent
         {
             get => _descent;
-            set => SetValue(value, ref _descent);
+            set => SetProperty(ref _descent, value);
         }
 
         double _ascent;

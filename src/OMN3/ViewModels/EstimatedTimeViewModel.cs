@@ -6,17 +6,16 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using OMN3.Data;
-using OMN2.Services;
+using OMN2Core.Services;
 
 namespace OMN3.ViewModels
 {
     public static class EstimatedTimeViewModel
     {
         /// <summary>
-        /// Stays null until assigned elsewhere; the profile setter reads Count on it, and that
-        /// throw is caught and logged.
+        /// Empty until the profile setter loads the profiles from the local table.
         /// </summary>
-        public static ObservableCollection<EstimatedTime> EstimatedTimes;
+        public static ObservableCollection<EstimatedTime> EstimatedTimes = new ObservableCollection<EstimatedTime>();
 
         //default 
         private static string _selectedEstimatedTimeProfile = "[Quick Estimate]";
@@ -76,7 +75,7 @@ namespace OMN3.ViewModels
         {
             // Default first select
 
-            string id = EstimatedTimes.Select(i => i.id).FirstOrDefault();
+            string id = EstimatedTimes.Select(i => i.Id).FirstOrDefault();
 
             Repository<EstimatedTime> estimatedTimeRepo = new Repository<EstimatedTime>();
 
@@ -120,7 +119,7 @@ namespace OMN3.ViewModels
             Repository<EstimatedTimeDb> estimatedTimeRepo = new Repository<EstimatedTimeDb>();
             MobileServiceCollection<EstimatedTimeDb, EstimatedTimeDb> localRecords = await estimatedTimeRepo.ReadAll(EstimatedTime.LocalTableName, EstimatedTimeDataLoaderStatus.EstimatedTimesLoaded);
 
-            EstimatedTimeDb fet = localRecords.FirstOrDefault(i => i.id == aId);
+            EstimatedTimeDb fet = localRecords.FirstOrDefault(i => i.Id == aId);
             if (fet == null)
                 fet = localRecords[0];
 

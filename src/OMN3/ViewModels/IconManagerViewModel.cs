@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -25,6 +26,8 @@ namespace OMN3.ViewModels
 
         public IconManagerViewModel()
         {
+            Folders = Services.IconManager.IconFolders;
+            _selectedFolderIndexValue = -1;
         }
 
         #region Commands
@@ -75,7 +78,7 @@ namespace OMN3.ViewModels
 
         private bool isRouteEditing;
         private bool isSyncRunning;
-        public bool IsSyncRunning { get => isSyncRunning; set { isSyncRunning = value; InvokePropertyChanged(); } }
+        public bool IsSyncRunning { get => isSyncRunning; set { isSyncRunning = value; OnPropertyChanged(); } }
 
         private bool FolderSelected;
 
@@ -95,7 +98,7 @@ namespace OMN3.ViewModels
                 // every value, including -1.
                 RefreshIcons();
                 FolderSelected = true;
-                InvokePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -106,11 +109,22 @@ namespace OMN3.ViewModels
                 // -1 means no folder is chosen; an empty sorted sequence keeps the return type.
                 // Any other index must be valid in Folders.
                 if (_selectedFolderIndexValue == -1)
-                    return new MelvatraIcon[0].OrderBy(icon => icon.MenuName);
+                    return new MelvatraIcon[0].OrderBy(icon => icon.DisplayName);
                 else
-                    return Folders[_selectedFolderIndexValue].Icons.OrderBy(icon => icon.MenuName);
+                    return Folders[_selectedFolderIndexValue].MelvatraIcons.OrderBy(icon => icon.DisplayName);
             }
         }
+
+        /// <summary>
+        /// One menu entry per folder: its name, its own icon's image and its colour.
+        /// </summary>
+        public IEnumerable<IconOptionGroup> IconOptionGroups =>
+            Folders.Select(folder => new IconOptionGroup
+            {
+                Title = folder.DirectoryName,
+                Image = folder.MelvatraIcon?.IconSource,
+                Colour = (folder.MelvatraIcon?.FavorColor ?? DefaultStyles.folderBGIconColor).ToHex().TrimStart('#')
+            });
 
         public int SelectedIconIndexValue
         {
@@ -120,7 +134,7 @@ namespace OMN3.ViewModels
                 _selectedIconIndexValue = value;
                 // Command states are updated before the change is raised.
                 RaiseCommandChanges();
-                InvokePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -150,6 +164,8 @@ namespace OMN3.ViewModels
 
         public void Refresh()
         {
+            OnPropertyChanged(nameof(Folders));
+            RefreshIcons();
         }
 
         public void Sync()
@@ -162,6 +178,11 @@ namespace OMN3.ViewModels
 
         private void RaiseCommandChanges()
         {
+        }
+
+        private void RefreshIcons()
+        {
+            OnPropertyChanged(nameof(Icons));
         }
 
         public void OnListSelectionChanged()

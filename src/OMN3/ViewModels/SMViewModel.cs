@@ -59,10 +59,13 @@ namespace OMN3.ViewModels
         }
 
         /// <summary>
-        /// Private, so instances come only from code inside this class.
+        /// Edits the default line and waypoint styles until others are chosen.
         /// </summary>
-        private SMViewModel()
+        public SMViewModel()
         {
+            _currentLineStyle = MelvatraStyleManager.LineStyles[MelvatraStyleManager.DefaultLineStyleName];
+            _currentWpStyle = MelvatraStyleManager.WpStyles[MelvatraStyleManager.DefaultWpStyleName];
+
             _transparencyObs = new ObservableCollection<string>();
             _transparencyObsFont = new ObservableCollection<string>();
             _transparencyObsBackground = new ObservableCollection<string>();
@@ -111,7 +114,7 @@ namespace OMN3.ViewModels
         {
             set
             {
-                CurrentWpStyle.UseBackground = value;
+                CurrentWpStyle.BackgroundUse = value;
                 UpdateStyleWpUI();
             }
         }
@@ -212,7 +215,7 @@ namespace OMN3.ViewModels
         {
             set
             {
-                CurrentLineStyle.ShowMarkers = value; 
+                CurrentLineStyle.MarkersTick = value; 
                 UpdateStyleLineUI();
             }
         }
@@ -221,7 +224,7 @@ namespace OMN3.ViewModels
         {
             set
             {
-                CurrentLineStyle.LineMarkersAtTrackPoints = value;
+                CurrentLineStyle.MarkersArrow = value;
                 UpdateStyleLineUI();
             }
         }
@@ -336,9 +339,9 @@ namespace OMN3.ViewModels
                 Application.Current.Properties["LINE-COLOR"] = CurrentLineStyle.LineColor.GetColorHex();
                 CurrentLineStyle.LineColor.SaveAsHex("LINE-COLOR-HEX");
 
-                Application.Current.Properties["LINE-TRACKPTS"] = CurrentLineStyle.LineMarkersAtTrackPoints ? "true" : "false";
+                Application.Current.Properties["LINE-TRACKPTS"] = CurrentLineStyle.MarkersArrow ? "true" : "false";
 
-                Application.Current.Properties["LINE-TICK"] = CurrentLineStyle.ShowMarkers ? "true" : "false";
+                Application.Current.Properties["LINE-TICK"] = CurrentLineStyle.MarkersTick ? "true" : "false";
 
                 Application.Current.Properties["LINE-WIDTH"] = CurrentLineStyle.LineWidth;
 
@@ -365,7 +368,7 @@ namespace OMN3.ViewModels
                Application.Current.Properties["TEXT-NAME"] = CurrentWpStyle.ShowName ? "true" : "false";
                Application.Current.Properties["TEXT-COMMENT"] = CurrentWpStyle.ShowComment ? "true" : "false";
                Application.Current.Properties["TEXT-DESCR"] = CurrentWpStyle.ShowDescription ? "true" : "false";
-               Application.Current.Properties["TEXT-USE-BACKGROUND"] = CurrentWpStyle.UseBackground ? "true" : "false";
+               Application.Current.Properties["TEXT-USE-BACKGROUND"] = CurrentWpStyle.BackgroundUse ? "true" : "false";
                // This runs after the Size write to the same key, so "TEXT-SIZE" ends up holding
                // FontSize.
                Application.Current.Properties["TEXT-SIZE"] = CurrentWpStyle.FontSize;

@@ -1,26 +1,21 @@
 #region CLASSES REFERENCED
 
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using OMN2.Config;
 using ALVATIA.Grids.GPs;
-using ALVATIA.Grids.ModeGPs;
 using ALVATIA.Models;
 using OMN3.Commands;
 using OMN3.Controls;
-using OMN3.Grids;
-using OMN3.Models;
 using OMN3.Services;
+using OMN3.Util;
 using OMN3.Utils;
-using OMN3.Views;
 using omn3Functions.Shared.Suppot.DataObject;
-using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Color = System.Drawing.Color;
 using IoPath = System.IO.Path;
-using TelreTra.Services.Models;
 
 using OMN2Core.GPX.GPX11;
 #endregion
@@ -30,6 +25,11 @@ namespace OMN3.ViewModels
     public class SettingsViewModel : BaseViewModel
     {
         #region Fields
+
+        /// <summary>
+        /// The values of the settings shown, by property name.
+        /// </summary>
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
         private MelvatraIcon _defaultGpsIcon;
         private MelvatraIcon _defaultRtIcon;
@@ -156,7 +156,7 @@ namespace OMN3.ViewModels
                 var lDefaultDirectory =
                     IoPath.Combine(Platform.GetUserDataDirectory(), "Omnivore");
 
-                if (lDefaultDirectory == OMN2.Services.Platform.UserFilesDirectory())
+                if (lDefaultDirectory == Platform.UserFilesDirectory())
                 {
                     return "";
                 }
@@ -173,14 +173,14 @@ namespace OMN3.ViewModels
                 // need to show the user where it is as we can't override.
                 var lDefaultDirectory = IoPath.Combine(Platform.GetUserDataDirectory(), "Omnivore");
 
-                if (lDefaultDirectory == OMN2.Services.Platform.UserFilesDirectory())
+                if (lDefaultDirectory == Platform.UserFilesDirectory())
                 {
                     return "";
                 }
 
                 // Reached only for a non-default location, so the path shown is always a
                 // user-chosen one.
-                return OMN2.Services.Platform.UserFilesDirectory();
+                return Platform.UserFilesDirectory();
             }
         }
 
@@ -194,7 +194,7 @@ namespace OMN3.ViewModels
                     IoPath.Combine(Platform.GetLocalApplicationData(), "MapData");
                 // Compares the default MapData folder against the metadata filename setting. The
                 // label appears only when the two strings differ.
-                if (lDefaultDirectory == OMN2.Services.Platform.ExternalMapsMetaDataFilename)
+                if (lDefaultDirectory == Platform.ExternalMapsMetaDataFilename)
                 {
                     return "";
                 }
@@ -211,14 +211,14 @@ namespace OMN3.ViewModels
                 // need to show the user where it is as we can't override.
                 var lDefaultDirectory =
                     IoPath.Combine(Platform.GetLocalApplicationData(), "MapData");
-                if (lDefaultDirectory == OMN2.Services.Platform.ExternalMapsMetaDataFilename)
+                if (lDefaultDirectory == Platform.ExternalMapsMetaDataFilename)
                 {
                     return "";
                 }
 
                 // Returns the data filename, while the check above uses the metadata filename.
                 // These can differ, so keep them in step when changing either.
-                return OMN2.Services.Platform.ExternalMapsDataFilename;
+                return Platform.ExternalMapsDataFilename;
             }
         }
 
@@ -227,7 +227,7 @@ namespace OMN3.ViewModels
         /// </summary>
         public string Email => Platform.UserEmail();
 
-        public ObservableCollection<SubscriptionObject> Subscriptions => ObmsService.Subscriptions;
+        public ObservableCollection<SubscriptionObject> Subscriptions => TelreTra.Models.MySubscriptions.Subscriptions;
 
         public bool IsSyncRunning
         {
@@ -301,14 +301,14 @@ namespace OMN3.ViewModels
         /// unless the setting is null too.
         /// </summary>
         public bool DefaultRoutepointIconCheckBoxValue =>
-            Settings.DefaultIconNameR == _LastDefaultRouteIconName;
+            StaticSettings.DefaultRtIcon == _LastDefaultRouteIconName;
 
         /// <summary>
         /// True when the track icon setting still equals the name remembered when the track icon
         /// picker opened. Before any picker has run, the remembered name is null.
         /// </summary>
         public bool DefaultTrackpointIconCheckBoxValue =>
-            Settings.DefaultIconNameT == _LastDefaultTrackIconName;
+            StaticSettings.DefaultTkIcon == _LastDefaultTrackIconName;
 
         public bool NationGridGreatBritainVisible =>
             Settings.PositionFormatG.HasFlag(CoordinateFlaggedType.Grid);
@@ -783,7 +783,7 @@ namespace OMN3.ViewModels
             set => SetProperty("ScaleDataOnMap", value);
         }
 
-        public string AboutText => $"Version: {CurrentMainPage.CurrentVersion}\r\n" +
+        public string AboutText => $"Version: {Utils.Utils.Version}\r\n" +
                                    "Built by: builder@mail.example";
 
         /// <summary>
@@ -801,7 +801,7 @@ namespace OMN3.ViewModels
             _setDefaultRouteIcon = new RelayCommand(ExecuteSetDefaultRouteIcon);
             _setDefaultTrackIcon = new RelayCommand(ExecuteSetDefaultTrackIcon);
             // Opens the estimated-time profile editor modally. The returned task is not awaited.
-            _estimatedTimeNewPofile = new Commands.RelayCommand(() => NavMan.PushModalAsync(new EstimatedTimeView()));
+            _estimatedTimeNewPofile = new Commands.RelayCommand(() => NavMan.PushModalAsync(new UI.EstimatedTime()));
         }
 
         private async void ExecuteSubscriptionsLink()
@@ -813,16 +813,16 @@ namespace OMN3.ViewModels
         /// Remembers the current waypoint icon name before opening the icon manager. If the modal
         /// returns null, the name is put back, because the manager may have changed the setting
         /// while it was open. The waypoint default stores DisplayName, while the route and track
-        /// defaults store Name.
+        /// defaults store IconName.
         /// </summary>
         private async void ExecuteSetDefaultWpIcon()
         {
-            _LastDefaultWpIconName = Settings.DefaultIconNameW;
+            _LastDefaultWpIconName = StaticSettings.DefaultWpIcon;
 
-            var lResult = await NavMan.PushModalAsync(new IconManagerView(), true);
+            var lResult = await NavMan.PushModalAsync(new UI.IconManager(), true);
             if (lResult != null)
             {
-                Settings.DefaultIconNameW = ((MelvatraIcon)lResult).DisplayName;
+                StaticSettings.DefaultWpIcon = ((MelvatraIcon)lResult).DisplayName;
                 DefaultWpIcon = (MelvatraIcon)lResult;
 
                 // Refresh default checkbox in icon manager's UI
@@ -833,9 +833,9 @@ namespace OMN3.ViewModels
             {
                 // Writes the saved name back only when it differs, which avoids a needless
                 // settings write on a plain cancel.
-                if (_LastDefaultWpIconName != Settings.DefaultIconNameW)
+                if (_LastDefaultWpIconName != StaticSettings.DefaultWpIcon)
                 {
-                    Settings.DefaultIconNameW = _LastDefaultWpIconName;
+                    StaticSettings.DefaultWpIcon = _LastDefaultWpIconName;
                 }
             }
         }
@@ -846,9 +846,9 @@ namespace OMN3.ViewModels
         /// </summary>
         private async void ExecuteSetDefaultRouteIcon()
         {
-            _LastDefaultRouteIconName = Settings.DefaultIconNameR;
+            _LastDefaultRouteIconName = StaticSettings.DefaultRtIcon;
 
-            var lResult = await NavMan.PushModalAsync(new IconManagerView(), true);
+            var lResult = await NavMan.PushModalAsync(new UI.IconManager(), true);
 
             if (lResult is MelvatraIcon lMelvatraIcon)
             {
@@ -856,7 +856,7 @@ namespace OMN3.ViewModels
                 // waypoint and track order. Both must be set before the checkbox notifications
                 // below, since those compare Settings against the remembered name.
                 DefaultRtIcon = lMelvatraIcon;
-                Settings.DefaultIconNameR = lMelvatraIcon.Name;
+                StaticSettings.DefaultRtIcon = lMelvatraIcon.IconName;
 
                 // Refresh default checkbox in icon manager's UI
                 RaisePropertyChanged(nameof(DefaultRoutepointIconCheckBoxValue));
@@ -864,7 +864,7 @@ namespace OMN3.ViewModels
             }
             else
             {
-                Settings.DefaultIconNameR = _LastDefaultRouteIconName;
+                StaticSettings.DefaultRtIcon = _LastDefaultRouteIconName;
             }
         }
 
@@ -874,13 +874,13 @@ namespace OMN3.ViewModels
         /// </summary>
         private async void ExecuteSetDefaultTrackIcon()
         {
-            _LastDefaultTrackIconName = Settings.DefaultIconNameT;
+            _LastDefaultTrackIconName = StaticSettings.DefaultTkIcon;
 
-            var lResult = await NavMan.PushModalAsync(new IconManagerView(), true);
+            var lResult = await NavMan.PushModalAsync(new UI.IconManager(), true);
 
             if (lResult is MelvatraIcon lMelvatraIcon)
             {
-                Settings.DefaultIconNameT = lMelvatraIcon.Name;
+                StaticSettings.DefaultTkIcon = lMelvatraIcon.IconName;
                 DefaultTkIcon = lMelvatraIcon;
 
                 // Refresh default checkbox in icon manager's UI
@@ -889,23 +889,23 @@ namespace OMN3.ViewModels
             }
             else
             {
-                Settings.DefaultIconNameT = _LastDefaultTrackIconName;
+                StaticSettings.DefaultTkIcon = _LastDefaultTrackIconName;
             }
         }
         
         private async void ExecuteOpenIconManagerCommand()
         {
-            await NavMan.PushModalAsync(new NavigationPage(new IconManagerView()));
+            await NavMan.PushModalAsync(new NavigationPage(new UI.IconManager()));
         }
 
         private async void ExecuteOpenLineStyleManagerCommand()
         {
-            await NavMan.PushModalAsync(new NavigationPage(new StylesManagerView(Lineto.Styling.LineStyle.Line)));
+            await NavMan.PushModalAsync(new NavigationPage(new UI.LineStyles(UI.RouteEditingLineStyleOption.None)));
         }
 
         private async void ExecuteOpenWpStyleManagerCommand()
         {
-            await NavMan.PushModalAsync(new NavigationPage(new StylesManagerView(Lineto.Styling.LineStyle.Marker)));
+            await NavMan.PushModalAsync(new NavigationPage(new UI.IconStyles(UI.RouteEditingIconStyleOption.None)));
         }
 
         /// <summary>
@@ -935,10 +935,10 @@ namespace OMN3.ViewModels
         /// </summary>
         private void SetPrecision()
         {
-            if (Settings.OsgbPrecision == 0)
+            if (StaticSettings.OsgbPrecision == 0)
                 OsgbPrecision = _precision[0];
-            if (Settings.OsgbPrecision == 3) OsgbPrecision = _precision[2];
-            if (Settings.OsgbPrecision == 5) OsgbPrecision = _precision[3];
+            if (StaticSettings.OsgbPrecision == 3) OsgbPrecision = _precision[2];
+            if (StaticSettings.OsgbPrecision == 5) OsgbPrecision = _precision[3];
         }
 
         /// <summary>
@@ -950,7 +950,7 @@ namespace OMN3.ViewModels
             if (!Settings.PositionFormatG.HasFlag(CoordinateFlaggedType.Grid))
                 return;
 
-            GpsLocation.ChangeDatum(aGpDatum);
+            StaticSettings.Datum = aGpDatum;
             // The notification is posted to the main thread so that subscribers updating the UI
             // run there, whatever thread changed the datum.
             Device.BeginInvokeOnMainThread(() => MessagingCenter.Instance.Send(this, "OsgbDatumChanged"));
@@ -1054,11 +1054,22 @@ namespace OMN3.ViewModels
         /// Copies the current profile's speeds into the bound fields. With no profile, all three
         /// fall back to 0 and the unit labels become empty strings.
         /// </summary>
+        private static EstimatedTime CurrentProfile => EstimatedTime.Selected;
+
+        /// <summary>
+        /// Keeps the value under the property's name and raises its change.
+        /// </summary>
+        private void SetProperty(string aName, object aValue)
+        {
+            _values[aName] = aValue;
+            OnPropertyChanged(aName);
+        }
+
         private void UpdateEstimatedTimeUI()
         {
-            EstimatedTimeSpeed       = CurrentProfile?.AssumedSpeed ?? 0;
-            EstimatedTimeAscent      = CurrentProfile?.AscentSpeed ?? 0;
-            EstimatedTimeDescent     = CurrentProfile?.DescentSpeed ?? 0;
+            EstimatedTimeSpeed       = CurrentProfile?.Speed ?? 0;
+            EstimatedTimeAscent      = CurrentProfile?.Ascent ?? 0;
+            EstimatedTimeDescent     = CurrentProfile?.Descent ?? 0;
             RaisePropertyChanged(nameof(EstimatedTimeSpeedUnit));
             RaisePropertyChanged(nameof(EstimatedTimeAltitudeUnit));
         }

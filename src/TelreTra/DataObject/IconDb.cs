@@ -27,6 +27,11 @@ namespace TelreTra.DataObject
 
         public byte[] IconBytes { get; set; }
 
+        /// <summary>
+        /// The icon's mood variant, added to its name in the icon's Expanded key.
+        /// </summary>
+        public string Emotion { get; set; }
+
         [Version]
         [JsonProperty(PropertyName = "version")]
         public string Version { get; set; }

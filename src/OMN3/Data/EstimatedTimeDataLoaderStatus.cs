@@ -1,0 +1,10 @@
+namespace OMN3.Data
+{
+    /// <summary>
+    /// What a read of the local tables loads.
+    /// </summary>
+    public enum EstimatedTimeDataLoaderStatus
+    {
+        EstimatedTimesLoaded
+    }
+}

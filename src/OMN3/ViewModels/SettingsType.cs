@@ -1,0 +1,10 @@
+namespace OMN3.ViewModels
+{
+    /// <summary>
+    /// The settings category chosen in the settings panel; None when none.
+    /// </summary>
+    public enum SettingsType
+    {
+        None
+    }
+}

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using OMN3.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.RadialMenu;
@@ -8,7 +10,7 @@ using OMN3.ViewModels;
 namespace OMN3.UI
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class IconManager : ContentPage
+    public partial class IconManager : ContentPage, IModalResult
     {
         /// <summary>
         /// The radial menu is built from the view model the XAML sets as binding context, so
@@ -26,6 +28,11 @@ namespace OMN3.UI
         }
 
         public IconManagerViewModel IconVM { get; private set; }
+
+        /// <summary>
+        /// The icon chosen, once one is; null when the page closed without one.
+        /// </summary>
+        public object Result { get; private set; }
 
         /// <summary>
         /// Async void: exceptions from ShowAsync are not observed by the caller. The obj parameter
@@ -87,8 +94,23 @@ namespace OMN3.UI
             ip.Execute("");
         }
 
+        /// <summary>
+        /// A menu entry shows its folder's icons; an icon chosen in the list is the page's result
+        /// and closes it.
+        /// </summary>
         private void ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (sender is IconOptionGroup group)
+            {
+                IconVM.SelectedFolderIndexValue = IconVM.Folders.IndexOf(IconVM.Folders.FirstOrDefault(f => f.DirectoryName == group.Title));
+                return;
+            }
+
+            if (e?.SelectedItem is MelvatraIcon icon)
+            {
+                Result = icon;
+                Close();
+            }
         }
 
 
@@ -99,7 +121,10 @@ namespace OMN3.UI
 
         private async void Close()
         {
-            await Navigation.PopAsync();
+            if (Navigation.NavigationStack.Count > 1)
+                await Navigation.PopAsync();
+            else if (Navigation.ModalStack.Count > 0)
+                await Navigation.PopModalAsync();
         }
 
         private void Handle_Clicked(object sender, EventArgs e)

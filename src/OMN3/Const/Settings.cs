@@ -45,6 +45,11 @@ namespace OMN3.Const
         public const string UserDataStorageKey = "UserDataStorageKey";
 
         /// <summary>
+        /// Where a Garmin handheld is mounted. Empty when there is none.
+        /// </summary>
+        public const string HandheldMountPoint = "HandheldMountPoint";
+
+        /// <summary>
         /// How positions are shown for Great Britain, Ireland and France (CoordinateFlaggedType flags).
         /// </summary>
         public const string PositionFormatG = "PositionFormatG";

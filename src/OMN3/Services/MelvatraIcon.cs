@@ -69,7 +69,7 @@ namespace OMN3.Services
         public bool IsSelected {
             get => _isSelected;
             set {
-                SetProperty(ref _isSelected, value);
+                _isSelected = value;
             }
         }
 

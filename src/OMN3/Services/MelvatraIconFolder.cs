@@ -45,7 +45,7 @@ namespace OMN3.Services
             get => _isExpanded;
             set
             {
-                SetProperty(ref _isExpanded, value);
+                _isExpanded = value;
             }
         }
         public string Expanded

@@ -10,7 +10,7 @@ namespace OMN3.UI
     [MethodImpl(MethodImplOptions.NoInlining)]
     public GridTest()
     {
-
+      InitializeComponent();
     }
   }
 }

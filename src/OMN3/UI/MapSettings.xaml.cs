@@ -49,7 +49,16 @@ namespace OMN3.UI {
 		private void standardRowsPicker_SelectedIndexChanged(Object sender, EventArgs e) {
 		}
 
+		/// <summary>
+		/// Stores the chosen first extended row as FillExtendedRowsPicker reads it: "All" as 0.
+		/// </summary>
 		private void extendedRowsPicker_SelectedIndexChanged(Object sender, EventArgs e) {
+			if (extendedRowsPicker.SelectedIndex < 0)
+				return;
+
+			string	cur = extendedRowsPicker.Items[extendedRowsPicker.SelectedIndex];
+			Preferences.Set("MultipleRows", true);
+			Preferences.Set("ExtendedFirstRow", cur == "All" ? 0 : int.Parse(cur));
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UnitSettingsView()
         {
-
+            InitializeComponent();
         }
 
         /// <summary>

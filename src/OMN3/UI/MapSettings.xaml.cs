@@ -57,7 +57,6 @@ namespace OMN3.UI {
 				return;
 
 			string	cur = extendedRowsPicker.Items[extendedRowsPicker.SelectedIndex];
-			Preferences.Set("MultipleRows", true);
 			Preferences.Set("ExtendedFirstRow", cur == "All" ? 0 : int.Parse(cur));
 		}
 	}

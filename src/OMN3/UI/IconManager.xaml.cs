@@ -1,21 +1,16 @@
 using System;
+using System.Linq;
 using OMN3.Services;
-using Realms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using OMN3.Models;
 using Syncfusion.XForms.RadialMenu;
 using System.ComponentModel;
 using OMN3.ViewModels;
 
-using XLabs.Ioc;
-
-using Plugin.Connectivity;
-
 namespace OMN3.UI
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class IconManager : ContentPage
+    public partial class IconManager : ContentPage, IModalResult
     {
         /// <summary>
         /// The radial menu is built from the view model the XAML sets as binding context, so
@@ -35,6 +30,11 @@ namespace OMN3.UI
         public IconManagerViewModel IconVM { get; private set; }
 
         /// <summary>
+        /// The icon chosen, once one is; null when the page closed without one.
+        /// </summary>
+        public object Result { get; private set; }
+
+        /// <summary>
         /// Async void: exceptions from ShowAsync are not observed by the caller. The obj parameter
         /// is ignored; IconVM is read instead.
         /// </summary>
@@ -52,7 +52,7 @@ namespace OMN3.UI
                     TextColor = Color.Black,
                     IconWidthRequest = 20,
                     IconHeightRequest = 20,
-                    Command = new DelegateCommand(o => ItemSelected(g, null))
+                    Command = new Command(o => ItemSelected(g, null))
                 };
 
                 menu.Items.Add(item);
@@ -79,8 +79,8 @@ namespace OMN3.UI
         
         private void ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            // The tapped item must be a DelegateCommand, otherwise ip is null and Execute throws.
-            DelegateCommand ip = e.Item as DelegateCommand;
+            // The tapped item must be a Command, otherwise ip is null and Execute throws.
+            Command ip = e.Item as Command;
             ip.Execute("");
         }
 
@@ -90,12 +90,27 @@ namespace OMN3.UI
 
         private void PickerUnfocused(object sender, EventArgs e)
         {
-            DelegateCommand ip = ((Picker)sender).SelectedItem as DelegateCommand;
+            Command ip = ((Picker)sender).SelectedItem as Command;
             ip.Execute("");
         }
 
+        /// <summary>
+        /// A menu entry shows its folder's icons; an icon chosen in the list is the page's result
+        /// and closes it.
+        /// </summary>
         private void ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (sender is IconOptionGroup group)
+            {
+                IconVM.SelectedFolderIndexValue = IconVM.Folders.IndexOf(IconVM.Folders.FirstOrDefault(f => f.DirectoryName == group.Title));
+                return;
+            }
+
+            if (e?.SelectedItem is MelvatraIcon icon)
+            {
+                Result = icon;
+                Close();
+            }
         }
 
 
@@ -106,7 +121,10 @@ namespace OMN3.UI
 
         private async void Close()
         {
-            await Navigation.PopAsync();
+            if (Navigation.NavigationStack.Count > 1)
+                await Navigation.PopAsync();
+            else if (Navigation.ModalStack.Count > 0)
+                await Navigation.PopModalAsync();
         }
 
         private void Handle_Clicked(object sender, EventArgs e)

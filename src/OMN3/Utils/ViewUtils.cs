@@ -2,6 +2,7 @@ using OMN2.Search;
 using OMN2.View;
 using OMN3.Resources;
 using Xamarin.Forms;
+using OMN3.UI;
 
 namespace OMN3.Utils
 {
@@ -35,5 +36,19 @@ namespace OMN3.Utils
             var zone = main.MGR100kID ?? "";
             return aWithHemisphere ? zone : zone.TrimEnd('N', 'S');
         }
+
+        /// <summary>
+        /// The setting the colour picker was last opened for, e.g. "Selected" or "Edit".
+        /// </summary>
+        public static string colorLaunch;
+
+        /// <summary>
+        /// Set while a page has the colour picker open.
+        /// </summary>
+        public static bool IsColorPickerLaunch;
+
+        public static Symbol DrawingSymbolColor;
+
+        public static Symbol DrawingSymbolBackgroundColor;
     }
 }

@@ -13,6 +13,7 @@ using Realms;
 using Plugin.Connectivity;
 using OMN3.Helpers;
 using OMN3.Util;
+using OMN3.ThemeResources;
 using omn3Functions.Shared.Suppot.Interfaces;
 using TelreTra.Interfaces;
 using TelreTra.Services;
@@ -94,6 +95,7 @@ namespace OMN3
             DependencyService.RegisterSingleton(databaseService);
             DependencyService.RegisterSingleton((IDatabaseServiceNative)databaseService);
             Caliburn.Micro.IoC.GetInstance = (type, key) => ServiceProvider.GetService(type);
+            XLabs.Ioc.Resolver.ServiceProvider = ServiceProvider;
         }
 
         private static void ConfigureServices(HostBuilderContext ctx, IServiceCollection services)
@@ -125,6 +127,8 @@ namespace OMN3
             services.AddSingleton<GPSRealmRecordingLogHostedService>();
             services.AddSingleton<MapGeoStore>();
             services.AddSingleton<SMViewModel>();
+            services.AddSingleton<IFontThemeManager, FontThemeManager>();
+            services.AddSingleton<IMMC, MMC>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

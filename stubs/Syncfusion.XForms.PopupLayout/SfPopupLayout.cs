@@ -27,13 +27,19 @@ namespace Syncfusion.XForms.PopupLayout
 
         public PopupView PopupView { get; }
 
+        private VisualElement _view;
+
         /// <summary>
-        /// What the popup shows between its header and its buttons.
+        /// What the popup shows between its header and its buttons: a view, or a page's content.
         /// </summary>
-        public View View
+        public VisualElement View
         {
-            get => PopupView.Body.Content;
-            set => PopupView.Body.Content = value;
+            get => _view;
+            set
+            {
+                _view = value;
+                PopupView.Body.Content = value as View ?? (value as ContentPage)?.Content;
+            }
         }
 
         public bool IsOpen

@@ -4,7 +4,7 @@
 using AppKit;
 using CoreGraphics;
 
-namespace Xamarin.Forms
+namespace Xamarin.Forms.Platform.MacOS
 {
     public static class PageExtensions
     {
@@ -12,13 +12,10 @@ namespace Xamarin.Forms
         {
             if (page.Parent == null && Application.Current != null && Application.Current.MainPage != page)
                 page.Parent = Application.Current;
-            return new NSViewController { View = new Platform.MacOS.PageView(page) };
+            return new NSViewController { View = new PageView(page) };
         }
     }
-}
 
-namespace Xamarin.Forms.Platform.MacOS
-{
     /// <summary>
     /// The native view of a Forms page.
     /// </summary>

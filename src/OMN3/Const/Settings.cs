@@ -54,6 +54,7 @@ namespace OMN3.Const
         /// </summary>
         public const string LastSyncTrackList = "LastSyncTrackList";
 
+        /// <summary>
         /// The GPX editor grid: whether the selected row is shown on the map, and which column
         /// groups are shown.
         /// </summary>
@@ -85,15 +86,18 @@ namespace OMN3.Const
         /// </summary>
         public const string DisplayWaypointInfoWindow = "DisplayWaypointInfoWindow";
 
+        /// <summary>
         /// The folder the printer writes each page to, as a PNG; its folders are further printers.
         /// Empty when there is no printer.
         /// </summary>
         public const string PrinterFolder = "PrinterFolder";
 
+        /// <summary>
         /// The folder of the sign-in service's accounts file. Empty when there is none.
         /// </summary>
         public const string AccountsFolder = "AccountsFolder";
 
+        /// <summary>
         /// How positions are shown for Great Britain, Ireland and France (CoordinateFlaggedType flags).
         /// </summary>
         public const string PositionFormatG = "PositionFormatG";
@@ -118,11 +122,6 @@ namespace OMN3.Const
         /// folder when none is set.
         /// </summary>
         public const string TileIODir = "TileIODir";
-
-        /// <summary>
-        /// Whether tapping a waypoint shows its information window.
-        /// </summary>
-        public const string DisplayWaypointInfoWindow = "DisplayWaypointInfoWindow";
 
         /// <summary>
         /// The address of the site where the user manages subscriptions. Empty when there is none.

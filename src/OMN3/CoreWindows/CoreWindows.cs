@@ -5,6 +5,7 @@ using AppKit;
 using CoreGraphics;
 using TelreTra.Interfaces.CoreWindows;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.MacOS;
 
 namespace OMN3.CoreWindows
 {

@@ -10,7 +10,6 @@ using Microsoft.AppCenter.Crashes;
 using ALVATIA.Map;
 using OMN2.View;
 using Xamarin.Essentials;
-using Settings = OMN3.Const.Settings;
 
 namespace OMN3.UI
 {
@@ -123,8 +122,8 @@ namespace OMN3.UI
         /// </summary>
         public static bool DisplayWaypointInfoWindow
         {
-            get => Preferences.Get(Settings.DisplayWaypointInfoWindow, true);
-            set => Preferences.Set(Settings.DisplayWaypointInfoWindow, value);
+            get => Preferences.Get(OMN3.Const.Settings.DisplayWaypointInfoWindow, true);
+            set => Preferences.Set(OMN3.Const.Settings.DisplayWaypointInfoWindow, value);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using OMN3.Common;
 using Xamarin.Essentials;
-using Settings = OMN3.Const.Settings;
 
 namespace OMN3.ViewModels
 {
@@ -63,7 +62,7 @@ namespace OMN3.ViewModels
         /// </summary>
         public void GetSettings()
         {
-            var json = Preferences.Get(Settings.GMMonitoring, "");
+            var json = Preferences.Get(OMN3.Const.Settings.GMMonitoring, "");
             if (!string.IsNullOrEmpty(json))
                 JsonConvert.PopulateObject(json, this);
         }

@@ -8,6 +8,11 @@ namespace OMN3.ViewModels
     public static class SharedDefinitions
     {
         /// <summary>
+        /// Record while the GPS records a tracklog, else read.
+        /// </summary>
+        public static OMN3.Extensions.AppStates ApplicationState => App.GPSConnectionService.TracklogRecording ? OMN3.Extensions.AppStates.record : OMN3.Extensions.AppStates.read;
+
+        /// <summary>
         /// The number in the text; a percentage as a fraction, e.g. "20 %" gives 0.2.
         /// </summary>
         public static double ConvertStringToDouble(string aValue)

@@ -38,7 +38,7 @@ namespace OMN3.ViewModels.MyMaps
         {
             get
             {
-                var folder = Preferences.Get(Settings.PrinterFolder, "");
+                var folder = Preferences.Get(OMN3.Const.Settings.PrinterFolder, "");
                 if (!Directory.Exists(folder))
                     return new List<string>();
                 return new[] { Path.GetFileName(Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar)) }

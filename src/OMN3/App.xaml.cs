@@ -141,9 +141,10 @@ namespace OMN3
         public static string appDir => Xamarin.Essentials.FileSystem.AppDataDirectory;
 
         /// <summary>
-        /// The app's database.
+        /// The app's database: in its data folder, or, in Limited Mode when that folder can't be
+        /// written, in memory for the session.
         /// </summary>
-        public static string DBPath => System.IO.Path.Combine(appDir, "omn3.db3");
+        public static string DBPath => ApplicationSettingsDir.AccessLevel(appDir) ? System.IO.Path.Combine(appDir, "omn3.db3") : ":memory:";
 
         public static IServiceProvider serviceProvider => Startup.ServiceProvider;
 

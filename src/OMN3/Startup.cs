@@ -91,9 +91,6 @@ namespace OMN3
 
             // The other ways the code looks services up reach the same container.
             DependencyResolver.ResolveUsing(type => ServiceProvider.GetService(type));
-            var databaseService = ServiceProvider.GetRequiredService<IDatabaseService>();
-            DependencyService.RegisterSingleton(databaseService);
-            DependencyService.RegisterSingleton((IDatabaseServiceNative)databaseService);
             Caliburn.Micro.IoC.GetInstance = (type, key) => ServiceProvider.GetService(type);
             XLabs.Ioc.Resolver.ServiceProvider = ServiceProvider;
         }
@@ -113,6 +110,7 @@ namespace OMN3
             services.AddSingleton<IAppSettings, StaticSettings>();
             services.AddSingleton<IJsonSettingsService, JsonSettingsService>();
             services.AddSingleton<IDatabaseService>(_ => new DatabaseService(new SQLite.SQLiteConnection(App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory));
+            services.AddSingleton(p => (IDatabaseServiceNative)p.GetRequiredService<IDatabaseService>());
             services.AddSingleton<IMapTypeService, MapTypeService>();
             services.AddSingleton<IDownloadServiceNew, DownloadServiceNew>();
             services.AddSingleton<TileIO>();

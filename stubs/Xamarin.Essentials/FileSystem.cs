@@ -13,9 +13,21 @@ namespace Xamarin.Essentials
 
         public static string CacheDirectory => Created(Path.Combine(Library, "Caches", "OMN3"));
 
+        /// <summary>
+        /// The folder, made when it can be; one that can't be written to stays as it is.
+        /// </summary>
         private static string Created(string aFolder)
         {
-            Directory.CreateDirectory(aFolder);
+            try
+            {
+                Directory.CreateDirectory(aFolder);
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
             return aFolder;
         }
     }

@@ -3,7 +3,8 @@
 // main-thread queue between commands and prints what happens:
 //   SELECTOR:        a menu or toolbar item with that selector is chosen ([Action] of the app
 //                    delegate, else of the main window's toolbar delegate)
-//   tap NAME         the element with that x:Name in the front window is clicked
+//   tap NAME         the element with that x:Name in the front window is clicked (an element
+//                    without a name is found by the name of its tap or click handler)
 //   type NAME TEXT   an Entry, Editor or SearchBar gets the text, then Completed
 //   pick NAME N      a Picker's index N is selected; a list's item N is tapped
 //   show             every open window (front last) with its page's visible elements
@@ -214,8 +215,24 @@ namespace Xamarin.Forms.Platform.MacOS
             var page = FrontPage ?? throw new InvalidOperationException("no window with a page is open");
             var element = Descendants(page).FirstOrDefault(e => e.StyleId == name && (!(e is VisualElement v) || IsShown(v)))
                           ?? Descendants(page).FirstOrDefault(e => e.StyleId == name)
+                          ?? Descendants(page).FirstOrDefault(e => Handlers(e).Contains(name) && (!(e is VisualElement v) || IsShown(v)))
                           ?? (Element)page.ToolbarItems.FirstOrDefault(t => t.StyleId == name || t.Text == name);
             return element ?? throw new InvalidOperationException($"no element {name} in the front window");
+        }
+
+        /// <summary>
+        /// The names of the methods that handle the element's taps or clicks.
+        /// </summary>
+        private static IEnumerable<string> Handlers(Element element)
+        {
+            var sources = new List<object> { element };
+            if (element is View view)
+                sources.AddRange(view.GestureRecognizers.OfType<TapGestureRecognizer>());
+            foreach (var source in sources)
+                foreach (var eventName in new[] { "Tapped", "Clicked" })
+                    if (source.GetType().GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(source) is Delegate handler)
+                        foreach (var method in handler.GetInvocationList())
+                            yield return method.Method.Name;
         }
 
         private static bool IsShown(VisualElement element)
@@ -349,7 +366,8 @@ namespace Xamarin.Forms.Platform.MacOS
                 return;
 
             var text = Describe(element);
-            var name = string.IsNullOrEmpty(element.StyleId) ? "" : " " + element.StyleId;
+            var handlers = string.IsNullOrEmpty(element.StyleId) ? string.Join(", ", Handlers(element)) : "";
+            var name = string.IsNullOrEmpty(element.StyleId) ? (handlers.Length > 0 ? $" ({handlers})" : "") : " " + element.StyleId;
             Console.WriteLine($"{new string(' ', depth * 2)}{element.GetType().Name}{name}{(text == null ? "" : " " + text)}");
 
             if (element is Page page)

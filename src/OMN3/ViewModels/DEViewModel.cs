@@ -107,7 +107,8 @@ namespace OMN3.ViewModels
 
         private void IsDirty_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            RaisePropertyChanged(() => NewEnabled);
+            if (e.PropertyName == nameof(IsDirty))
+                RaisePropertyChanged(() => NewEnabled);
         }
 
         /// <summary>

@@ -52,11 +52,11 @@ namespace TelreTra.Maps
                 if (_loading)
                     return;
                 _loading = true;
-                var databaseServicetwo = DependencyService.Get<IDatabaseServiceNative>();
+                var databaseServicetwo = DependencyService.Resolve<IDatabaseServiceNative>();
                 // The raw bytes must be stored through the native service before the database
                 // service is initialised and queried.
                 databaseServicetwo.SaveBytes(data);
-                var databaseService = DependencyService.Get<IDatabaseService>();
+                var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
                 var mapTypeConn = databaseService.GetlistMapZoom();
                 foreach (MtzDataDb t in mapTypeConn)
@@ -101,7 +101,7 @@ namespace TelreTra.Maps
         {
             try
             {
-                var databaseService = DependencyService.Get<IDatabaseService>();
+                var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
                 var mapTypeConn = databaseService.GetlistMapZoom();
                 // The same copy loop as Load, so the bag grows again before it is written.
@@ -252,7 +252,7 @@ namespace TelreTra.Maps
                         mapTypeTable.Rows.Add(7, 7, 50.0, "Mapa Ok one cm pérdida", "briretia-77pere.sqlitedb", 0, 4208640, 0,
                             "ERESIONES PERÚ", "", "", "");
                     }
-                    var databaseService = DependencyService.Get<IDatabaseService>();
+                    var databaseService = DependencyService.Resolve<IDatabaseService>();
                     databaseService.Init();
                     var mapTypeConn = databaseService.GetlistMapZoom();
                     // Database rows are appended after the built-in ones; Zoom is text here and is

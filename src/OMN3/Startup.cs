@@ -3,6 +3,8 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using OMN3.Download;
 using ALVATIA.Map;
 using OMN3.Services;
@@ -11,6 +13,7 @@ using Realms;
 using Plugin.Connectivity;
 using OMN3.Helpers;
 using OMN3.Util;
+using OMN3.ThemeResources;
 using omn3Functions.Shared.Suppot.Interfaces;
 using TelreTra.Interfaces;
 using TelreTra.Services;
@@ -85,6 +88,11 @@ namespace OMN3
             // Scoped services are resolved from this root provider, so each one lives as long as
             // the host.
             ServiceProvider = host.Services;
+
+            // The other ways the code looks services up reach the same container.
+            DependencyResolver.ResolveUsing(type => ServiceProvider.GetService(type));
+            Caliburn.Micro.IoC.GetInstance = (type, key) => ServiceProvider.GetService(type);
+            XLabs.Ioc.Resolver.ServiceProvider = ServiceProvider;
         }
 
         private static void ConfigureServices(HostBuilderContext ctx, IServiceCollection services)
@@ -100,7 +108,9 @@ namespace OMN3
         {
             services.AddSingleton<ServicesConstants>();
             services.AddSingleton<IAppSettings, StaticSettings>();
+            services.AddSingleton<IJsonSettingsService, JsonSettingsService>();
             services.AddSingleton<IDatabaseService>(_ => new DatabaseService(new SQLite.SQLiteConnection(App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory));
+            services.AddSingleton(p => (IDatabaseServiceNative)p.GetRequiredService<IDatabaseService>());
             services.AddSingleton<IMapTypeService, MapTypeService>();
             services.AddSingleton<IDownloadServiceNew, DownloadServiceNew>();
             services.AddSingleton<TileIO>();
@@ -114,6 +124,9 @@ namespace OMN3
             services.AddSingleton<GPSFileRecordingLogHostedService>();
             services.AddSingleton<GPSRealmRecordingLogHostedService>();
             services.AddSingleton<MapGeoStore>();
+            services.AddSingleton<SMViewModel>();
+            services.AddSingleton<IFontThemeManager, FontThemeManager>();
+            services.AddSingleton<IMMC, MMC>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -1,4 +1,3 @@
-using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using TelreTra.Helpers;
 

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using OMN3.GPXEditor;
 
 namespace OMN3.UI
 {
@@ -12,6 +11,7 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GEPanel()
         {
+            InitializeComponent();
         }
 
         /// <summary>

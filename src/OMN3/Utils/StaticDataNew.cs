@@ -1,4 +1,3 @@
-using Microsoft.Azure.Mobile.Sync;
 using ALVATIA.Grids;
 using ALVATIA.Grids.GPs;
 using ALVATIA.Map;
@@ -10,16 +9,16 @@ using TelreTra.Interfaces;
 using TelreTra.Interfaces.CoreWindows;
 using TelreTra.Services;
 using TelreTra.Utils;
-using OMN2.ViewModels;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
 using Xamarin.Forms;
-using Syncfusion.XForms.RadialMenu;
-using static OMN3.Services.StateSettingsService;
+using OMN3.UI;
+using ID = OMN3.Services.StateSettingsService.ID;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace OMN3.Utils
@@ -103,7 +102,7 @@ namespace OMN3.Utils
 
         public static string LockedOrientation { set => _lockedOrientation = value; }
 
-        public static IMMC Map { set => _Map = value; }
+        public static IMMC Map { get => _Map; set => _Map = value; }
 
         public static bool IsMapFocused { set => _isMapFocused = value; }
 
@@ -183,7 +182,7 @@ namespace OMN3.Utils
         /// </summary>
         public static bool LoggedIn { get => _LoggedIn; set => _LoggedIn = value; }
 
-        public static GPGrid_WGS84 FindPlaceResult { set => _FindPlaceResult = value; }
+        public static GPGrid_WGS84 FindPlaceResult { get => _FindPlaceResult; set => _FindPlaceResult = value; }
 
         public static bool ForceRepaint { set => _ForceRepaint = value; }
 
@@ -261,17 +260,17 @@ namespace OMN3.Utils
         /// </summary>
         async private static void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            List<GPX> dirties = SMHelper.GetInstance().GetServices().CoreSessionService.GetDirtyList();
-            IDatabaseService databaseService = ServiceLocator.Current.Provider.GetRequiredService<IDatabaseService>();
+            List<GPX> dirties = GPXManager.GPXS.Where(x => x.IsDirty).ToList();
+            IDatabaseService databaseService = App.serviceProvider.GetRequiredService<IDatabaseService>();
             if ((dirties.Count > 0) && StaticData.NetworkIsAvailable && StaticDataNew.LoggedIn)
             {
                 foreach (GPX dirty in dirties)
                 {
                     // If the Log does not have a track yet, we cannot save it.
-                    if (dirty.ID != -3619)
+                    if (dirty.Id.Id != -3619)
                     {
                         Debug.WriteLine("AUTOSAVE BEFORE TRACK SAVE");
-                        await databaseService.TrackSave(dirty._FileName, dirty, false, true);
+                        await databaseService.TrackSave(dirty.FileName, dirty, false, true);
                     }
                 }
             }

@@ -1,31 +1,16 @@
-using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
-using Newtonsoft.Json.Linq;
-using OMN2.I18N;
 using ALVATIA.Map;
 using OMN2Core.GPX.GPX11;
-using OMN3.Models;
-using OMN3.Utils.ExternalAccess;
-using OMN3Core.Components;
-using TelreTra.DataObject;
-using TelreTra.Interfaces;
+using OMN3.CoreWindows;
+using RENVAVAN.ViewModels;
+using GpxFile = RENVAVAN.ViewModels.GpxFile;
 using TelreTra.Utils;
 
-using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.MobileServices.SQLiteStore;
-using Microsoft.WindowsAzure.MobileServices.Sync;
-using Newtonsoft.Json;
-using OMN2;
-using OMN3.Utils;
-using TelreTra;
-using TelreTra.Managers;
 using Xamarin.Forms;
-
-#if __IOS__
-using OMN3.Utils.ExternalAccess;
-#endif
 
 #if __MAC__
 using AppKit;
@@ -57,7 +42,7 @@ namespace OMN3.ViewModels
             _gpxFiles = new DirtyCollection<GpxFile>();
             _folders = new ObservableCollection<GpxFolder>();
 
-            MessagingCenter.Subscribe<OpenWindow, string>(this, OMN2.Utils.MESSAGE_SELECTED_CHANGED, (sender, arg) => { SetSelections(); });
+            MessagingCenter.Subscribe<OpenWindow, string>(this, OpenWindow.MESSAGE_SELECTED_CHANGED, (sender, arg) => { SetSelections(); });
             MessagingCenter.Subscribe<OpenWindow, string>(this, "Import", (sender, arg) => { Import(); });
             MessagingCenter.Subscribe<OpenWindow, string>(this, "ImportFile", (sender, arg) => { Import(); });
             MessagingCenter.Subscribe<OpenWindow, string>(this, "SaveFile", (sender, arg) => { SaveFileToLocalFolder(); });
@@ -66,9 +51,10 @@ namespace OMN3.ViewModels
         #region bindings
 
         
-        public bool ForceReload { set => forceReload = value; }
+        public bool ForceReload { get => forceReload; set => forceReload = value; }
         public ObservableCollection<GpxFolder> Folders
         {
+            get => _folders;
             set
             {
                 _folders = value;
@@ -78,10 +64,14 @@ namespace OMN3.ViewModels
 
         
 
-        public bool RenameEnabled { get; }
+        /// <summary>
+        /// One file at a time can be renamed.
+        /// </summary>
+        public bool RenameEnabled => _singleFileSelected;
 
         public DirtyCollection<GpxFile> GpxFiles
         {
+            get => _gpxFiles;
             set
             {
                 _gpxFiles = value;
@@ -96,6 +86,7 @@ namespace OMN3.ViewModels
 
         public int SelectedFileIndexValue
         {
+            get => _selectedFileIndexValue;
             set
             {
                 _selectedFileIndexValue = value;
@@ -103,9 +94,10 @@ namespace OMN3.ViewModels
             }
         }
 
-        public bool OpenFileEnabled { set { _openFileEnabled = value; _folderSelected = value; } }
+        public bool OpenFileEnabled { get => _openFileEnabled; set { _openFileEnabled = value; _folderSelected = value; } }
         public bool DeleteEnabled
         {
+            get => _deleteEnabled;
             set
             {
                 _deleteEnabled = value;
@@ -115,6 +107,7 @@ namespace OMN3.ViewModels
         }
         public bool SingleFileSelected
         {
+            get => _singleFileSelected;
             set
             {
                 _singleFileSelected = value;
@@ -123,6 +116,7 @@ namespace OMN3.ViewModels
         }
         public bool SomethingSelected
         {
+            get => _somethingSelected;
             set
             {
                 _somethingSelected = value;
@@ -138,8 +132,37 @@ namespace OMN3.ViewModels
 
 
 
+        /// <summary>
+        /// A listed file is selected, or none when the index is outside the list.
+        /// </summary>
         void OnSelectFileIndexChange()
         {
+            var selected = _selectedFileIndexValue >= 0 && _selectedFileIndexValue < _gpxFiles.Count;
+            SingleFileSelected = selected;
+            SomethingSelected = selected;
+            DeleteEnabled = selected;
+        }
+
+        /// <summary>
+        /// Opens the GPX file the person names and lists it.
+        /// </summary>
+        async void Import()
+        {
+            var path = await App.RequestFilePath();
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+                return;
+            _gpxFiles.Add(new GpxFile(GPXManager.OpenFile(path)));
+        }
+
+        /// <summary>
+        /// Keeps the listed files in the GPX manager's own folder.
+        /// </summary>
+        void SaveFileToLocalFolder()
+        {
+            using (var context = new GalleryContext())
+            {
+                context.SaveOrUpdateItems(_gpxFiles.ToList());
+            }
         }
         #endregion
 
@@ -215,10 +238,29 @@ namespace OMN3.ViewModels
     {
         ObservableCollection<GpxFile> _gpxs;
 
+        public override OMN2Core.GPX.TreeNodeType NodeType => OMN2Core.GPX.TreeNodeType.Folder;
+
+        /// <summary>
+        /// The folder's files and sub-folders.
+        /// </summary>
+        public ObservableCollection<GMItem> Elements { get; } = new ObservableCollection<GMItem>();
+
+        /// <summary>
+        /// The folder it is in; null at the top level.
+        /// </summary>
+        public new GpxFolder Parent { get => base.Parent as GpxFolder; set => base.Parent = value; }
+
+        /// <summary>
+        /// The span of every point of the folder's files, however deep.
+        /// </summary>
+        public GpxBounds fullBounds => new GpxBounds(SatPlanSupport.GetAllGpxFile(Elements).Select(x => x.Gpx)
+            .SelectMany(x => x.Waypoints.Concat(x.RoutePoints).Concat(x.TrackPoints)));
+
 
         #region setters
         public ObservableCollection<GpxFile> Gpxs
         {
+            get => _gpxs;
             set
             {
                 _gpxs = value;
@@ -233,8 +275,9 @@ namespace OMN3.ViewModels
         {
 
         }
-        public string Name
+        public override string Name
         {
+            get => _name;
             set
             {
                 _name = value;

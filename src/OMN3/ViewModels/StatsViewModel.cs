@@ -60,6 +60,11 @@ namespace OMN3.ViewModels
             }
         }
 
+        private void OnMyLocationChanged()
+        {
+            OnTimedEvent(this, null);
+        }
+
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
             OnPropertyChanged(nameof(Accuracy));
@@ -92,7 +97,7 @@ namespace OMN3.ViewModels
             }
         }
 
-        public string Direction => _gpsConnectionService?.Coordinates.DirectionCardinalString;
+        public string Direction => _gpsConnectionService?.Location?.DirectionCardinalString;
 
         public double CompassDirection
         {

@@ -18,8 +18,12 @@ namespace OMN3
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Paints the map again.
+        /// </summary>
         public void Refresh()
         {
+            Map.SpeedRender();
         }
 
         public double CompassDirection { set {
@@ -32,6 +36,7 @@ namespace OMN3
 
         private void SubClicked(object sender, EventArgs e)
         {
+            ShowContextMenu();
         }
 
         private void SubViewMapClicked(object sender, EventArgs e)
@@ -66,8 +71,12 @@ namespace OMN3
         {
         }
 
+        /// <summary>
+        /// A long press on the map options locks the screen.
+        /// </summary>
         void Handle_LongPressed(object sender, EventArgs e)
         {
+            LockScreen();
         }
 
         private void LockScreen()
@@ -117,8 +126,12 @@ namespace OMN3
                 ((Layout)aView.Parent).LowerChild(aView);
         }
 
+        /// <summary>
+        /// Touching the locked map unlocks it.
+        /// </summary>
         void LockedMapTouched(object sender, EventArgs e)
         {
+            UnlockScreen();
         }
         public ICommand ShowAlertCommand
         {
@@ -135,6 +148,8 @@ namespace OMN3
         //Context Buttons
         public void ShowContextMenu()
         {
+            ContextMenu.IsHidden = false;
+            ContextMenu.IsVisible = true;
         }
         #endregion
     }

@@ -54,13 +54,20 @@ namespace Xamarin.Forms.Platform.MacOS
         }
 
         /// <summary>
-        /// There is no native view to measure, so an element asks for what it requests, or a
-        /// nominal 100 by 20.
+        /// There is no native view to measure, so an element asks for what it requests; one with a
+        /// text for the text at its font size, others for a nominal 100 by 20.
         /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
-            double width = view.WidthRequest >= 0 ? view.WidthRequest : Math.Min(100, widthConstraint);
-            double height = view.HeightRequest >= 0 ? view.HeightRequest : Math.Min(20, heightConstraint);
+            double nominalWidth = 100, nominalHeight = 20;
+            if (view.GetType().GetProperty("Text")?.GetValue(view) is string text)
+            {
+                double fontSize = view.GetType().GetProperty("FontSize")?.GetValue(view) is double size && size > 0 ? size : 14;
+                nominalWidth = Math.Max(fontSize, text.Length * fontSize * 0.6);
+                nominalHeight = fontSize * 1.4;
+            }
+            double width = view.WidthRequest >= 0 ? view.WidthRequest : Math.Min(nominalWidth, widthConstraint);
+            double height = view.HeightRequest >= 0 ? view.HeightRequest : Math.Min(nominalHeight, heightConstraint);
             return new SizeRequest(new Size(width, height));
         }
 

@@ -29,12 +29,22 @@ namespace Xamarin.Forms.Platform.MacOS
         public Page Page { get; }
 
         /// <summary>
-        /// Lays the page out at the size.
+        /// Lays the page out at the size, each element having its native view as the platform gives
+        /// it one (Forms lays out only elements the platform has enabled).
         /// </summary>
         internal void Layout(CGSize size)
         {
+            Enable(Page);
             Frame = new CGRect(0, 0, size.Width, size.Height);
             Page.Layout(new Rectangle(0, 0, size.Width, size.Height));
+        }
+
+        internal static void Enable(Element element)
+        {
+            if (element is VisualElement visual)
+                visual.IsPlatformEnabled = true;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                Enable(child);
         }
     }
 }

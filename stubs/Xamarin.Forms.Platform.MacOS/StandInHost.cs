@@ -200,7 +200,17 @@ namespace Xamarin.Forms.Platform.MacOS
             return false;
         }
 
-        private static Page FrontPage => (_application.KeyWindow?.ContentView as PageView)?.Page;
+        /// <summary>
+        /// The page in front: the front window's, or the last page it shows modally.
+        /// </summary>
+        private static Page FrontPage
+        {
+            get
+            {
+                var page = (_application.KeyWindow?.ContentView as PageView)?.Page;
+                return page?.Navigation.ModalStack.LastOrDefault() ?? page;
+            }
+        }
 
         private static IEnumerable<Element> Descendants(Element element)
         {
@@ -325,6 +335,12 @@ namespace Xamarin.Forms.Platform.MacOS
                     return;
             }
 
+            var tapRow = element.GetType().GetMethod("TapRow", new[] { typeof(int) });
+            if (tapRow != null)
+            {
+                tapRow.Invoke(element, new object[] { index });
+                return;
+            }
             var selectedIndex = element.GetType().GetProperty("SelectedIndex");
             if (selectedIndex == null)
                 throw new InvalidOperationException($"{name} has nothing to pick");
@@ -345,7 +361,15 @@ namespace Xamarin.Forms.Platform.MacOS
                 if (window.ContentView is PageView pageView)
                 {
                     pageView.Layout(new CGSize(window.Frame.Width, window.Frame.Height));
+                    RunQueue();
                     Print(pageView.Page, 1);
+                    foreach (var modal in pageView.Page.Navigation.ModalStack)
+                    {
+                        PageView.Enable(modal);
+                        modal.Layout(new Rectangle(0, 0, window.Frame.Width, window.Frame.Height));
+                        Console.WriteLine("  modal:");
+                        Print(modal, 2);
+                    }
                 }
             }
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -23,24 +22,7 @@ namespace OMN3.Tests
             Directory.Delete(_home, true);
         }
 
-        private (string Output, int ExitCode) Run(string input)
-        {
-            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "OMN3.dll")}\"")
-            {
-                WorkingDirectory = AppContext.BaseDirectory,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            };
-            start.Environment["HOME"] = _home;
-            using var process = Process.Start(start);
-            var output = process.StandardOutput.ReadToEndAsync();
-            var errors = process.StandardError.ReadToEndAsync();
-            process.StandardInput.Write(input);
-            process.StandardInput.Close();
-            Assert.True(process.WaitForExit(120000), "the program did not end");
-            return (output.Result + errors.Result, process.ExitCode);
-        }
+        private (string Output, int ExitCode) Run(string input) => ProgramRunner.Run(_home, input);
 
         [Fact]
         public void ProgramOpensItsMainWindowWithTheHomePageAndQuits()

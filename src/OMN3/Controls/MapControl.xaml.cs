@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -7,6 +8,9 @@ using ALVATIA.Grids.GPs;
 using ALVATIA.Map;
 using OMN2Core.RTB;
 using OMN3.Map;
+using OMN3.macOS.Map;
+using OMN3.Services.HostedServices.Mapping;
+using omn3Functions.Shared.Map;
 using TelreTra.Interfaces;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
@@ -23,6 +27,22 @@ namespace OMN3.Controls
         private bool _locked;
         private GPGrid_WGS84 _centre;
         private Location _location;
+        private ITileCacheService _tileCache;
+
+        /// <summary>
+        /// The area the map shows: its map type, level of detail, centre and size.
+        /// </summary>
+        private readonly MapRect _mapRect = new MapRect();
+
+        /// <summary>
+        /// The tile of the front buffer's first slot, and the map type and level of its tiles.
+        /// </summary>
+        private int _bufferTileX, _bufferTileY, _bufferLevel, _bufferMapTypeId;
+
+        /// <summary>
+        /// The tiles being read for the buffer, so that they are asked for once.
+        /// </summary>
+        private (int X, int Y, int Level, int MapTypeId) _loading;
 
         /// <summary>
         /// Builds the canvas; no timers are attached here.
@@ -32,11 +52,32 @@ namespace OMN3.Controls
             InitializeComponent();
         }
 
+        private ITileCacheService TileCache
+        {
+            get
+            {
+                if (_tileCache == null)
+                {
+                    _tileCache = App.Resolve<ITileCacheService>();
+                    _tileCache.TileLoaded += TileCacheOnTileLoaded;
+                }
+                return _tileCache;
+            }
+        }
+
+        /// <summary>
+        /// The area the map shows.
+        /// </summary>
+        public MapRect MapRect => _mapRect;
+
         /// <summary>
         /// Raised for touches while the map is locked; nothing in this class raises it yet.
         /// </summary>
         public event EventHandler LockedMapTouched;
 
+        /// <summary>
+        /// The level of detail, kept within the map type's levels.
+        /// </summary>
         public float Zoom
         {
             get => _zoomLevel;
@@ -44,6 +85,9 @@ namespace OMN3.Controls
             {
                 // The float is truncated toward zero, so 2.9 sets zoom level 2, not 3.
                 _zoomLevel = (int)(value);
+                var mapType = _mapTypeId == 0 ? null : App.Resolve<IMapTypeService>().GetMapType(_mapTypeId);
+                if (mapType != null)
+                    _zoomLevel = Math.Max(mapType.MinLevelOfDetail, Math.Min(mapType.MaxLevelOfDetail, _zoomLevel));
             }
         }
 
@@ -58,11 +102,28 @@ namespace OMN3.Controls
 
         public int MapTypeId => _mapTypeId;
 
+        /// <summary>
+        /// Shows the map type, at the same place and level where it has them, else at its own.
+        /// </summary>
         public Task SetMapTypeId(int value)
         {
             _mapTypeId = value;
+            var mapType = App.Resolve<IMapTypeService>().GetMapType(value);
+            if (mapType != null)
+            {
+                var coverage = mapType.AlertContourCoverage;
+                if (_centre == null || (coverage.Polygons.Count > 0 && !coverage.IntersectsTile(CentreQuad(mapType.MaxLevelOfDetail))))
+                    _centre = new GPGrid_WGS84 { Latitude = coverage.Centre.lat, Longitude = coverage.Centre.lon };
+                Zoom = _zoomLevel == 0 ? mapType.MinLevelOfDetail : _zoomLevel;
+            }
             SpeedRender();
             return Task.CompletedTask;
+        }
+
+        private string CentreQuad(int aLevel)
+        {
+            var pixel = GoogleMaps.LatLonToPixel(_centre.Latitude ?? 0, _centre.Longitude ?? 0, aLevel);
+            return GoogleMaps.TileXYToQuadKey((int)(pixel.X / 256), (int)(pixel.Y / 256), aLevel);
         }
 
         public Task ChangeMap(int mtzi)
@@ -244,32 +305,174 @@ namespace OMN3.Controls
         {
         }
 
+        /// <summary>
+        /// Draws the buffered tiles where they fall in the area the map shows, then the GPX data
+        /// shown on the map on top; asks for the tiles of the area when the buffer holds others.
+        /// </summary>
         void CanvasView_OnPaintSurface(object sender, SKPaintSurfaceEventArgs args)
         {
-        }
+            var canvas = args.Surface.Canvas;
+            canvas.Clear(SKColors.White);
+            if (_mapTypeId == 0 && !ChooseMapType())
+                return;
 
-        void OnTouch(object sender, SKTouchEventArgs args)
-        {
+            _mapRect.DisplayArea = new SKSize(args.Info.Width, args.Info.Height);
+            UpdateRect();
+            var (tileX, tileY) = FirstTile();
+            if ((tileX, tileY, _zoomLevel, _mapTypeId) != (_bufferTileX, _bufferTileY, _bufferLevel, _bufferMapTypeId)
+                && (tileX, tileY, _zoomLevel, _mapTypeId) != _loading)
+                _ = LoadTilesAsync();
+
+            lock (MapHelper.mSaveLockObject)
+            {
+                for (int index = 0; index < MapThreadData.mGridSize * MapThreadData.mGridSize; index++)
+                {
+                    var bitmap = MapHelper.DisplayTileBitmaps[0, index];
+                    if (bitmap == null || _bufferLevel != _zoomLevel)
+                        continue;
+                    float left = (float)(((_bufferTileX + index % MapThreadData.mGridSize) * 256 - _mapRect.Map.TL.X) * _mapRect.ZoomPixelsPerPoint) + _mapRect.Moving.X;
+                    float top = (float)(((_bufferTileY + index / MapThreadData.mGridSize) * 256 - _mapRect.Map.TL.Y) * _mapRect.ZoomPixelsPerPoint) + _mapRect.Moving.Y;
+                    float size = (float)(256 * _mapRect.ZoomPixelsPerPoint);
+                    canvas.DrawBitmap(bitmap, new SKRect(left, top, left + size, top + size));
+                }
+            }
+
+            DrawUserData.DrawGPXData(canvas, _mapRect).GetAwaiter().GetResult();
+            DrawUserData.DrawPointHighlight(canvas, _mapRect).GetAwaiter().GetResult();
+
+            var centre = _centre ?? new GPGrid_WGS84();
+            App.SharedApp?.MainVM.ShowPosition(centre.Latitude ?? 0, centre.Longitude ?? 0,
+                App.Resolve<IMapTypeService>().GetMapType(_mapTypeId)?.MapDatum ?? GPDatum.nWGS84, _zoomLevel);
         }
 
         /// <summary>
-        /// Asks the canvas to paint again.
+        /// The map type shown when none is chosen: the first installed, else the first known.
+        /// </summary>
+        private bool ChooseMapType()
+        {
+            var mapTypeId = MapPlugin.InstalledMapTypeIds.FirstOrDefault();
+            if (mapTypeId == 0)
+                mapTypeId = App.Resolve<IMapTypeService>().MapTypeIds.Task.Result.FirstOrDefault();
+            if (mapTypeId == 0)
+                return false;
+            SetMapTypeId(mapTypeId);
+            return true;
+        }
+
+        /// <summary>
+        /// The area the display shows at the level of detail, with the centre in the middle of the
+        /// part the panels leave (MapArea).
+        /// </summary>
+        private void UpdateRect()
+        {
+            var centre = _centre ?? new GPGrid_WGS84();
+            var pixel = GoogleMaps.LatLonToPixel(centre.Latitude ?? 0, centre.Longitude ?? 0, _zoomLevel);
+            var size = _mapRect.DisplayArea;
+            double offsetX = (size.Width / 2 - (MapArea.X + MapArea.Width / 2) / 100 * size.Width) / _mapRect.ZoomPixelsPerPoint;
+            double offsetY = (size.Height / 2 - (MapArea.Y + MapArea.Height / 2) / 100 * size.Height) / _mapRect.ZoomPixelsPerPoint;
+            _mapRect.Show(_mapTypeId, _zoomLevel, (pixel.X + offsetX, pixel.Y + offsetY));
+        }
+
+        /// <summary>
+        /// The tile of the buffer's first slot: the area's top left tile.
+        /// </summary>
+        private (int X, int Y) FirstTile()
+        {
+            return ((int)Math.Floor(_mapRect.Map.TL.X / 256), (int)Math.Floor(_mapRect.Map.TL.Y / 256));
+        }
+
+        /// <summary>
+        /// Fills the back buffer with the tiles of the area from the tile cache, makes it the front
+        /// buffer and paints again.
+        /// </summary>
+        private async Task LoadTilesAsync()
+        {
+            int grid = MapThreadData.mGridSize, level = _zoomLevel, mapTypeId = _mapTypeId;
+            var (firstX, firstY) = FirstTile();
+            _loading = (firstX, firstY, level, mapTypeId);
+            var slots = new Dictionary<string, int>();
+            int tiles = 1 << level;
+            for (int index = 0; index < grid * grid; index++)
+            {
+                int x = firstX + index % grid, y = firstY + index / grid;
+                if (y >= 0 && y < tiles)
+                    slots[GoogleMaps.TileXYToQuadKey(((x % tiles) + tiles) % tiles, y, level)] = index;
+            }
+
+            var back = new SKBitmap[grid * grid];
+            await foreach (var tile in TileCache.GetTilesAsync(mapTypeId, slots.Keys.ToList(), level, false))
+                if (tile.Image != null && slots.TryGetValue(tile.Quad, out var index))
+                    back[index] = tile.Image;
+
+            lock (MapHelper.mSaveLockObject)
+            {
+                for (int index = 0; index < grid * grid; index++)
+                {
+                    MapHelper.DisplayTileBitmaps[1, index] = MapHelper.DisplayTileBitmaps[0, index];
+                    MapHelper.DisplayTileBitmaps[0, index] = back[index];
+                }
+                (_bufferTileX, _bufferTileY, _bufferLevel, _bufferMapTypeId) = (firstX, firstY, level, mapTypeId);
+                if (_loading == (firstX, firstY, level, mapTypeId))
+                    _loading = default;
+            }
+            Device.BeginInvokeOnMainThread(() => canvasView.InvalidateSurface());
+        }
+
+        private SKPoint _touchStart;
+
+        /// <summary>
+        /// Dragging moves the map; touching it while it is locked tells those who listen.
+        /// </summary>
+        void OnTouch(object sender, SKTouchEventArgs args)
+        {
+            if (_locked)
+            {
+                LockedMapTouched?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+            switch (args.ActionType)
+            {
+                case SKTouchAction.Pressed:
+                    _touchStart = args.Location;
+                    break;
+                case SKTouchAction.Moved:
+                    _mapRect.Moving = args.Location - _touchStart;
+                    canvasView.InvalidateSurface();
+                    break;
+                case SKTouchAction.Released:
+                    var moved = args.Location - _touchStart;
+                    _mapRect.Moving = SKPoint.Empty;
+                    var centre = GoogleMaps.LatLonToPixel(_centre?.Latitude ?? 0, _centre?.Longitude ?? 0, _zoomLevel);
+                    var position = GoogleMaps.PixelToLatLon(centre.X - moved.X / _mapRect.ZoomPixelsPerPoint, centre.Y - moved.Y / _mapRect.ZoomPixelsPerPoint, _zoomLevel);
+                    SetCentre(new GPGrid_WGS84 { Latitude = position.Latitude, Longitude = position.Longitude });
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Paints the map again; forceRedraw first drops the tiles it holds, so they are read afresh.
         /// </summary>
         public void SpeedRender(bool forceRedraw = true)
         {
+            if (forceRedraw)
+            {
+                BlankBuffer();
+                _bufferMapTypeId = 0;
+                _loading = default;
+            }
             canvasView.InvalidateSurface();
         }
 
         public void ZoomIn()
         {
             Zoom = _zoomLevel + 1;
-            SpeedRender();
+            SpeedRender(false);
         }
 
         public void ZoomOut()
         {
             Zoom = _zoomLevel - 1;
-            SpeedRender();
+            SpeedRender(false);
         }
 
         public void print()

@@ -5,6 +5,6 @@ namespace OMN3.Controls
     /// </summary>
     public static class MapThreadData
     {
-        public static int mGridSize = 4;
+        public static int mGridSize = 6;
     }
 }

@@ -70,9 +70,11 @@ namespace OMN3.Map
 
         private void RebuildRect(OPoint pt)
         {
-            this.MapTypeId = 33;
             var wgs84pt = new ALVATIA.Grids.GPs.GPGrid_WGS84(pt);
-            _map = new OPointRect(pt.X - 5000, pt.Y - 5000, pt.X + 5000, pt.Y + 5000, MapTypeId, LevelOfDetail);
+            // The rectangle is the display's size at the zoom, or 10000 points a side without one.
+            float halfWidth = DisplayArea.Width > 0 ? DisplayArea.Width / 2 / _zoom : 5000;
+            float halfHeight = DisplayArea.Height > 0 ? DisplayArea.Height / 2 / _zoom : 5000;
+            _map = new OPointRect(pt.X - halfWidth, pt.Y - halfHeight, pt.X + halfWidth, pt.Y + halfHeight, MapTypeId, LevelOfDetail);
 
             // The buffer is sized from the rectangle's extent, truncated to whole units.
             BufferHeight = (int)_map.Height;
@@ -82,6 +84,16 @@ namespace OMN3.Map
         private void RebuildRect()
         {
             RebuildRect(CentrePoint);
+        }
+
+        /// <summary>
+        /// Shows the map type at the level of detail, centred on the point (in pixels of that level).
+        /// </summary>
+        public void Show(int aMapTypeId, int aLevelOfDetail, (double X, double Y) aCentre)
+        {
+            MapTypeId = aMapTypeId;
+            LevelOfDetail = aLevelOfDetail;
+            RebuildRect(new OPoint { X = (float)aCentre.X, Y = (float)aCentre.Y });
         }
 
         /// <summary>
@@ -127,8 +139,8 @@ namespace OMN3.Map
             var (point, acuresPP) = (this.CentrePoint, this._map.TL.X - this._map.TR.X);
             RebuildRect(new OPoint
             {
-                X = point.X + (uint)(acuresPP * x),
-                Y = point.Y + (uint)(acuresPP * y)
+                X = point.X + (float)(acuresPP * x),
+                Y = point.Y + (float)(acuresPP * y)
             });
         }
     }

@@ -1,7 +1,9 @@
 namespace OMN3.ViewModels
 {
     using System;
+    using System.Linq;
     using System.Windows.Input;
+    using OMN3.Services.HostedServices.Mapping;
     using OMN2.Extensions;
     using ALVATIA.Grids.GPs;
     using OMN2Core.GPX.GPX11;
@@ -21,6 +23,39 @@ namespace OMN3.ViewModels
 
         public MainViewModel()
         {
+            MapsDropDownOpenedCommand = new Command(() => RelatedMaps = MapPlugin.InstalledMapTypes().Select(m => m.Name).ToList());
+        }
+
+        /// <summary>
+        /// Shows where the map is: the position as a grid reference of the map type's grid, and the
+        /// level of detail.
+        /// </summary>
+        public void ShowPosition(double aLatitude, double aLongitude, GPDatum aDatum, int aLevel)
+        {
+            GPGrid_WGS84 = new GridCell(aLatitude, aLongitude);
+            var position = new ALVATIA.Grids.GPs.GPGrid_WGS84 { Latitude = aLatitude, Longitude = aLongitude };
+            switch (aDatum)
+            {
+                case GPDatum.nOSGB36:
+                case GPDatum.nOSGB36LatLon:
+                case GPDatum.nNatGridUK:
+                    IGP british = new GPGrid_OSGB();
+                    GPConvert.ConvertTo(ref british, position);
+                    var osgb = (GPGrid_OSGB)british;
+                    MousePositionText = $"{osgb.squareNameValue} {(int)osgb.xValue % 100000:00000} {(int)osgb.yValue % 100000:00000}";
+                    break;
+                case GPDatum.nOSI65:
+                case GPDatum.nTM75:
+                    IGP irish = new GPGrid_OSI();
+                    GPConvert.ConvertTo(ref irish, position);
+                    var osi = (GPGrid_OSI)irish;
+                    MousePositionText = $"{osi.squareNameValue} {(int)osi.xValue % 100000:00000} {(int)osi.yValue % 100000:00000}";
+                    break;
+                default:
+                    MousePositionText = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00000}, {1:0.00000}", aLatitude, aLongitude);
+                    break;
+            }
+            Zoom = aLevel;
         }
 
         /// <summary>
@@ -95,6 +130,9 @@ namespace OMN3.ViewModels
             set
             {
                 _selectedMap = value;
+                var mapType = MapPlugin.InstalledMapTypes().FirstOrDefault(m => m.Name == value);
+                if (mapType.Id != 0)
+                    Utils.StaticDataNew.Map?.ChangeMap(mapType.Id);
                 // Every map selection resets Zoom to the platform default before the derived
                 // properties are recomputed.
                 double defaultZoom = Device.OnPlatform(TelreTra.Mobile.DefaultMap_ZoomLevel_iOS, TelreTra.Mobile.DefaultMap_ZoomLevel_Droid, TelreTra.Mobile.DefaultMap_ZoomLevel_macOS);

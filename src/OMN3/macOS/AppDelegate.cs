@@ -6,6 +6,7 @@ using TelreTra.Interfaces;
 using TelreTra.DataObject;
 using SkiaSharp.Views.Forms;
 using OMN3.macOS.Services;
+using OMN3.Utils;
 
 namespace OMN3.macOS
 {
@@ -122,18 +123,20 @@ namespace OMN3.macOS
 		}
 
 		/// <summary>
-		/// Both zoom actions send a back-button press rather than a zoom.
+		/// Both zoom actions change the map's level of detail by one.
 		/// </summary>
 		[Action("zoomIn:")]
 		public void zoomInAction(NSObject sender)
 		{
-			App.Current.MainPage.SendBackButtonPressed();
+			StaticDataNew.Map.Zoom += 1;
+			StaticDataNew.Map.SpeedRender(false);
 		}
 
 		[Action("zoomOut:")]
 		public void zoomOutAction(NSObject sender)
 		{
-			App.Current.MainPage.SendBackButtonPressed();
+			StaticDataNew.Map.Zoom -= 1;
+			StaticDataNew.Map.SpeedRender(false);
 		}
 
 		/// <summary>

@@ -2,6 +2,7 @@ using System;
 using AppKit;
 using Foundation;
 using OMN3.macOS.Controls;
+using OMN3.Utils;
 
 namespace OMN3.macOS
 {
@@ -60,8 +61,13 @@ namespace OMN3.macOS
 		{
 		}
 
+		/// <summary>
+		/// The map shows the map type chosen in the map list.
+		/// </summary>
 		private void PopupBtn_Activated(object sender, EventArgs e)
 		{
+			if (mapPopup.SelectedMapTypeId != 0)
+				StaticDataNew.Map?.ChangeMap(mapPopup.SelectedMapTypeId);
 		}
 
 		[Action("printItem:")]

@@ -186,22 +186,29 @@ namespace TelreTra.Services
 
         public async Task<OMN3MapType> GetMapTypeAsync(int mapTypeId)
         {
+            await HoldMapTypesAsync().ConfigureAwait(false);
             return (await WhereAsync<OMN3MapType>(m => m.MapTypeId == mapTypeId)).FirstOrDefault();
         }
 
         public async Task<OMN3MapType> GetMapTypeAsync(string fullName)
         {
+            await HoldMapTypesAsync().ConfigureAwait(false);
             return (await WhereAsync<OMN3MapType>(m => m.FullName == fullName)).FirstOrDefault();
         }
 
-        /// <summary>
-        /// The map types held; the first time none are, the map server's are read.
-        /// </summary>
         public async Task<List<int>> GetMapTypeIdsAsync()
+        {
+            await HoldMapTypesAsync().ConfigureAwait(false);
+            return (await AllAsync<OMN3MapType>()).Select(m => m.MapTypeId).OrderBy(id => id).ToList();
+        }
+
+        /// <summary>
+        /// The first time no map types are held, the map server's are read.
+        /// </summary>
+        private async Task HoldMapTypesAsync()
         {
             if (Locked(() => _connection.Table<OMN3MapType>().Count()) == 0)
                 await PullMapServerAsync().ConfigureAwait(false);
-            return (await AllAsync<OMN3MapType>()).Select(m => m.MapTypeId).OrderBy(id => id).ToList();
         }
 
         private async Task<CartographerDb> GetCartographerAsync(int mapTypeId)

@@ -346,6 +346,15 @@ namespace OMN3.macOS.Map
                                         if (pt.Y >= (0 - mapRect.DisplayArea.Height + mapRect.Moving.Y) && pt.Y <= mapRect.DisplayArea.Height + mapRect.Moving.Y)
                                         {
                                             String anIcon = showWayPointIcon(wp);
+                                            // The icon stands above the point; a waypoint without
+                                            // an icon image is marked instead.
+                                            SKBitmap icon = anIcon == null ? null : MapIcons.GetMarkerIcon(anIcon);
+                                            if (icon != null)
+                                                canvas.DrawBitmap(icon, pt.X - (icon.Width / 2), pt.Y - icon.Height - 3);
+                                            else
+                                                MarkWaypoint(canvas, mapRect, pt, SKColors.Red, TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint);
+                                            if (wp.IsSelected)
+                                                HighlightWaypoint(canvas, mapRect, pt, wp, SKColors.Gold);
                                         }
                                     }
                                 }

@@ -15,15 +15,30 @@ namespace OMN3.Services.HostedServices.Mapping
 
         public static async Task SearchForOMapsAsync()
         {
+            InstalledMapTypeIds = await Task.Run(FindInstalled);
+        }
+
+        /// <summary>
+        /// The installed map types, searched afresh, with their names.
+        /// </summary>
+        public static List<(int Id, string Name)> InstalledMapTypes()
+        {
+            InstalledMapTypeIds = FindInstalled();
+            var mapTypes = App.Resolve<IMapTypeService>();
+            return InstalledMapTypeIds.Select(id => (id, mapTypes.GetMapType(id)?.FullName ?? id.ToString())).ToList();
+        }
+
+        private static List<int> FindInstalled()
+        {
             var tilesPath = App.Resolve<IFilePathService>().TilesPath;
-            InstalledMapTypeIds = await Task.Run(() => !Directory.Exists(tilesPath)
+            return !Directory.Exists(tilesPath)
                 ? new List<int>()
                 : Directory.GetDirectories(tilesPath)
                     .Where(folder => Directory.EnumerateFiles(folder, "*.db3", SearchOption.AllDirectories).Any())
                     .Select(folder => int.TryParse(Path.GetFileName(folder), out var id) ? id : 0)
                     .Where(id => id > 0)
                     .OrderBy(id => id)
-                    .ToList());
+                    .ToList();
         }
     }
 }

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using ALVATIA.Grids.GPs;
+using OMN3.macOS.Map;
+using OMN3.Map;
+using omn3Functions.Shared.Map;
+using SkiaSharp;
+using SQLite;
+using TelreTra.DataObject;
+using Xunit;
+
+namespace OMN3.Tests
+{
+    /// <summary>
+    /// The home page's map and note as a person uses them, on tile stores and map types of the
+    /// test's own in a home folder of its own.
+    /// </summary>
+    public class MapViewTests : IDisposable
+    {
+        private const double Latitude = 51.5, Longitude = -1.5;
+        private readonly string _home = Path.Combine(Path.GetTempPath(), "omn3-map-" + Guid.NewGuid().ToString("N"));
+        private string AppData => Path.Combine(_home, "Library", "Application Support", "OMN3");
+
+        public MapViewTests()
+        {
+            Directory.CreateDirectory(AppData);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_home, true);
+        }
+
+        private static byte[] Png(SKColor colour)
+        {
+            using var bitmap = new SKBitmap(256, 256);
+            bitmap.Erase(colour);
+            using var image = SKImage.FromBitmap(bitmap);
+            return image.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+        }
+
+        /// <summary>
+        /// A map type of levels 10 and 11 around the place: the tile holding the place bright in the
+        /// level's colour, the tiles around it dark.
+        /// </summary>
+        private void AddMapType(int mapTypeId, string name, SKColor level10, SKColor level11)
+        {
+            var polygon = new wgs84Polygon { Points = new List<wgs84Pt> { new wgs84Pt(-3e6, 50e6), new wgs84Pt(0, 53e6) } };
+            using (var database = new SQLiteConnection(Path.Combine(AppData, "omn3.db3")))
+            {
+                database.CreateTable<OMN3MapType>(CreateFlags.ImplicitPK);
+                database.Insert(new OMN3MapType
+                {
+                    Id = mapTypeId.ToString(), MapTypeId = mapTypeId, FullName = name, MinLevelOfDetail = 10, MaxLevelOfDetail = 11,
+                    MapDatum = GPDatum.nWGS84, Coverage = new Coverage(new List<wgs84Polygon> { polygon }).ToBytes()
+                });
+            }
+
+            var folder = Directory.CreateDirectory(Path.Combine(AppData, "Tiles", mapTypeId.ToString())).FullName;
+            using var store = new SQLiteConnection(Path.Combine(folder, "0.db3"));
+            store.CreateTable<DbTile>();
+            foreach (var (level, colour) in new[] { (10, level10), (11, level11) })
+            {
+                var pixel = GoogleMaps.LatLonToPixel(Latitude, Longitude, level);
+                int x = (int)(pixel.X / 256), y = (int)(pixel.Y / 256);
+                for (int dx = -4; dx <= 4; dx++)
+                    for (int dy = -3; dy <= 3; dy++)
+                        store.Insert(new DbTile
+                        {
+                            SubQuad = GoogleMaps.TileXYToQuadKey(x + dx, y + dy, level),
+                            Image = Png(dx == 0 && dy == 0 ? colour : new SKColor((byte)(colour.Red / 3), (byte)(colour.Green / 3), (byte)(colour.Blue / 3)))
+                        });
+            }
+        }
+
+        /// <summary>
+        /// The colour the map painted where the place is, and the level the status shows, for each
+        /// "show" in the output.
+        /// </summary>
+        private List<(SKColor AtPlace, string Level)> Shown(string output)
+        {
+            var maps = Regex.Matches(output, @"canvasView painted: (\S+)").Select(m => m.Groups[1].Value).ToList();
+            var levels = Regex.Matches(output, "Label \"(Level \\d+)\"").Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(maps.Count, levels.Count);
+            return maps.Zip(levels, (file, level) =>
+            {
+                using var bitmap = SKBitmap.Decode(file);
+                var level10 = level == "Level 10" ? 10 : 11;
+                var pixel = GoogleMaps.LatLonToPixel(Latitude, Longitude, level10);
+                // The place is at the middle of the map; the pixel is taken a little way into its tile.
+                var inTile = (X: pixel.X % 256, Y: pixel.Y % 256);
+                int px = (int)(bitmap.Width / 2 - inTile.X + 128), py = (int)(bitmap.Height / 2 - inTile.Y + 128);
+                return (bitmap.GetPixel(px, py), level);
+            }).ToList();
+        }
+
+        [Fact]
+        public void MapShowsTheStoredTilesAtItsLevelZoomsWithinItsLevelsAndSwitchesMapType()
+        {
+            AddMapType(7, "Hills", SKColors.Red, SKColors.Lime);
+            AddMapType(8, "Plains", SKColors.Blue, SKColors.Yellow);
+
+            var (output, exitCode) = ProgramRunner.Run(_home,
+                "show\nzoomIn:\nshow\nzoomIn:\nshow\npick MapPopup 1\nshow\ntap ZoomOutTapped\ntap ZoomOutTapped\nshow\nquit:\n");
+
+            Assert.Equal(new[]
+            {
+                (SKColors.Red, "Level 10"), (SKColors.Lime, "Level 11"), (SKColors.Lime, "Level 11"),
+                (SKColors.Yellow, "Level 11"), (SKColors.Blue, "Level 10")
+            }, Shown(output));
+            Assert.Contains("[MapPopup: Hills | Plains; selected Plains]", output);
+            Assert.Contains("\"51.50000, -1.50000\"", output);
+            Assert.Equal(0, exitCode);
+        }
+
+        [Fact]
+        public void NoteIsSavedOnceInTheStoreNamedForIt()
+        {
+            var store = Path.Combine(_home, "notes.realm");
+
+            var (output, _) = ProgramRunner.Run(_home,
+                "tap TapGestureRecognizer_Tapped\ntype NotesMainText Bridge closed at the ford\ntap TapGestureRecognizer_Tapped_1\n" +
+                $"type FileNameEntry {store}\ntap SaveButton\ntap TapGestureRecognizer_Tapped_1\ntap TapGestureRecognizer_Tapped_1\nquit:\n");
+
+            Assert.DoesNotContain("error", output);
+            Assert.Single(Regex.Matches(File.ReadAllText(store), "Bridge closed at the ford"));
+        }
+    }
+}

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using ALVATIA.Grids.GPs;
+using TelreTra.Interfaces.CoreWindows;
 using Xamarin.Essentials;
 using Settings = OMN3.Const.Settings;
 
@@ -14,6 +15,16 @@ namespace OMN3
         public static Task<string> RequestAc()
         {
             return Task.FromResult(Preferences.Get(Settings.GpxDatum, nameof(GPDatum.nWGS84)));
+        }
+
+        /// <summary>
+        /// Opens the GPX manager's window, the one the program keeps.
+        /// </summary>
+        public static async Task ShowGpxManagerAsync()
+        {
+            var window = Resolve<IOpenWindow>();
+            await window.Init();
+            await window.Show();
         }
     }
 }

@@ -18,6 +18,7 @@ using OMN3.ViewModels;
 using Plugin.Connectivity;
 using Plugin.Geolocator.Abstractions;
 using Realms;
+using TelreTra.Interfaces;
 using Application = Xamarin.Forms.Application;
 
 namespace OMN3
@@ -157,7 +158,7 @@ namespace OMN3
 
         public static Task AlertAsync(string message)
         {
-            return DisplayAlertAsync("OzMapNav", message, "OK");
+            return Resolve<IMessageBoxService>().Show(message, "OzMapNav");
         }
 
         /// <summary>
@@ -165,7 +166,7 @@ namespace OMN3
         /// </summary>
         public static Task<string> RequestInputAsync(string title, string message, string accept, string text)
         {
-            return Current.MainPage.DisplayPromptAsync(title, message, accept, "Cancel", initialValue: text);
+            return Resolve<IMessageBoxService>().ShowInput(message, title, text);
         }
 
         /// <summary>

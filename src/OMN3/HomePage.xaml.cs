@@ -261,7 +261,7 @@ namespace OMN3
 
         private void GMTapped(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new GM(), true);
+            _ = App.ShowGpxManagerAsync();
         }
 
         private void PrinterTapped(object sender, EventArgs e)

@@ -16,6 +16,8 @@ using OMN3.Util;
 using OMN3.ThemeResources;
 using omn3Functions.Shared.Suppot.Interfaces;
 using TelreTra.Interfaces;
+using TelreTra.Interfaces.CoreWindows;
+using OMN3.CoreWindows;
 using TelreTra.Services;
 
 namespace OMN3
@@ -127,6 +129,8 @@ namespace OMN3
             services.AddSingleton<SMViewModel>();
             services.AddSingleton<IFontThemeManager, FontThemeManager>();
             services.AddSingleton<IMMC, MMC>();
+            services.AddSingleton<IMessageBoxService, MessageBoxService>();
+            services.AddSingleton<IOpenWindow, OpenWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

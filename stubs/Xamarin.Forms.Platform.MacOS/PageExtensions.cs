@@ -24,6 +24,7 @@ namespace Xamarin.Forms.Platform.MacOS
         public PageView(Page page)
         {
             Page = page;
+            Enable(page);
         }
 
         public Page Page { get; }

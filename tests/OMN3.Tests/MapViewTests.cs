@@ -20,7 +20,7 @@ namespace OMN3.Tests
     /// </summary>
     public class MapViewTests : IDisposable
     {
-        private const double Latitude = 51.5, Longitude = -1.5;
+        internal const double Latitude = 51.5, Longitude = -1.5;
         private readonly string _home = Path.Combine(Path.GetTempPath(), "omn3-map-" + Guid.NewGuid().ToString("N"));
         private string AppData => Path.Combine(_home, "Library", "Application Support", "OMN3");
 
@@ -46,10 +46,10 @@ namespace OMN3.Tests
         /// A map type of levels 10 and 11 around the place: the tile holding the place bright in the
         /// level's colour, the tiles around it dark.
         /// </summary>
-        private void AddMapType(int mapTypeId, string name, SKColor level10, SKColor level11)
+        internal static void AddMapType(string appData, int mapTypeId, string name, SKColor level10, SKColor level11)
         {
             var polygon = new wgs84Polygon { Points = new List<wgs84Pt> { new wgs84Pt(-3e6, 50e6), new wgs84Pt(0, 53e6) } };
-            using (var database = new SQLiteConnection(Path.Combine(AppData, "omn3.db3")))
+            using (var database = new SQLiteConnection(Path.Combine(appData, "omn3.db3")))
             {
                 database.CreateTable<OMN3MapType>(CreateFlags.ImplicitPK);
                 database.Insert(new OMN3MapType
@@ -59,7 +59,7 @@ namespace OMN3.Tests
                 });
             }
 
-            var folder = Directory.CreateDirectory(Path.Combine(AppData, "Tiles", mapTypeId.ToString())).FullName;
+            var folder = Directory.CreateDirectory(Path.Combine(appData, "Tiles", mapTypeId.ToString())).FullName;
             using var store = new SQLiteConnection(Path.Combine(folder, "0.db3"));
             store.CreateTable<DbTile>();
             foreach (var (level, colour) in new[] { (10, level10), (11, level11) })
@@ -100,8 +100,8 @@ namespace OMN3.Tests
         [Fact]
         public void MapShowsTheStoredTilesAtItsLevelZoomsWithinItsLevelsAndSwitchesMapType()
         {
-            AddMapType(7, "Hills", SKColors.Red, SKColors.Lime);
-            AddMapType(8, "Plains", SKColors.Blue, SKColors.Yellow);
+            AddMapType(AppData, 7, "Hills", SKColors.Red, SKColors.Lime);
+            AddMapType(AppData, 8, "Plains", SKColors.Blue, SKColors.Yellow);
 
             var (output, exitCode) = ProgramRunner.Run(_home,
                 "show\nzoomIn:\nshow\nzoomIn:\nshow\npick MapPopup 1\nshow\ntap ZoomOutTapped\ntap ZoomOutTapped\nshow\nquit:\n");

@@ -1,13 +1,11 @@
 using System.Threading.Tasks;
 using OMN3.UI;
 using TelreTra.Interfaces.CoreWindows;
-using Xamarin.Forms;
 
 namespace OMN3.CoreWindows
 {
     /// <summary>
-    /// The GPX manager's window: GMView over the open view model. Its messages tell the view
-    /// model that the selection changed, or to import or save a file.
+    /// The GPX manager's window, showing the GM page.
     /// </summary>
     public class OpenWindow : CoreWindows, IOpenWindow
     {
@@ -15,7 +13,7 @@ namespace OMN3.CoreWindows
 
         public Task Init()
         {
-            Page = Page ?? new ContentPage { Title = "GPX Manager", Content = new GMView { BindingContext = App.SharedApp.OpenVM } };
+            Page = Page ?? new GM();
             return Task.CompletedTask;
         }
 

@@ -99,5 +99,17 @@ namespace OMN3.Resources
         public static string Test_Button => _resourceManager.GetString(nameof(Test_Button));
 
         public static string MapSearchPath => _resourceManager.GetString(nameof(MapSearchPath));
+
+        public static string NewFolder => _resourceManager.GetString(nameof(NewFolder));
+
+        public static string NewFolderTitle => _resourceManager.GetString(nameof(NewFolderTitle));
+
+        public static string RenameTitle => _resourceManager.GetString(nameof(RenameTitle));
+
+        public static string DeleteQuestion => _resourceManager.GetString(nameof(DeleteQuestion));
+
+        public static string MoveTo => _resourceManager.GetString(nameof(MoveTo));
+
+        public static string SyncNotAvailable => _resourceManager.GetString(nameof(SyncNotAvailable));
     }
 }

@@ -21,6 +21,7 @@ namespace OMN3.UI
             this.Title = "General Mode";
             GMVM = new GMViewModel();
             GMVM.RefreshUI = RefreshUI;
+            gmView.BindingContext = GMVM;
         }
 
         #endregion Constructors ****************************************************

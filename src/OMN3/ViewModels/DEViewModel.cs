@@ -8,7 +8,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Specialized;
-using OMN3.CoreWindows;
 using OMN3.Resources;
 using Xamarin.Essentials;
 
@@ -181,9 +180,7 @@ namespace OMN3.ViewModels
         public async Task OpenNewFullScreenPageXFAsync()
         {
             OpenView = App.SharedApp.OpenVM;
-            var window = new OpenWindow();
-            await window.Init();
-            window.Show();
+            await App.ShowGpxManagerAsync();
         }
         /// <summary>
         /// Runs on a worker task so the folder picker and the file writes do not block the UI.

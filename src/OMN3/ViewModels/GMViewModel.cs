@@ -55,6 +55,10 @@ namespace OMN3.ViewModels
             CommandNewGPX = new Command(OnNewGPX);
             CommandImportGPX = new Command(OnImportGPX);
             CommandExportGPX = new Command(OnExportGPX);
+            CommandNewFolder = new Command(OnNewFolder);
+            CommandSync = new Command(OnSync);
+            CommandMove = new Command<GMItem>(OnMove);
+            LoadItems();
         }
 
         public object SelectedItem
@@ -456,6 +460,7 @@ namespace OMN3.ViewModels
                 var context = new GalleryContext();
                 Globals.GPXFiles.Add(item);
                 Globals.GPXFiles = context.SaveOrUpdateItems(Globals.GPXFiles);
+                RefreshUI?.Invoke();
             }
             // GmParent is null for a top level file, because the cast gives null when no folder is
             // open.
@@ -468,9 +473,9 @@ namespace OMN3.ViewModels
 
             IsProcessing = true;
 
-            // The first app directory that is not a __MACOSX folder holds the existing layers; the
-            // names of its entries are used to spot duplicate imports.
-            var lyCarrier = Directory.EnumerateDirectories(App.appDir).Where(x => x.Contains("__MACOSX") == false).FirstOrDefault();
+            // The app directory holds the GPX folder; the names of its entries are used to spot
+            // duplicate imports.
+            var lyCarrier = App.appDir;
             var layerListCarrier = Directory.EnumerateFileSystemEntries(lyCarrier + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
 
             //Select file with picker
@@ -513,10 +518,19 @@ namespace OMN3.ViewModels
                         LY.Srs = await App.RequestAc();
                         LY.AttachDateTimeStamp();
 
-                        // An imported file is added to the open folder, so import needs a folder
-                        // to be open.
+                        // An imported file is added to the open folder, or kept at the top level
+                        // when no folder is open.
+                        if (Controller.CurrentOpenFolder == null)
+                        {
+                            Globals.GPXFiles.Add(LY);
+                            context.SaveOrUpdateItems(new[] { LY });
+                            RefreshUI?.Invoke();
+                        }
+                        else
+                        {
                         Controller.CurrentOpenFolder.Elements.Add(LY);
                         LY.GmParent = Controller.CurrentOpenFolder as GpxFolder;
+                        }
 
                         IsProcessing = false;
                     }
@@ -591,9 +605,13 @@ namespace OMN3.ViewModels
         /// </summary>
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            var folder = AllFolders(Globals.GPXFolders).FirstOrDefault(x => x.Elements == sender);
+            var files = e.NewItems?.OfType<GpxFile>().ToList() ?? new List<GpxFile>();
+            foreach (var file in files)
+                file.GmParent = folder;
             using (var context = new GalleryContext())
             {
-                context.SaveOrUpdateItems(e.NewItems?.OfType<GpxFile>() ?? Enumerable.Empty<GpxFile>());
+                context.SaveOrUpdateItems(files);
             }
             RefreshUI?.Invoke();
         }

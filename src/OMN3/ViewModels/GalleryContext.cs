@@ -67,6 +67,26 @@ namespace OMN3.ViewModels
             return aFolder == null ? Root : Path.Combine(FolderPath(aFolder.Parent), aFolder.Name);
         }
 
+        public static string PathOf(GMItem aItem) => aItem is GpxFile file ? file.FileName : FolderPath((GpxFolder)aItem);
+
+        /// <summary>
+        /// Moves the item's file or folder on disk to the path, and points its files at their new places.
+        /// </summary>
+        public static void Move(GMItem aItem, string aNewPath)
+        {
+            var oldPath = PathOf(aItem);
+            if (aItem is GpxFile)
+                File.Move(oldPath, aNewPath);
+            else
+                Directory.Move(oldPath, aNewPath);
+            foreach (var file in SatPlanSupport.GetAllGpxFile(new[] { aItem }))
+            {
+                var fileName = aNewPath + file.FileName.Substring(oldPath.Length);
+                file.FileName = fileName;
+                file.Gpx.FileName = fileName;
+            }
+        }
+
         private static GpxFolder ReadFolder(string aPath, GpxFolder aParent)
         {
             var folder = new GpxFolder { Name = Path.GetFileName(aPath), Parent = aParent };

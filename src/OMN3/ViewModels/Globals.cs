@@ -41,6 +41,18 @@ namespace OMN3.ViewModels
             set => _gpxFiles = value;
         }
 
+        /// <summary>
+        /// Takes the item out of the folder or top-level list that holds it.
+        /// </summary>
+        public static void Remove(GMItem aItem)
+        {
+            if (aItem is GpxFile file)
+                GPXFiles.Remove(file);
+            else
+                GPXFolders.Remove((GpxFolder)aItem);
+            (aItem.Parent as GpxFolder)?.Elements.Remove(aItem);
+        }
+
         public static GMMapController MapController { get; } = new GMMapController();
     }
 }

@@ -3,11 +3,14 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using ALVATIA.Map;
 using OMN2Core.GPX.GPX11;
 using OMN3.CoreWindows;
+using OMN3.Resources;
 using RENVAVAN.ViewModels;
 using GpxFile = RENVAVAN.ViewModels.GpxFile;
+using TelreTra.Interfaces;
 using TelreTra.Utils;
 
 using Xamarin.Forms;
@@ -152,6 +155,59 @@ namespace OMN3.ViewModels
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 return;
             _gpxFiles.Add(new GpxFile(GPXManager.OpenFile(path)));
+        }
+
+        /// <summary>
+        /// Loads the file into the GPX documents, selects it and lists it as open.
+        /// </summary>
+        public void Open(GpxFile aFile)
+        {
+            aFile.Gpx = GPXManager.OpenFile(aFile.FileName);
+            GPXManager.SelectedGpx = aFile.Gpx;
+            if (!_gpxFiles.Contains(aFile))
+                _gpxFiles.Add(aFile);
+        }
+
+        /// <summary>
+        /// Renames the file or folder, on disk too, to the name the person enters.
+        /// </summary>
+        public async Task Rename(GMItem aItem)
+        {
+            var name = await App.RequestInputAsync(AppResources.InputName, AppResources.RenameTitle, AppResources.OK, aItem.Name);
+            if (string.IsNullOrEmpty(name) || name == aItem.Name)
+                return;
+            var newPath = Path.Combine(Path.GetDirectoryName(GalleryContext.PathOf(aItem)), aItem is GpxFile ? name + ".gpx" : name);
+            if (File.Exists(newPath) || Directory.Exists(newPath))
+            {
+                await App.AlertAsync(AppResources.AlertExistWPName);
+                return;
+            }
+            GalleryContext.Move(aItem, newPath);
+            aItem.Name = name;
+            if (aItem is GpxFile file)
+                file.Gpx.name = name;
+        }
+
+        /// <summary>
+        /// Once the person confirms, takes the file or folder off the map and out of the lists, and
+        /// deletes it from disk.
+        /// </summary>
+        public async Task Delete(GMItem aItem)
+        {
+            if (!await App.Resolve<IMessageBoxService>().ShowQuestion(string.Format(AppResources.DeleteQuestion, aItem.Name), AppResources.CommonWarning))
+                return;
+            foreach (var file in SatPlanSupport.GetAllGpxFile(new[] { aItem }).ToList())
+            {
+                file.ShowOnMap = false;
+                Controller.CurrentMapView.AddOrRemoveGpx(file);
+                GPXManager.GPXS.Remove(file.Gpx);
+                _gpxFiles.Remove(file);
+            }
+            if (aItem is GpxFile gpxFile)
+                File.Delete(gpxFile.FileName);
+            else
+                Directory.Delete(GalleryContext.PathOf(aItem), true);
+            Globals.Remove(aItem);
         }
 
         /// <summary>

@@ -154,6 +154,7 @@ namespace OMN3.macOS
 		[Action("gpxManager:")]
 		public void gpxManagerAction(NSObject sender)
 		{
+			_ = App.ShowGpxManagerAsync();
 		}
 		[Action("gpxEditor:")]
 		public void gpxEditorAction(NSObject sender)

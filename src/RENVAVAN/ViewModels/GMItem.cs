@@ -46,6 +46,18 @@ namespace RENVAVAN.ViewModels
         }
 
         /// <summary>
+        /// The row the manager lists: indented by the folders it is in, a folder ending in "/",
+        /// and marked when it is shown on the map.
+        /// </summary>
+        public override string ToString()
+        {
+            int depth = 0;
+            for (var parent = Parent; parent is GMItem; parent = parent.Parent)
+                depth++;
+            return new string(' ', depth * 2) + Name + (NodeType == TreeNodeType.Folder ? "/" : "") + (ShowOnMap ? " (on map)" : "");
+        }
+
+        /// <summary>
         /// An item's statistics are those of its children.
         /// </summary>
         public override Task CalculateStats()

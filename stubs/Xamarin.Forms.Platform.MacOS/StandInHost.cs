@@ -476,7 +476,7 @@ namespace Xamarin.Forms.Platform.MacOS
         {
             var folder = Path.Combine(Path.GetTempPath(), "omn3-show");
             Directory.CreateDirectory(folder);
-            var path = Path.Combine(folder, $"{name}-{++_snapshots}.png");
+            var path = Path.Combine(folder, $"{name}-{Environment.ProcessId}-{++_snapshots}.png");
             using (var data = image.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100))
             using (var file = File.Create(path))
                 data.SaveTo(file);

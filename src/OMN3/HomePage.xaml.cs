@@ -1,8 +1,14 @@
+using OMN3.Controls;
+using OMN3.Resources;
 using OMN3.UI;
 using OMN3.Utils;
+using OMN3.ViewModels;
 using Realms;
 using System;
+using System.ComponentModel;
 using System.Linq;
+using TelreTra.CustomObjects;
+using TelreTra.Services.Geolocation;
 using Xamarin.Forms;
 using OMN2Core.RTB;
 using static OMN2Core.RTB.RTB;
@@ -16,6 +22,67 @@ namespace OMN3
             InitializeComponent();
             StaticDataNew.Map = globalMap;
             StaticDataNew.OnGEToggle = Map_OnGEToggle;
+            App.SharedApp.GeolocationVM.PropertyChanged += GeolocationVMPropertyChanged;
+            foreach (var item in StatsViewModel.SharedVM.StatsItems)
+                StatsView.Add(item, "--");
+            StatsViewModel.SharedVM.PropertyChanged += StatsVMPropertyChanged;
+        }
+
+        /// <summary>
+        /// Follows the GPS position on the map, connecting the GPS first, or stops following it.
+        /// </summary>
+        private async void GPSClicked(object sender, EventArgs e)
+        {
+            GeolocationService.Instance.AutoCentre = !GeolocationService.Instance.AutoCentre && await App.SharedApp.GeolocationVM.ConnectAsync();
+            GpsButton.Source = BooleanMapper<string>.GetResultByTrigger(GeolocationService.Instance.AutoCentre, "gpson", "gpsoff");
+            GeolocationService.Instance.CentreMapOnLocation(globalMap);
+        }
+
+        /// <summary>
+        /// Offers what the tracklog can do now: start it, or stop it and pause or resume it.
+        /// </summary>
+        private async void TracklogTapped(object sender, EventArgs e)
+        {
+            var geolocation = App.SharedApp.GeolocationVM;
+            await geolocation.TracklogAsync(await DisplayActionSheet(AppResources.Tracklog, AppResources.Cancel, null, geolocation.TracklogMenuItems.ToArray()));
+        }
+
+        private void GeolocationVMPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "PositionLatLon")
+                GeolocationService.Instance.CentreMapOnLocation(globalMap);
+        }
+
+        /// <summary>
+        /// Shows the statistics in their tiles while the GPS is on, and the compass's heading.
+        /// </summary>
+        private void StatsVMPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var stats = (StatsViewModel)sender;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                StatsView.IsVisible = CompassLabel.IsVisible = App.GPSConnectionService.GPSOn;
+                if (e.PropertyName == nameof(StatsViewModel.CompassDirection))
+                    CompassDirection = stats.CompassDirection;
+                else if (stats.StatsItems.Contains(e.PropertyName))
+                    StatsView.UpdateItems(e.PropertyName, (string)typeof(StatsViewModel).GetProperty(e.PropertyName).GetValue(stats) ?? "");
+            });
+        }
+
+        /// <summary>
+        /// The compass's heading, shown beside the GPS button.
+        /// </summary>
+        public double CompassDirection
+        {
+            set => CompassLabel.Text = $"{value:0}\u00b0";
+        }
+
+        /// <summary>
+        /// A tile's details: its statistic and value.
+        /// </summary>
+        private void StatsItemSelected(object sender, StatsItemEventArgs e)
+        {
+            DisplayAlert(StatsViewModel.SharedVM.StatsItems[e.ItemIndex - 1], e.Item, AppResources.OK);
         }
 
         public void ZoomInTapped(object sender, EventArgs e)

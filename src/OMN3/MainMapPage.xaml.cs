@@ -1,5 +1,7 @@
 using OMN3.Controls;
+using OMN3.Resources;
 using OMN3.UI;
+using StatsViewModel = OMN3.ViewModels.StatsViewModel;
 using TelreTra;
 using TelreTra.CustomObjects;
 using TelreTra.State;
@@ -22,6 +24,10 @@ namespace OMN3
         public MainMapPage()
         {
             InitializeComponent();
+            App.SharedApp.GeolocationVM.PropertyChanged += GeolocationVMPropertyChanged;
+            foreach (var item in StatsViewModel.SharedVM.StatsItems)
+                StatsView.Add(item, "--");
+            StatsViewModel.SharedVM.PropertyChanged += StatsVMPropertyChanged;
         }
 
         protected override void OnAppearing()
@@ -65,12 +71,15 @@ namespace OMN3
             });
         }
 
-        private void GPSClicked(object sender, EventArgs e)
+        /// <summary>
+        /// Follows the GPS position on the map, connecting the GPS first, or stops following it;
+        /// the icon shows which.
+        /// </summary>
+        private async void GPSClicked(object sender, EventArgs e)
         {
-            GeolocationService.Instance.AutoCentre = !GeolocationService.Instance.AutoCentre;
-            // The icon follows the AutomaticMapPosition setting, not the AutoCentre value just
-            // toggled, so the two can differ.
-            GpsButton.BackgroundImage = BooleanMapper<string>.GetResultByTrigger(TelreTra.State.SettingsState.Instance.AutomaticMapPosition, "gpson", "gpsoff");
+            GeolocationService.Instance.AutoCentre = !GeolocationService.Instance.AutoCentre && await App.SharedApp.GeolocationVM.ConnectAsync();
+            GpsButton.BackgroundImage = BooleanMapper<string>.GetResultByTrigger(GeolocationService.Instance.AutoCentre, "gpson", "gpsoff");
+            GeolocationService.Instance.CentreMapOnLocation(Map);
         }
 
         void Handle_LongPressed(object sender, EventArgs e)
@@ -156,10 +165,25 @@ namespace OMN3
                     MapExtensions.MapExtensions._ListeningDistances.Refresh(TelreTra.State.StatisticsState.Instance.Statistics.Areas.ToList());
                 });
             }
+            else if (sender is StatsViewModel stats)
+            {
+                // The statistics and the compass's heading go to their tiles and button.
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (e.PropertyName == nameof(StatsViewModel.CompassDirection))
+                        CompassDirection = stats.CompassDirection;
+                    else if (stats.StatsItems.Contains(e.PropertyName))
+                        StatsView.UpdateItems(e.PropertyName, (string)typeof(StatsViewModel).GetProperty(e.PropertyName).GetValue(stats) ?? "");
+                });
+            }
         }
 
+        /// <summary>
+        /// A tile's details: its statistic and value.
+        /// </summary>
         void StatsItemSelected(object sender, StatsItemEventArgs e)
         {
+            DisplayAlert(StatsViewModel.SharedVM.StatsItems[e.ItemIndex - 1], e.Item, AppResources.OK);
         }
 
         void ItemSelected(object sender, ItemSelectedEventArgs e)

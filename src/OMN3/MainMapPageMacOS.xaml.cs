@@ -1,5 +1,6 @@
 using OMN3.Controls;
 using OMN3.UI;
+using OMN3.ViewModels;
 using TelreTra;
 using TelreTra.State;
 using TelreTra.Services;
@@ -16,6 +17,11 @@ namespace OMN3
         public MainMapPageMacOS()
         {
             InitializeComponent();
+            StatsViewModel.SharedVM.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(StatsViewModel.CompassDirection))
+                    Device.BeginInvokeOnMainThread(() => CompassDirection = StatsViewModel.SharedVM.CompassDirection);
+            };
         }
 
         /// <summary>
@@ -67,8 +73,12 @@ namespace OMN3
         {
         }
 
-        private void GPSClicked(object sender, EventArgs e)
+        /// <summary>
+        /// Follows the GPS position on the map, connecting the GPS first, or stops following it.
+        /// </summary>
+        private async void GPSClicked(object sender, EventArgs e)
         {
+            TelreTra.Services.Geolocation.GeolocationService.Instance.AutoCentre = !TelreTra.Services.Geolocation.GeolocationService.Instance.AutoCentre && await App.SharedApp.GeolocationVM.ConnectAsync();
         }
 
         /// <summary>

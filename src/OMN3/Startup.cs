@@ -95,6 +95,8 @@ namespace OMN3
             DependencyResolver.ResolveUsing(type => ServiceProvider.GetService(type));
             Caliburn.Micro.IoC.GetInstance = (type, key) => ServiceProvider.GetService(type);
             XLabs.Ioc.Resolver.ServiceProvider = ServiceProvider;
+
+            host.Start();
         }
 
         private static void ConfigureServices(HostBuilderContext ctx, IServiceCollection services)
@@ -126,6 +128,11 @@ namespace OMN3
             services.AddSingleton<GPSFileRecordingLogHostedService>();
             services.AddSingleton<GPSRealmRecordingLogHostedService>();
             services.AddSingleton<MapGeoStore>();
+            services.AddHostedService(p => p.GetRequiredService<GPSLogHostedService>());
+            services.AddHostedService(p => p.GetRequiredService<GPSFileRecordingLogHostedService>());
+            services.AddHostedService(p => p.GetRequiredService<GPSRealmRecordingLogHostedService>());
+            services.AddHostedService(p => p.GetRequiredService<MapGeoStore>());
+            services.AddSingleton<IHostLifetime, AppHostLifetime>();
             services.AddSingleton<SMViewModel>();
             services.AddSingleton<IFontThemeManager, FontThemeManager>();
             services.AddSingleton<IMMC, MMC>();

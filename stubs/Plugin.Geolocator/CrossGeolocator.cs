@@ -3,8 +3,9 @@
 //     latitude longitude [altitude] [time]
 // in decimal degrees and metres with a decimal point, the time in ISO 8601 (2021-06-01T10:00:00Z),
 // separated by spaces; a fix without a time is taken at the time it is read. While listening, the
-// lines of the file are reported in order, and lines added to it later as they come. No device is
-// connected when the setting is empty or the file does not exist.
+// lines of the file are reported in order, and lines added to it later as they come, each with the
+// speed and the course (heading) of the way from the fix before, as a receiver works them out. No
+// device is connected when the setting is empty or the file does not exist.
 using System;
 using System.Globalization;
 using System.IO;
@@ -41,6 +42,7 @@ namespace Plugin.Geolocator
             if (IsListening || !IsGeolocationAvailable)
                 return Task.FromResult(false);
             var listening = _listening = new CancellationTokenSource();
+            _last = null;
             string fileName = FileName;
             _reader = Task.Run(async () =>
             {
@@ -89,6 +91,8 @@ namespace Plugin.Geolocator
                     continue;
                 if (_last != null && Metres(_last, position) < aMinimumDistance)
                     continue;
+                if (_last != null)
+                    Move(_last, position);
                 _last = position;
                 PositionChanged?.Invoke(this, new PositionEventArgs(position));
             }
@@ -119,6 +123,18 @@ namespace Plugin.Geolocator
                 Altitude = parts.Length > 2 ? double.Parse(parts[2], CultureInfo.InvariantCulture) : 0,
                 Timestamp = parts.Length > 3 ? DateTimeOffset.Parse(parts[3], CultureInfo.InvariantCulture) : DateTimeOffset.Now
             };
+        }
+
+        /// <summary>
+        /// The speed from fix a to fix b, and, when b is elsewhere, the course; else a's course.
+        /// </summary>
+        private static void Move(Position a, Position b)
+        {
+            double metres = Metres(a, b), seconds = (b.Timestamp - a.Timestamp).TotalSeconds;
+            b.Speed = seconds > 0 ? metres / seconds : 0;
+            double north = b.Latitude - a.Latitude;
+            double east = (b.Longitude - a.Longitude) * Math.Cos(a.Latitude * Math.PI / 180);
+            b.Heading = metres > 0 ? (Math.Atan2(east, north) * 180 / Math.PI + 360) % 360 : a.Heading;
         }
 
         private static double Metres(Position a, Position b)
@@ -156,6 +172,13 @@ namespace Plugin.Geolocator.Abstractions
         public double Altitude { get; set; }
 
         public double Accuracy { get; set; }
+
+        /// <summary>
+        /// Metres a second, and degrees clockwise from north.
+        /// </summary>
+        public double Speed { get; set; }
+
+        public double Heading { get; set; }
 
         public DateTimeOffset Timestamp { get; set; }
     }

@@ -1,9 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using ALVATIA.Map;
 using OMN3.Const;
+using OMN3.Resources;
+using GeolocationViewModel = OMN3.ViewModels.GeolocationViewModel;
+using StatsViewModel = OMN3.ViewModels.StatsViewModel;
 using TelreTra.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms.Platform.MacOS;
@@ -38,6 +42,8 @@ namespace OMN3.Tests
         public void Dispose()
         {
             _gps.StopGPSAsync().Wait();
+            if (Startup.ServiceProvider != null)
+                App.GPSConnectionService.StopGPSAsync().Wait();
             Directory.Delete(_home, true);
         }
 
@@ -60,6 +66,21 @@ namespace OMN3.Tests
             await _gps.StartGPSAsync();
             Assert.True(_gps.GPSOn);
             await WaitFor(() => _gps.Location != null);
+        }
+
+        /// <summary>
+        /// Connects as the program does: through the geolocation view model, on the services
+        /// Startup registers and starts.
+        /// </summary>
+        private async Task<GeolocationViewModel> ConnectThroughTheProgramAsync(string aFirstFix)
+        {
+            File.WriteAllText(_fixes, aFirstFix + "\n");
+            Preferences.Set(Settings.GPSPositionsFile, _fixes);
+            Startup.Init("appsettings.json");
+            var geolocation = new GeolocationViewModel();
+            Assert.True(await geolocation.ConnectAsync());
+            await WaitFor(() => App.GPSConnectionService.Location != null);
+            return geolocation;
         }
 
         private static async Task WaitFor(Func<bool> aCondition)
@@ -92,21 +113,48 @@ namespace OMN3.Tests
             Assert.Equal(new DateTime(2021, 6, 1, 10, 2, 0), saved.Last().time.ToUniversalTime());
         }
 
+        /// <summary>
+        /// The stats show the tracklog's length over its points and the speed of the last fix, from
+        /// the way it came: 0.01 degrees of latitude (1.11 km) a minute.
+        /// </summary>
         [Fact]
-        public async Task PausedTracklogLeavesFixesOut()
+        public async Task FixesGiveTheStatsTheirDistanceAndSpeed()
         {
             OpenGpx();
-            await ConnectAsync("52.0 -1.0");
-            await _gps.StartTracklogAsync();
+            var geolocation = await ConnectThroughTheProgramAsync("52.0 -1.0 100 2021-06-01T10:00:00Z");
+            await geolocation.TracklogAsync(GeolocationViewModel.TracklogStart);
+            File.AppendAllText(_fixes, "52.01 -1.0 110 2021-06-01T10:01:00Z\n52.02 -1.0 130 2021-06-01T10:02:00Z\n");
+            await WaitFor(() => App.GPSConnectionService.TracklogTrkseg.TrackPoints.Count == 3);
 
-            await _gps.PauseTracklogAsync();
+            var stats = StatsViewModel.SharedVM;
+            Assert.Equal("2.22 km", stats.Distance);
+            Assert.Equal("66.7 KPH", stats.Speed);
+            Assert.Equal("30 m", stats.Ascent);
+        }
+
+        /// <summary>
+        /// Resuming carries on in a new segment from where the person is, so what lay between is
+        /// a gap in the saved track.
+        /// </summary>
+        [Fact]
+        public async Task PauseLeavesAGapInTheTracklog()
+        {
+            var gpx = OpenGpx();
+            var geolocation = await ConnectThroughTheProgramAsync("52.0 -1.0");
+            var gps = App.GPSConnectionService;
+            await geolocation.TracklogAsync(GeolocationViewModel.TracklogStart);
+            Assert.Equal(new[] { GeolocationViewModel.TracklogStop, GeolocationViewModel.TracklogPause }, geolocation.TracklogMenuItems);
+
+            await geolocation.TracklogAsync(GeolocationViewModel.TracklogPause);
             File.AppendAllText(_fixes, "53.0 -1.0\n");
-            await WaitFor(() => _gps.Location.Latitude == 53.0);
-            await _gps.ResumeTracklogAsync();
+            await WaitFor(() => gps.Location.Latitude == 53.0);
+            await geolocation.TracklogAsync(GeolocationViewModel.TracklogResume);
             File.AppendAllText(_fixes, "54.0 -1.0\n");
-            await WaitFor(() => _gps.TracklogTrkseg.TrackPoints.Count == 2);
+            await WaitFor(() => gps.TracklogTrkseg.TrackPoints.Count == 2);
+            await geolocation.TracklogAsync(GeolocationViewModel.TracklogStop);
 
-            Assert.Equal(new[] { 52.0, 54.0 }, _gps.TracklogTrkseg.TrackPoints.Select(x => x.lat));
+            var segments = GPX.LoadFile(gpx.FileName).Tracks.Last().trkseg;
+            Assert.Equal(new[] { new[] { 52.0 }, new[] { 53.0, 54.0 } }, segments.Select(x => x.TrackPoints.Select(p => p.lat).ToArray()));
         }
 
         [Fact]
@@ -116,6 +164,26 @@ namespace OMN3.Tests
 
             Assert.False(_gps.GPSOn);
             Assert.Null(_gps.Location);
+        }
+
+        /// <summary>
+        /// Without a positions file the GPS button and the tracklog's start say there is no
+        /// device, and the open GPX gets no track.
+        /// </summary>
+        [Fact]
+        public void NoDeviceGivesTheMessageAndRecordsNothing()
+        {
+            string appData = Path.Combine(_home, "Library", "Application Support", "OMN3");
+            string walk = Path.Combine(Directory.CreateDirectory(Path.Combine(appData, "GPX")).FullName, "walk.gpx");
+            File.WriteAllText(walk, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\"><wpt lat=\"52\" lon=\"-1\" /></gpx>");
+
+            var (output, _) = ProgramRunner.Run(_home, "gpxManager:\npick listView 0\ntap btnOpen\nclose\ntap GpsButton\nOK\n" +
+                $"tap TracklogTapped\n{GeolocationViewModel.TracklogStart}\nOK\nshow\nquit:\n");
+
+            Assert.Equal(2, Regex.Matches(output, AppResources.GPS_NoDevice).Count);
+            Assert.Contains("ImageButton GpsButton gpsoff", output);
+            Assert.DoesNotContain("<trk", File.ReadAllText(walk));
+            Assert.False(File.Exists(Path.Combine(appData, "gps-log.txt")));
         }
     }
 }

@@ -27,34 +27,11 @@ namespace OMN3.Controls
             ItemSelected?.Invoke(this, new StatsItemEventArgs { ItemIndex = aKey, Item = dict[aKey].Item2 })));
 
         /// <summary>
-        /// Seeds twenty tiles keyed 1 to 20 in order, so Add can use Count + 1 as the next key and
-        /// the keys stay contiguous.
+        /// Starts with no tiles; Add gives each the key Count + 1, so the keys stay contiguous.
         /// </summary>
         public StatsView()
         {
             InitializeComponent();
-            // Key 1 has an empty title, and UpdateItems always writes to this entry.
-            dict.Add(1, ("", "0.5", "", "", ""));
-            dict.Add(2, ("Grid X Size", "1.5", "mm", "", ""));
-            dict.Add(3, ("Grid Y Size", "0.5", "mm", "", ""));
-            dict.Add(4, ("Grid Step Size", "0.25", "mm", "", ""));
-            dict.Add(5, ("Cell Size", "10.12", "mm", "", ""));
-            dict.Add(6, ("Duration", "57.3", "min", "", ""));
-            dict.Add(7, ("Gated Duration", "4", "min", "", ""));
-            dict.Add(8, ("Time to Complete Event", "35", "min", "", ""));
-            dict.Add(9, ("Beam MU", "1233.2", "cGy", "", ""));
-            dict.Add(10, ("Dose Last Event", "1233.2", "cGy", "", ""));
-            dict.Add(11, ("Dose This Event", "1233.2", "cGy", "", ""));
-            dict.Add(12, ("Dose Uncorrected", "1233.2", "cGy", "", ""));
-            dict.Add(13, ("Dose Corrected", "1233.2", "cGy", "", ""));
-            dict.Add(14, ("Grid Temperature", "", "°F", "", ""));
-            dict.Add(15, ("Beam Temperature", "", "°F", "", ""));
-            dict.Add(16, ("Tracking Port Temperature", "", "°F", "", ""));
-            dict.Add(17, ("Duty Cycle", "0.2", "", "", "a little text that needs to be short sentence"));
-            dict.Add(18, ("Corrected Rate", "533.2934", "cGy/min", "", ""));
-            dict.Add(19, ("Uncorrected Rate", "500.1623", "cGy/min", "", ""));
-            dict.Add(20, ("Target Rate", "500.0", "cGy/min", "", ""));
-
 
             showitems.TitleTextColor = Color.Black;
             showitems.ValueTextColor = Color.Black;
@@ -112,8 +89,7 @@ namespace OMN3.Controls
         public void Update(int index, string title, string val)
         {
             var t = title;
-            // A title change rebuilds every tile, while a value change only raises ItemUpdated and
-            // leaves the tile text as it was.
+            // A title change rebuilds every tile; a changed value is then shown in its own tile.
             if (title != "") if (title != dict[index].Item1) this.Redraw();// redraw replaces Refresh
             // The event fires before the value is stored, so handlers compare against the stored
             // value, not the new one.
@@ -124,7 +100,9 @@ namespace OMN3.Controls
             if (v == "") v = dict[index].Item2;
             // Tuple fields three to five are carried over unchanged, and index must already exist
             // or the indexer throws.
+            var shown = dict[index].Item2;
             dict[index] = (t, v,dict[index].Item3,dict[index].Item4,dict[index].Item5);
+            if (v != shown) UpdateView(index - 1, t.ToUpper(), v);
 
 
         }
@@ -168,10 +146,12 @@ namespace OMN3.Controls
 
         }
 
+        /// <summary>
+        /// Updates the tile whose title is the key.
+        /// </summary>
         public void UpdateItems(String key, String val)
         {
-            // Always targets key 1, so the key argument is used as a title, not as a lookup.
-            Update(1, key, val);
+            Update(dict.First(x => x.Value.Item1 == key).Key, key, val);
         }
 
         private void AddView(string title, string val)
@@ -249,6 +229,7 @@ namespace OMN3.Controls
             // dictionary key only while the layout mirrors the dictionary from key 1.
             var tapGestureRecognizer = new TapGestureRecognizer { Command = DetailsClickedCommand, CommandParameter = StatsLayout.Children.Count + 1 };
             relativeLayout.GestureRecognizers.Add(tapGestureRecognizer);
+            relativeLayout.StyleId = title;
             StatsLayout.Children.Add(relativeLayout);
         }
 

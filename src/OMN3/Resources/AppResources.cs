@@ -111,5 +111,9 @@ namespace OMN3.Resources
         public static string MoveTo => _resourceManager.GetString(nameof(MoveTo));
 
         public static string SyncNotAvailable => _resourceManager.GetString(nameof(SyncNotAvailable));
+
+        public static string GPS_NoDevice => _resourceManager.GetString(nameof(GPS_NoDevice));
+
+        public static string Tracklog => _resourceManager.GetString(nameof(Tracklog));
     }
 }

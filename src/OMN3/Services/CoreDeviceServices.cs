@@ -29,19 +29,29 @@ namespace OMN3.Services
         public static bool Connectivity { get; }
 
         /// <summary>
-        /// Instance event, while the compass handler below is static, so handlers added per
-        /// instance need their own route to be raised.
+        /// Raised for each compass reading; Rotation holds its heading.
         /// </summary>
-        public event EventHandler CompassChanged;
+        public static event EventHandler CompassChanged;
+
+        /// <summary>
+        /// The last heading the compass read, in whole degrees from north.
+        /// </summary>
+        public static int Rotation => rotation;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void StartCompass()
         {
+            if (Compass.IsMonitoring)
+                return;
+            Compass.ReadingChanged += Compass_Changed;
+            Compass.Start(SensorSpeed.UI);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void StopCompass()
         {
+            Compass.Stop();
+            Compass.ReadingChanged -= Compass_Changed;
         }
 
         /// <summary>
@@ -50,6 +60,8 @@ namespace OMN3.Services
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void Compass_Changed(object sender, CompassChangedEventArgs e)
         {
+            rotation = (int)e.Reading.HeadingMagneticNorth;
+            CompassChanged?.Invoke(null, EventArgs.Empty);
         }
     }
 }

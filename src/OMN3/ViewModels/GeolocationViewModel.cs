@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using TelreTra.Interfaces;
 using TelreTra.Models;
 using Polly;
 using Plugin.Geolocator.Abstractions;
+using OMN3.Resources;
 using Xamarin.Forms;
 
 using OMN2Core.GPX.GPX11;
@@ -34,9 +36,50 @@ namespace OMN3.ViewModels
             NotifyPropertyChanged(nameof(TracklogStatus));
         }
 
+        /// <summary>
+        /// Whether the map follows the GPS position.
+        /// </summary>
         public bool Centred
         {
+            get => _centred;
             set { SetProperty(ref _centred, value); }
+        }
+
+        /// <summary>
+        /// Connects the GPS unless it is on; says so when no device answers.
+        /// </summary>
+        public async Task<bool> ConnectAsync()
+        {
+            if (!_gpsConnectionService.GPSOn)
+            {
+                await _gpsConnectionService.StartGPSAsync();
+                if (!_gpsConnectionService.GPSOn)
+                    await App.AlertAsync(AppResources.GPS_NoDevice);
+            }
+            return _gpsConnectionService.GPSOn;
+        }
+
+        /// <summary>
+        /// Does what the item of the tracklog menu says; a start connects the GPS first.
+        /// </summary>
+        public async Task TracklogAsync(string aItem)
+        {
+            switch (aItem)
+            {
+                case TracklogStart:
+                    if (await ConnectAsync())
+                        await _gpsConnectionService.StartTracklogAsync();
+                    break;
+                case TracklogStop:
+                    await _gpsConnectionService.StopTracklogAsync();
+                    break;
+                case TracklogPause:
+                    await _gpsConnectionService.PauseTracklogAsync();
+                    break;
+                case TracklogResume:
+                    await _gpsConnectionService.ResumeTracklogAsync();
+                    break;
+            }
         }
         
         bool AccurateLocation => Status == GeolocationStatus.Accurate;
@@ -82,8 +125,11 @@ namespace OMN3.ViewModels
             : TracklogStatus.OnStopped;
 
         public List<string> TracklogMenuItems => _gpsConnectionService.TracklogRecording
-            ? new List<string> { "トラックログ停止" }
-            : new List<string> { "トラックログ開始" };
+            ? new List<string> { TracklogStop, _gpsConnectionService.TracklogPaused ? TracklogResume : TracklogPause }
+            : new List<string> { TracklogStart };
+
+        public const string TracklogStart = "トラックログ開始", TracklogStop = "トラックログ停止",
+            TracklogPause = "トラックログ一時停止", TracklogResume = "トラックログ再開";
 
         /// <summary>
         /// A fix older than one minute by local time counts as delayed.
@@ -120,6 +166,7 @@ namespace OMN3.ViewModels
             NotifyPropertyChanged(nameof(AccurateLocation));
             NotifyPropertyChanged(nameof(IconName));
             NotifyPropertyChanged(nameof(TracklogStatus));
+            NotifyPropertyChanged("PositionLatLon");
         }
     }
 

@@ -14,7 +14,7 @@ namespace OMN3.ViewModels
     {
         static StatsViewModel _statsViewModel;
 
-        public string[] StatsItems { get; } = new[] { "Grid_Location", "Speed", "Accuracy", "Altitude",  "Direction", "Vertical_Accuracy", "Distance", "Time"  };
+        public string[] StatsItems { get; } = new[] { "Grid_Location", "Speed", "Accuracy", "Altitude",  "Direction", "Vertical_Accuracy", "Distance", "Time", "Ascent" };
 
         IGPSConnectionService _gpsConnectionService;
         private readonly Timer _timer;
@@ -39,6 +39,9 @@ namespace OMN3.ViewModels
             _timer.Elapsed += OnTimedEvent;
 
             _gpsConnectionService.LocationChanged += OnMyLocationChanged;
+            _gpsConnectionService.RecordingTracklogStatusChanged += UpdateUI;
+            CoreDeviceServices.CompassChanged += (sender, e) => CompassDirection = CoreDeviceServices.Rotation;
+            CoreDeviceServices.StartCompass();
         }
         /// <summary>
         /// Raises change events for every stat straight away, then sets the timer period from the
@@ -77,6 +80,7 @@ namespace OMN3.ViewModels
             OnPropertyChanged(nameof(Direction));
             OnPropertyChanged(nameof(Time));
             OnPropertyChanged(nameof(Vertical_Accuracy));
+            OnPropertyChanged(nameof(Ascent));
         }
 
         public string Accuracy
@@ -101,6 +105,7 @@ namespace OMN3.ViewModels
 
         public double CompassDirection
         {
+            get => _compassDirection;
             set
             {
                 _compassDirection = value;
@@ -117,6 +122,8 @@ namespace OMN3.ViewModels
         private double _compassDirection;
 
         public string Distance => _gpsConnectionService?.DistanceFormatted;
+
+        public string Ascent => _gpsConnectionService?.AscentFormatted;
 
         public string Grid_Location => _gpsConnectionService?.GridSquare;
 

@@ -19,9 +19,10 @@ namespace TelreTra.Interfaces {
         double? Speed { get; }
         string GridSquare { get; }
         /// <summary>
-        /// The length of the tracklog segment being recorded, null when there is none.
+        /// The length of the tracklog's track and the height it climbed, null when there is none.
         /// </summary>
         string DistanceFormatted { get; }
+        string AscentFormatted { get; }
         GPX TracklogGpx { get; }
         Track TracklogTrk { get; }
         /// <summary>

@@ -101,18 +101,17 @@ namespace TelreTra.Services
             }
         }
 
-        public string DistanceFormatted
-        {
-            get
-            {
-                if (TracklogTrkseg == null)
-                {
-                    return null;
-                }
+        public string DistanceFormatted => TracklogStats()?.DistanceFormatted;
 
-                TracklogTrkseg.CalculateStats();
-                return TracklogTrkseg.DistanceFormatted;
-            }
+        public string AscentFormatted => TracklogStats()?.AscentFormatted;
+
+        /// <summary>
+        /// The tracklog's track with its statistics worked out afresh; null when there is none.
+        /// </summary>
+        private Track TracklogStats()
+        {
+            TracklogTrk?.CalculateStats();
+            return TracklogTrk;
         }
 
         private async void TimerOnElapsed(object sender, ElapsedEventArgs e)
@@ -408,7 +407,8 @@ namespace TelreTra.Services
                     realm.Add(new RealmGPSLocation
                     {
                         Latitude = position.Latitude, Longitude = position.Longitude,
-                        Altitude = position.Altitude, Timestamp = position.Timestamp
+                        Altitude = position.Altitude, Timestamp = position.Timestamp,
+                        Speed = position.Speed, Heading = position.Heading
                     });
 
                     if (TracklogRecording && !TracklogPaused)
@@ -445,6 +445,7 @@ namespace TelreTra.Services
             await LoadTracklogGpxAsync();
 
             TracklogGpx.StartTrack();
+            TracklogGpx.InitAfterAssignment();
             TracklogTrk = TracklogGpx.Tracks.Last();
             TracklogTrkseg = TracklogTrk.trkseg.Last();
 
@@ -473,10 +474,25 @@ namespace TelreTra.Services
             return Task.CompletedTask;
         }
 
-        public Task ResumeTracklogAsync()
+        /// <summary>
+        /// Carries on in a new segment of the track from the current position, so the way gone
+        /// while paused is a gap in the tracklog.
+        /// </summary>
+        public async Task ResumeTracklogAsync()
         {
+            await access.WaitAsync();
+
+            try
+            {
+                TracklogGpx.ContinueTrack();
+                TracklogTrkseg = TracklogTrk.trkseg.Last();
+            }
+            finally
+            {
+                access.Release();
+            }
+
             TracklogPaused = false;
-            return Task.CompletedTask;
         }
 
         /// <summary>

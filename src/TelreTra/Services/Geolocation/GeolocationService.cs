@@ -10,7 +10,14 @@ namespace TelreTra.Services.Geolocation
     {
         public static GeolocationService Instance { get; } = new GeolocationService();
 
-        public bool AutoCentre { get; set; }
+        /// <summary>
+        /// The app's geolocation view model keeps it, as Centred: moving the map by hand turns it off.
+        /// </summary>
+        public bool AutoCentre
+        {
+            get => OMN3.App.SharedApp?.GeolocationVM.Centred ?? false;
+            set => OMN3.App.SharedApp.GeolocationVM.Centred = value;
+        }
 
         /// <summary>
         /// Centres the map on the GPS device's last position, if it has one, when AutoCentre is on.

@@ -83,6 +83,7 @@ namespace OMN3
                         .NewLine + @"Please enable Read/Write in Finder -> Get Info for actual macOS mode.").RunModal();
             }
 
+            StartSideLoad();
             await MapPlugin.SearchForOMapsAsync();
 
             EtrexMode.EtrexImportExport etrexImportExport = new EtrexMode.EtrexImportExport();

@@ -131,6 +131,8 @@ namespace OMN3
             services.AddSingleton<IMMC, MMC>();
             services.AddSingleton<IMessageBoxService, MessageBoxService>();
             services.AddSingleton<IOpenWindow, OpenWindow>();
+            services.AddSingleton<IMyMapsWindow, MyMapsWindow>();
+            services.AddSingleton<IMyCoverageService, OMN3.macOS.Services.MyCoverageService>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

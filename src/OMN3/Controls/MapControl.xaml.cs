@@ -337,6 +337,7 @@ namespace OMN3.Controls
                 }
             }
 
+            DrawUserData.DrawCoverage(canvas, _mapRect).GetAwaiter().GetResult();
             DrawUserData.DrawGPXData(canvas, _mapRect).GetAwaiter().GetResult();
             DrawUserData.DrawPointHighlight(canvas, _mapRect).GetAwaiter().GetResult();
 

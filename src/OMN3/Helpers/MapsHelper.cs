@@ -47,7 +47,44 @@ namespace OMN3.Helpers
                 mapFileQueue.Save();
 
                 ProcessNextMap();
-            }   
+            }
+            else if (mapFileQueue.MapFileQueueDictionary.Count == 0)
+            {
+                NMDownloadService.NothingQueuedOrDownloading();
+            }
+        }
+
+        private static readonly object QueueLock = new object();
+
+        /// <summary>
+        /// Puts a file that is being downloaded in the queue with the address it comes from, so that
+        /// the download carries on at the next start should the program end before it is in.
+        /// </summary>
+        public static void Enqueue(string aPath, string aUrl)
+        {
+            lock (QueueLock)
+            {
+                var key = Path.GetRelativePath(ServicesConstants.WorkingDirectory, aPath);
+                var marker = $@"{ServicesConstants.CacheDirectory}/{key}.tempdownloadsuccessful";
+                Directory.CreateDirectory(Path.GetDirectoryName(marker));
+                File.Delete(marker);
+                var mapFileQueue = new MapFileQueue();
+                mapFileQueue.MapFileQueueDictionary[key] = aUrl;
+                mapFileQueue.Save();
+            }
+        }
+
+        /// <summary>
+        /// Takes the file out of the queue once its download is over, done, failed or cancelled.
+        /// </summary>
+        public static void Dequeue(string aPath)
+        {
+            lock (QueueLock)
+            {
+                var mapFileQueue = new MapFileQueue();
+                if (mapFileQueue.MapFileQueueDictionary.Remove(Path.GetRelativePath(ServicesConstants.WorkingDirectory, aPath)))
+                    mapFileQueue.Save();
+            }
         }
     }
 }

@@ -5,6 +5,8 @@ using Microsoft.AppCenter.Crashes;
 using System.Collections.Concurrent;
 
 using Xamarin.Forms;
+using OMN3.Services.HostedServices.Mapping;
+using TelreTra.Interfaces.CoreWindows;
 
 namespace OMN3.Services
 {
@@ -14,11 +16,15 @@ namespace OMN3.Services
     public class NMDownloadService
     {
         /// <summary>
-        /// Static, so it can be called without a service instance.
+        /// Static, so it can be called without a service instance. Once the queue is worked
+        /// through, the installed map types are searched afresh and the map manager's lists
+        /// refreshed.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void NothingQueuedOrDownloading()
         {
+            _ = MapPlugin.SearchForOMapsAsync();
+            Device.BeginInvokeOnMainThread(() => App.Resolve<IMyMapsWindow>().Refresh());
         }
 
         

@@ -128,6 +128,8 @@ namespace OMN3.ViewModels
                 var myMaps = App.Resolve<IMyMapsService>();
                 myMaps.Reset();
                 this.Items = await myMaps.VisibleMaps();
+                LoadPackages();
+                await App.Resolve<IMyCoverageService>().InitAsync();
             }
             catch (Exception e)
             {

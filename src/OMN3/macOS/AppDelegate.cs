@@ -150,6 +150,7 @@ namespace OMN3.macOS
 		[Action("manageMaps:")]
 		public async void manageMapsAction(NSObject sender)
 		{
+			await App.ShowManageMapsAsync();
 		}
 		[Action("gpxManager:")]
 		public void gpxManagerAction(NSObject sender)

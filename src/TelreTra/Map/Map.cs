@@ -347,9 +347,11 @@ namespace TelreTra.Map
             _cts?.Cancel();
         }
 
-        private async Task OnTileDownloading(string bloburl, float pct)
+        private Task OnTileDownloading(string bloburl, float pct)
         {
-            await Task.Run(() => { });
+            StatusMessage = $"Downloading {pct:0}%";
+            DownloadProgress?.Invoke(pct, $"{MapName}: {StatusMessage}");
+            return Task.CompletedTask;
         }
 
         private async Task OnMyMapsTileNameDownloaded(string fileName)
@@ -388,7 +390,7 @@ namespace TelreTra.Map
 
         public override string ToString()
         {
-            var res = $"{GetType().Name}({Slots.Count}) [{MapId}]";
+            var res = IsProduct ? $"{Expanded} {ProductName}: {Status}" : $"  {MapName}: {Status}, {TotalSizeOnDisk} bytes";
             if (DownloadStatus.IN_PROGRESS == DownloadStatus)
             {
                 // Only slots still in progress are listed, to show what remains.

@@ -25,6 +25,12 @@ namespace TelreTra.Map
 
         private AsyncLazy<List<string>> DbFileNames2 { get; set; }
 
+        /// <summary>
+        /// Raised as a tile store of a map downloads, with the percentage of the store that is in
+        /// and the map's name and status.
+        /// </summary>
+        public static event Action<double, string> DownloadProgress;
+
         private MapStatus status;
         public MapStatus Status
         {

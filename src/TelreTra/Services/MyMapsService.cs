@@ -167,10 +167,33 @@ namespace TelreTra.Services
             if (!IsServiceLoaded())
             {
                 await LoadAsync();
+                await VerifyInstalledAsync();
             }
 
             lock (readWriteLock)
                 return new ObservableCollection<Map.Map>(_myMaps.Where(m => m.IsVisible));
+        }
+
+        /// <summary>
+        /// Marks which tile stores are on disk of the maps saved as installed or as downloading,
+        /// whose download the program may have ended; a map whose stores the map server does not
+        /// list keeps the status saved.
+        /// </summary>
+        private async Task VerifyInstalledAsync()
+        {
+            List<Map.Map> maps;
+            lock (readWriteLock)
+                maps = _myMaps.Where(m => !m.IsProduct && (IsInstalled(m) || m.Status == MapStatus.Downloading)).ToList();
+            foreach (var map in maps)
+            {
+                await map.OnVerifyAsync(false);
+                if (map.Slots.Count > 0)
+                {
+                    await SetProductDownloadStatusAsync(map);
+                }
+            }
+
+            await SaveMapStatusesAsync();
         }
 
         public bool IsServiceLoaded()
@@ -301,6 +324,7 @@ namespace TelreTra.Services
                 {
                     var download = next.OnUpdateAsync(false);
                     await SetProductDownloadStatusAsync(next);
+                    await SaveMapStatusesAsync();
                     await download;
                     lock (readWriteLock)
                         _queue.Remove(next);

@@ -31,7 +31,7 @@ namespace TelreTra.Services
 
             runFlag = true;
 
-            thread = new Thread(takeClientRequest);
+            thread = new Thread(takeClientRequest) { IsBackground = true };
             thread.Start();
         }
 

@@ -209,7 +209,8 @@ namespace TelreTra.Services
         }
 
         /// <summary>
-        /// Downloads the tile store from the map type's tile-store files into its folder.
+        /// Downloads the tile store from the map type's tile-store files into its folder; while it
+        /// downloads, it is in the download queue.
         /// </summary>
         public async Task DownloadDb3Async(string fileName, int mapTypeId, FileDownloadProgress fileDownloadProgress, string fileExtension, CancellationToken cancellationToken)
         {
@@ -217,7 +218,15 @@ namespace TelreTra.Services
             var path = Path.Combine(Directory, mapTypeId.ToString(), fileName + fileExtension);
             System.IO.Directory.CreateDirectory(Path.GetDirectoryName(path));
             FileAccessControl.ReleaseConnection(path);
-            await _downloadService.GetBlobAsFileAsync(url, path, mapTypeId, true, fileDownloadProgress, cancellationToken);
+            OMN3.Helpers.MapsHelper.Enqueue(path, url);
+            try
+            {
+                await _downloadService.GetBlobAsFileAsync(url, path, mapTypeId, true, fileDownloadProgress, cancellationToken);
+            }
+            finally
+            {
+                OMN3.Helpers.MapsHelper.Dequeue(path);
+            }
         }
 
         public async Task<bool> HeightTileExists(int mapTypeId, int x, int y)

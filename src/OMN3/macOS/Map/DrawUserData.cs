@@ -411,5 +411,40 @@ namespace OMN3.macOS.Map
             return wp.sym;
         }
         #endregion Waypoints
+
+        /// <summary>
+        /// Outlines the coverage of the installed maps of the map type shown in green, and the
+        /// coverage the map manager has selected in red; a polygon of two points is the box they
+        /// are the corners of.
+        /// </summary>
+        public static async System.Threading.Tasks.Task DrawCoverage(SKCanvas canvas, MapRect mapRect)
+        {
+            var installed = App.Resolve<TelreTra.Interfaces.IMyCoverageService>().Coverage(mapRect.MapTypeId);
+            var selected = App.Resolve<TelreTra.Interfaces.IMyMapsService>().SelectedMapCoverage;
+            using var paint = new SKPaint { IsStroke = true, StrokeWidth = 3, IsAntialias = true };
+            foreach (var (coverage, colour) in new[] { (installed, SKColors.Green), (selected, SKColors.Red) })
+            {
+                paint.Color = colour;
+                foreach (var polygon in coverage?.Polygons ?? new List<wgs84Polygon>())
+                {
+                    var points = polygon.Points.Count != 2 ? polygon.Points : new List<wgs84Pt>
+                    {
+                        polygon.Points[0], new wgs84Pt(polygon.Points[1].lon * 1e6, polygon.Points[0].lat * 1e6),
+                        polygon.Points[1], new wgs84Pt(polygon.Points[0].lon * 1e6, polygon.Points[1].lat * 1e6)
+                    };
+                    using var path = new SKPath();
+                    foreach (var point in points)
+                    {
+                        var pt = await SKMapTiles.FromLatLong_Web(mapRect, point.lat, point.lon) + mapRect.Moving;
+                        if (path.IsEmpty)
+                            path.MoveTo(pt);
+                        else
+                            path.LineTo(pt);
+                    }
+                    path.Close();
+                    canvas.DrawPath(path, paint);
+                }
+            }
+        }
     }
 }

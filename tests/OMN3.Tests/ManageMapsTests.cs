@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using OMN3.Download;
+using OMN3.Helpers;
+using OMN3.macOS.Map;
+using OMN3.Map;
+using OMN3.Services.HostedServices.Mapping;
+using OMN3.ViewModels;
+using TelreTra.Interfaces;
+using TelreTra.Maps.MyMaps;
+using TelreTra.Services;
+using Xamarin.Essentials;
+using Xunit;
+using Settings = OMN3.Const.Settings;
+
+namespace OMN3.Tests
+{
+    /// <summary>
+    /// The map manager's view model on the program's own services, with a map server of the test's
+    /// own offering map "South" of map type 7, whose one tile store is 0313.
+    /// </summary>
+    public class ManageMapsTests : IDisposable
+    {
+        private readonly string _home = Path.Combine(Path.GetTempPath(), "omn3-mm-" + Guid.NewGuid().ToString("N"));
+        private readonly byte[] _store = new byte[3_000_000];
+        private readonly StaticServer _server;
+        private string AppData => Path.Combine(_home, "Library", "Application Support", "OMN3");
+        private string Installed => Path.Combine(AppData, "Tiles", "7");
+
+        public ManageMapsTests()
+        {
+            Environment.SetEnvironmentVariable("HOME", _home);
+            var server = Path.Combine(_home, "server");
+            Directory.CreateDirectory(Path.Combine(server, "urls"));
+            Directory.CreateDirectory(Path.Combine(server, "files", "7"));
+            new Random(2).NextBytes(_store);
+            File.WriteAllBytes(Path.Combine(server, "files", "7", "0313.db3"), _store);
+            File.WriteAllText(Path.Combine(server, "files", "7", "index.json"), "[{\"Quad\": \"0313\"}]");
+            File.WriteAllText(Path.Combine(server, "urls", "7.json"), "{\"Files1\": \"files/7/\"}");
+            var south = Convert.ToBase64String(new Coverage(new List<wgs84Polygon>
+            {
+                new wgs84Polygon { Points = new List<wgs84Pt> { new wgs84Pt(-3e6, 50e6), new wgs84Pt(0, 53e6) } }
+            }).ToBytes());
+            File.WriteAllText(Path.Combine(server, "maptypes.json"), $"[{{\"id\": \"7\", \"MapTypeId\": 7, \"FullName\": \"Hills\", \"MaxLevelOfDetail\": 11, \"Coverage\": \"{south}\"}}]");
+            File.WriteAllText(Path.Combine(server, "maps.json"), $"[{{\"id\": \"m1\", \"MapName\": \"South\", \"ProductName\": \"England\", \"MapTypeId\": 7, \"Polygons\": \"{south}\"}}]");
+            _server = new StaticServer(server);
+            Preferences.Set(Settings.MapServerUrl, _server.Url);
+
+            Xamarin.Forms.Forms.Init();
+            Startup.Init("appsettings.json");
+            App.Resolve<TileIO>().SetDirectory(Path.Combine(AppData, "Tiles"));
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            Directory.Delete(_home, true);
+        }
+
+        private static void Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                Thread.Sleep(50);
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// The window's view model with its lists read, the product opened and map South selected.
+        /// </summary>
+        private static async Task<ManageMapsViewModel> OpenAsync()
+        {
+            var viewModel = new ManageMapsViewModel();
+            viewModel.CommandSync.Execute(null);
+            Until(() => viewModel.Items != null && !viewModel.IsSyncRunning);
+            await viewModel.ExpandCollapseAsync(viewModel.Items.Single(m => m.IsProduct));
+            viewModel.SelectedItem = viewModel.Items.Single(m => m.MapName == "South");
+            return viewModel;
+        }
+
+        private static TelreTra.Map.Map Selected(ManageMapsViewModel viewModel) => (TelreTra.Map.Map)viewModel.SelectedItem;
+
+        [Fact]
+        public async Task DownloadInstallsTheMapAndItsMapType()
+        {
+            var viewModel = await OpenAsync();
+
+            await viewModel.DownloadAsync();
+
+            Assert.Equal(_store, File.ReadAllBytes(Path.Combine(Installed, "0313.db3")));
+            Assert.Equal(MapStatus.Downloaded, Selected(viewModel).Status);
+            Assert.Contains((7, "Hills"), MapPlugin.InstalledMapTypes());
+            Assert.Equal(53, App.Resolve<IMyCoverageService>().Coverage(7).North, 6);
+            Assert.Empty(new MapFileQueue().MapFileQueueDictionary);
+        }
+
+        [Fact]
+        public async Task CancelLeavesNoHalfMapInstalled()
+        {
+            var viewModel = await OpenAsync();
+            Action<double, string> cancel = (pct, message) => _ = viewModel.CancelAsync();
+            TelreTra.Map.Map.DownloadProgress += cancel;
+            try
+            {
+                await viewModel.DownloadAsync();
+            }
+            finally
+            {
+                TelreTra.Map.Map.DownloadProgress -= cancel;
+            }
+
+            Assert.Empty(Directory.GetFiles(Installed));
+            Assert.Equal(MapStatus.NotDownloaded, Selected(viewModel).Status);
+            Assert.DoesNotContain(7, MapPlugin.InstalledMapTypeIds);
+            Assert.Empty(new MapFileQueue().MapFileQueueDictionary);
+        }
+
+        /// <summary>
+        /// The program ends while the store downloads (its download is held); the next start works
+        /// through the queue, and the map manager then lists the map as downloaded.
+        /// </summary>
+        [Fact]
+        public async Task QueuedMapResumesAtStart()
+        {
+            var viewModel = await OpenAsync();
+            using var started = new ManualResetEventSlim();
+            using var ended = new ManualResetEventSlim();
+            Action<double, string> hold = (pct, message) =>
+            {
+                started.Set();
+                ended.Wait();
+                throw new OperationCanceledException();
+            };
+            TelreTra.Map.Map.DownloadProgress += hold;
+            var download = viewModel.DownloadAsync();
+            Assert.True(started.Wait(10000));
+            TelreTra.Map.Map.DownloadProgress -= hold;
+
+            MapsHelper.ProcessNextMap();
+            var restarted = await OpenAsync();
+            ended.Set();
+            await download;
+
+            Assert.Equal(_store, File.ReadAllBytes(Path.Combine(Installed, "0313.db3")));
+            Assert.Empty(new MapFileQueue().MapFileQueueDictionary);
+            Assert.Equal(MapStatus.Downloaded, Selected(restarted).Status);
+        }
+
+        [Fact]
+        public async Task SideloadedPackageLandsInThePackagesFolder()
+        {
+            int port = StaticServer.FreePort();
+            Preferences.Set(Settings.SideLoadAddress, "127.0.0.1");
+            Preferences.Set(Settings.SideLoadPort, port);
+            App.StartSideLoad();
+            var content = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("tile store ", 500)));
+            var name = Encoding.Unicode.GetBytes("wales.sqlitedb");
+            try
+            {
+                using (var sender = new TcpClient("127.0.0.1", port))
+                {
+                    var stream = sender.GetStream();
+                    stream.Write(BitConverter.GetBytes(4 + 4 * name.Length));
+                    stream.Write(BitConverter.GetBytes(4 * name.Length));
+                    stream.Write(name.Concat(new byte[3 * name.Length]).ToArray());
+                    stream.Write(content);
+                }
+
+                var file = Path.Combine(App.PackagesFolder, "wales.sqlitedb");
+                Until(() => File.Exists(file) && new FileInfo(file).Length == content.Length);
+                var viewModel = await OpenAsync();
+                Assert.Equal(new[] { $"wales.sqlitedb ({content.Length} bytes)" }, viewModel.Packages);
+            }
+            finally
+            {
+                App.Resolve<SideLoadService>().StopServer();
+            }
+        }
+    }
+}

@@ -24,25 +24,15 @@ namespace OMN3.CoreWindows
             });
         }
 
-        private ManageMapsViewModel ViewModel => Page?.BindingContext as ManageMapsViewModel;
-
         /// <summary>
         /// Shows the window with the lists read afresh.
         /// </summary>
         public Task ShowAsync()
         {
             Page = Page ?? new ManageMaps { BindingContext = new ManageMapsViewModel() };
-            ViewModel.CommandSync.Execute(null);
+            ((ManageMapsViewModel)Page.BindingContext).CommandSync.Execute(null);
             Show();
             return Task.CompletedTask;
-        }
-
-        /// <summary>
-        /// Reads the lists afresh, when the window has been shown.
-        /// </summary>
-        void IMyMapsWindow.Refresh()
-        {
-            ViewModel?.CommandSync.Execute(null);
         }
     }
 }

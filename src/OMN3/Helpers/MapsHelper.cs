@@ -47,7 +47,7 @@ namespace OMN3.Helpers
                 mapFileQueue.Save();
 
                 ProcessNextMap();
-            }
+            }   
             else if (mapFileQueue.MapFileQueueDictionary.Count == 0)
             {
                 NMDownloadService.NothingQueuedOrDownloading();

@@ -6,7 +6,6 @@ using System.Collections.Concurrent;
 
 using Xamarin.Forms;
 using OMN3.Services.HostedServices.Mapping;
-using TelreTra.Interfaces.CoreWindows;
 
 namespace OMN3.Services
 {
@@ -17,14 +16,12 @@ namespace OMN3.Services
     {
         /// <summary>
         /// Static, so it can be called without a service instance. Once the queue is worked
-        /// through, the installed map types are searched afresh and the map manager's lists
-        /// refreshed.
+        /// through, the installed map types are searched afresh.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void NothingQueuedOrDownloading()
         {
             _ = MapPlugin.SearchForOMapsAsync();
-            Device.BeginInvokeOnMainThread(() => App.Resolve<IMyMapsWindow>().Refresh());
         }
 
         

@@ -1,4 +1,5 @@
 using System;
+
 using System.Threading;
 using OMN3.ViewModels;
 using TelreTra.Interfaces.CoreWindows;

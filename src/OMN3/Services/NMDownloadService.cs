@@ -5,6 +5,7 @@ using Microsoft.AppCenter.Crashes;
 using System.Collections.Concurrent;
 
 using Xamarin.Forms;
+using OMN3.Services.HostedServices.Mapping;
 
 namespace OMN3.Services
 {
@@ -14,11 +15,13 @@ namespace OMN3.Services
     public class NMDownloadService
     {
         /// <summary>
-        /// Static, so it can be called without a service instance.
+        /// Static, so it can be called without a service instance. Once the queue is worked
+        /// through, the installed map types are searched afresh.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void NothingQueuedOrDownloading()
         {
+            _ = MapPlugin.SearchForOMapsAsync();
         }
 
         

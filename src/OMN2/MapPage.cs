@@ -1,7 +1,12 @@
+using ALVATIA.Grids;
+using ALVATIA.Grids.GPs;
+using OMN3.Util;
+
 namespace OMN2
 {
     /// <summary>
-    /// The units the map and its statistics are shown in: metric, or feet and miles.
+    /// The units the map and its statistics are shown in, as the settings name them: heights in
+    /// metres or feet, distances in metres and kilometres, feet and miles, or nautical miles.
     /// </summary>
     public class MapPage
     {
@@ -10,7 +15,7 @@ namespace OMN2
 
         public static MapPage Instance { get; } = new MapPage();
 
-        public bool metricOption { get; set; } = true;
+        public bool metricOption => StaticSettings.HeightUnit == GPHeightUnit.Metre;
 
         /// <summary>
         /// Multiplies a height in metres into the display unit.
@@ -28,14 +33,17 @@ namespace OMN2
         }
 
         /// <summary>
-        /// A distance in metres as text: metres or kilometres, feet or miles; "-" when there is none.
+        /// A distance in metres as text in the distance unit: metres or kilometres, feet or miles,
+        /// nautical miles; "-" when there is none.
         /// </summary>
         public string distanceDisplayFormat(double? aDistance)
         {
             if (aDistance.GetValueOrDefault() == 0)
                 return "-";
             double metres = aDistance.Value;
-            if (metricOption)
+            if (StaticSettings.DistanceUnit is GDDistanceUnit.NauticalMiles or GDDistanceUnit.NauticalMilesDecimal)
+                return $"{Utilities.FormatValue(metres / 1852, "#,##0.00")} NM";
+            if (StaticSettings.DistanceUnit is not (GDDistanceUnit.Miles or GDDistanceUnit.Feet))
                 return metres < 1000 ? $"{Utilities.FormatValue(metres, "#,##0")} m" : $"{Utilities.FormatValue(metres / 1000, "#,##0.00")} km";
             return metres < MetresPerMile / 10
                 ? $"{Utilities.FormatValue(metres * FeetPerMetre, "#,##0")} ft"

@@ -1,10 +1,12 @@
 namespace OMN3.Services
 {
     /// <summary>
-    /// Reads the program's kept settings by name.
+    /// Reads and keeps the program's settings by name.
     /// </summary>
     public interface IJsonSettingsService
     {
         string GetSetting(string key, string defaultValue);
+
+        void SetSetting(string key, string value);
     }
 }

@@ -11,5 +11,10 @@ namespace OMN3.Services
         {
             return Preferences.Get(key, defaultValue);
         }
+
+        public void SetSetting(string key, string value)
+        {
+            Preferences.Set(key, value);
+        }
     }
 }

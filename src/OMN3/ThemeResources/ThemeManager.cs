@@ -50,11 +50,30 @@ namespace OMN3.ThemeResources
 
         public static void LoadTheme()
         {
-            var settingService = Startup.ServiceProvider.GetRequiredService<IJsonSettingsService>();
-            // If the stored text fails to parse, theme stays at its default, Light, even though
-            // the setting defaults to "Dark".
-            Enum.TryParse(settingService.GetSetting("Theme", "Dark"), out Themes theme);
+            ChangeTheme(CurrentTheme);
+        }
 
+        /// <summary>
+        /// The theme kept in the settings.
+        /// </summary>
+        public static Themes CurrentTheme
+        {
+            get
+            {
+                var settingService = Startup.ServiceProvider.GetRequiredService<IJsonSettingsService>();
+                // If the stored text fails to parse, theme stays at its default, Light, even though
+                // the setting defaults to "Dark".
+                Enum.TryParse(settingService.GetSetting("Theme", "Dark"), out Themes theme);
+                return theme;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the theme in the settings and applies it.
+        /// </summary>
+        public static void SaveTheme(Themes theme)
+        {
+            Startup.ServiceProvider.GetRequiredService<IJsonSettingsService>().SetSetting("Theme", theme.ToString());
             ChangeTheme(theme);
         }
     }

@@ -48,6 +48,15 @@ namespace OMN3.UI
             Content = _picker;
         }
 
+        /// <summary>
+        /// The position in Colors of the colour chosen in the list; -1 when none.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get => _picker.SelectedIndex;
+            set => _picker.SelectedIndex = value;
+        }
+
         public Color SelectedItem
         {
             get => (Color)GetValue(SelectedItemProperty);

@@ -18,6 +18,22 @@ namespace OMN3.UI
         public EditingSettings()
         {
             InitializeComponent();
+
+            SelectedColor.Color = ToColor(StaticSettings.SelectedSKColor);
+            PrimaryHover.Color = ToColor(StaticSettings.PrimaryHoverSKColor);
+            Secondary.Color = ToColor(StaticSettings.SecondaryHoverSKColor);
+            EditColor.Color = ToColor(StaticSettings.EditSKColor);
+            ChkGrabHandleEditing.IsChecked = StaticSettings.GrabHandleEditOnly;
+            ChkEditColor.IsChecked = StaticSettings.EditUse;
+            ChkSecondaryHoverColor.IsChecked = StaticSettings.SecondaryHoverUse;
+            ChkPrimaryHoverColor.IsChecked = StaticSettings.PrimaryHoverUse;
+            ChkGrabHandles.IsChecked = StaticSettings.GrabHandle;
+            ChkProtectedMode.IsChecked = StaticSettings.ProtectedEdit;
+        }
+
+        private static Color ToColor(SkiaSharp.SKColor aColor)
+        {
+            return Color.FromRgba(aColor.Red, aColor.Green, aColor.Blue, aColor.Alpha);
         }
 
         void OnSelectedColorTapped(object sender, EventArgs e)

@@ -7,7 +7,8 @@ using Xamarin.Forms.Xaml;
 namespace OMN3.UI
 {
     /// <summary>
-    /// The walking-time profiles: choose one, add one, remove one, and edit its speed.
+    /// The walking-time profiles: choose one, add one, remove one, and edit its speed; each change
+    /// is kept.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EstimatedTime : ContentPage
@@ -17,6 +18,13 @@ namespace OMN3.UI
             InitializeComponent();
 
             profilePicker.ItemDisplayBinding = new Binding(nameof(ViewModels.EstimatedTime.Name));
+            latitudecor.Completed += (s, e) => SaveSpeed();
+            ShowProfiles();
+        }
+
+        private async void ShowProfiles()
+        {
+            await EstimatedTimeViewModel.Load();
             profilePicker.ItemsSource = EstimatedTimeViewModel.EstimatedTimes;
             profilePicker.SelectedItem = ViewModels.EstimatedTime.Selected;
         }
@@ -49,12 +57,17 @@ namespace OMN3.UI
             };
             EstimatedTimeViewModel.EstimatedTimes.Add(profile);
             profilePicker.SelectedItem = profile;
+            await EstimatedTimeViewModel.SaveAll();
         }
 
-        private void DeleteClicked(object sender, EventArgs e)
+        private async void DeleteClicked(object sender, EventArgs e)
         {
-            if (SelectedProfile != null)
-                EstimatedTimeViewModel.EstimatedTimes.Remove(SelectedProfile);
+            if (SelectedProfile == null)
+                return;
+
+            EstimatedTimeViewModel.EstimatedTimes.Remove(SelectedProfile);
+            profilePicker.SelectedIndex = EstimatedTimeViewModel.EstimatedTimes.Count > 0 ? 0 : -1;
+            await EstimatedTimeViewModel.SaveAll();
         }
 
         /// <summary>
@@ -62,10 +75,16 @@ namespace OMN3.UI
         /// </summary>
         private void PickerUnfocused(object sender, FocusEventArgs e)
         {
+            SaveSpeed();
+        }
+
+        private async void SaveSpeed()
+        {
             if (SelectedProfile != null && double.TryParse(latitudecor.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out var speed))
             {
                 SelectedProfile.Speed = speed;
                 SelectedProfile.Dirty = true;
+                await EstimatedTimeViewModel.SaveAll();
             }
         }
     }

@@ -11,8 +11,12 @@ namespace OMN3.UI {
 
 		public MapSettings() {
 			InitializeComponent();
+			orientationPicker.SelectedIndex = orientationPicker.Items.IndexOf(SettingsVM.SupportedOrientation);
+			standardRowsPicker.SelectedIndex = standardRowsPicker.Items.IndexOf(SettingsVM.StandardStatsBarRows.ToString());
 			FillExtendedRowsPicker();
 		}
+
+		private static ViewModels.SettingsViewModel SettingsVM => App.SharedApp.SettingsVM;
 
 
 		/// <summary>
@@ -44,9 +48,13 @@ namespace OMN3.UI {
 		}
 
 		private void orientationPicker_SelectedIndexChanged(Object sender, EventArgs e) {
+			if (orientationPicker.SelectedIndex >= 0)
+				SettingsVM.SupportedOrientation = orientationPicker.Items[orientationPicker.SelectedIndex];
 		}
 
 		private void standardRowsPicker_SelectedIndexChanged(Object sender, EventArgs e) {
+			if (standardRowsPicker.SelectedIndex >= 0)
+				SettingsVM.StandardStatsBarRows = int.Parse(standardRowsPicker.Items[standardRowsPicker.SelectedIndex]);
 		}
 
 		/// <summary>
@@ -57,6 +65,7 @@ namespace OMN3.UI {
 				return;
 
 			string	cur = extendedRowsPicker.Items[extendedRowsPicker.SelectedIndex];
+			Preferences.Set("MultipleRows", cur != "1");
 			Preferences.Set("ExtendedFirstRow", cur == "All" ? 0 : int.Parse(cur));
 		}
 	}

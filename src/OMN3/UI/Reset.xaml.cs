@@ -1,11 +1,14 @@
 using System;
-
+using System.IO;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 
 using OMN3.Data;
 using OMN3.UI;
+using ALVATIA.Models;
+using OMN3.Abstractions;
+using OMN3.ViewModels;
 
 
 namespace OMN3.UI {
@@ -20,17 +23,45 @@ namespace OMN3.UI {
 			InitializeComponent();
 		}
 
+		private static SettingsViewModel SettingsVM => App.SharedApp.SettingsVM;
 
-		private async void ResetClicked(Object sender, EventArgs e) {
+		/// <summary>
+		/// Whether the person answers yes to the question.
+		/// </summary>
+		private System.Threading.Tasks.Task<bool> Confirm(string aQuestion) {
+			return DisplayAlert(aQuestion, null, "Yes", "No");
 		}
 
+		private async void ResetClicked(Object sender, EventArgs e) {
+			if (await Confirm(SettingsVM.ResetText))
+				SettingsVM.ResetSelections();
+		}
+
+		/// <summary>
+		/// The icon library goes back to its own icons, names and folders: the icons added, the
+		/// changes made and the favourites are removed.
+		/// </summary>
 		private async void ResetIconsClicked(Object sender, EventArgs e) {
+			if (!await Confirm(SettingsVM.ResetIconsText))
+				return;
+			var dbOps = DependencyService.Get<IDbOps>();
+			foreach (var table in new[] { "Melvatra", "FavouriteDb", "IconDb" })
+				await dbOps.ExecuteAsync($"delete from {table}");
+			Services.IconManager.Clear();
 		}
 
 		private async void ResetStylesClicked(Object sender, EventArgs e) {
+			if (await Confirm(SettingsVM.ResetStylesText))
+				MelvatraStyleManager.Clear();
 		}
 
+		/// <summary>
+		/// The gazetteer's place files are removed, so the map server's are fetched again.
+		/// </summary>
 		private async void ResetGazetteerClicked(Object sender, EventArgs e) {
+			var folder = Path.Combine(App.appDir, "Gazetteers");
+			if (await Confirm(SettingsVM.ResetGazeteerText) && Directory.Exists(folder))
+				Directory.Delete(folder, true);
 		}
 
 		private async void CancelPageClicked(Object sender, EventArgs e) {

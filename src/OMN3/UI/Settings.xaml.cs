@@ -14,10 +14,17 @@ namespace OMN3.UI {
 		/// </summary>
 		public Settings() {
 			InitializeComponent();
+			BindingContext = new ViewModels.SettingsPanelViewModel();
 		}
 
 
+		/// <summary>
+		/// Opens the page of the settings category tapped.
+		/// </summary>
 		private async void ItemTapped(Object sender, ItemTappedEventArgs e) {
+			var viewModel = (ViewModels.SettingsPanelViewModel)BindingContext;
+			viewModel.SelectedSetting = (ViewModels.SettingsType)Enum.Parse(typeof(ViewModels.SettingsType), (string)e.Item);
+			await Navigation.PushAsync(viewModel.CreateSelectedPage());
 		}
 
 		private void OnCancel(Object sender, EventArgs e) {

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
+using OMN3.ThemeResources;
+using OMN3.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -14,9 +16,21 @@ namespace OMN3.UI
             InitializeComponent();
         }
 
+        private SettingsPanelViewModel ViewModel => (SettingsPanelViewModel)BindingContext;
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            UpdateUI();
+        }
+
+        /// <summary>
+        /// Shows the settings the panel holds as they are now.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateUI()
         {
+            ThemePicker.SelectedIndex = (int)ViewModel.SettingsVM.Theme;
         }
         /// <summary>
         /// This handler is async void, so the picker event returns before any awaited work inside
@@ -25,6 +39,19 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void PickerSettings_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (PickerSettings.SelectedIndex < 0)
+                return;
+
+            ViewModel.SelectedSetting = (SettingsType)Enum.Parse(typeof(SettingsType), ViewModel.Settings[PickerSettings.SelectedIndex]);
+            PickerSettings.SelectedIndex = -1;
+            await Navigation.PopToRootAsync();
+            await Navigation.PushAsync(ViewModel.CreateSelectedPage());
+        }
+
+        private void ThemePicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (ThemePicker.SelectedIndex >= 0 && ThemePicker.SelectedIndex != (int)ViewModel.SettingsVM.Theme)
+                ViewModel.SettingsVM.Theme = (ThemeManager.Themes)ThemePicker.SelectedIndex;
         }
     }
 }

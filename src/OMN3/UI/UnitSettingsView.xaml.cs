@@ -1,5 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
+using ALVATIA.Grids;
+using ALVATIA.Grids.GPs;
+using OMN3.Util;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +15,9 @@ namespace OMN3.UI
         public UnitSettingsView()
         {
             InitializeComponent();
+            // The pickers list the units in the order of GPHeightUnit and GDDistanceUnit.
+            quickHeightPicker.SelectedIndex = (int)StaticSettings.HeightUnit;
+            quickDistancePicker.SelectedIndex = (int)StaticSettings.DistanceUnit;
         }
 
         /// <summary>
@@ -21,11 +27,15 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         void HeightUnitIndexChanged(object sender, EventArgs e)
         {
+            if (quickHeightPicker.SelectedIndex >= 0)
+                StaticSettings.HeightUnit = (GPHeightUnit)quickHeightPicker.SelectedIndex;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void distancePicker_Unfocused(object sender, FocusEventArgs e)
         {
+            if (quickDistancePicker.SelectedIndex >= 0)
+                StaticSettings.DistanceUnit = (GDDistanceUnit)quickDistancePicker.SelectedIndex;
         }
     }
 }

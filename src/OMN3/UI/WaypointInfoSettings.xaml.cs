@@ -10,6 +10,7 @@ namespace OMN3.UI
         public WaypointInfoSettings()
         {
             InitializeComponent();
+            SwitchInfoWindow.IsToggled = Waypoints.DisplayWaypointInfoWindow;
         }
         // Waypoints
         void Handle_OnChanged(object sender, ToggledEventArgs e)

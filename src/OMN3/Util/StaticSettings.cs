@@ -72,6 +72,7 @@ namespace OMN3.Util
         /// </summary>
         public static bool PrimaryHoverUse
         {
+            get => _staticSettingsXml.PrimaryHoverUse;
             set => _staticSettingsXml.PrimaryHoverUse = value;
         }
         public static bool SelectedUse
@@ -80,10 +81,12 @@ namespace OMN3.Util
         }
         public static bool SecondaryHoverUse
         {
+            get => _staticSettingsXml.SecondaryHoverUse;
             set => _staticSettingsXml.SecondaryHoverUse = value;
         }
         public static bool EditUse
         {
+            get => _staticSettingsXml.EditUse;
             set => _staticSettingsXml.EditUse = value;
         }
         public static SKColor PrimaryHoverSKColor { get => _staticSettingsXml.PrimaryHoverColor; }
@@ -193,6 +196,7 @@ namespace OMN3.Util
                 // the two stay consistent. Setting DistanceUnit directly only writes
                 // UIDUnits.DistanceUnit and does not update this flag.
                 _staticSettingsXml.DistanceUnit = OMN2.Processing.Functions.DistanceUnit(value);
+                DistanceUnit = _staticSettingsXml.DistanceUnit;
             }
         }
 
@@ -213,6 +217,7 @@ namespace OMN3.Util
                 // True maps to feet and false to metres. The unit is written next to the flag so
                 // both always agree after this setter.
                 _staticSettingsXml.HeightUnit = value ? ALVATIA.Grids.GPs.GPHeightUnit.Foot : ALVATIA.Grids.GPs.GPHeightUnit.Metre;
+                HeightUnit = _staticSettingsXml.HeightUnit;
             }
         }
 
@@ -224,37 +229,37 @@ namespace OMN3.Util
         /// <summary>
         /// Supported orientation
         /// </summary>
-        public static string SupportedOrientation { set => _staticSettingsXml.SupportedOrientation = value; }
+        public static string SupportedOrientation { get => _staticSettingsXml.SupportedOrientation; set => _staticSettingsXml.SupportedOrientation = value; }
 
         /// <summary>
         /// Standard rows in the stats bar
         /// </summary>
-        public static int StandardStatsBarRows { set => _staticSettingsXml.StandardStatsBarRows = value; }
+        public static int StandardStatsBarRows { get => _staticSettingsXml.StandardStatsBarRows; set => _staticSettingsXml.StandardStatsBarRows = value; }
 
         /// <summary>
         /// Extended rows in the stats bar
         /// </summary>
-        public static int ExtendedStatsBarRows { set => _staticSettingsXml.ExtendedStatsBarRows = value; }
+        public static int ExtendedStatsBarRows { get => _staticSettingsXml.ExtendedStatsBarRows; set => _staticSettingsXml.ExtendedStatsBarRows = value; }
 
         /// <summary>
         /// gps icon name
         /// </summary>
-        public static string GpsIcon { set => _staticSettingsXml.GpsIcon = value; }
+        public static string GpsIcon { get => _staticSettingsXml.GpsIcon; set => _staticSettingsXml.GpsIcon = value; }
 
         /// <summary>
         /// gps icon size
         /// </summary>
-        public static int GpsIconSize { set => _staticSettingsXml.GpsIconSize = value; }
+        public static int GpsIconSize { get => _staticSettingsXml.GpsIconSize; set => _staticSettingsXml.GpsIconSize = value; }
 
         /// <summary>
         /// should use the icon indicator, if not the colors are used
         /// </summary>
-        public static bool GpsUseIcon { set => _staticSettingsXml.GpsUseIcon = value; }
+        public static bool GpsUseIcon { get => _staticSettingsXml.GpsUseIcon; set => _staticSettingsXml.GpsUseIcon = value; }
 
         /// <summary>
         /// The name of the estiamted time profile to use when working out the estimated time
         /// </summary>
-        public static string SelectedEstimatedTimeProfile { set => _staticSettingsXml.SelectedEstimatedTimeProfile = value; }
+        public static string SelectedEstimatedTimeProfile { get => _staticSettingsXml.SelectedEstimatedTimeProfile; set => _staticSettingsXml.SelectedEstimatedTimeProfile = value; }
 
         /// <summary>
         /// GPS line thickness
@@ -264,12 +269,12 @@ namespace OMN3.Util
         /// <summary>
         /// metres threshold from gps indicator arrow for showing the left or right informational text box
         /// </summary>
-        public static int GpsMetres { set => _staticSettingsXml.GpsMetres = value; }
+        public static int GpsMetres { get => _staticSettingsXml.GpsMetres; set => _staticSettingsXml.GpsMetres = value; }
 
         /// <summary>
         /// seconds threshold at 0 speed from gps indicator arrow for showing the left or right informational text box
         /// </summary>
-        public static int GpsSeconds { set => _staticSettingsXml.GpsSeconds = value; }
+        public static int GpsSeconds { get => _staticSettingsXml.GpsSeconds; set => _staticSettingsXml.GpsSeconds = value; }
 
         /// <summary>
         /// Folder for storing logged gps tracks
@@ -364,7 +369,7 @@ namespace OMN3.Util
         /// <summary>
         /// Streaming on/off setting
         /// </summary>
-        public static bool StreamingEnabled { set => _staticSettingsXml.StreamingEnabled = value; }
+        public static bool StreamingEnabled { get => _staticSettingsXml.StreamingEnabled; set => _staticSettingsXml.StreamingEnabled = value; }
 
         /// <summary>
         /// Streaming on wifi only setting
@@ -407,7 +412,7 @@ namespace OMN3.Util
         /// <summary>
         /// Show the grab handle over the track point update location for easier editing
         /// </summary>
-        public static bool GrabHandle { set => _staticSettingsXml.GrabHandle = value; }
+        public static bool GrabHandle { get => _staticSettingsXml.GrabHandle; set => _staticSettingsXml.GrabHandle = value; }
 
         /// <summary>
         /// Although named as an offset, this is a bool flag.
@@ -440,11 +445,11 @@ namespace OMN3.Util
         /// Add accurary to a tk comment on editing so people don't think that we've screwed up on modifying the location of a segment
         /// </summary>
         public static bool AddAccuracyToTrackPointComment { set => _staticSettingsXml.AddAccuracyToTrackPointComment = value; }
-        public static bool ProtectedEdit { set => _staticSettingsXml.ProtectedEdit = value; }
+        public static bool ProtectedEdit { get => _staticSettingsXml.ProtectedEdit; set => _staticSettingsXml.ProtectedEdit = value; }
         /// <summary>
         /// Use the grab handle only in edit mode and change the drag behaviour
         /// </summary>
-        public static bool GrabHandleEditOnly { set => _staticSettingsXml.GrabHandleEditOnly = value; }
+        public static bool GrabHandleEditOnly { get => _staticSettingsXml.GrabHandleEditOnly; set => _staticSettingsXml.GrabHandleEditOnly = value; }
         /// <summary>
         /// Stored as a string, with no format check applied here.
         /// </summary>
@@ -583,6 +588,22 @@ namespace OMN3.Util
             {
                 return "";
             }
+        }
+
+        /// <summary>
+        /// Puts the units, the colours and their use, the GPS marker and the estimated-time profile
+        /// back to their defaults.
+        /// </summary>
+        public static void ResetSelections()
+        {
+            UnitsDistanceImperial = false;
+            UnitsHeightImperial = false;
+            ResetDefaultColourSettings();
+            PrimaryHoverUse = SelectedUse = SecondaryHoverUse = EditUse = true;
+            GpsUseIcon = false;
+            GpsIcon = "";
+            GpsIconSize = GpsSeconds = GpsMetres = 0;
+            SelectedEstimatedTimeProfile = "[Quick Estimate]";
         }
 
         /// <summary>

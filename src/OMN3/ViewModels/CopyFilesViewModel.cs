@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using Acr.UserDialogs;
+using TelreTra.Interfaces;
 using OMN3.Commands;
 using ALVATIA.Map;
 using Xamarin.Essentials;
@@ -51,6 +52,7 @@ namespace OMN3.ViewModels
 
         public int Progress
         {
+            get => _progress;
             set => SetProperty(ref _progress, value);
         }
 
@@ -66,6 +68,7 @@ namespace OMN3.ViewModels
 
         public string ProgressString
         {
+            get => _progressString;
             set => SetProperty(ref _progressString, value);
         }
 
@@ -92,6 +95,14 @@ namespace OMN3.ViewModels
         private async void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Progress = 0;
+
+            // A finished move makes the destination the folder the maps are kept in.
+            if (e.Result is true && Settings.MovingMapData)
+            {
+                Preferences.Set(OMN3.Const.Settings.TileIODir, _destinationDirectory);
+                (Startup.ServiceProvider?.GetService(typeof(ITileIOService)) as ITileIOService)?.SetDirectory(_destinationDirectory);
+            }
+            Settings.MovingMapData = false;
 
             ProgressString = "Finished Copying";
 
@@ -134,9 +145,18 @@ namespace OMN3.ViewModels
                 }
             }
 
+            if (!CanWrite(_destinationDirectory))
+            {
+                bNeedFreeSoace = true;
+                infoStr = $"The maps can't be moved to {_destinationDirectory}: that folder can't be written.";
+            }
+
             if (bNeedFreeSoace)
+            {
+                Settings.MovingMapData = false;
                 await UserDialogs.Instance.AlertAsync("Failed Validation",
                     infoStr, "OK");
+            }
             else
             {
                 // Copy is disabled and cancel enabled before the worker starts, so the copy cannot
@@ -256,6 +276,8 @@ namespace OMN3.ViewModels
                 Console.WriteLine(ex);
                 success = false;
             }
+
+            e.Result = success;
         }
 
 

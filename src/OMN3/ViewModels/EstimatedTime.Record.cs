@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using OMN2Core.GPX.GPX11;
 using TelreTra.DataObject;
@@ -50,6 +51,22 @@ namespace OMN3.ViewModels
         public string EstimatedTimes { get; set; }
 
         public ProfileUnits Unit { get; set; }
+
+        /// <summary>
+        /// The time the profile gives for a way of aMetres that climbs aAscent and falls aDescent
+        /// metres: the speed in km/h, mph or knots, the rates in metres or yards an hour.
+        /// </summary>
+        public TimeSpan Estimate(double aMetres, double aAscent, double aDescent)
+        {
+            double distanceUnit = Unit == ProfileUnits.Imperial ? 1609.344 : Unit == ProfileUnits.Nautical ? 1852 : 1000;
+            double heightUnit = Unit == ProfileUnits.Imperial ? 0.9144 : 1;
+            return TimeSpan.FromHours(Hours(aMetres / distanceUnit, Speed) + Hours(aAscent / heightUnit, Ascent) + Hours(aDescent / heightUnit, Descent));
+        }
+
+        private static double Hours(double aAmount, double aRate)
+        {
+            return aRate > 0 ? aAmount / aRate : 0;
+        }
 
         public override string ToString()
         {

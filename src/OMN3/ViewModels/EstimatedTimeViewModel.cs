@@ -5,7 +5,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using OMN3.Abstractions;
 using OMN3.Data;
+using OMN3.Util;
+using Xamarin.Forms;
 using OMN2Core.Services;
 
 namespace OMN3.ViewModels
@@ -25,14 +28,51 @@ namespace OMN3.ViewModels
         /// </summary>
         public static EstimatedTime SelectedEstimatedTimeProfile { set {
                 _selectedEstimatedTimeProfile = value.Name;
+                StaticSettings.SelectedEstimatedTimeProfile = value.Name;
                 SetSelectedEstimatedTimeProfile();
             }
         }
         /// <summary>
-        /// async void, so callers cannot await it; on return from the setter,
-        /// EstimatedTime.Selected may not be updated yet.
+        /// The profiles, read from the local table or else the defaults, with the one the settings
+        /// name chosen.
         /// </summary>
-        private static  async void SetSelectedEstimatedTimeProfile()
+        public static Task Load()
+        {
+            _selectedEstimatedTimeProfile = StaticSettings.SelectedEstimatedTimeProfile;
+            return SetSelectedEstimatedTimeProfile();
+        }
+
+        /// <summary>
+        /// The profile times are estimated with; in the running program the profiles are read the
+        /// first time it is asked for.
+        /// </summary>
+        public static EstimatedTime Current
+        {
+            get
+            {
+                if (EstimatedTime.Selected == null && App.SharedApp != null)
+                    Load().Wait();
+                return EstimatedTime.Selected;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the profiles in the local table in place of those kept before.
+        /// </summary>
+        public static async Task SaveAll()
+        {
+            var dbOps = DependencyService.Get<IDbOps>();
+            await dbOps.ExecuteAsync($"create table if not exists \"{EstimatedTime.LocalTableName}\" (Id varchar primary key, Name varchar, Speed float, Ascent float, Descent float, Unit integer)");
+            await dbOps.ExecuteAsync($"delete from \"{EstimatedTime.LocalTableName}\"");
+            foreach (var profile in EstimatedTimes)
+                await dbOps.ExecuteAsync($"insert into \"{EstimatedTime.LocalTableName}\" (Id, Name, Speed, Ascent, Descent, Unit) values (?, ?, ?, ?, ?, ?)",
+                    profile.Id, profile.Name, profile.Speed, profile.Ascent, profile.Descent, (int)profile.Unit);
+        }
+
+        /// <summary>
+        /// Selected is chosen once the profiles are read.
+        /// </summary>
+        private static async Task SetSelectedEstimatedTimeProfile()
         {
             try
             {
@@ -58,7 +98,8 @@ namespace OMN3.ViewModels
                 {
                     // Reached only when the local table also gave no rows, so the collection is
                     // rebuilt from defaults.
-                    DefaultValues(EstimatedTimes);
+                    await DefaultValues(EstimatedTimes);
+                    EstimatedTime.Selected = EstimatedTimes.FirstOrDefault(i => i.Name == _selectedEstimatedTimeProfile) ?? EstimatedTimes.FirstOrDefault();
                 }
             }
             catch(Exception e)
@@ -71,7 +112,7 @@ namespace OMN3.ViewModels
         /// Rebuilds the list in place so bound views keep the same collection instance. Entries are
         /// separated by ';' and each entry's id comes before its first ':'.
         /// </summary>
-        private static async void DefaultValues(ObservableCollection<EstimatedTime> tEstimatedTimes)
+        private static async Task DefaultValues(ObservableCollection<EstimatedTime> tEstimatedTimes)
         {
             // Default first select
 
@@ -98,7 +139,7 @@ namespace OMN3.ViewModels
                 {
                     string id1 = s.Split(':')[0];
                     EstimatedTime et = await GetEstimatedTime(id1);
-                    list.Add(et.ToString());
+                    list.Add(et?.ToString() ?? s);
                 }
             }
 
@@ -112,7 +153,7 @@ namespace OMN3.ViewModels
         }
 
         /// <summary>
-        /// Falls back to the first local record for unknown ids and throws when the table is empty.
+        /// Falls back to the first local record for unknown ids; null when the table is empty.
         /// </summary>
         static async Task<EstimatedTime> GetEstimatedTime(string aId)
         {
@@ -121,9 +162,9 @@ namespace OMN3.ViewModels
 
             EstimatedTimeDb fet = localRecords.FirstOrDefault(i => i.Id == aId);
             if (fet == null)
-                fet = localRecords[0];
+                fet = localRecords.FirstOrDefault();
 
-            return new EstimatedTime(fet);
+            return fet == null ? null : new EstimatedTime(fet);
         }
     }
 }

@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
 {
     /// <summary>
-    /// Backs the settings panel. SettingsVM is read-only and is never assigned in this class.
+    /// Backs the settings panel: the settings categories, each opening its page, over the app's
+    /// settings.
     /// </summary>
     public class SettingsPanelViewModel : BaseViewModel
     {
@@ -15,9 +18,12 @@ namespace OMN3.ViewModels
 
         public SettingsPanelViewModel()
         {
+            settingsVM = App.SharedApp.SettingsVM;
+            settings = Enum.GetNames(typeof(SettingsType)).Skip(1).ToList();
         }
 
         public SettingsType SelectedSetting {
+            get => selectedSetting;
             set => selectedSetting = value;
         }
 
@@ -25,9 +31,38 @@ namespace OMN3.ViewModels
         /// This stores the caller's list reference as it is, without copying it.
         /// </summary>
         public List<string> Settings {
+            get => settings;
             set => settings = value;
         }
 
         public SettingsViewModel SettingsVM => settingsVM;
+
+        /// <summary>
+        /// A new page of the chosen category; null for None.
+        /// </summary>
+        public Page CreateSelectedPage()
+        {
+            switch (selectedSetting)
+            {
+                case SettingsType.Units:
+                    return new UI.UnitSetting();
+                case SettingsType.Map:
+                    return new UI.MapSettings();
+                case SettingsType.Editing:
+                    return new UI.EditingSettings();
+                case SettingsType.WaypointInfo:
+                    return new UI.WaypointInfoSettings();
+                case SettingsType.GPSMarker:
+                    return new UI.GPSMarker();
+                case SettingsType.Data:
+                    return new UI.DataSettings();
+                case SettingsType.EstimatedTime:
+                    return new UI.EstimatedTime();
+                case SettingsType.Reset:
+                    return new UI.Reset();
+                default:
+                    return null;
+            }
+        }
     }
 }

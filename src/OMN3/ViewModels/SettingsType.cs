@@ -5,6 +5,14 @@ namespace OMN3.ViewModels
     /// </summary>
     public enum SettingsType
     {
-        None
+        None,
+        Units,
+        Map,
+        Editing,
+        WaypointInfo,
+        GPSMarker,
+        Data,
+        EstimatedTime,
+        Reset
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using ALVATIA.Grids.GPs;
@@ -10,6 +11,7 @@ using ALVATIA.Models;
 using OMN3.Commands;
 using OMN3.Controls;
 using OMN3.Services;
+using OMN3.ThemeResources;
 using OMN3.Util;
 using OMN3.Utils;
 using omn3Functions.Shared.Suppot.DataObject;
@@ -242,51 +244,61 @@ namespace OMN3.ViewModels
         /// </summary>
         public string SupportedOrientation
         {
+            get => StaticSettings.SupportedOrientation;
             set => SetProperty("SupportedOrientation", value);
         }
 
         public int StandardStatsBarRows
         {
+            get => StaticSettings.StandardStatsBarRows;
             set => SetProperty("StandardStatsBarRows", value);
         }
 
         public int ExtendedStatsBarRows
         {
+            get => StaticSettings.ExtendedStatsBarRows;
             set => SetProperty("ExtendedStatsBarRows", value);
         }
 
         public bool GpsUseIcon
         {
+            get => StaticSettings.GpsUseIcon;
             set => SetProperty("GpsUseIcon", value);
         }
 
         public Xamarin.Forms.Color GpsIconC
         {
+            get => ToColor(StaticSettings.GpsIconCSkColor);
             set => SetProperty("GpsIconC", value);
         }
 
         public Xamarin.Forms.Color GpsIconR
         {
+            get => ToColor(StaticSettings.GpsIconRSkColor);
             set => SetProperty("GpsIconR", value);
         }
 
         public string GpsIcon
         {
+            get => StaticSettings.GpsIcon;
             set => SetProperty("GpsIcon", value);
         }
 
         public int GpsIconSize
         {
+            get => StaticSettings.GpsIconSize;
             set => SetProperty("GpsIconSize", value);
         }
 
         public int GpsSeconds
         {
+            get => StaticSettings.GpsSeconds;
             set => SetProperty("GpsSeconds", value);
         }
 
         public int GpsMetres
         {
+            get => StaticSettings.GpsMetres;
             set => SetProperty("GpsMetres", value);
         }
 
@@ -327,6 +339,7 @@ namespace OMN3.ViewModels
 
         public bool StreamingEnabled
         {
+            get => StaticSettings.StreamingEnabled;
             set => SetProperty("StreamingEnabled", value);
         }
 
@@ -762,6 +775,7 @@ namespace OMN3.ViewModels
 
         public bool UnitsDistanceImperial
         {
+            get => StaticSettings.DistanceUnit is ALVATIA.Grids.GDDistanceUnit.Miles or ALVATIA.Grids.GDDistanceUnit.Feet;
             set => SetProperty("UnitsDistanceImperial", value);
         }
 
@@ -1057,12 +1071,45 @@ namespace OMN3.ViewModels
         private static EstimatedTime CurrentProfile => EstimatedTime.Selected;
 
         /// <summary>
-        /// Keeps the value under the property's name and raises its change.
+        /// Keeps the value under the property's name, stores it in the setting of that name in
+        /// StaticSettings when there is one of its type, and raises its change.
         /// </summary>
         private void SetProperty(string aName, object aValue)
         {
             _values[aName] = aValue;
+            var setting = typeof(StaticSettings).GetProperty(aName, BindingFlags.Public | BindingFlags.Static);
+            if (setting != null && setting.CanWrite && setting.PropertyType.IsInstanceOfType(aValue))
+                setting.SetValue(null, aValue);
             OnPropertyChanged(aName);
+        }
+
+        private static Xamarin.Forms.Color ToColor(SkiaSharp.SKColor aColor)
+        {
+            return Xamarin.Forms.Color.FromRgba(aColor.Red, aColor.Green, aColor.Blue, aColor.Alpha);
+        }
+
+        /// <summary>
+        /// The theme the app is shown in; a change is kept and shown at once.
+        /// </summary>
+        public ThemeManager.Themes Theme
+        {
+            get => ThemeManager.CurrentTheme;
+            set
+            {
+                ThemeManager.SaveTheme(value);
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// Puts the units, the colours and their use, the GPS marker and the estimated-time profile
+        /// back to their defaults.
+        /// </summary>
+        public void ResetSelections()
+        {
+            StaticSettings.ResetSelections();
+            ExecuteDefaultColourSettingsCommand();
+            OnPropertyChanged(string.Empty);
         }
 
         private void UpdateEstimatedTimeUI()

@@ -176,6 +176,7 @@ namespace OMN3.macOS
 		[Action("settings:")]
 		public void settingsAction(NSObject sender)
 		{
+			_ = App.ShowSettingsAsync();
 		}
 		[Action("find:")]
 		public void findAction(NSObject sender)

@@ -96,6 +96,8 @@ namespace OMN2Core.GPX.GPX11
                 Bearing = InitialBearing(first.lat, first.lon, last.lat, last.lon);
             if (first.timeSpecified && last.timeSpecified)
                 EstimatedTime = last.time - first.time;
+            else if (OMN3.ViewModels.EstimatedTimeViewModel.Current is OMN3.ViewModels.EstimatedTime profile)
+                EstimatedTime = profile.Estimate(distance, ascent, descent);
         }
 
         /// <summary>

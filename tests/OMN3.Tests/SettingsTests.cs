@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using ALVATIA.Map;
+using OMN3.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.MacOS;
+using Xunit;
+
+namespace OMN3.Tests
+{
+    /// <summary>
+    /// The settings as a person changes them, through the program and through the view models the
+    /// settings pages use, in a home folder of the test's own.
+    /// </summary>
+    public class SettingsTests : IDisposable
+    {
+        private readonly string _home = Path.Combine(Path.GetTempPath(), "omn3-settings-" + Guid.NewGuid().ToString("N"));
+        private string AppData => Path.Combine(_home, "Library", "Application Support", "OMN3");
+
+        public SettingsTests()
+        {
+            Directory.CreateDirectory(AppData);
+            Environment.SetEnvironmentVariable("HOME", _home);
+            Forms.Init();
+        }
+
+        public void Dispose()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            Application.Current = null;
+            Directory.Delete(_home, true);
+        }
+
+        /// <summary>
+        /// Map data of 20 maps, 5 tile stores each.
+        /// </summary>
+        private void AddMaps()
+        {
+            for (int map = 0; map < 20; map++)
+                for (int store = 0; store < 5; store++)
+                    File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(AppData, "Tiles", map.ToString())).FullName, $"{store}.db3"), new byte[20000]);
+        }
+
+        private static int Files(string aFolder) => Directory.Exists(aFolder) ? Directory.GetFiles(aFolder, "*", SearchOption.AllDirectories).Length : 0;
+
+        private static async Task WaitFor(Func<bool> aCondition)
+        {
+            for (int i = 0; i < 200 && !aCondition(); i++)
+            {
+                MainThreadQueue.RunPending();
+                await Task.Delay(50);
+            }
+            Assert.True(aCondition());
+        }
+
+        [Fact]
+        public void SettingsChangedAreThereAfterARestartAndResetBringsThemBack()
+        {
+            AddMaps();
+            var moved = Path.Combine(_home, "maps");
+
+            var (first, _) = ProgramRunner.Run(_home, "settings:\npick PickerSettings 0\npick distancePicker 4\npick ThemePicker 0\n" +
+                "pick PickerSettings 4\npick centreColor 3\npick PickerSettings 6\npick profilePicker 1\n" +
+                $"pick PickerSettings 5\ntype TxtPath {moved}\ntap MoveMapsClicked\nquit:\n");
+            var (output, _) = ProgramRunner.Run(_home, "settings:\npick PickerSettings 0\nshow\npick PickerSettings 4\nshow\n" +
+                "pick PickerSettings 6\nshow\npick PickerSettings 5\nshow\npick PickerSettings 7\nshow\ntap ResetClicked\nYes\npick PickerSettings 0\nshow\nquit:\n");
+
+            Assert.DoesNotContain("error", first + output);
+            Assert.Equal(100, Files(moved));
+            Assert.Contains("Picker distancePicker \"Miles\"", output);
+            Assert.Contains("Picker ThemePicker \"Light\"", output);
+            Assert.Contains("ColorPickerView centreColor\n                Picker \"Red\"", output);
+            Assert.Contains("Picker profilePicker \"Walking\"", output);
+            Assert.Contains($"Picker PathPicker \"{moved}/\"", output);
+            Assert.Contains("[alert] Reset selections?", output);
+            Assert.Contains("Picker distancePicker \"Kilometers \"", output.Substring(output.IndexOf("[alert] Reset")));
+        }
+
+        [Fact]
+        public void ChangedDistanceUnitIsKeptAndChangesTheDistanceShown()
+        {
+            var point = new Waypoint { Distance = 1609.344 };
+            Assert.Equal("1.61 km", point.DistanceFormatted);
+
+            new SettingsViewModel().UnitsDistanceImperial = true;
+
+            Assert.True(new SettingsViewModel().UnitsDistanceImperial);
+            Assert.Equal("1.00 mi", point.DistanceFormatted);
+        }
+
+        [Fact]
+        public async Task MovingTheMapsCopiesThemAndCancelStopsTheCopy()
+        {
+            AddMaps();
+            var moved = Path.Combine(_home, "maps");
+            var copy = new CopyFilesViewModel();
+
+            copy.IsImportPathSelected(moved);
+            await WaitFor(() => !ViewModels.Settings.MovingMapData);
+
+            Assert.Equal(100, Files(moved));
+            Assert.Equal(moved + "/", ViewModels.Settings.ValidateMapRoot);
+
+            var again = Path.Combine(_home, "again");
+            copy.IsImportPathSelected(again);
+            copy.CancelCopyCommand.Execute(null);
+            await WaitFor(() => !ViewModels.Settings.MovingMapData);
+
+            Assert.True(Files(again) < 100);
+            Assert.Equal(moved + "/", ViewModels.Settings.ValidateMapRoot);
+        }
+
+        [Fact]
+        public async Task MovingTheMapsToAFolderThatCannotBeWrittenIsRefused()
+        {
+            AddMaps();
+            string message = null;
+            Application.Current = new Application { MainPage = new ContentPage() };
+            Application.Current.MainPage.CreateViewController();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+            {
+                message = alert.Message;
+                alert.SetResult(true);
+            });
+            var file = Path.Combine(_home, "file");
+            File.WriteAllText(file, "");
+
+            new CopyFilesViewModel().IsImportPathSelected(Path.Combine(file, "maps"));
+            await WaitFor(() => message != null);
+
+            Assert.Contains("can't be written", message);
+            Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);
+        }
+    }
+}

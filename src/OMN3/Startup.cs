@@ -140,6 +140,7 @@ namespace OMN3
             services.AddSingleton<IOpenWindow, OpenWindow>();
             services.AddSingleton<IMyMapsWindow, MyMapsWindow>();
             services.AddSingleton<IMyCoverageService, OMN3.macOS.Services.MyCoverageService>();
+            services.AddSingleton<SettingsWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

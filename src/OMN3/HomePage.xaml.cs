@@ -230,6 +230,7 @@ namespace OMN3
                 UpdateBounds();
 
             }
+            StkRightPanel.IsVisible = StkGEPanel.IsVisible;
         }
 
         private void AdjustPanels()
@@ -239,10 +240,13 @@ namespace OMN3
 
         /// <summary>
         /// Unlike Map_OnGEToggle, this toggles the panel without calling UpdateBounds. Bounds
-        /// change here only if a SizeChanged handler fires.
+        /// change here only if a SizeChanged handler fires. The panel holds the GPX editor, made by
+        /// the first tap; the right panel shows while it does.
         /// </summary>
         private void GETapped(object sender, EventArgs e)
         {
+            if (StkGEPanel.Children.Count == 0)
+                StkGEPanel.Children.Add(new GEPanel());
             if (StkGEPanel.IsVisible == true)
             {
                 StkGEPanel.IsVisible = false;
@@ -253,6 +257,7 @@ namespace OMN3
                 StkGEPanel.IsVisible = true;
                 globalMap.ControlChanged(ControlID.BlackScreen);
             }
+            StkRightPanel.IsVisible = StkGEPanel.IsVisible;
         }
         private void FindTapped(object sender, EventArgs e)
         {

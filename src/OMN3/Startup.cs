@@ -131,6 +131,10 @@ namespace OMN3
             services.AddSingleton<IMMC, MMC>();
             services.AddSingleton<IMessageBoxService, MessageBoxService>();
             services.AddSingleton<IOpenWindow, OpenWindow>();
+            services.AddSingleton<DEViewModel>();
+            services.AddSingleton<IDEWindow, DEWindow>();
+            services.AddSingleton<IEditWaypointWindow, EditWaypointWindow>();
+            services.AddSingleton<IInfoWindow, InfoWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -1,6 +1,6 @@
 // Stand-in for SfPopupLayout of Syncfusion's Xamarin popup (Syncfusion.XForms.PopupLayout): a Forms
-// content view with a popup, its PopupView. Opening the popup shows it over the application's main
-// page as a modal page; its buttons run their commands and close it. Opening and closing raise
+// content view with a popup, its PopupView. Opening the popup shows it as a modal page over the
+// page of the element the layout is given as its Parent, else over the application's main page; its buttons run their commands and close it. Opening and closing raise
 // Opened and Closed.
 using System;
 using System.Linq;
@@ -70,7 +70,7 @@ namespace Syncfusion.XForms.PopupLayout
 
         private void OnIsOpenChanged(bool isOpen)
         {
-            var navigation = Application.Current?.MainPage?.Navigation;
+            var navigation = (Parent as NavigableElement)?.Navigation ?? Application.Current?.MainPage?.Navigation;
             if (isOpen)
             {
                 if (PopupView.ContentTemplate != null)

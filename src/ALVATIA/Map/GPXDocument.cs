@@ -143,11 +143,19 @@ namespace ALVATIA.Map
 
         /// <summary>
         /// Writes the GPX to its file, without the app's extensions when aStripExtensions is set.
+        /// The routes, tracks and segments deleted since the last save leave the GPX.
         /// </summary>
         public void SaveFile(bool aStripExtensions)
         {
             if (string.IsNullOrEmpty(FileName))
                 return;
+            foreach (var route in Routes?.Where(x => x.IsDeleted).ToList() ?? new List<Route>())
+                Routes.Remove(route);
+            foreach (var track in Tracks?.Where(x => x.IsDeleted).ToList() ?? new List<Track>())
+                Tracks.Remove(track);
+            foreach (var track in Tracks ?? new DirtyCollection<Track>())
+                foreach (var segment in track.trkseg?.Where(x => x.IsDeleted).ToList() ?? new List<trkseg>())
+                    track.trkseg.Remove(segment);
             version = version ?? "1.1";
             creator = creator ?? "OMN3";
 

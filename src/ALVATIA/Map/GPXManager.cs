@@ -80,7 +80,8 @@ namespace ALVATIA.Map
         public static void SelectItemById(ID aId)
         {
             // The clear runs synchronously, but the new selection is queued to the main thread.
-            // Observers therefore briefly see an empty selection before the new one arrives.
+            // Observers therefore briefly see an empty selection, and hear again when the new one
+            // arrives.
             GPXManager.ClearSelection();
 
             Device.BeginInvokeOnMainThread(() =>
@@ -105,6 +106,7 @@ namespace ALVATIA.Map
                         waypoint.SetBandColor();
                     }
 
+                GPXManager.GPXSelectionEventUpdate?.Invoke();
             });
         }
 
@@ -733,27 +735,15 @@ namespace ALVATIA.Map
              aSrcRoute.ParentId = aDestGpx.Id;
              aSrcGpx.IsDirty = true;
 
-            // Dont think we need this ! But Id would stay the same as the src ^^
-            aSrcRoute.Id = aDestGpx.Id;
-            
-            // loop thru all the waypoints of the route and change their IDs
-            foreach (var wp in aSrcRoute.RoutePoints)
-            { 
-              // Route points take the destination GPX id as both Id and ParentId, matching the
-              // route's new id.
-              wp.Id = aDestGpx.Id;
-              wp.ParentId = aDestGpx.Id; 
-            }
+            // The route and its points keep their ids, so the points stay the route's.
 
             // Now we have the 'definite' route bit back we can work on freeing up the source gpx and assigning to the
             // dest gpx (its as simple as removing it from the gpx)
             aSrcGpx.Routes.RemoveAt(index);
             
-            // lastly set it to a json route
-            aDestGpx  = aDestGpx.InitAfterAssignment();
-            // The route is added to whatever InitAfterAssignment returns, not necessarily the
-            // original destination reference.
+            // The route is added first, so that making the destination whole gives it its new GPX.
             aDestGpx.Routes.Add(aSrcRoute);
+            aDestGpx.InitAfterAssignment();
         }
 
         /// <summary>

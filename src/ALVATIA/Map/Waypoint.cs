@@ -749,6 +749,15 @@ namespace ALVATIA.Map {
         }
 
         /// <summary>
+        /// The point as the editor's lists show it: its name, position and height.
+        /// </summary>
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.00000} {2:0.00000}{3}",
+                this.name, this.lat, this.lon, this.eleSpecified ? $" {this.ele:0} m" : "");
+        }
+
+        /// <summary>
         /// The track segment of a track point.
         /// </summary>
         [XmlIgnore]

@@ -194,6 +194,20 @@ namespace ALVATIA.Map
 		{
             RoutePoints.Add(waypoint);
         }
+
+		/// <summary>
+		/// Turns the route round: its points in reverse order.
+		/// </summary>
+		public void Reverse()
+		{
+			var points = RoutePoints.Reverse().ToList();
+			RoutePoints.Clear();
+			foreach (var point in points)
+				RoutePoints.Add(point);
+			IsReversed = true;
+			_isDirty = true;
+		}
+
         /// <summary>
         /// TreeViewItemBase implementation   - To track changes and persist them.
         /// </summary>

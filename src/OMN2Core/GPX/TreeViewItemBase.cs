@@ -58,6 +58,7 @@ namespace OMN2Core.GPX
 		[XmlIgnore]
 		public bool IsExpanded 
 		{ 
+			get => isExpanded;
 			set
 			{
 				if (isExpanded == value) return;
@@ -201,6 +202,18 @@ namespace OMN2Core.GPX
 		{
 			foreach (var child in _children?.ToList() ?? new List<TreeViewItemBase>())
 				child.Save();
+		}
+
+		/// <summary>
+		/// The node as the editor's tree shows it: indented by its parents, marked when selected
+		/// or deleted.
+		/// </summary>
+		public override string ToString()
+		{
+			int depth = 0;
+			for (var parent = Parent; parent != null; parent = parent.Parent)
+				depth++;
+			return new string(' ', depth * 2) + name + (IsDeleted ? " (deleted)" : "") + (IsSelected ? " *" : "");
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
 using ALVATIA.Map;
+using OMN3.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfPopupLayout.XForms;
 using System;
@@ -20,7 +21,8 @@ namespace OMN3.UI
 
         /// <summary>
         /// BasePage is shared and filled only once. When it is available, the page gets a
-        /// translucent dark background; otherwise it uses plain white.
+        /// translucent dark background; otherwise it uses plain white. The grid lists the loaded
+        /// points through a GEGridViewModel, and its context menu is made with it.
         /// </summary>
         public GEGrid()
         {
@@ -46,6 +48,11 @@ namespace OMN3.UI
                 // The GPX manager's selection notification moves the grid selection. Nothing in
                 // the shown code unsubscribes.
                 GPXManager.GPXSelectionEventUpdate += GPXManager_GPXSelectionEventUpdate;
+                GPXManager.RefreshGEColumns = RefreshColumns;
+                var viewModel = new GEGridViewModel { PageSize = 1000 };
+                BindingContext = viewModel;
+                viewModel.Reset();
+                CreateContextMenu();
             }
             catch (Exception ex)
             {
@@ -104,6 +111,8 @@ namespace OMN3.UI
                 {
                     return;
                 }
+
+                GPXManager.SelectItemById(((Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data).Id);
 
                 try
                 {
@@ -245,8 +254,12 @@ namespace OMN3.UI
         {
         }
 
+        /// <summary>
+        /// The columns follow the column choice once the grid is laid out.
+        /// </summary>
         private void DataGrid_GridLoaded(object sender, GridLoadedEventArgs e)
         {
+            RefreshColumns();
         }
 
         private void ExecuteLoadMoreCommand()
@@ -257,7 +270,7 @@ namespace OMN3.UI
         /// Hidden columns are narrowed to 5 rather than removed, so the fixed indexes 0 to 12 stay
         /// valid. The grid must have at least 13 columns.
         /// </summary>
-        private void RefreshColumns()
+        public void RefreshColumns()
         {
             if (GPXManager.ChkIndex)
             {
@@ -326,13 +339,13 @@ namespace OMN3.UI
 
             DataGrid.Columns[12].Width = 5;
 
-            // A sort description is added on every call, so repeated refreshes pile up duplicate
-            // "Index" sorts.
-            DataGrid.SortColumnDescriptions.Add(new SortColumnDescription()
-            {
-                ColumnName = "Index",
-                SortDirection = System.ComponentModel.ListSortDirection.Ascending
-            });
+            // The "Index" sort is added once, by the first refresh.
+            if (DataGrid.SortColumnDescriptions.Count == 0)
+                DataGrid.SortColumnDescriptions.Add(new SortColumnDescription()
+                {
+                    ColumnName = "Index",
+                    SortDirection = System.ComponentModel.ListSortDirection.Ascending
+                });
 
             GPXManager.SaveGridPreferences();
             SaveGridPref();
@@ -359,8 +372,28 @@ namespace OMN3.UI
 
         #endregion Grid data ********************************************************
 
+        /// <summary>
+        /// Shows or hides the editing columns.
+        /// </summary>
         private void EditingActive_Changed(object s, EventArgs e)
         {
+            GPXManager.ChkEditingActive = !GPXManager.ChkEditingActive;
+            RefreshColumns();
+        }
+
+        /// <summary>
+        /// The check boxes choose whether the selected row is shown on the map, and which column
+        /// groups are shown.
+        /// </summary>
+        private void ColumnChoice_Changed(object sender, CheckedChangedEventArgs e)
+        {
+            GPXManager.ChkShowRecordsOnMap = chkShowOnMap.IsChecked;
+            GPXManager.ChkIndex = chkIndex.IsChecked;
+            GPXManager.ChkTimeGPS = chkTime.IsChecked;
+            GPXManager.ChkReferenceGPS = chkReference.IsChecked;
+            GPXManager.ChkRelativePosition = chkRelative.IsChecked;
+            GPXManager.ChkAbsolutePosition = chkAbsolute.IsChecked;
+            RefreshColumns();
         }
     }
 }

@@ -9,7 +9,8 @@ namespace OMN3.UI
         #region Constructors ****************************************************
 
         /// <summary>
-        /// Used as the content of the grid's context popup.
+        /// Used as the content of the grid's context popup, and as the page of the info window:
+        /// the selected item's statistics, and its editor.
         /// </summary>
         public InfoPanel()
         {
@@ -18,5 +19,13 @@ namespace OMN3.UI
         }
 
         #endregion Constructors ****************************************************
+
+        /// <summary>
+        /// Opens the editor of the selected waypoint.
+        /// </summary>
+        void EditClicked(object sender, System.EventArgs e)
+        {
+            App.ShowEditWaypoint();
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace OMN3.UI
             var eventProperties = new Dictionary<string, string>{ { Analytics.PropertyNames.Label, "Waypoit Edit"}
                 };
             Analytics.TrackEvent("UI Waypoint selected", eventProperties);
-
+            App.ShowEditWaypoint();
         }
 
         void GotoTapped(object sender, EventArgs e)

@@ -29,10 +29,12 @@ namespace OMN3.UI
             Waypointcoll.ItemsSource = GPXManager.AllWayPoints;
             ReloadList();
 
-            // Any property change on the label advances to the next waypoint ID and centres the
-            // map on it.
+            // A change of the label's text advances to the next waypoint ID and centres the map on
+            // it; its layout and visibility leave the map where it is.
             EditTitleLabel.PropertyChanged += (object sender, System.ComponentModel.PropertyChangedEventArgs e) =>
             {
+                if (e.PropertyName != nameof(Label.Text))
+                    return;
                 Device.BeginInvokeOnMainThread(
                     async () =>
                     {
@@ -91,6 +93,8 @@ namespace OMN3.UI
             // so the details match fresh data.
             ReloadList();
             GPXManager.SelectItemById(Selected.Id);
+            WaypointDetails.SelectedWaypointPoint = Selected;
+            ShowInfo();
         }
 
         async void InfoTapped(object sender, EventArgs e)

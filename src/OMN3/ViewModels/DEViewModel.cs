@@ -59,6 +59,7 @@ namespace OMN3.ViewModels
             GPXManager.RoutePlottingEvent += RoutePlottingUpdate;
             PropertyChanged += IsDirty_PropertyChanged;
             GPXManager.GPXS.CollectionChanged += GPXSchanged;
+            GPXManager.MaptzEvent = MoveMap;
             _statisticsViewModel = new StatisticsViewModel();
 
             // Whenever the statistics change, the buttons that depend on them re-evaluate.
@@ -147,6 +148,15 @@ namespace OMN3.ViewModels
             OpenGMEnabled = !IsDirty;
             ProfileEnabled = gpx?.Tracks?.Count > 0 || gpx?.Routes?.Count > 0;
             ProfileHeader = gpx?.name;
+        }
+
+        /// <summary>
+        /// The map moves to the point selected in the editor's grid.
+        /// </summary>
+        private static void MoveMap(MaptzEventType aType)
+        {
+            if (aType == MaptzEventType.MoveToPosRequired && GPXManager.SelectedBreadCrumb != null)
+                OMN3.UI.Statics.Map?.SetCentreWP(GPXManager.SelectedBreadCrumb);
         }
 
         public void UpdateColours()

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using ALVATIA.Map;
@@ -23,8 +24,28 @@ namespace OMN3.ViewModels
         private int _pageSize;
         private ObservableCollection<Waypoint> newItems;
 
+        /// <summary>
+        /// The grid follows the loaded points: a removed point leaves it, any other change loads
+        /// it again from the first page.
+        /// </summary>
         public GEGridViewModel()
         {
+            GPXManager.Waypoints.CollectionChanged += Waypoints_CollectionChanged;
+        }
+
+        private void Waypoints_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action != NotifyCollectionChangedAction.Remove)
+            {
+                Reset();
+                return;
+            }
+            foreach (Waypoint waypoint in e.OldItems)
+            {
+                waypoint.PropertyChanged -= Waypoint_PropertyChanged;
+                if (_items?.Remove(waypoint) == true)
+                    Position = position - 1;
+            }
         }
 
         public int TotalKeys
@@ -61,7 +82,7 @@ namespace OMN3.ViewModels
         public ObservableCollection<Waypoint> Items
         {
             get => _items;
-            set => _items = value;
+            set { _items = value; OnPropertyChanged(); }
         }
 
         public ObservableCollection<Waypoint> NewItems

@@ -159,6 +159,7 @@ namespace OMN3.macOS
 		[Action("gpxEditor:")]
 		public void gpxEditorAction(NSObject sender)
 		{
+			App.ShowGpxEditor();
 		}
 		[Action("waypointStyleManager:")]
 		public void waypointStyleManagerAction(NSObject sender)

@@ -54,7 +54,8 @@ namespace OMN2Core.GPX.GPX11
         /// <summary>
         /// Sets the statistics of a line through the points in order: its length, the heights it
         /// climbs and falls through, its lowest and highest point, its bearing from first to last
-        /// point and the time from first to last point. Only points with a height count for heights.
+        /// point and the time between first and last point, whichever way round the line runs. Only
+        /// points with a height count for heights.
         /// </summary>
         protected void SetStatsFromPoints(IList<ALVATIA.Map.Waypoint> aPoints)
         {
@@ -95,7 +96,7 @@ namespace OMN2Core.GPX.GPX11
             if (aPoints.Count > 1)
                 Bearing = InitialBearing(first.lat, first.lon, last.lat, last.lon);
             if (first.timeSpecified && last.timeSpecified)
-                EstimatedTime = last.time - first.time;
+                EstimatedTime = (last.time - first.time).Duration();
         }
 
         /// <summary>

@@ -25,8 +25,8 @@ namespace OMN3.ViewModels
         private ObservableCollection<Waypoint> newItems;
 
         /// <summary>
-        /// The grid follows the loaded points: a removed point leaves it, any other change loads
-        /// it again from the first page.
+        /// The grid follows the loaded points: a removed point leaves it, points added after the
+        /// loaded ones are loaded next, any other change loads it again from the first page.
         /// </summary>
         public GEGridViewModel()
         {
@@ -35,6 +35,11 @@ namespace OMN3.ViewModels
 
         private void Waypoints_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.Action == NotifyCollectionChangedAction.Add && _items != null && e.NewStartingIndex >= position)
+            {
+                LoadMoreItems();
+                return;
+            }
             if (e.Action != NotifyCollectionChangedAction.Remove)
             {
                 Reset();

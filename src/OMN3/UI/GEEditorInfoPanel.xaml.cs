@@ -43,6 +43,14 @@ namespace OMN3.UI
         }
 
         /// <summary>
+        /// Shows the selected item's statistics again, after it changed.
+        /// </summary>
+        public void Refresh()
+        {
+            GPXManager_GPXSelectionEventUpdate();
+        }
+
+        /// <summary>
         /// The first selected node under the item, looking at each child before the nodes under it.
         /// </summary>
         static TreeViewItemBase Selected(TreeViewItemBase aItem)

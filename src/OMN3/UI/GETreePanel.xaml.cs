@@ -27,10 +27,14 @@ namespace OMN3.UI
 
         GETreeViewModel VM => (GETreeViewModel)BindingContext;
 
+        /// <summary>
+        /// The rows and the statistics shown again, after the GPX files changed.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Refresh()
         {
             VM.RefreshItems();
+            infoPanel.Refresh();
         }
 
         /// <summary>
@@ -58,6 +62,7 @@ namespace OMN3.UI
             VM.SelectedItem = item;
             item.name = name;
             VM.Rename();
+            Refresh();
         }
 
         void RenameClicked(object sender, EventArgs e)

@@ -141,6 +141,10 @@ namespace OMN3
             services.AddSingleton<IMyMapsWindow, MyMapsWindow>();
             services.AddSingleton<IMyCoverageService, OMN3.macOS.Services.MyCoverageService>();
             services.AddSingleton<SettingsWindow>();
+            services.AddSingleton<DEViewModel>();
+            services.AddSingleton<IDEWindow, DEWindow>();
+            services.AddSingleton<IEditWaypointWindow, EditWaypointWindow>();
+            services.AddSingleton<IInfoWindow, InfoWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -131,6 +131,9 @@ namespace OMN3
             services.AddSingleton<IMMC, MMC>();
             services.AddSingleton<IMessageBoxService, MessageBoxService>();
             services.AddSingleton<IOpenWindow, OpenWindow>();
+            services.AddSingleton<ISMWpWindow, SMWpWindow>();
+            services.AddSingleton<ISMLineWindow, SMLineWindow>();
+            services.AddSingleton<IIconManagerWindow, IconManagerWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

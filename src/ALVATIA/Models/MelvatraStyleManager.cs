@@ -40,6 +40,32 @@ namespace ALVATIA.Models
             MakeDefaultsComply();
         }
 
+        /// <summary>
+        /// Puts the style into the library under its name.
+        /// </summary>
+        public static void Add(LineStyle aStyle)
+        {
+            LineStyles[aStyle.Name] = aStyle;
+            LineStylesObs.Add(aStyle);
+        }
+
+        public static void Add(WpStyle aStyle)
+        {
+            WpStyles[aStyle.Name] = aStyle;
+            WpStylesObs.Add(aStyle);
+        }
+
+        public static void Remove(LineStyle aStyle)
+        {
+            LineStyles.Remove(aStyle.Name);
+            LineStylesObs.Remove(aStyle);
+        }
+
+        public static void Remove(WpStyle aStyle)
+        {
+            WpStyles.Remove(aStyle.Name);
+            WpStylesObs.Remove(aStyle);
+        }
 
         /// <summary>
         /// Brings the default styles into line with the current rules.

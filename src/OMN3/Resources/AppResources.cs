@@ -111,5 +111,19 @@ namespace OMN3.Resources
         public static string MoveTo => _resourceManager.GetString(nameof(MoveTo));
 
         public static string SyncNotAvailable => _resourceManager.GetString(nameof(SyncNotAvailable));
+
+        public static string NewStyleTitle => _resourceManager.GetString(nameof(NewStyleTitle));
+
+        public static string DefaultStyleKept => _resourceManager.GetString(nameof(DefaultStyleKept));
+
+        public static string WpStyleManagerTitle => _resourceManager.GetString(nameof(WpStyleManagerTitle));
+
+        public static string LineStyleManagerTitle => _resourceManager.GetString(nameof(LineStyleManagerTitle));
+
+        public static string IconManagerTitle => _resourceManager.GetString(nameof(IconManagerTitle));
+
+        public static string ChooseIconFolder => _resourceManager.GetString(nameof(ChooseIconFolder));
+
+        public static string NotAnImage => _resourceManager.GetString(nameof(NotAnImage));
     }
 }

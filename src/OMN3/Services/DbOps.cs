@@ -53,11 +53,11 @@ namespace OMN3.Services
         /// </summary>
         public async Task<SKImage> FindSKImage(string aTable, string aName)
         {
-            var iconDb = await FindIconDb(aName);
+            var iconDb = await FindIconDb(aName).ConfigureAwait(false);
             if (iconDb?.IconBytes != null)
                 return SKImage.FromEncodedData(iconDb.IconBytes);
 
-            using (var bitmap = await IconPool.GetCompleteImage(aName))
+            using (var bitmap = await IconPool.GetCompleteImage(aName).ConfigureAwait(false))
                 return bitmap == null ? null : SKImage.FromBitmap(bitmap);
         }
     }

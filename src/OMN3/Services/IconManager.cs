@@ -12,6 +12,8 @@ using System.Threading;
 using System.Diagnostics.CodeAnalysis;
 using System.Net.Http;
 using Xamarin.Essentials;
+using OMN3.Abstractions;
+using TelreTra.DataObject;
 
 namespace OMN3.Services
 {
@@ -32,6 +34,11 @@ namespace OMN3.Services
         /// </summary>
         private static readonly SemaphoreSlim access = new SemaphoreSlim(1, 1);
         private static ObservableCollection<MelvatraIconFolder> grb = new ObservableCollection<MelvatraIconFolder>();
+
+        static IconManager()
+        {
+            Load();
+        }
 
         // SYNCRONOUS PROCESSING
         #region SYNCRONOUS PROCESSING
@@ -123,6 +130,35 @@ namespace OMN3.Services
                 }
             }
             catch { }
+        }
+
+        /// <summary>
+        /// Fills the library from the store: Root first, then a folder for each folder name the
+        /// icons are filed under, whose own icon is the one that bears its name.
+        /// </summary>
+        public static void Load()
+        {
+            var records = DependencyService.Get<IDbOps>().QueryAsync<Melvatra>("select * from Melvatra order by \"Index\"").Result;
+            access.Wait();
+            grb.Clear();
+            grb.Add(new MelvatraIconFolder { DirectoryName = "Root", MelvatraIcon = new MelvatraIcon { IconName = "Root", CategoryName = "Root" } });
+            foreach (var category in records.GroupBy(r => r.CategoryName))
+            {
+                var folder = new MelvatraIconFolder { DirectoryName = category.Key, Index = grb.Count };
+                foreach (var record in category)
+                {
+                    var icon = new MelvatraIcon { Id = record.ID, Index = record.Index, CategoryName = record.CategoryName, DisplayName = record.DisplayName, Parent = folder };
+                    icon.SetIconName();
+                    if (folder.MelvatraIcon == null && record.DisplayName == category.Key)
+                        folder.MelvatraIcon = icon;
+                    else
+                        folder.MelvatraIcons.Add(icon);
+                }
+                folder.MelvatraIcon = folder.MelvatraIcon ?? new MelvatraIcon().Clone(category.Key);
+                grb.Add(folder);
+            }
+            MakeDefaultsComply();
+            access.Release();
         }
 
         /// <summary>
@@ -471,6 +507,7 @@ namespace OMN3.Services
                         
                                 default:
                                     folder.MelvatraIcon.CategoryName = aNewFolderName;
+                                    folder.MelvatraIcon.DisplayName = aNewFolderName;
                                     // Waits on database updates while the folder is out of grb, so
                                     // observers see it missing until the icons are updated.
                                     await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(folder.MelvatraIcon);

@@ -105,6 +105,7 @@ namespace OMN3.Services
         public bool Favourite
         {
             get => _favourite;
+            set => SetProperty(ref _favourite, value);
         }
 
         public string Expanded
@@ -212,6 +213,14 @@ namespace OMN3.Services
         {
             _iconDb = await DependencyService.Get<IDbOps>().FindIconDb(aIconName);
             _bytes = _iconDb?.IconBytes;
+        }
+
+        /// <summary>
+        /// The shown name, marked when the icon is a favourite.
+        /// </summary>
+        public override string ToString()
+        {
+            return _favourite ? _displayName + " (favourite)" : _displayName;
         }
 
         #region PrivateMethodsAsync

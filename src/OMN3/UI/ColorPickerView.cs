@@ -77,7 +77,7 @@ namespace OMN3.UI
                 ColorFor.Border => BorderColorSelected,
                 _ => PolygonFillColorSelected
             };
-            Navigation.PushModalAsync(new ColourPickerDialog((s, e) => selected?.Invoke(this, e)));
+            Navigation.PushModalAsync(new ColourPickerDialog((s, e) => selected?.Invoke(this, e), Navigation));
         }
     }
 }

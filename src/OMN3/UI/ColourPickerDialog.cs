@@ -10,14 +10,20 @@ namespace OMN3.UI
     /// </summary>
     public class ColourPickerDialog : ContentPage
     {
-        public ColourPickerDialog(EventHandler<ColorEventArgs> aColorSelected)
+        private readonly INavigation _owner;
+
+        /// <summary>
+        /// aOwner is the navigation that shows the page modally, when that is not the page's own.
+        /// </summary>
+        public ColourPickerDialog(EventHandler<ColorEventArgs> aColorSelected, INavigation aOwner = null)
         {
-            var colorPicker = new ColorPickerView();
+            _owner = aOwner;
+            var colorPicker = new Picker { StyleId = "colourPicker", ItemsSource = ColorPickerView.Colors.Select(c => c.Key).ToList() };
             var cancel = new Button { Text = "Cancel" };
 
-            colorPicker.ColorChanged += async (s, e) =>
+            colorPicker.SelectedIndexChanged += async (s, e) =>
             {
-                aColorSelected(this, e);
+                aColorSelected(this, new ColorEventArgs(ColorPickerView.Colors[colorPicker.SelectedIndex].Value));
                 await Close();
             };
             cancel.Clicked += async (s, e) => await Close();
@@ -28,7 +34,8 @@ namespace OMN3.UI
 
         private System.Threading.Tasks.Task Close()
         {
-            return Navigation.ModalStack.Contains(this) ? Navigation.PopModalAsync() : Navigation.PopAsync();
+            var navigation = _owner ?? Navigation;
+            return navigation.ModalStack.Contains(this) ? navigation.PopModalAsync() : navigation.PopAsync();
         }
     }
 }

@@ -18,6 +18,11 @@ namespace OMN3.UI
         /// </summary>
         public IconManager()
         {
+            MessagingCenter.Subscribe<string, Grid>(this, "gridCreated", (aSender, aGrid) =>
+            {
+                if (menuHost != null)
+                    menuHost.Content = aGrid;
+            });
             InitializeComponent();
 
             // If the XAML sets no IconManagerViewModel, IconVM is null and ShowMenu throws when it
@@ -50,6 +55,7 @@ namespace OMN3.UI
                     IconColor = Color.Black,
                     BackgroundColor = Color.FromHex("#"+g.Colour),
                     TextColor = Color.Black,
+                    StyleId = g.Title,
                     IconWidthRequest = 20,
                     IconHeightRequest = 20,
                     Command = new Command(o => ItemSelected(g, null))
@@ -108,7 +114,11 @@ namespace OMN3.UI
 
             if (e?.SelectedItem is MelvatraIcon icon)
             {
+                IconVM.SelectedIcon = icon;
+                if (IconVM.SelectedCommandChoice == SelectCommandEnum.None)
+                    return;
                 Result = icon;
+                IconVM.Select(icon);
                 Close();
             }
         }
@@ -125,10 +135,16 @@ namespace OMN3.UI
                 await Navigation.PopAsync();
             else if (Navigation.ModalStack.Count > 0)
                 await Navigation.PopModalAsync();
+            else
+                App.Resolve<TelreTra.Interfaces.CoreWindows.IIconManagerWindow>().Close();
         }
 
+        /// <summary>
+        /// Gives the chosen icon to whoever it is chosen for.
+        /// </summary>
         private void Handle_Clicked(object sender, EventArgs e)
         {
+            IconVM.SelectCommand.Execute(null);
         }
 
 
@@ -136,6 +152,11 @@ namespace OMN3.UI
         {
             // Rebuilds the menu on every binding context change, so a new menu is sent each time.
             IconVM = this.BindingContext as IconManagerViewModel;
+            IconVM.PropertyChanged += (s, a) =>
+            {
+                if (a.PropertyName == nameof(IconManagerViewModel.Folders) || a.PropertyName == nameof(IconManagerViewModel.SelectedFolderIndexValue))
+                    ShowMenu(IconVM);
+            };
 
             ShowMenu(IconVM);
         }

@@ -22,6 +22,12 @@ namespace OMN3.UI
         
         private void ItemTapped(object sender, ItemTappedEventArgs e)
         {
+            Navigation.PushAsync(new WaypointStyle());
+        }
+
+        private void DefaultsClicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new IconStylesSettings());
         }
         
         public void OnCancel(object sender, EventArgs e)

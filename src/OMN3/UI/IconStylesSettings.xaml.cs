@@ -1,5 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
+using ALVATIA.Models;
+using OMN3.Util;
 using OMN3.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,35 +13,43 @@ namespace OMN3.UI
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IconStylesSettings : ContentPage
     {
-        /// <summary>
-        /// Private with no other constructor shown, so this page cannot be created from outside the
-        /// class.
-        /// </summary>
-        private IconStylesSettings()
+        public IconStylesSettings()
         {
             InitializeComponent();
+            UpdateUI();
                     }
 
 
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            UpdateUI();
         }
         
         
+        /// <summary>
+        /// The icon chosen in the icon manager becomes the default icon; the waypoint default is
+        /// kept by the icon's shown name, the route and track defaults by its IconName.
+        /// </summary>
         private async void WpIconCellTapped(object sender, EventArgs e)
         {
-
+            var icon = await App.SelectIconAsync(SelectCommandEnum.Return);
+            if (icon != null)
+                StaticSettings.DefaultWpIcon = icon.DisplayName;
         }
       
         private async void RtptIconCellTapped(object sender, EventArgs e)
         {
-          
+            var icon = await App.SelectIconAsync(SelectCommandEnum.Return);
+            if (icon != null)
+                StaticSettings.DefaultRtIcon = icon.IconName;
         }
            
         private async void TkptIconCellTapped(object sender, EventArgs e)
         {
-
+            var icon = await App.SelectIconAsync(SelectCommandEnum.Return);
+            if (icon != null)
+                StaticSettings.DefaultTkIcon = icon.IconName;
         }
 
 
@@ -61,6 +72,7 @@ namespace OMN3.UI
             double num = 0;
             if (double.TryParse(((Entry)sender).Text, out num))
             {
+                StaticSettings.MarkersDistance = num;
             }
             else
             {
@@ -87,44 +99,54 @@ namespace OMN3.UI
         /// </summary>
         private void FillIconStylePicker(Picker picker)
         {
-          
+            picker.ItemsSource = MelvatraStyleManager.WpStylesObs.Select(style => style.Name).ToList();
         }
 
         private void FillLineStylePicker(Picker picker)
         {
-          
+            picker.ItemsSource = MelvatraStyleManager.LineStylesObs.Select(style => style.Name).ToList();
         }
 
         private void UpdateUI()
         {
+            FillIconStylePicker(wpStylePicker);
+            FillIconStylePicker(rtptPicker);
+            FillLineStylePicker(rtptLinePicker);
+            FillIconStylePicker(tkptPicker);
+            FillLineStylePicker(tkptLinePicker);
         }
 
 
         private void wpStylePicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-
+            if (wpStylePicker.SelectedItem is string name)
+                StaticSettings.DefaultWpIconStyle = name;
         }
 
        
 
         private void rtptPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-
+            if (rtptPicker.SelectedItem is string name)
+                StaticSettings.DefaultRtPtIconStyle = name;
         }
 
         private void rtptLinePicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-
+            if (rtptLinePicker.SelectedItem is string name)
+                StaticSettings.DefaultRtLineStyle = name;
         }
 
         private void tkptPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-
+            if (tkptPicker.SelectedItem is string name)
+                StaticSettings.DefaultTkIconStyle = name;
         }
 
         private void tkptLinePicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-
+            if (tkptLinePicker.SelectedItem is string name)
+                StaticSettings.DefaultTkLineStyle = name;
         }
     }
 }

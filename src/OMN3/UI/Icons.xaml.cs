@@ -10,7 +10,7 @@ namespace OMN3.UI
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Icons : ContentPage
     {
-        private Icons(RouteEditingIconOption option)
+        public Icons(RouteEditingIconOption option)
         {
             InitializeComponent();
 

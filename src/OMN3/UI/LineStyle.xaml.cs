@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using OMN3.Services;
+using OMN3.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
@@ -32,7 +33,7 @@ namespace OMN3.UI
             // after this handler has returned.
             this.Navigation.PushAsync(new ColourPickerDialog((s, a) =>
             {
-                
+                ((SMViewModel)BindingContext).LineColor = a.FromColor.ToColor();
             }));
         }
 

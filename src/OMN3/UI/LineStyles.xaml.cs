@@ -18,6 +18,7 @@ namespace OMN3.UI {
 
 
 		private void ItemTapped(Object sender, ItemTappedEventArgs e) {
+			Navigation.PushAsync(new LineStyle());
 		}
 
 		public void OnCancel(Object sender, EventArgs e) {

@@ -5,6 +5,17 @@ namespace OMN3.UI
     /// </summary>
     public enum SelectCommandEnum
     {
-        None
+        None,
+
+        /// <summary>
+        /// The icon chosen goes to the selected waypoints.
+        /// </summary>
+        Waypoints,
+
+        /// <summary>
+        /// The icon chosen goes back to the one who opened the manager, e.g. a default icon of the
+        /// settings.
+        /// </summary>
+        Return
     }
 }

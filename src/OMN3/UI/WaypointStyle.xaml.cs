@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ALVATIA.Map;
 using OMN3.Utils;
+using OMN3.ViewModels;
 
 
 using Xamarin.Essentials;
@@ -49,8 +50,8 @@ namespace OMN3.UI
                     { Analytics.PropertyNames.Value, lsymbol.ToColor().ToHex() }
                 };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
-            // The colour is kept in a shared static and is not saved to settings here.
             ViewUtils.DrawingSymbolColor = lsymbol;
+            ((SMViewModel)BindingContext).TextColor = lsymbol.ToColor();
 
         }
 
@@ -64,6 +65,7 @@ namespace OMN3.UI
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
 
             ViewUtils.DrawingSymbolBackgroundColor = lsymbol;
+            ((SMViewModel)BindingContext).BackgroundColor = lsymbol.ToColor();
 
         }
 

@@ -1,5 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using OMN3.Utils;
+using TelreTra.Interfaces;
 using OMN3.Commands;
 using OMN3.Extensions;
 using OMN3.Resources;
@@ -31,6 +37,7 @@ namespace OMN3.ViewModels
         /// </summary>
         public Color LineColor
         {
+            get => Color.FromHex(CurrentLineStyle.LineColor.GetColorHex());
             set
             {
                 var color = value;
@@ -41,6 +48,7 @@ namespace OMN3.ViewModels
 
         public Color TextColor
         {
+            get => Color.FromHex(CurrentWpStyle.FontColor.GetColorHex());
             set
             {
                 var color = value;
@@ -51,6 +59,7 @@ namespace OMN3.ViewModels
 
         public Color BackgroundColor
         {
+            get => Color.FromHex(CurrentWpStyle.BackgroundColor.GetColorHex());
             set
             {
                 CurrentWpStyle.BackgroundColor.SetFromXFColor(value);
@@ -63,6 +72,13 @@ namespace OMN3.ViewModels
         /// </summary>
         public SMViewModel()
         {
+            LoadStyles();
+            StaticDataNew.SMViewModel = this;
+            NewWpCommand = new RelayCommand(async () => await NewWpStyleAsync(await App.RequestInputAsync(AppResources.InputName, AppResources.NewStyleTitle, AppResources.OK, "")));
+            NewLineCommand = new RelayCommand(async () => await NewLineStyleAsync(await App.RequestInputAsync(AppResources.InputName, AppResources.NewStyleTitle, AppResources.OK, "")));
+            DeleteWpCommand = new RelayCommand(async () => await DeleteWpStyleAsync());
+            DeleteLineCommand = new RelayCommand(async () => await DeleteLineStyleAsync());
+
             _currentLineStyle = MelvatraStyleManager.LineStyles[MelvatraStyleManager.DefaultLineStyleName];
             _currentWpStyle = MelvatraStyleManager.WpStyles[MelvatraStyleManager.DefaultWpStyleName];
 
@@ -72,15 +88,17 @@ namespace OMN3.ViewModels
 
             FillTranparencyCollection(_transparencyObs);
             TransparencyObsFont = _transparencyObsFont;
-            // Both properties are given the font collection.
-            TransparencyObsBackground = _transparencyObsFont;
+            TransparencyObsBackground = _transparencyObsBackground;
 
             _font = new ObservableCollection<string>();
             _fontSize = new ObservableCollection<string>();
+            foreach (var font in new[] { "Helvetica", "Arial", "Times New Roman", "Courier New" })
+                _font.Add(font);
+            for (int size = 8; size <= 32; size += 2)
+                _fontSize.Add(size.ToString());
 
-
-            // A second fill on the same collection, so it holds every entry twice.
-            FillTranparencyCollection(_transparencyObs);
+            FillTranparencyCollection(_transparencyObsFont);
+            FillTranparencyCollection(_transparencyObsBackground);
         }
 
         public Command CommandTextColor { get; set; }
@@ -95,11 +113,13 @@ namespace OMN3.ViewModels
 
         public ObservableCollection<string> Font
         {
+            get => _font;
             set => _font = value;
         }
 
         public string FontSelected
         {
+            get => CurrentWpStyle.Font;
             set 
             {
                 if (value != null)
@@ -112,6 +132,7 @@ namespace OMN3.ViewModels
 
         public bool UseBackground
         {
+            get => CurrentWpStyle.BackgroundUse;
             set
             {
                 CurrentWpStyle.BackgroundUse = value;
@@ -121,11 +142,13 @@ namespace OMN3.ViewModels
 
         public ObservableCollection<string> FontSize
         {
+            get => _fontSize;
             set => _fontSize = value;
         }
 
         public string FontSizeSelected
         {
+            get => CurrentWpStyle.FontSize.ToString();
             set
             {
                 if (value != null)
@@ -141,6 +164,7 @@ namespace OMN3.ViewModels
         // transparency
         public ObservableCollection<string> TransparencyObs
         {
+            get => _transparencyObs;
             set
             {
                 _transparencyObs = value;
@@ -149,6 +173,7 @@ namespace OMN3.ViewModels
 
         public ObservableCollection<string> TransparencyObsFont
         {
+            get => _transparencyObsFont;
             set
             {
                 _transparencyObsFont = value;
@@ -157,6 +182,7 @@ namespace OMN3.ViewModels
 
         public ObservableCollection<string> TransparencyObsBackground
         {
+            get => _transparencyObsBackground;
             set
             {
                 _transparencyObsBackground = value;
@@ -167,6 +193,11 @@ namespace OMN3.ViewModels
         {
             set
             {
+                if (!String.IsNullOrEmpty(value))
+                {
+                    CurrentLineStyle.LineAlpha = (byte)(255.0 - (SharedDefinitions.ConvertStringToDouble(value) * 255.0));
+                    UpdateStyleLineUI();
+                }
             }
         }
 
@@ -176,7 +207,8 @@ namespace OMN3.ViewModels
             {
                 if (value != null && int.TryParse(value.Replace('%', ' '), out int check))
                 {
-                    UpdateStyleLineUI();
+                    CurrentWpStyle.TextAlpha = (byte)(255 - check * 255 / 100);
+                    UpdateStyleWpUI();
                 }
             }
         }
@@ -207,12 +239,13 @@ namespace OMN3.ViewModels
 
         //Styles
 
-        public ObservableCollection<WpStyle> WpStylesObs { get; } = new ObservableCollection<WpStyle>();
+        public ObservableCollection<WpStyle> WpStylesObs { get; } = MelvatraStyleManager.WpStylesObs;
 
-        public ObservableCollection<LineStyle> LineStylesObs { get; } = new ObservableCollection<LineStyle>();
+        public ObservableCollection<LineStyle> LineStylesObs { get; } = MelvatraStyleManager.LineStylesObs;
 
         public bool MarkersTick
         {
+            get => CurrentLineStyle.MarkersTick;
             set
             {
                 CurrentLineStyle.MarkersTick = value; 
@@ -222,6 +255,7 @@ namespace OMN3.ViewModels
 
         public bool MarkersArrow
         {
+            get => CurrentLineStyle.MarkersArrow;
             set
             {
                 CurrentLineStyle.MarkersArrow = value;
@@ -231,6 +265,7 @@ namespace OMN3.ViewModels
 
         public int LineWidth
         {
+            get => CurrentLineStyle.LineWidth;
             set
             {
                 // Convert.ToByte throws OverflowException outside 0-255, and the style stays
@@ -240,12 +275,38 @@ namespace OMN3.ViewModels
             }
         }
 
-        public LineStyle CurrentLineStyle => _currentLineStyle;
+        /// <summary>
+        /// The style the setters edit; choosing another one has every value read again.
+        /// </summary>
+        public LineStyle CurrentLineStyle
+        {
+            get => _currentLineStyle;
+            set
+            {
+                if (value != null)
+                {
+                    _currentLineStyle = value;
+                    OnPropertyChanged(string.Empty);
+                }
+            }
+        }
 
-        public WpStyle CurrentWpStyle => _currentWpStyle;
+        public WpStyle CurrentWpStyle
+        {
+            get => _currentWpStyle;
+            set
+            {
+                if (value != null)
+                {
+                    _currentWpStyle = value;
+                    OnPropertyChanged(string.Empty);
+                }
+            }
+        }
 
         public int WpSize
         {
+            get => (int)CurrentWpStyle.Size;
             set
             {
                 CurrentWpStyle.Size = value;
@@ -256,6 +317,7 @@ namespace OMN3.ViewModels
 
         public bool ShowIcon
         {
+            get => CurrentWpStyle.ShowIcon;
             set
             {
                 CurrentWpStyle.ShowIcon = value;
@@ -265,6 +327,7 @@ namespace OMN3.ViewModels
 
         public bool ShowName
         {
+            get => CurrentWpStyle.ShowName;
             set
             {
                 CurrentWpStyle.ShowName = value;
@@ -276,6 +339,7 @@ namespace OMN3.ViewModels
 
         public bool ShowComment
         {
+            get => CurrentWpStyle.ShowComment;
             set
             {
                 CurrentWpStyle.ShowComment = value;
@@ -285,6 +349,7 @@ namespace OMN3.ViewModels
 
         public bool ShowDescription
         {
+            get => CurrentWpStyle.ShowDescription;
             set
             {
                 CurrentWpStyle.ShowDescription = value;
@@ -378,6 +443,105 @@ namespace OMN3.ViewModels
 
            });
             _ = WpStyle.SaveAsync(CurrentWpStyle);
+        }
+
+        /// <summary>
+        /// Puts the styles kept in the store into the style libraries; a kept style of a name the
+        /// library has already fills that style, so those who hold it keep it.
+        /// </summary>
+        private static void LoadStyles()
+        {
+            var databaseService = App.Resolve<IDatabaseService>();
+            foreach (var name in databaseService.GetWpStylesOrderByNameAsync().Result)
+                foreach (var record in databaseService.GetStyleWpDbCollectionAsync(new WpStyle(name)).Result)
+                    LoadStyle(record.StyleWpBytes, MelvatraStyleManager.WpStyles, MelvatraStyleManager.Add);
+            foreach (var name in databaseService.GetLineStylesOrderByNameAsync().Result)
+                foreach (var record in databaseService.GetLineStylesAsync(new LineStyle(name)).Result)
+                    LoadStyle(record.StyleLineBytes, MelvatraStyleManager.LineStyles, MelvatraStyleManager.Add);
+        }
+
+        private static void LoadStyle<T>(byte[] aBytes, Dictionary<string, T> aLibrary, Action<T> aAdd)
+        {
+            var json = Encoding.UTF8.GetString(aBytes);
+            var style = JsonConvert.DeserializeObject<T>(json);
+            if (aLibrary.TryGetValue(style.ToString(), out var held))
+                JsonConvert.PopulateObject(json, held);
+            else
+                aAdd(style);
+        }
+
+        /// <summary>
+        /// A new waypoint style like the default one, made the current style and saved; false when
+        /// no name is given or the name is taken.
+        /// </summary>
+        public async Task<bool> NewWpStyleAsync(string aName)
+        {
+            if (string.IsNullOrEmpty(aName))
+                return false;
+            if (MelvatraStyleManager.WpStyles.ContainsKey(aName))
+            {
+                await App.AlertAsync(AppResources.AlertExistWPName);
+                return false;
+            }
+            var style = JsonConvert.DeserializeObject<WpStyle>(JsonConvert.SerializeObject(MelvatraStyleManager.WpStyles[MelvatraStyleManager.DefaultWpStyleName]));
+            style.Name = aName;
+            MelvatraStyleManager.Add(style);
+            CurrentWpStyle = style;
+            await WpStyle.SaveAsync(style);
+            return true;
+        }
+
+        public async Task<bool> NewLineStyleAsync(string aName)
+        {
+            if (string.IsNullOrEmpty(aName))
+                return false;
+            if (MelvatraStyleManager.LineStyles.ContainsKey(aName))
+            {
+                await App.AlertAsync(AppResources.AlertExistWPName);
+                return false;
+            }
+            var style = JsonConvert.DeserializeObject<LineStyle>(JsonConvert.SerializeObject(MelvatraStyleManager.LineStyles[MelvatraStyleManager.DefaultLineStyleName]));
+            style.Name = aName;
+            MelvatraStyleManager.Add(style);
+            CurrentLineStyle = style;
+            await LineStyle.SaveAsync(style);
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the current waypoint style out of the library and the store; what was drawn with it
+        /// is drawn with the default style, which stays.
+        /// </summary>
+        public async Task<bool> DeleteWpStyleAsync()
+        {
+            var style = CurrentWpStyle;
+            if (style.Name == MelvatraStyleManager.DefaultWpStyleName)
+            {
+                await App.AlertAsync(AppResources.DefaultStyleKept);
+                return false;
+            }
+            MelvatraStyleManager.Remove(style);
+            var databaseService = App.Resolve<IDatabaseService>();
+            foreach (var record in await databaseService.GetStyleWpDbCollectionAsync(style))
+                await databaseService.DeleteStyleWpAsync(record);
+            CurrentWpStyle = MelvatraStyleManager.WpStyles[MelvatraStyleManager.DefaultWpStyleName];
+            return true;
+        }
+
+        public async Task<bool> DeleteLineStyleAsync()
+        {
+            var style = CurrentLineStyle;
+            if (style.Name == MelvatraStyleManager.DefaultLineStyleName)
+            {
+                await App.AlertAsync(AppResources.DefaultStyleKept);
+                return false;
+            }
+            MelvatraStyleManager.Remove(style);
+            var databaseService = App.Resolve<IDatabaseService>();
+            foreach (var record in await databaseService.GetLineStylesAsync(style))
+                await databaseService.DeleteLineStyleAsync(record);
+            CurrentLineStyle = MelvatraStyleManager.LineStyles[MelvatraStyleManager.DefaultLineStyleName];
+            return true;
         }
     }
 }

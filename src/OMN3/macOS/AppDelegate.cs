@@ -163,15 +163,18 @@ namespace OMN3.macOS
 		[Action("waypointStyleManager:")]
 		public void waypointStyleManagerAction(NSObject sender)
 		{
+			_ = App.ShowWpStyleManagerAsync();
 		}
 		[Action("lineStyleManager:")]
 		public void lineStyleManagerAction(NSObject sender)
 		{
+			_ = App.ShowLineStyleManagerAsync();
 		}
 
 		[Action("iconManager:")]
 		public void iconManagerAction(NSObject sender)
 		{
+			_ = App.ShowIconManagerAsync();
 		}
 		[Action("settings:")]
 		public void settingsAction(NSObject sender)

@@ -348,7 +348,7 @@ namespace OMN3.macOS.Map
                                             String anIcon = showWayPointIcon(wp);
                                             // The icon stands above the point; a waypoint without
                                             // an icon image is marked instead.
-                                            SKBitmap icon = anIcon == null ? null : MapIcons.GetMarkerIcon(anIcon);
+                                            SKBitmap icon = anIcon == null ? null : await WaypointIcon(anIcon);
                                             if (icon != null)
                                                 canvas.DrawBitmap(icon, pt.X - (icon.Width / 2), pt.Y - icon.Height - 3);
                                             else
@@ -403,6 +403,15 @@ namespace OMN3.macOS.Map
                 }
             }
         }
+        /// <summary>
+        /// The image of the icon of that name: the icon library's, else the icon file's.
+        /// </summary>
+        private static async System.Threading.Tasks.Task<SKBitmap> WaypointIcon(string aIconName)
+        {
+            var image = await OMN3.Services.IconManager.LoadIconImageAsync(aIconName);
+            return image == null ? MapIcons.GetMarkerIcon(aIconName) : SKBitmap.FromImage(image);
+        }
+
         /// <summary>
         /// The icon a waypoint is drawn with: its symbol.
         /// </summary>

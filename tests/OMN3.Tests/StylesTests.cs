@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using ALVATIA.Map;
+using ALVATIA.Models;
+using OMN3.Abstractions;
+using OMN3.ViewModels;
+using SkiaSharp;
+using TelreTra.Interfaces;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.MacOS;
+using Xunit;
+using IconManager = OMN3.Services.IconManager;
+
+namespace OMN3.Tests
+{
+    /// <summary>
+    /// One home folder for the style and icon view models, whose libraries and store are the
+    /// program's own for the whole run.
+    /// </summary>
+    public class StylesHome : IDisposable
+    {
+        public string Home { get; } = Path.Combine(Path.GetTempPath(), "omn3-styles-" + Guid.NewGuid().ToString("N"));
+
+        public StylesHome()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Forms.Init();
+            if (Application.Current == null)
+                new Application();
+            Startup.Init("appsettings.json");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Home, true);
+        }
+
+        /// <summary>
+        /// A PNG of one colour.
+        /// </summary>
+        public static string Png(string aPath, SKColor aColour)
+        {
+            using (var bitmap = new SKBitmap(24, 24))
+            {
+                bitmap.Erase(aColour);
+                using (var data = SKImage.FromBitmap(bitmap).Encode(SKEncodedImageFormat.Png, 100))
+                    File.WriteAllBytes(aPath, data.ToArray());
+            }
+            return aPath;
+        }
+    }
+
+    [Collection("GPS")]
+    public class StylesTests : IClassFixture<StylesHome>, IDisposable
+    {
+        private readonly StylesHome _home;
+
+        public StylesTests(StylesHome aHome)
+        {
+            _home = aHome;
+            Environment.SetEnvironmentVariable("HOME", aHome.Home);
+        }
+
+        public void Dispose()
+        {
+            MainThreadQueue.RunPending();
+        }
+
+        [Fact]
+        public async Task StyleEditIsReadBackByANewInstance()
+        {
+            var styles = new SMViewModel();
+            Assert.True(await styles.NewWpStyleAsync("Trail"));
+            styles.TextColor = Color.Red;
+            styles.FontSizeSelected = "18";
+            styles.TransparencySelectedFont = "20 %";
+
+            MelvatraStyleManager.Clear();
+            new SMViewModel();
+
+            var trail = MelvatraStyleManager.WpStyles["Trail"];
+            Assert.Equal(18, trail.FontSize);
+            Assert.Equal((255, 0, 0), (trail.TextRed, trail.TextGreen, trail.TextBlue));
+            Assert.Equal(204, trail.TextAlpha);
+            Assert.Contains(trail, MelvatraStyleManager.WpStylesObs);
+        }
+
+        [Fact]
+        public async Task DeletedStylesLeaveTheirItemsDrawable()
+        {
+            var file = Path.Combine(_home.Home, "ridge.gpx");
+            File.WriteAllText(file, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\">" +
+                "<wpt lat=\"51.5\" lon=\"-1.5\"><name>Cairn</name></wpt><trk><name>Ridge</name><trkseg>" +
+                "<trkpt lat=\"51.5\" lon=\"-1.5\"/><trkpt lat=\"51.51\" lon=\"-1.49\"/></trkseg></trk></gpx>");
+            var gpx = GPX.LoadFile(file);
+            var styles = new SMViewModel();
+            await styles.NewLineStyleAsync("Ridge");
+            styles.LineColor = Color.Red;
+            await styles.NewWpStyleAsync("Cairn");
+            gpx.SetLineStyle("Ridge");
+            gpx.SetWpStyle("Cairn");
+
+            Assert.True(await styles.DeleteLineStyleAsync());
+            Assert.True(await styles.DeleteWpStyleAsync());
+
+            Assert.Equal(SKColors.Red, gpx.Tracks[0].TrackColor());
+            Assert.Equal("Cairn", gpx.Waypoints[0].WpStyle.Name);
+            Assert.Empty(await App.Resolve<IDatabaseService>().GetLineStylesAsync(new LineStyle("Ridge")));
+            gpx.SetLineStyle("Ridge");
+            Assert.Equal(MelvatraStyleManager.DefaultLineStyleName, gpx.Tracks[0].LineStyle.Name);
+            Assert.Equal(MelvatraStyleManager.DefaultWpStyleName, Shared.WpStyleLibrary.GetWpStyle("Cairn").Name);
+            Assert.Equal(MelvatraStyleManager.DefaultLineStyleName, styles.CurrentLineStyle.Name);
+        }
+
+        [Fact]
+        public async Task ImportedIconIsInItsFolderAndTheStore()
+        {
+            var icons = new IconManagerViewModel();
+            Assert.True(await icons.NewFolderAsync("Signs"));
+            var png = StylesHome.Png(Path.Combine(_home.Home, "stile.png"), SKColors.Magenta);
+
+            var icon = await icons.ImportAsync(png);
+
+            Assert.Equal(new[] { "stile" }, icons.Icons.Select(x => x.DisplayName));
+            Assert.Equal(File.ReadAllBytes(png), (await DependencyService.Get<IDbOps>().FindIconDb(icon.IconName)).IconBytes);
+            IconManager.Load();
+            var signs = IconManager.IconFolders.Single(x => x.DirectoryName == "Signs");
+            Assert.Equal("Signs", signs.MelvatraIcon.DisplayName);
+            Assert.Equal(icon.IconName, signs.MelvatraIcons.Single().IconName);
+            Assert.NotNull(signs.MelvatraIcons.Single().Icon);
+        }
+
+        [Fact]
+        public async Task FolderRenameRefusesAnEmptyNameAndKeepsANewOne()
+        {
+            var icons = new IconManagerViewModel();
+            await icons.NewFolderAsync("Gates");
+
+            Assert.False(await icons.RenameAsync(""));
+            Assert.Equal("Gates", icons.SelectedFolderName);
+            Assert.True(await icons.RenameAsync("Stiles"));
+
+            IconManager.Load();
+            var stiles = IconManager.IconFolders.Single(x => x.DirectoryName == "Stiles");
+            Assert.Empty(stiles.MelvatraIcons);
+            Assert.DoesNotContain(IconManager.IconFolders, x => x.DirectoryName == "Gates");
+        }
+
+        /// <summary>
+        /// Styles made, edited and deleted in the style managers' windows are there after a restart.
+        /// </summary>
+        [Fact]
+        public void StyleManagersKeepTheirStylesAfterARestart()
+        {
+            var home = Path.Combine(_home.Home, "run-styles");
+            Directory.CreateDirectory(Path.Combine(home, "Library", "Application Support", "OMN3"));
+            ProgramRunner.Run(home, "waypointStyleManager:\ntap btnNewWpStyle\nTrail\npick wpStyleList 1\npick pickFontSize 5\nclose\n" +
+                "lineStyleManager:\ntap btnNewLineStyle\nWide\npick lineStyleList 1\ntype txtLineWidth 5\ntap btnLineColour\npick colourPicker 8\n" +
+                "tap btnNewLineStyle\nSpare\ntap btnDeleteLineStyle\nquit:\n");
+
+            var (output, _) = ProgramRunner.Run(home, "waypointStyleManager:\npick wpStyleList 1\nlineStyleManager:\npick lineStyleList 1\nshow\nquit:\n");
+
+            Assert.Contains("[1] Trail", output);
+            Assert.Contains("Picker pickFontSize \"18\"", output);
+            Assert.Contains("[1] Wide", output);
+            Assert.DoesNotContain("Spare", output);
+            Assert.Contains("Entry txtLineWidth \"5\"", output);
+            Assert.Contains("Label lblLineColour \"[Color: A=1, R=0, G=0, B=1", output);
+        }
+
+        /// <summary>
+        /// An icon imported into a new folder and picked for the open GPX's waypoint is what the map
+        /// draws that waypoint with.
+        /// </summary>
+        [Fact]
+        public void PickedIconIsDrawnForTheWaypoint()
+        {
+            var home = Path.Combine(_home.Home, "run-icons");
+            var appData = Directory.CreateDirectory(Path.Combine(home, "Library", "Application Support", "OMN3")).FullName;
+            MapViewTests.AddMapType(appData, 8, "Plains", SKColors.Blue, SKColors.Yellow);
+            var walk = Path.Combine(home, "walk.gpx");
+            File.WriteAllText(walk, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\">" +
+                $"<wpt lat=\"{MapViewTests.Latitude}\" lon=\"{MapViewTests.Longitude}\"><name>Stile</name></wpt></gpx>");
+            var png = StylesHome.Png(Path.Combine(home, "stile.png"), SKColors.Magenta);
+
+            var (output, _) = ProgramRunner.Run(home, $"gpxManager:\ntap btnImport\n{walk}\npick listView 0\ntap btnOpen\nclose\n" +
+                $"iconManager:\ntap btnNewFolder\nSigns\ntap btnImport\n{png}\npick iconList 0\ntap btnFavourite\npick waypointList 0\ntap btnSelect\nshow\nquit:\n");
+
+            Assert.Contains("[0] stile (favourite)", output);
+            using (var map = SKBitmap.Decode(Regex.Match(output, @"canvasView painted: (\S+)").Groups[1].Value))
+                Assert.Contains(map.Pixels, x => x == SKColors.Magenta);
+        }
+    }
+}

@@ -413,6 +413,7 @@ namespace OMN3.ViewModels
             });
             // The returned task is discarded, so a failed save is never reported to the caller.
             _ = LineStyle.SaveAsync(CurrentLineStyle);
+            OnPropertyChanged(nameof(LineColor));
 
         }
 
@@ -443,6 +444,8 @@ namespace OMN3.ViewModels
 
            });
             _ = WpStyle.SaveAsync(CurrentWpStyle);
+            OnPropertyChanged(nameof(TextColor));
+            OnPropertyChanged(nameof(BackgroundColor));
         }
 
         /// <summary>

@@ -145,6 +145,9 @@ namespace OMN3
             services.AddSingleton<IDEWindow, DEWindow>();
             services.AddSingleton<IEditWaypointWindow, EditWaypointWindow>();
             services.AddSingleton<IInfoWindow, InfoWindow>();
+            services.AddSingleton<ISMWpWindow, SMWpWindow>();
+            services.AddSingleton<ISMLineWindow, SMLineWindow>();
+            services.AddSingleton<IIconManagerWindow, IconManagerWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

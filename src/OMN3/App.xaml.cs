@@ -83,6 +83,8 @@ namespace OMN3
                         .NewLine + @"Please enable Read/Write in Finder -> Get Info for actual macOS mode.").RunModal();
             }
 
+            _ = StartAccountAsync();
+
             await MapPlugin.SearchForOMapsAsync();
 
             EtrexMode.EtrexImportExport etrexImportExport = new EtrexMode.EtrexImportExport();
@@ -204,6 +206,7 @@ namespace OMN3
         {
             this.grSync.IsVisible = true;
             this.grSync.ActivityIndicator.IsRunning = true;
+            ShowSyncWindow();
         }
 
         public void HideActivityIndicator()

@@ -54,6 +54,24 @@ namespace AppKit
             Delegate?.WillTerminate(new NSNotification());
         }
 
+        /// <summary>
+        /// The app is hidden and stops being the active one, as when the person switches away.
+        /// </summary>
+        [Action("hide:")]
+        public void Hide(NSObject sender)
+        {
+            Delegate?.DidResignActive(new NSNotification());
+        }
+
+        /// <summary>
+        /// The app is shown again and becomes the active one.
+        /// </summary>
+        [Action("unhide:")]
+        public void Unhide(NSObject sender)
+        {
+            Delegate?.DidBecomeActive(new NSNotification());
+        }
+
         internal void OrderFront(NSWindow window)
         {
             _windows.Remove(window);
@@ -75,6 +93,14 @@ namespace AppKit
         }
 
         public virtual void WillTerminate(NSNotification notification)
+        {
+        }
+
+        public virtual void DidResignActive(NSNotification notification)
+        {
+        }
+
+        public virtual void DidBecomeActive(NSNotification notification)
         {
         }
     }

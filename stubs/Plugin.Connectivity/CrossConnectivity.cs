@@ -1,5 +1,6 @@
 // Stand-in for the Connectivity plugin (Xam.Plugin.Connectivity): connected means this machine has a
-// network interface up other than the loopback one.
+// network interface up other than the loopback one, unless the connection is set, as when the
+// network is switched off or on.
 using System.Linq;
 using System.Net.NetworkInformation;
 
@@ -12,9 +13,14 @@ namespace Plugin.Connectivity
 
     public class ConnectivityImplementation
     {
-        public bool IsConnected =>
-            NetworkInterface.GetAllNetworkInterfaces().Any(n =>
+        private bool? _connected;
+
+        public bool IsConnected
+        {
+            get => _connected ?? NetworkInterface.GetAllNetworkInterfaces().Any(n =>
                 n.OperationalStatus == OperationalStatus.Up &&
                 n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+            set => _connected = value;
+        }
     }
 }

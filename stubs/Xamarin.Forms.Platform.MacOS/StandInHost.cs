@@ -183,11 +183,12 @@ namespace Xamarin.Forms.Platform.MacOS
 
         /// <summary>
         /// Runs the [Action] method of the selector on the app delegate, else on the main window's
-        /// toolbar delegate, as AppKit sends a menu item's action up the responder chain.
+        /// toolbar delegate, else on the application, as AppKit sends a menu item's action up the
+        /// responder chain.
         /// </summary>
         private static bool Send(string selector)
         {
-            foreach (var target in new object[] { _application.Delegate, _application.MainWindow?.Toolbar?.Delegate })
+            foreach (var target in new object[] { _application.Delegate, _application.MainWindow?.Toolbar?.Delegate, _application })
             {
                 var method = target?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .FirstOrDefault(m => m.GetCustomAttributes<ActionAttribute>().Any(a => a.Selector == selector));

@@ -11,7 +11,25 @@ namespace OMN3.Azure
     {
         public delegate void SyncUpdateHandler(double aPct, string aMessage);
         public static event SyncUpdateHandler SyncEvent;
+        /// <summary>
+        /// Tells how far a sync is, in percent; on the main thread, where the busy indicator shows
+        /// until it reaches 100.
+        /// </summary>
         public static void NotifySync(double aPct, string aMessage)
-        { if (SyncEvent != null) SyncEvent(aPct, aMessage); }
+        {
+            if (App.SharedApp == null)
+            {
+                SyncEvent?.Invoke(aPct, aMessage);
+                return;
+            }
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                if (aPct < 100)
+                    App.SharedApp.ShowActivityIndicator();
+                else
+                    App.SharedApp.HideActivityIndicator();
+                if (SyncEvent != null) SyncEvent(aPct, aMessage);
+            });
+        }
     }
 }

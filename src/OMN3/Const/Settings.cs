@@ -127,5 +127,13 @@ namespace OMN3.Const
         /// The address of the site where the user manages subscriptions. Empty when there is none.
         /// </summary>
         public const string SubscriptionsUrl = "SubscriptionsUrl";
+
+        /// <summary>
+        /// The addresses of the help with signing in, of the privacy policy and of the website.
+        /// Empty when there is none.
+        /// </summary>
+        public const string HelpLoggingInUrl = "HelpLoggingInUrl";
+        public const string PrivacyPolicyUrl = "PrivacyPolicyUrl";
+        public const string WebsiteUrl = "WebsiteUrl";
     }
 }

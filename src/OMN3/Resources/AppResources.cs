@@ -111,5 +111,11 @@ namespace OMN3.Resources
         public static string MoveTo => _resourceManager.GetString(nameof(MoveTo));
 
         public static string SyncNotAvailable => _resourceManager.GetString(nameof(SyncNotAvailable));
+
+        public static string SyncingTable => _resourceManager.GetString(nameof(SyncingTable));
+
+        public static string SyncFinished => _resourceManager.GetString(nameof(SyncFinished));
+
+        public static string NoLinkSet => _resourceManager.GetString(nameof(NoLinkSet));
     }
 }

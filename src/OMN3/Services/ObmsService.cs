@@ -1,7 +1,5 @@
-using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 
 namespace OMN3.Services
 {
@@ -23,7 +21,7 @@ namespace OMN3.Services
                 return;
             }
 
-            Device.OpenUri(new Uri(url));
+            await Launcher.OpenAsync(url);
         }
     }
 }

@@ -5,6 +5,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 
 using OMN3;
+using OMN3.ViewModels;
 
 namespace OMN3.UI {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
@@ -19,19 +20,26 @@ namespace OMN3.UI {
 		}
 
 
+		private LoginViewModel ViewModel => (LoginViewModel)BindingContext;
+
 		private void SkipClicked(Object sender, EventArgs e) {
+			ViewModel.SkipCommand.Execute(null);
 		}
 
 		private void LoginClicked(Object sender, EventArgs e) {
+			ViewModel.LoginCommand.Execute(null);
 		}
 
 		private void ForgotPasswordClicked(Object sender, EventArgs e) {
+			ViewModel.HelpLoggingInUrlCommand.Execute(null);
 		}
 
 		private void PrivacyPolicyClicked(Object sender, EventArgs e) {
+			ViewModel.PrivacyPolicyUrlCommand.Execute(null);
 		}
 
 		private void MelvatraWebsiteClicked(Object sender, EventArgs e) {
+			ViewModel.MelvatraComUrlCommand.Execute(null);
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Crashes;
+using OMN3.ViewModels;
 
 namespace OMN3.UI
 {
@@ -12,16 +13,24 @@ namespace OMN3.UI
         // Constructor
         public Subscription()
         {
-            // The page only builds its XAML controls; the handlers below have empty bodies.
+            // The page shows the account and the subscriptions of the settings.
             InitializeComponent();
-
+            BindingContext = App.SharedApp?.SettingsVM;
 
             }
 
 
-        void SyncSubscriptionsClicked(object sender, EventArgs e)
+        async void SyncSubscriptionsClicked(object sender, EventArgs e)
         {
-            
+            await ((SettingsViewModel)BindingContext).SyncSubscriptionsAsync();
+        }
+
+        /// <summary>
+        /// The account is signed in through the sign-in window.
+        /// </summary>
+        void SignInClicked(object sender, EventArgs e)
+        {
+            DeviceEventManager.RaisSwitchPageEvent(this, "Login");
         }
 
         void Handler(double aPct, string aMessage)

@@ -10,6 +10,7 @@ namespace OMN3.UI
         public Sync()
         {
             InitializeComponent();
+            BindingContext = new ViewModels.SyncViewModel();
             // In the read-only edit mode the online switch is disabled and the explanatory label
             // is made fully visible.
             if (OMN2.View.EditMode.CEAndroidReadOnly == ViewUtils.main.EditMode)

@@ -246,6 +246,15 @@ namespace OMN3.Utils
         public static DirtyCollection<Waypoint> WaypointList { set => _WpListCopy = value; }
 
         /// <summary>
+        /// The autosave looks for changed GPX once a minute, from when it is started.
+        /// </summary>
+        static StaticDataNew()
+        {
+            AutoSaveTimer = new Timer(60000);
+            AutoSaveTimer.Elapsed += OnTimedEvent;
+        }
+
+        /// <summary>
         /// Session is created once with the type; this calls Init on that same instance.
         /// </summary>
         public static void InitPartial()

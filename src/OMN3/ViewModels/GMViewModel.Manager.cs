@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -119,15 +120,40 @@ namespace OMN3.ViewModels
 
         /// <summary>
         /// Syncs the GPX records with the cloud when someone is signed in and the cloud can be
-        /// reached; otherwise says that sync is not available.
+        /// reached, and lists the files it brought; otherwise says that sync is not available.
         /// </summary>
         async void OnSync()
         {
             var databaseService = App.Resolve<IDatabaseService>();
             if (await databaseService.MobileUserIsLoggedInAsync() && await databaseService.LoadDataFromCloud_CheckIfInternet())
+            {
+                using (var context = new GalleryContext())
+                {
+                    AddStored(Globals.GPXFolders, context.GetGpxFolders(), null);
+                    AddStored(Globals.GPXFiles, context.GetGpxFiles(), null);
+                }
                 LoadItems();
+            }
             else
                 await App.AlertAsync(AppResources.SyncNotAvailable);
+        }
+
+        /// <summary>
+        /// Lists the stored folders and files that are not listed yet, within the folders listed.
+        /// </summary>
+        static void AddStored(IList aListed, IEnumerable<GMItem> aStored, GpxFolder aParent)
+        {
+            foreach (var item in aStored.ToList())
+            {
+                var listed = aListed.Cast<GMItem>().FirstOrDefault(x => GalleryContext.PathOf(x) == GalleryContext.PathOf(item));
+                if (listed is GpxFolder folder)
+                    AddStored(folder.Elements, ((GpxFolder)item).Elements, folder);
+                else if (listed == null)
+                {
+                    ((OMN2Core.GPX.TreeViewItemBase)item).Parent = aParent;
+                    aListed.Add(item);
+                }
+            }
         }
     }
 }

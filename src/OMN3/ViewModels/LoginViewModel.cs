@@ -2,8 +2,11 @@ namespace OMN3.ViewModels
 {
     using System;
     using System.ComponentModel;
+    using System.Threading.Tasks;
     using System.Windows.Input;
+    using OMN3.Resources;
     using TelreTra.Interfaces;
+    using Xamarin.Essentials;
     using Xamarin.Forms;
 
     using OMN2Core.GPX.GPX11;
@@ -33,7 +36,7 @@ namespace OMN3.ViewModels
             this.PrivacyPolicyUrlCommand = new Command<object>(this.PrivacyPolicyURL);
             this.MelvatraComUrlCommand = new Command<object>(this.MelvatraComURL);
             this.SkipCommand = new Command<object>(Skip);
-
+            this.LoginSignin(null);
         }
 
         public ICommand LoginCommand
@@ -201,6 +204,7 @@ namespace OMN3.ViewModels
 
         static void Skip(object parameter)
         {
+            DeviceEventManager.RaisSwitchPageEvent(null, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
         }
 
         async void LoginAsync(object parameter)
@@ -214,7 +218,7 @@ namespace OMN3.ViewModels
             {
 
                 // The connectivity check runs only when SignInMode is false. When SignInMode is
-                // true the connection is assumed, so a failure there surfaces only when the create
+                // true the connection is assumed, so a failure there surfaces only when the login
                 // call fails.
                 if (!SignInMode)
                 {
@@ -233,10 +237,10 @@ namespace OMN3.ViewModels
             {
                 try
                 {
-                    // When SignInMode is true a new account is created, otherwise an existing one
+                    // When SignInMode is false a new account is created, otherwise an existing one
                     // is logged in. The page switch is raised only after the awaited call returns
                     // without throwing.
-                    if (SignInMode)
+                    if (!SignInMode)
                     {
                         await TelreTra.Services.UserService.Create(_email, _password);
                         // A non-null command parameter picks the target page by its string form.
@@ -254,6 +258,7 @@ namespace OMN3.ViewModels
                 }
                 catch (Exception e)
                 {
+                    await App.AlertAsync(e.Message);
                 }
             }
 
@@ -261,17 +266,29 @@ namespace OMN3.ViewModels
 
         void HelpLoggingInURL(object parameter)
         { 
-
+            _ = OpenLinkAsync(Const.Settings.HelpLoggingInUrl);
         }
 
         void PrivacyPolicyURL(object parameter)
         {
-
+            _ = OpenLinkAsync(Const.Settings.PrivacyPolicyUrl);
         }
 
         void MelvatraComURL(object parameter)
         {
+            _ = OpenLinkAsync(Const.Settings.WebsiteUrl);
+        }
 
+        /// <summary>
+        /// Opens the address the setting holds.
+        /// </summary>
+        static async Task OpenLinkAsync(string key)
+        {
+            var url = Preferences.Get(key, "");
+            if (string.IsNullOrEmpty(url))
+                await App.AlertAsync(AppResources.NoLinkSet);
+            else
+                await Launcher.OpenAsync(url);
         }
     }
 }

@@ -810,6 +810,15 @@ namespace OMN3.ViewModels
         }
 
         /// <summary>
+        /// Brings the signed-in user's subscriptions from the service into the list.
+        /// </summary>
+        public async System.Threading.Tasks.Task SyncSubscriptionsAsync()
+        {
+            await TelreTra.Models.MySubscriptions.SyncAsync(App.Resolve<TelreTra.Interfaces.IDatabaseService>(), new OMN3.Models.StaticSettingsXML().UserId);
+            RaisePropertyChanged(nameof(Subscriptions));
+        }
+
+        /// <summary>
         /// Remembers the current waypoint icon name before opening the icon manager. If the modal
         /// returns null, the name is put back, because the manager may have changed the setting
         /// while it was open. The waypoint default stores DisplayName, while the route and track

@@ -14,10 +14,11 @@ namespace OMN3.ViewModels
     /// </summary>
     class SyncViewModel : BaseViewModel, INotifyPropertyChanged
     {
-        private string _message = "Connected-UTC is 2019-01-18 03:23 ";
+        private string _message = $"Connected-UTC is {System.DateTime.UtcNow:yyyy-MM-dd HH:mm} ";
           
         public string Message
         {
+            get => _message;
             set 
             {
                 _message = value; 
@@ -29,6 +30,7 @@ namespace OMN3.ViewModels
         
         public double ProgressValue
         {
+            get => _progressValue;
             set
             {
                 _progressValue = value; 
@@ -43,7 +45,7 @@ namespace OMN3.ViewModels
         private void Handler(double aPct, string aMessage)
         {
             Message = aMessage;
-            ProgressValue = aPct;
+            ProgressValue = aPct / 100;
         }
     }
 

@@ -45,8 +45,10 @@ namespace TelreTra.DataObject
         public byte[] GpxBytes { get; set; }
 
         /// <summary>
-        /// A deleted record is kept, marked, so that its deletion reaches the cloud.
+        /// A deleted record is kept, marked, so that its deletion reaches the cloud, where it is the
+        /// record's "deleted" mark.
         /// </summary>
+        [JsonProperty(PropertyName = "deleted")]
         public bool IsDeleted { get; set; }
     }
 }

@@ -9,21 +9,27 @@ using System.Threading.Tasks;
 using ALVATIA.Map;
 using ALVATIA.Models;
 using Microsoft.WindowsAzure.MobileServices;
+using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using OMN3.Const;
+using OMN3.Resources;
 using omn3Functions.Shared.Suppot.DataObject;
+using Plugin.Connectivity;
 using SQLite;
 using TelreTra.DataObject;
 using TelreTra.Interfaces;
 using TelreTra.Maps;
+using TelreTra.Services.Utils;
 using Xamarin.Essentials;
 
 namespace TelreTra.Services
 {
     /// <summary>
     /// The local store over sqlite-net. The map types, cartographers, gazetteers, download URLs and
-    /// offered maps come from the map server; the user's records are kept in step with the cloud,
-    /// a folder of tables with one JSON file a table, in which a newer local record wins.
+    /// offered maps come from the map server; the user's records are kept in step with the cloud's
+    /// tables through the Azure Mobile Apps client, its conflicts resolved by the sync handler, and
+    /// the user's subscriptions come from the sign-in service.
     /// </summary>
     public class DatabaseService : IDatabaseService, IDatabaseServiceNative
     {
@@ -38,10 +44,13 @@ namespace TelreTra.Services
             Init();
         }
 
+        private readonly OMN3.Models.StaticSettingsXML _settings = new OMN3.Models.StaticSettingsXML();
+        private long? _userId;
+
         /// <summary>
-        /// The signed-in user, 0 when no one is.
+        /// The signed-in user, 0 when no one is: unless one is set, the one kept signed in.
         /// </summary>
-        public long UserId { get; set; }
+        public long UserId { get => _userId ?? (_settings.IsLoggedIn() ? _settings.UserId : 0); set => _userId = value; }
 
         public void Init()
         {
@@ -241,78 +250,158 @@ namespace TelreTra.Services
 
         private static string CloudFolder => Preferences.Get(Settings.CloudFolder, "");
 
-        private static string CloudFile<T>() => Path.Combine(CloudFolder, typeof(T).Name + ".json");
+        /// <summary>
+        /// The client of the cloud's service, null when there is no cloud folder.
+        /// </summary>
+        private static MobileServiceClient Cloud => string.IsNullOrEmpty(CloudFolder) || !Directory.Exists(CloudFolder) ? null : new MobileServiceClient(CloudFolder);
 
-        private static List<T> ReadCloud<T>()
+        private readonly SyncHandler _syncHandler = new SyncHandler();
+
+        /// <summary>
+        /// Pushes each of the user's records that differs from the cloud's through the sync handler,
+        /// keeping the record it gives back, then brings the user's cloud records that differ from
+        /// the table's into it; gives back the records it kept. Nothing is synced when no one is
+        /// signed in.
+        /// </summary>
+        private async Task<List<T>> SyncTableAsync<T>(long userId, Func<T, string> id, Func<T, int> user, bool push = true) where T : new()
         {
-            var fileName = CloudFile<T>();
-            return File.Exists(fileName) ? JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(fileName)) : new List<T>();
+            var pulled = new List<T>();
+            var table = userId == 0 ? null : Cloud?.GetTable(typeof(T).Name);
+            if (table == null)
+                return pulled;
+
+            if (push)
+            {
+                var cloud = (await table.ReadAsync()).OfType<JObject>().ToDictionary(r => (string)r["id"]);
+                foreach (var record in Locked(() => _connection.Table<T>().ToList()).Where(r => user(r) == userId))
+                {
+                    var item = JObject.FromObject(record);
+                    cloud.TryGetValue(id(record), out var held);
+                    if (held != null && JToken.DeepEquals(held, item))
+                        continue;
+                    var result = await _syncHandler.ExecuteTableOperationAsync(new MobileServiceTableOperation(table, Kind(item, held), item));
+                    if (result == null)
+                        continue;
+                    var kept = result.ToObject<T>();
+                    Locked(() => _connection.InsertOrReplace(kept));
+                    pulled.Add(kept);
+                }
+            }
+
+            foreach (var record in (await table.ReadAsync()).Select(r => r.ToObject<T>()).Where(r => user(r) == userId))
+                lock (_connection)
+                {
+                    var held = _connection.Find<T>(id(record));
+                    if (held != null && JToken.DeepEquals(JObject.FromObject(held), JObject.FromObject(record)))
+                        continue;
+                    _connection.InsertOrReplace(record);
+                    pulled.Add(record);
+                }
+            return pulled;
         }
 
         /// <summary>
-        /// Brings the user's cloud records that are missing here or newer there into the table, and
-        /// puts the table's records into the cloud. Versions count up with each change.
+        /// The change that brings the cloud's record to the table's.
         /// </summary>
-        private Task SyncTableAsync<T>(Func<T, string> id, Func<T, string> version, Action<T, string> setVersion, Func<T, bool> ofUser) where T : new()
+        private static MobileServiceTableOperationKind Kind(JObject item, JObject held)
         {
-            if (string.IsNullOrEmpty(CloudFolder) || !Directory.Exists(CloudFolder))
-                return Task.CompletedTask;
-
-            lock (_connection)
-            {
-                var cloud = ReadCloud<T>();
-                var local = _connection.Table<T>().ToDictionary(id);
-                foreach (var record in cloud.Where(ofUser))
-                    if (!local.TryGetValue(id(record), out var held) || Number(version(record)) > Number(version(held)))
-                    {
-                        _connection.InsertOrReplace(record);
-                        local[id(record)] = record;
-                    }
-
-                foreach (var record in local.Values.Where(ofUser))
-                {
-                    var inCloud = cloud.FirstOrDefault(c => id(c) == id(record));
-                    if (inCloud != null && Number(version(inCloud)) >= Number(version(record)) && JsonConvert.SerializeObject(inCloud) == JsonConvert.SerializeObject(record))
-                        continue;
-                    if (inCloud != null)
-                    {
-                        setVersion(record, (Math.Max(Number(version(inCloud)), Number(version(record))) + 1).ToString());
-                        _connection.InsertOrReplace(record);
-                        cloud.Remove(inCloud);
-                    }
-                    cloud.Add(record);
-                }
-
-                File.WriteAllText(CloudFile<T>(), JsonConvert.SerializeObject(cloud, Formatting.Indented));
-            }
-            return Task.CompletedTask;
+            if (held == null)
+                return MobileServiceTableOperationKind.Insert;
+            if ((bool?)item["deleted"] == true && (bool?)held["deleted"] != true)
+                return MobileServiceTableOperationKind.Delete;
+            if ((bool?)item["deleted"] != true && (bool?)held["deleted"] == true)
+                return MobileServiceTableOperationKind.Undelete;
+            return MobileServiceTableOperationKind.Update;
         }
 
-        private static long Number(string version) => long.TryParse(version, out var number) ? number : 0;
+        /// <summary>
+        /// The GPX manager's folder, whose .gpx files are kept in the user's GPX records.
+        /// </summary>
+        private static string GpxRoot => OMN3.ViewModels.GalleryContext.Root;
 
-        private Task SyncGpxAsync(long userId) => SyncTableAsync<GpxDb>(r => r.Id, r => r.Version, (r, v) => r.Version = v, r => userId == 0 || r.UserId == userId);
-        private Task SyncIconsAsync(long userId) => SyncTableAsync<IconDb>(r => r.Id, r => r.Version, (r, v) => r.Version = v, r => userId == 0 || r.UserId == userId);
-        private Task SyncWpStylesAsync(long userId) => SyncTableAsync<StyleWpDb>(r => r.Id, r => r.Version, (r, v) => r.Version = v, r => userId == 0 || r.UserId == userId);
-        private Task SyncLineStylesAsync(long userId) => SyncTableAsync<StyleLineDb>(r => r.Id, r => r.Version, (r, v) => r.Version = v, r => userId == 0 || r.UserId == userId);
-        private Task SyncSubsAsync(long userId) => SyncTableAsync<OMN3Subs>(r => r.Id, r => r.Version, (r, v) => r.Version = v, r => userId == 0 || r.UserId == userId);
+        /// <summary>
+        /// The record of a GPX file, made the first time, with the file's bytes. A record deleted
+        /// elsewhere stays deleted while the file holds what it held.
+        /// </summary>
+        private GpxDb GpxRecordOf(string aFileName, long userId)
+        {
+            var folder = Path.GetRelativePath(GpxRoot, Path.GetDirectoryName(aFileName));
+            folder = folder == "." ? "" : folder;
+            var fileName = Path.GetFileName(aFileName);
+            var user = (int)userId;
+            var gpx = Locked(() => _connection.Table<GpxDb>().Where(g => g.Folder == folder && g.FileName == fileName && g.UserId == user).FirstOrDefault())
+                ?? new GpxDb { Id = Guid.NewGuid().ToString(), Folder = folder, FileName = fileName, UserId = user };
+            var bytes = File.ReadAllBytes(aFileName);
+            gpx.IsDeleted = gpx.IsDeleted && gpx.GpxBytes != null && gpx.GpxBytes.SequenceEqual(bytes);
+            gpx.GpxBytes = bytes;
+            return gpx;
+        }
 
+        /// <summary>
+        /// Syncs the GPX records, and writes those it kept into their files in the GPX manager's
+        /// folder.
+        /// </summary>
+        private async Task SyncGpxAsync(long userId)
+        {
+            foreach (var gpx in await SyncTableAsync<GpxDb>(userId, r => r.Id, r => r.UserId))
+            {
+                var fileName = Path.GetFullPath(Path.Combine(GpxRoot, gpx.Folder ?? "", gpx.FileName ?? ""));
+                if (gpx.IsDeleted || !fileName.StartsWith(GpxRoot + Path.DirectorySeparatorChar))
+                    continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                File.WriteAllBytes(fileName, gpx.GpxBytes ?? new byte[0]);
+            }
+        }
+
+        private Task SyncIconsAsync(long userId) => SyncTableAsync<IconDb>(userId, r => r.Id, r => r.UserId);
+        private Task SyncWpStylesAsync(long userId) => SyncTableAsync<StyleWpDb>(userId, r => r.Id, r => r.UserId);
+        private Task SyncLineStylesAsync(long userId) => SyncTableAsync<StyleLineDb>(userId, r => r.Id, r => r.UserId);
+
+        /// <summary>
+        /// Syncs the user's records with the cloud, first putting the GPX manager's files into their
+        /// records, and tells how far it is.
+        /// </summary>
         public async Task SyncAsync(bool aSilent, long aUserid)
         {
-            await PullMapServerAsync().ConfigureAwait(false);
-            await SyncGpxAsync(aUserid);
-            await SyncIconsAsync(aUserid);
-            await SyncStylesAsync(aSilent, aUserid);
-            await SyncEstimatedTimeAsync(aUserid);
-            await SyncSubsAsync(aUserid);
+            await PullMapServerAsync();
+            if (aUserid == 0 || Cloud == null)
+                return;
+            if (Directory.Exists(GpxRoot))
+                foreach (var fileName in Directory.EnumerateFiles(GpxRoot, "*.gpx", SearchOption.AllDirectories))
+                    await SaveGpxAsync(GpxRecordOf(fileName, aUserid));
+
+            var steps = new (string Name, Func<Task> Sync)[]
+            {
+                (nameof(GpxDb), () => SyncGpxAsync(aUserid)),
+                (nameof(IconDb), () => SyncIconsAsync(aUserid)),
+                ("Styles", () => SyncStylesAsync(aSilent, aUserid)),
+                (nameof(EstimatedTimeDb), () => SyncEstimatedTimeAsync(aUserid)),
+                (nameof(OMN3Subs), () => SyncSubsAsync(aUserid))
+            };
+            try
+            {
+                for (var i = 0; i < steps.Length; i++)
+                {
+                    OMN3.Azure.AzureCloud.NotifySync(100.0 * i / steps.Length, string.Format(AppResources.SyncingTable, steps[i].Name));
+                    await steps[i].Sync();
+                }
+            }
+            finally
+            {
+                OMN3.Azure.AzureCloud.NotifySync(100, AppResources.SyncFinished);
+            }
         }
 
         public Task SyncOfflineData() => SyncAsync(true, UserId);
 
         public Task SyncTracks() => SyncGpxAsync(UserId);
 
+        /// <summary>
+        /// Syncs when the network and the cloud can be reached; tells whether they could.
+        /// </summary>
         public async Task<bool> LoadDataFromCloud_CheckIfInternet()
         {
-            if (string.IsNullOrEmpty(CloudFolder) || !Directory.Exists(CloudFolder))
+            if (!CrossConnectivity.Current.IsConnected || Cloud == null)
                 return false;
             await SyncOfflineData();
             return true;
@@ -377,11 +466,35 @@ namespace TelreTra.Services
 
         public Task SyncSubscriptionsAsync() => SyncSubsAsync(UserId);
 
+        /// <summary>
+        /// Keeps the subscriptions the sign-in service gives the user, as it has them now; those
+        /// kept stay when there is no sign-in service.
+        /// </summary>
+        private async Task SyncSubsAsync(long userId)
+        {
+            var names = userId == 0 ? null : await UserService.Subscriptions(userId);
+            if (names == null)
+                return;
+            var user = (int)userId;
+            lock (_connection)
+                _connection.RunInTransaction(() =>
+                {
+                    _connection.Table<OMN3Subs>().Delete(s => s.UserId == user);
+                    _connection.InsertAll(names.Select((name, i) => new OMN3Subs
+                    {
+                        Id = $"{userId}-{i}",
+                        Name = name,
+                        UserId = user,
+                        SubBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new SubscriptionObject { Name = name }))
+                    }));
+                });
+        }
+
         #endregion
 
         #region EstimatedTime
 
-        public Task SyncEstimatedTimeAsync(long userId) => SyncTableAsync<EstimatedTimeDb>(r => r.Id, r => r.Version, (r, v) => r.Version = v, r => userId == 0 || r.UserId == userId);
+        public Task SyncEstimatedTimeAsync(long userId) => SyncTableAsync<EstimatedTimeDb>(userId, r => r.Id, r => r.UserId);
         public Task InsertEstimatedTimesAsync(EstimatedTimeDb estimatedTimeDb) => SaveAsync(estimatedTimeDb);
         public Task UpdateEstimatedTimesAsync(EstimatedTimeDb estimatedTimeDb) => SaveAsync(estimatedTimeDb);
         public Task DeleteEstimatedTimesAsync(EstimatedTimeDb estimatedTimeDb) => RemoveAsync(estimatedTimeDb);
@@ -472,9 +585,10 @@ namespace TelreTra.Services
             return true;
         }
 
-        public Task<GpxDb> GetServerGpxAsync(string id)
+        public async Task<GpxDb> GetServerGpxAsync(string id)
         {
-            return Task.FromResult(string.IsNullOrEmpty(CloudFolder) ? null : ReadCloud<GpxDb>().FirstOrDefault(g => g.Id == id));
+            var table = Cloud?.GetTable(nameof(GpxDb));
+            return table == null ? null : (await table.ReadAsync()).FirstOrDefault(g => (string)g["id"] == id)?.ToObject<GpxDb>();
         }
 
         public async Task<List<string>> GetGPXFileNamesByFolderAsync(string folder, long userId) => (await GetGpxDbCollectionByFolderAsync(folder, userId)).Select(g => g.FileName).ToList();
@@ -486,12 +600,7 @@ namespace TelreTra.Services
         public async Task TrackSave(string aFileName, GPX aGpx, bool aSilent, bool aSync)
         {
             aGpx.FileSave();
-            var fileName = Path.GetFileName(aFileName);
-            var folder = Path.GetFileName(Path.GetDirectoryName(aFileName));
-            var gpx = (await GetGpxDbCollectionByFolderFileAsync(folder, fileName)).FirstOrDefault()
-                ?? new GpxDb { Id = Guid.NewGuid().ToString(), Folder = folder, FileName = fileName, UserId = (int)UserId };
-            gpx.GpxBytes = File.ReadAllBytes(aFileName);
-            await SaveGpxAsync(gpx);
+            await SaveGpxAsync(GpxRecordOf(aFileName, UserId));
             if (aSync)
                 await SyncDbGPXAsync();
         }

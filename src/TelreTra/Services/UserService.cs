@@ -1,73 +1,58 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
+using omn3Functions.Accounts;
 using OMN3.Const;
+using OMN3.Util;
+using TelreTra.DataObject;
 using Xamarin.Essentials;
 
 namespace TelreTra.Services
 {
     /// <summary>
-    /// The accounts of the sign-in service, kept in accounts.json in the folder the AccountsFolder
-    /// setting names: for each email, its password's hash.
+    /// The accounts of the sign-in service, whose folder the AccountsFolder setting names.
     /// </summary>
     public static class UserService
     {
-        private static readonly object _lock = new object();
-
         /// <summary>
         /// Makes an account; throws when the email has one already or there is no sign-in service.
         /// </summary>
         public static Task Create(string email, string password)
         {
-            lock (_lock)
-            {
-                var accounts = Read();
-                if (accounts.ContainsKey(email))
-                    throw new InvalidOperationException($"There is an account for {email} already.");
-                accounts[email] = Hash(password);
-                File.WriteAllText(FilePath, JsonConvert.SerializeObject(accounts));
-            }
-            return Task.CompletedTask;
+            return Accounts.SignUpAsync(email, password);
         }
 
         /// <summary>
-        /// Signs in; throws when there is no such account or the password is wrong.
+        /// Signs in and keeps the account signed in; throws when there is no such account or the
+        /// password is wrong.
         /// </summary>
-        public static Task Login(string email, string password)
+        public static async Task Login(string email, string password)
         {
-            lock (_lock)
-            {
-                if (!Read().TryGetValue(email ?? "", out var hash) || hash != Hash(password))
-                    throw new UnauthorizedAccessException("The email or the password is wrong.");
-            }
-            return Task.CompletedTask;
+            StaticSettings.UserId = await Accounts.SignInAsync(email, password);
+            StaticSettings.Email = email;
+            StaticSettings.Credentials = new Credential { Email = email, Password = password };
         }
 
-        private static string FilePath
+        /// <summary>
+        /// The names of the user's subscriptions; null when there is no sign-in service.
+        /// </summary>
+        public static async Task<List<string>> Subscriptions(long userId)
+        {
+            return Folder == "" ? null : await Accounts.SubscriptionsAsync(userId);
+        }
+
+        private static string Folder
         {
             get
             {
                 string folder = Preferences.Get(Settings.AccountsFolder, "");
-                if (folder == "" || !Directory.Exists(folder))
-                    throw new InvalidOperationException("There is no sign-in service.");
-                return Path.Combine(folder, "accounts.json");
+                return Directory.Exists(folder) ? folder : "";
             }
         }
 
-        private static Dictionary<string, string> Read()
-        {
-            return File.Exists(FilePath)
-                ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
-                : new Dictionary<string, string>();
-        }
-
-        private static string Hash(string password)
-        {
-            return Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(password ?? "")));
-        }
+        private static AccountsClient Accounts => Folder == ""
+            ? throw new InvalidOperationException("There is no sign-in service.")
+            : new AccountsClient(Folder);
     }
 }

@@ -5,5 +5,6 @@ namespace omn3Functions.Shared.Suppot.DataObject
     /// </summary>
     public class SubscriptionObject
     {
+        public string Name { get; set; }
     }
 }

@@ -263,29 +263,26 @@ namespace TelreTra.Services
         /// the table's into it; gives back the records it kept. Nothing is synced when no one is
         /// signed in.
         /// </summary>
-        private async Task<List<T>> SyncTableAsync<T>(long userId, Func<T, string> id, Func<T, int> user, bool push = true) where T : new()
+        private async Task<List<T>> SyncTableAsync<T>(long userId, Func<T, string> id, Func<T, int> user) where T : new()
         {
-            var pulled = new List<T>();
+            var kept = new List<T>();
             var table = userId == 0 ? null : Cloud?.GetTable(typeof(T).Name);
             if (table == null)
-                return pulled;
+                return kept;
 
-            if (push)
+            var cloud = (await table.ReadAsync()).OfType<JObject>().ToDictionary(r => (string)r["id"]);
+            foreach (var record in Locked(() => _connection.Table<T>().ToList()).Where(r => user(r) == userId))
             {
-                var cloud = (await table.ReadAsync()).OfType<JObject>().ToDictionary(r => (string)r["id"]);
-                foreach (var record in Locked(() => _connection.Table<T>().ToList()).Where(r => user(r) == userId))
-                {
-                    var item = JObject.FromObject(record);
-                    cloud.TryGetValue(id(record), out var held);
-                    if (held != null && JToken.DeepEquals(held, item))
-                        continue;
-                    var result = await _syncHandler.ExecuteTableOperationAsync(new MobileServiceTableOperation(table, Kind(item, held), item));
-                    if (result == null)
-                        continue;
-                    var kept = result.ToObject<T>();
-                    Locked(() => _connection.InsertOrReplace(kept));
-                    pulled.Add(kept);
-                }
+                var item = JObject.FromObject(record);
+                cloud.TryGetValue(id(record), out var held);
+                if (held != null && JToken.DeepEquals(held, item))
+                    continue;
+                var result = await _syncHandler.ExecuteTableOperationAsync(new MobileServiceTableOperation(table, Kind(item, held), item));
+                if (result == null)
+                    continue;
+                var stored = result.ToObject<T>();
+                Locked(() => _connection.InsertOrReplace(stored));
+                kept.Add(stored);
             }
 
             foreach (var record in (await table.ReadAsync()).Select(r => r.ToObject<T>()).Where(r => user(r) == userId))
@@ -295,9 +292,9 @@ namespace TelreTra.Services
                     if (held != null && JToken.DeepEquals(JObject.FromObject(held), JObject.FromObject(record)))
                         continue;
                     _connection.InsertOrReplace(record);
-                    pulled.Add(record);
+                    kept.Add(record);
                 }
-            return pulled;
+            return kept;
         }
 
         /// <summary>

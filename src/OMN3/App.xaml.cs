@@ -84,6 +84,8 @@ namespace OMN3
             }
 
             StartSideLoad();
+            _ = StartAccountAsync();
+
             await MapPlugin.SearchForOMapsAsync();
 
             EtrexMode.EtrexImportExport etrexImportExport = new EtrexMode.EtrexImportExport();
@@ -205,6 +207,7 @@ namespace OMN3
         {
             this.grSync.IsVisible = true;
             this.grSync.ActivityIndicator.IsRunning = true;
+            ShowSyncWindow();
         }
 
         public void HideActivityIndicator()

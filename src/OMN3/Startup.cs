@@ -148,6 +148,7 @@ namespace OMN3
             services.AddSingleton<ISMWpWindow, SMWpWindow>();
             services.AddSingleton<ISMLineWindow, SMLineWindow>();
             services.AddSingleton<IIconManagerWindow, IconManagerWindow>();
+            services.AddSingleton<ILoginWindow, LoginWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -129,5 +129,11 @@ namespace OMN3.Resources
         public static string ChooseIconFolder => _resourceManager.GetString(nameof(ChooseIconFolder));
 
         public static string NotAnImage => _resourceManager.GetString(nameof(NotAnImage));
+
+        public static string SyncingTable => _resourceManager.GetString(nameof(SyncingTable));
+
+        public static string SyncFinished => _resourceManager.GetString(nameof(SyncFinished));
+
+        public static string NoLinkSet => _resourceManager.GetString(nameof(NoLinkSet));
     }
 }

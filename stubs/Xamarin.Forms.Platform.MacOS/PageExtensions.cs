@@ -25,6 +25,7 @@ namespace Xamarin.Forms.Platform.MacOS
         {
             Page = page;
             Enable(page);
+            page.DescendantAdded += (sender, e) => Enable(e.Element);
         }
 
         public Page Page { get; }

@@ -102,6 +102,7 @@ namespace OMN3.ViewModels
                 await App.AlertAsync(AppResources.AlertExistWPName);
                 return;
             }
+            await GalleryContext.ForgetRecordsAsync(aItem);
             GalleryContext.Move(aItem, newPath);
             Globals.Remove(aItem);
             aItem.Parent = target;

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using RENVAVAN.ViewModels;
+using TelreTra.Interfaces;
 
 namespace OMN3.ViewModels
 {
@@ -84,6 +86,21 @@ namespace OMN3.ViewModels
                 var fileName = aNewPath + file.FileName.Substring(oldPath.Length);
                 file.FileName = fileName;
                 file.Gpx.FileName = fileName;
+            }
+        }
+
+        /// <summary>
+        /// Marks the sync records of the item's files deleted, so that a sync does not bring the
+        /// files back under their old names.
+        /// </summary>
+        public static async Task ForgetRecordsAsync(GMItem aItem)
+        {
+            var databaseService = App.Resolve<IDatabaseService>();
+            foreach (var file in SatPlanSupport.GetAllGpxFile(new[] { aItem }).ToList())
+            {
+                var folder = Path.GetRelativePath(Root, Path.GetDirectoryName(file.FileName));
+                foreach (var record in (await databaseService.GetGpxDbCollectionByFolderFileAsync(folder == "." ? "" : folder, Path.GetFileName(file.FileName))).ToList())
+                    await databaseService.DeleteGpxAsync(record);
             }
         }
 

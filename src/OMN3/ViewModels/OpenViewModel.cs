@@ -182,6 +182,7 @@ namespace OMN3.ViewModels
                 await App.AlertAsync(AppResources.AlertExistWPName);
                 return;
             }
+            await GalleryContext.ForgetRecordsAsync(aItem);
             GalleryContext.Move(aItem, newPath);
             aItem.Name = name;
             if (aItem is GpxFile file)
@@ -196,6 +197,7 @@ namespace OMN3.ViewModels
         {
             if (!await App.Resolve<IMessageBoxService>().ShowQuestion(string.Format(AppResources.DeleteQuestion, aItem.Name), AppResources.CommonWarning))
                 return;
+            await GalleryContext.ForgetRecordsAsync(aItem);
             foreach (var file in SatPlanSupport.GetAllGpxFile(new[] { aItem }).ToList())
             {
                 file.ShowOnMap = false;

@@ -60,6 +60,8 @@ namespace OMN3.ViewModels
                     return new UI.EstimatedTime();
                 case SettingsType.Reset:
                     return new UI.Reset();
+                case SettingsType.Account:
+                    return new UI.Subscription();
                 default:
                     return null;
             }

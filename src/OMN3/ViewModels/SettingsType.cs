@@ -13,6 +13,7 @@ namespace OMN3.ViewModels
         GPSMarker,
         Data,
         EstimatedTime,
-        Reset
+        Reset,
+        Account
     }
 }

@@ -842,7 +842,7 @@ namespace OMN3.ViewModels
         {
             _LastDefaultWpIconName = StaticSettings.DefaultWpIcon;
 
-            var lResult = await NavMan.PushModalAsync(new UI.IconManager(), true);
+            var lResult = await App.SelectIconAsync(UI.SelectCommandEnum.Return);
             if (lResult != null)
             {
                 StaticSettings.DefaultWpIcon = ((MelvatraIcon)lResult).DisplayName;
@@ -871,7 +871,7 @@ namespace OMN3.ViewModels
         {
             _LastDefaultRouteIconName = StaticSettings.DefaultRtIcon;
 
-            var lResult = await NavMan.PushModalAsync(new UI.IconManager(), true);
+            var lResult = await App.SelectIconAsync(UI.SelectCommandEnum.Return);
 
             if (lResult is MelvatraIcon lMelvatraIcon)
             {
@@ -899,7 +899,7 @@ namespace OMN3.ViewModels
         {
             _LastDefaultTrackIconName = StaticSettings.DefaultTkIcon;
 
-            var lResult = await NavMan.PushModalAsync(new UI.IconManager(), true);
+            var lResult = await App.SelectIconAsync(UI.SelectCommandEnum.Return);
 
             if (lResult is MelvatraIcon lMelvatraIcon)
             {
@@ -918,17 +918,17 @@ namespace OMN3.ViewModels
         
         private async void ExecuteOpenIconManagerCommand()
         {
-            await NavMan.PushModalAsync(new NavigationPage(new UI.IconManager()));
+            await App.ShowIconManagerAsync();
         }
 
         private async void ExecuteOpenLineStyleManagerCommand()
         {
-            await NavMan.PushModalAsync(new NavigationPage(new UI.LineStyles(UI.RouteEditingLineStyleOption.None)));
+            await App.ShowLineStyleManagerAsync();
         }
 
         private async void ExecuteOpenWpStyleManagerCommand()
         {
-            await NavMan.PushModalAsync(new NavigationPage(new UI.IconStyles(UI.RouteEditingIconStyleOption.None)));
+            await App.ShowWpStyleManagerAsync();
         }
 
         /// <summary>

@@ -256,7 +256,7 @@ namespace OMN3
         }
         private void FindTapped(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new FindPanelMainMacOS(), true);
+            App.ShowFindWindow();
         }
 
         private void GMTapped(object sender, EventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ALVATIA.Grids.GPs;
@@ -25,7 +26,7 @@ namespace OMN2.View
 
         public Main()
         {
-            commandManager.Register("showGridRefPop", args => Application.Current.MainPage.Navigation.PushModalAsync(new UTMGridRef()));
+            commandManager.Register("showGridRefPop", args => _mapForm.gMDIForm._FindDisplayForm._FindDisplayMainMacView.SetGridRefDisplay());
         }
 
         public ScreenDecoration _ScreenDecoration { get; } = new ScreenDecoration();
@@ -78,6 +79,40 @@ namespace OMN2.View
             var zone = UTMZone.Match(aZone ?? "");
             return zone.Success && GPGeodesy.UTMZone(aEast) == int.Parse(zone.Groups[1].Value)
                 && (aNorth >= 0) == (zone.Groups[2].Value == "N") && aNorth >= -80 && aNorth <= 84;
+        }
+
+        /// <summary>
+        /// The WGS84 position in each system: latitude and longitude, the British and the Irish
+        /// grid references where those grids cover it, to the precision, and UTM in its zone.
+        /// </summary>
+        public static string GridReferences(double aLatitude, double aLongitude, int aPrecisionMeters)
+        {
+            var position = new GPGrid_WGS84 { Latitude = aLatitude, Longitude = aLongitude };
+            var lines = new List<string> { string.Format(CultureInfo.InvariantCulture, "Lat/Lon {0:0.00000}, {1:0.00000}", aLatitude, aLongitude) };
+            var british = new GPGrid_NatGridUK();
+            IGP target = british;
+            GPConvert.ConvertTo(ref target, position);
+            if (british.xValue >= 0 && british.xValue < 700000 && british.yValue >= 0 && british.yValue < 1300000)
+                lines.Add("OSGB " + Reference(GPGeodesy.BritishSquare(british.xValue, british.yValue), british.xValue, british.yValue, aPrecisionMeters));
+            var irish = new GPGrid_OSINatGrid();
+            target = irish;
+            GPConvert.ConvertTo(ref target, position);
+            if (irish.xValue >= 0 && irish.xValue < 500000 && irish.yValue >= 0 && irish.yValue < 500000)
+                lines.Add("Irish " + Reference(GPGeodesy.IrishSquare(irish.xValue, irish.yValue), irish.xValue, irish.yValue, aPrecisionMeters));
+            var zone = GPGeodesy.UTMZone(aLongitude);
+            GPGeodesy.ToGrid(GPGeodesy.UTM(zone, aLatitude >= 0), aLatitude, aLongitude, out var easting, out var northing);
+            lines.Add($"UTM {zone}{(aLatitude >= 0 ? "N" : "S")} {easting:0} {northing:0}");
+            return string.Join("; ", lines);
+        }
+
+        /// <summary>
+        /// A grid reference in its square, to the nearest metre cut to the precision, as "NN 166 712"
+        /// at 100 m.
+        /// </summary>
+        private static string Reference(string aSquare, double aEasting, double aNorthing, int aPrecisionMeters)
+        {
+            string Figures(double aValue) => ((long)Math.Round(aValue) % 100000 / aPrecisionMeters).ToString().PadLeft(6 - aPrecisionMeters.ToString().Length, '0');
+            return $"{aSquare} {Figures(aEasting)} {Figures(aNorthing)}";
         }
 
         public static void AddWaypointAtDouble(double aEast, double aNorth)
@@ -205,6 +240,12 @@ namespace OMN2.View
             {
                 ViewModel.IsGridRefSelected = false;
                 ViewModel.IsFindSelected = true;
+            }
+
+            public void SetGridRefDisplay()
+            {
+                ViewModel.IsFindSelected = false;
+                ViewModel.IsGridRefSelected = true;
             }
         }
 

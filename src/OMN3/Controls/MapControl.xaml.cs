@@ -177,7 +177,7 @@ namespace OMN3.Controls
             GPX gpx = GPXManager.GPXS?.FirstOrDefault(x => x.IsSelected) ?? GPXManager.GPXS?.FirstOrDefault();
             if (gpx == null)
                 return Task.CompletedTask;
-            gpx.Waypoints.Add(new Waypoint(gpx.Waypoints, wGS84));
+            gpx.Waypoints.Add(new Waypoint(gpx.Waypoints, wGS84) { Id = new ID(GPXManagerUniqueID.NextId), ParentId = gpx.Id });
             SpeedRender();
             return Task.CompletedTask;
         }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using OMN2.View;
 using OMN3.Utils;
+using OMN3.ViewModels;
+using Xamarin.Forms;
 
 using Xamarin.Essentials;
 using Microsoft.AppCenter.Analytics;
@@ -10,6 +12,17 @@ namespace OMN3.UI
 {
     public partial class FindPanelMainMacOS : Xamarin.Forms.ContentPage
     {
+        /// <summary>
+        /// The tabs whose pages the panel shows, one at a time: find, grid reference and UTM.
+        /// </summary>
+        private readonly FindPanelMain _tabs = new FindPanelMain();
+
+        private static Main.FindDisplayMainMacView Display => ViewUtils.main._mapForm.gMDIForm._FindDisplayForm._FindDisplayMainMacView;
+
+        /// <summary>
+        /// The find tab's searches.
+        /// </summary>
+        public FindViewModel FindViewModel { get; }
 
         #region Public Methods
 
@@ -48,6 +61,12 @@ namespace OMN3.UI
             ViewUtils.main._displayMouseMove = false;
             lMoveResult.Text = "";
 
+            FindViewModel = (FindViewModel)_tabs.Children[0].FindByName<FindView>("findView").BindingContext;
+            tbQuery.BindingContext = FindViewModel;
+            BindingContext = Display.ViewModel;
+            Display.ViewModel.PropertyChanged += (s, e) => ShowTab();
+            Display.SetFindDisplayMain();
+
         }
 
 
@@ -59,6 +78,7 @@ namespace OMN3.UI
 
                 };
             Analytics.TrackEvent(App.UIInteraction, eventProperties);
+            Display.SetFindDisplayMain();
             lHintLabel.IsVisible = true;
             tbQuery.IsVisible = true;
             tbQuery.Opacity = 1;
@@ -99,5 +119,14 @@ namespace OMN3.UI
         }
 
         #endregion Public Methods
+
+        /// <summary>
+        /// Shows the tab the find display has selected: grid references or else find.
+        /// </summary>
+        private void ShowTab()
+        {
+            _tabs.CurrentPage = _tabs.Children[Display.ViewModel.IsGridRefSelected ? 1 : 0];
+            TabView.Content = ((ContentPage)_tabs.CurrentPage).Content;
+        }
     }
 }

@@ -1,5 +1,9 @@
 using System;
 using System.Runtime.CompilerServices;
+using ALVATIA.Grids.GPs;
+using OMN2.View;
+using OMN3.Utils;
+using OMN3.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -8,10 +12,29 @@ namespace OMN3.UI
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FindView : ContentView
     {
+        private readonly FindViewModel _viewModel;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FindView()
         {
+            BindingContext = _viewModel = new FindViewModel();
             InitializeComponent();
+            FindViewModel.OnGoto = place => Go(place);
+            _viewModel.RequestClose += (s, e) => HostPage?.Navigation.PopModalAsync();
+        }
+
+        /// <summary>
+        /// The page the view is on, over which the details of a place are shown.
+        /// </summary>
+        private Page HostPage
+        {
+            get
+            {
+                Element page = this;
+                while (page != null && !(page is Page))
+                    page = page.Parent;
+                return page as Page;
+            }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MapFocused(bool isFocused)
@@ -24,10 +47,23 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         async void BtnSearch_Clicked(object sender, EventArgs e)
         {
+            Search();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnTextCompleted(object sender, EventArgs e)
         {
+            Search();
+        }
+
+        /// <summary>
+        /// Searches when the text is long enough for the search command, else says so.
+        /// </summary>
+        private void Search()
+        {
+            if (_viewModel.SearchCommand.CanExecute(null))
+                _viewModel.SearchCommand.Execute(null);
+            else
+                _viewModel.Progress = "Type at least 3 letters of the name";
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ChkRoadName_CheckedChanged(object sender, CheckedChangedEventArgs e)
@@ -37,6 +73,7 @@ namespace OMN3.UI
             // selected.
             if (chkRoadName.IsChecked)
             {
+                _viewModel.CurrentOption = FindPlaceFilter.Roads;
             }
             else
             {
@@ -47,6 +84,8 @@ namespace OMN3.UI
                     chkPlaces.IsChecked = true;
                     chkRegion.IsChecked = false;
                 }
+                else
+                    _viewModel.CurrentOption = FindPlaceFilter.Postcodes;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -54,6 +93,7 @@ namespace OMN3.UI
         {
             if (chkPostCode.IsChecked)
             {
+                _viewModel.CurrentOption = FindPlaceFilter.Postcodes;
             }
             else
             {
@@ -64,6 +104,8 @@ namespace OMN3.UI
                     chkPlaces.IsChecked = true;
                     chkRegion.IsChecked = false;
                 }
+                else
+                    _viewModel.CurrentOption = FindPlaceFilter.Roads;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -71,6 +113,7 @@ namespace OMN3.UI
         {
             if (chkPlaces.IsChecked)
             {
+                _viewModel.CurrentOption = FindPlaceFilter.Places;
             }
             else
             {
@@ -89,19 +132,41 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CancalDownload()
         {
+            _viewModel.CancelDownload();
         }
+
+        private void CancelClicked(object sender, EventArgs e)
+        {
+            CancalDownload();
+        }
+
+        /// <summary>
+        /// Shows the details of the place selected over the page the view is on.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnInfoClick(object sender, EventArgs e)
         {
+            if (HostPage != null && _viewModel.SearchResultSelectedItem != null)
+                HostPage.Navigation.PushModalAsync(new PlaceDetails(_viewModel));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ItemTapped(Object sender, ItemTappedEventArgs e)
         {
+            _viewModel.SearchResultSelectedItem = e.Item;
+            OnInfoClick(sender, e);
         }
 
+        /// <summary>
+        /// Centres the map on the place found.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Go(object item)
         {
+            if (item is RowPlace place)
+            {
+                StaticDataNew.FindPlaceResult = new GPGrid_WGS84 { Latitude = place.Lat, Longitude = place.Lon };
+                FindMainView.FindPopUpLandOnLocation();
+            }
         }
     }
 }

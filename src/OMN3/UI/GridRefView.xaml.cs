@@ -8,10 +8,16 @@ namespace OMN3.UI
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GridRefView : ContentView
     {
+        /// <summary>
+        /// The pages a reference is entered on, in the order of the grid reference picker.
+        /// </summary>
+        private readonly ContentPage[] _entryPages = { new NationalGridRef(), new UTMGridRef(), new LatLonGridRef() };
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GridRefView()
         {
             InitializeComponent();
+            gridRefPicker.SelectedIndex = 0;
         }
 
         /// <summary>
@@ -21,6 +27,9 @@ namespace OMN3.UI
         [MethodImpl(MethodImplOptions.NoInlining)]
         void GridRef_IndexChanged(object sender, EventArgs e)
         {
+            var page = _entryPages[gridRefPicker.SelectedIndex];
+            entryHost.BindingContext = page.BindingContext;
+            entryHost.Content = page.Content;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void DatumIndexChanged(object sender, EventArgs e)

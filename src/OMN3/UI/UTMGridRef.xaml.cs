@@ -75,12 +75,12 @@ namespace OMN3.UI
                     ViewUtils.main._PrecisionMeters = 10000;
                     tbEast.Focus();
                     tbNorth.Focus();
-                    gStaticMap.Source = ViewUtils.m10;
+                    gStaticMap.Source = ViewUtils.m10000;
                     break;
                 case 5: // 100000 Metres
                     ViewUtils.main._PrecisionMeters = 100000;
                     btnStaticMap.Focus();
-                    gStaticMap.Source = ViewUtils.m10;
+                    gStaticMap.Source = ViewUtils.m100000;
                     break;
                 default:
                     break;
@@ -109,6 +109,7 @@ namespace OMN3.UI
                 if (SearchCoordsUTM_CheckValidInput(measurement, tbLatLon.Text))
                 {
                     ViewUtils.UTMSearch = measurement;
+                    lblResult.Text = Main.GridReferences(measurement.Latitude.Value, measurement.Longitude.Value, 1);
                     FindMainView.FindPopUpLandOnLocation(isUTM: true);
                 }
 
@@ -202,6 +203,7 @@ namespace OMN3.UI
             {
                     // The find return state is set before the find display is switched in.
                     ViewUtils.main._findReturnState = 1;
+                lblResult.Text = Main.GridReferences(lUTMResultNorth.Value, lUTMResultEast.Value, ViewUtils.main._PrecisionMeters);
                 ViewUtils.main._mapForm.gMDIForm._FindDisplayForm._FindDisplayMainMacView.SetFindDisplayMain();
                 Point lPoint = new Point(lUTMResultEast.Value, lUTMResultNorth.Value);
                 // Zoom in and center on search found lat/lon marker
@@ -341,7 +343,7 @@ namespace OMN3.UI
         /// </summary>
         private void DisplayToast(string message)
         {
-            _ = DisplayAlert("", message, "OK");
+            _ = App.AlertAsync(message);
         }
 
         /// <summary>

@@ -27,6 +27,8 @@ namespace OMN3.Utils
         public static ImageSource m10 { get; } = ImageSource.FromFile("m10.png");
         public static ImageSource m100 { get; } = ImageSource.FromFile("m100.png");
         public static ImageSource m1000 { get; } = ImageSource.FromFile("m1000.png");
+        public static ImageSource m10000 { get; } = ImageSource.FromFile("m10000.png");
+        public static ImageSource m100000 { get; } = ImageSource.FromFile("m100000.png");
 
         /// <summary>
         /// The UTM zone references are read in, with its hemisphere or without.

@@ -1,4 +1,4 @@
-using System.Drawing;
+using Xamarin.Forms;
 
 using OMN2Core.GPX.GPX11;
 namespace OMN3.ViewModels
@@ -15,15 +15,14 @@ namespace OMN3.ViewModels
 
         private bool isFindSelected;
 
-        public bool IsFindSelected { set { isFindSelected = value; } }
+        public bool IsFindSelected { get => isFindSelected; set { isFindSelected = value; OnPropertyChanged(); OnPropertyChanged(nameof(FindColor)); } }
 
         private bool isGridRefSelected;
 
-        public bool IsGridRefSelected { set { isGridRefSelected = value; } }
+        public bool IsGridRefSelected { get => isGridRefSelected; set { isGridRefSelected = value; OnPropertyChanged(); OnPropertyChanged(nameof(GridRefColor)); } }
 
         /// <summary>
-        /// Has no change notification, so the view sees a new colour only after it re-reads the
-        /// property.
+        /// The colour of a tab's button: red while it is selected.
         /// </summary>
         public Color FindColor => isFindSelected ? Color.Red : Color.Black;
 

@@ -70,13 +70,20 @@ namespace OMN3.ViewModels
             // Set after SearchCommand exists because the setter calls RaiseCanExecuteChanged on
             // it.
             CurrentOption = tCurrentOption;
+
+            GotoCommand = new RelayCommand(() => OnGoto?.Invoke(_searchResultSelectedItem as RowPlace));
+            AddWayPointCommand = new RelayCommand(() =>
+            {
+                if (_searchResultSelectedItem is RowPlace place)
+                    _ = StaticDataNew.Map?.AddWaypointAsync(new GPGrid_WGS84 { Latitude = place.Lat, Longitude = place.Lon });
+            });
         }
         #endregion
 
         #region Methods
         public void CancelDownload()
         {
-            tBackgroundWorker?.CancelAsync();
+            _backgroundWorker?.CancelAsync();
         }
 
         private void bw_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -149,8 +156,13 @@ namespace OMN3.ViewModels
             }
         }
 
+        /// <summary>
+        /// Takes the place files out of a downloaded gazetteer's zip into the gazetteer folder.
+        /// </summary>
         private static void UnZipGazetteer(string filename)
         {
+            ZipFile.ExtractToDirectory(filename, GazetteerFolder, true);
+            File.Delete(filename);
         }
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -175,7 +187,7 @@ namespace OMN3.ViewModels
         }
 
         public bool Download { set { _download = value; OnPropertyChanged();  } }
-        public string Progress { set { _progress = value; OnPropertyChanged(); } }
+        public string Progress { get => _progress; set { _progress = value; OnPropertyChanged(); } }
         public int ProgressValue { set { _progressValue = value; OnPropertyChanged(); } }
 
         public bool IsPlacesSelected => _currentOption == FindPlaceFilter.Places;
@@ -187,6 +199,7 @@ namespace OMN3.ViewModels
                 SearchCommand.RaiseCanExecuteChanged();
             } }
         public String SearchText {
+            get => _SearchText;
             set {
                 _SearchText = value;
                 OnPropertyChanged();
@@ -196,11 +209,11 @@ namespace OMN3.ViewModels
 
         public bool Searching { set { _Searching = value; OnPropertyChanged(); } }
 
-        public List<object> Rows { set { _Rows = value; OnPropertyChanged(); } }
+        public List<object> Rows { get => _Rows; set { _Rows = value; OnPropertyChanged(); } }
 
         public List<Column> Columns { set { _columns = value;  OnPropertyChanged(); } }
-        public ICommand AddWayPointCommand { set { _addWayPointCommand = value; OnPropertyChanged(); } }
-        public object SearchResultSelectedItem { set { _searchResultSelectedItem = value; OnPropertyChanged();
+        public ICommand AddWayPointCommand { get => _addWayPointCommand; set { _addWayPointCommand = value; OnPropertyChanged(); } }
+        public object SearchResultSelectedItem { get => _searchResultSelectedItem; set { _searchResultSelectedItem = value; OnPropertyChanged();
                 // The details panel headers come from _ColumnConfig, which must be set before this
                 // runs.
                 if (showInfoPanel) Refresh();
@@ -222,19 +235,26 @@ namespace OMN3.ViewModels
         }
         #endregion    
 
-        async void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
+        void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             UpdateMessage("Loading Search");
-
-            // Must run before findTextAsync, which takes these tuples.
-            var tuples = currentlyDownloQadedStatus(IsMobile);
-
-            UpdateMessage("Loaded");
 
             // Blocks the worker thread until the gazetteer is loaded, so the search never runs
             // against a partly filled table.
             Task<bool> load = Task.Run(() => LoadIfNeeded());
             load.Wait();
+
+            // Must run before findTextAsync, which takes these tuples, and after the load, which
+            // may add place files.
+            var tuples = currentlyDownloQadedStatus(IsMobile);
+
+            UpdateMessage("Loaded");
+            if (((BackgroundWorker)sender).CancellationPending)
+            {
+                e.Cancel = true;
+                UpdateMessage("Cancelled");
+                return;
+            }
 
             UpdateMessage("Completed");
 
@@ -277,7 +297,7 @@ namespace OMN3.ViewModels
 
                 List<Place> places;
 
-                places = await findTextAsync(_currentOption, _SearchText, customColumnDict, tuples);
+                places = findTextAsync(_currentOption, _SearchText, customColumnDict, tuples).Result;
 
                 // Indices are given only to rows that pass the filter, so they run 0, 1, 2 … over
                 // the visible results.
@@ -289,9 +309,19 @@ namespace OMN3.ViewModels
                     select result) ;
 
                 Columns = _columns;
+                if (_Rows.Count == 0)
+                    UpdateMessage($"No place matches \"{_SearchText}\"");
         }
 
         public event EventHandler<EventArgs> RequestClose;
+
+        /// <summary>
+        /// Asks the view to close the details of the item selected.
+        /// </summary>
+        public void Close()
+        {
+            RequestClose?.Invoke(this, EventArgs.Empty);
+        }
 
         private static readonly HttpClient _httpClient = new HttpClient();
 
@@ -309,7 +339,7 @@ namespace OMN3.ViewModels
         {
             ShowInfoPanel = aShowInfoPanel;
             Searching = true;
-            _backgroundWorker = new BackgroundWorker();
+            _backgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
             _backgroundWorker.DoWork += backgroundWorker_DoWork;
             _backgroundWorker.RunWorkerCompleted += (s, e) => Searching = false;
             _backgroundWorker.RunWorkerAsync();
@@ -334,7 +364,8 @@ namespace OMN3.ViewModels
 
         /// <summary>
         /// Downloads the map server's gazetteers that are not held yet, each to the place file
-        /// named after its match, which begins with the option it is for.
+        /// named after its match, which begins with the option it is for; a compressed one comes
+        /// as a zip holding that file.
         /// </summary>
         private async Task<bool> LoadIfNeeded()
         {
@@ -342,8 +373,16 @@ namespace OMN3.ViewModels
             foreach (var gazetteer in await App.Resolve<IDatabaseService>().GetGazetteerAsync())
             {
                 var file = Path.Combine(GazetteerFolder, gazetteer.Match + ".places");
-                if (!File.Exists(file))
-                    File.WriteAllBytes(file, await _httpClient.GetByteArrayAsync(gazetteer.Url));
+                if (File.Exists(file))
+                    continue;
+                var bytes = await _httpClient.GetByteArrayAsync(gazetteer.Url);
+                if (gazetteer.Compressed == 0)
+                    File.WriteAllBytes(file, bytes);
+                else
+                {
+                    File.WriteAllBytes(Path.ChangeExtension(file, ".zip"), bytes);
+                    UnZipGazetteer(Path.ChangeExtension(file, ".zip"));
+                }
             }
             return true;
         }
@@ -423,6 +462,7 @@ namespace OMN3.ViewModels
         
         public String Col1Name
         {
+           get => col1Name;
            set { 
                 // The ": " suffix is part of the stored name, so "Road" displays as "Road: ".
                 col1Name = value + ": ";
@@ -433,6 +473,7 @@ namespace OMN3.ViewModels
 
         public string Col2Name
         {
+            get => col2Name;
             set {
                 col2Name = value + ": ";
                 OnPropertyChanged();
@@ -441,6 +482,7 @@ namespace OMN3.ViewModels
     public string Col2Value => formatValue(false);
     
     public string Col3Name{
+        get => col3Name;
         set {
             col3Name = value + ": ";
             OnPropertyChanged();
@@ -448,7 +490,7 @@ namespace OMN3.ViewModels
     }
         public string Col3Value=> formatValue();
 
-         public string SubTitle { set { subTitle = value; OnPropertyChanged(); } }
+         public string SubTitle { get => subTitle; set { subTitle = value; OnPropertyChanged(); } }
 
     }
 }

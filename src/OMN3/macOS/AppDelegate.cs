@@ -180,6 +180,7 @@ namespace OMN3.macOS
 		[Action("find:")]
 		public void findAction(NSObject sender)
 		{
+			App.ShowFindWindow();
 		}
 	}
 }

@@ -88,6 +88,7 @@ namespace OMN3.macOS
 		[Action("findItem:")]
 		public void FindAction(NSObject sender)
 		{
+			App.ShowFindWindow();
 		}
 	}
 }

@@ -10,6 +10,11 @@ namespace OMN3.macOS.Windows
     [Register("FindWindow")]
     public class FindWindow : NSWindow
     {
+        public FindWindow(CGRect contentRect)
+            : base(contentRect, NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Resizable, NSBackingStore.Buffered, false)
+        {
+        }
+
         /// <summary>
         /// Only defers to the base class, with no setup of its own.
         /// </summary>

@@ -28,7 +28,7 @@ namespace OMN3.UI
         void GridRef_IndexChanged(object sender, EventArgs e)
         {
             var page = _entryPages[gridRefPicker.SelectedIndex];
-            entryHost.BindingContext = page.BindingContext;
+            page.Content.BindingContext = page.BindingContext;
             entryHost.Content = page.Content;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

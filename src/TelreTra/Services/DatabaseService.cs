@@ -182,7 +182,14 @@ namespace TelreTra.Services
             return await WhereAsync<OMN3Map>(m => m.UserId == 0 || m.UserId == userId);
         }
 
-        public Task<MobileServiceCollection<GazetteerDb, GazetteerDb>> GetGazetteerAsync() => CollectionAsync(AllAsync<GazetteerDb>());
+        /// <summary>
+        /// The gazetteers the map server offers, or those it offered last when it can't be reached.
+        /// </summary>
+        public async Task<MobileServiceCollection<GazetteerDb, GazetteerDb>> GetGazetteerAsync()
+        {
+            await PullCatalogueAsync<GazetteerDb>("gazetteers.json").ConfigureAwait(false);
+            return await CollectionAsync(AllAsync<GazetteerDb>());
+        }
 
         public async Task<OMN3MapType> GetMapTypeAsync(int mapTypeId)
         {

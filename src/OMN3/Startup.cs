@@ -149,6 +149,7 @@ namespace OMN3
             services.AddSingleton<ISMLineWindow, SMLineWindow>();
             services.AddSingleton<IIconManagerWindow, IconManagerWindow>();
             services.AddSingleton<ILoginWindow, LoginWindow>();
+            services.AddSingleton<IFindWindow, OMN3.macOS.Windows.FindWindowController>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -131,6 +131,7 @@ namespace OMN3
             services.AddSingleton<IMMC, MMC>();
             services.AddSingleton<IMessageBoxService, MessageBoxService>();
             services.AddSingleton<IOpenWindow, OpenWindow>();
+            services.AddSingleton<IPrintWindow, PrintWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -33,6 +33,11 @@ namespace Syncfusion.SfBusyIndicator.XForms
             set => SetValue(ProgressValueProperty, value);
         }
 
+        /// <summary>
+        /// What it shows while busy: its title and progress.
+        /// </summary>
+        public string Text => IsBusy ? $"{Title} ({ProgressValue:P0})" : null;
+
         public bool IsActive { get; set; }
 
         public AnimationTypes AnimationType { get; set; }

@@ -339,6 +339,7 @@ namespace OMN3.Controls
 
             DrawUserData.DrawGPXData(canvas, _mapRect).GetAwaiter().GetResult();
             DrawUserData.DrawPointHighlight(canvas, _mapRect).GetAwaiter().GetResult();
+            DrawUserData.DrawPrintBoxes(canvas, _mapRect);
 
             var centre = _centre ?? new GPGrid_WGS84();
             App.SharedApp?.MainVM.ShowPosition(centre.Latitude ?? 0, centre.Longitude ?? 0,

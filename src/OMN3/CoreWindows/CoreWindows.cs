@@ -21,6 +21,11 @@ namespace OMN3.CoreWindows
         /// </summary>
         public Page Page { get; set; }
 
+        /// <summary>
+        /// Whether the window is open.
+        /// </summary>
+        public bool IsVisible => _window?.IsVisible == true;
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Close()
         {

@@ -16,7 +16,7 @@ namespace OMN3.Interfaces
         void PrintMap(Action<int, int> callback);
 
         /// <summary>
-        /// Prints the map in the background.
+        /// Opens the print window.
         /// </summary>
         void EnableKRT2Printer();
     }

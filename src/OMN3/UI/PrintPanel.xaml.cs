@@ -1,3 +1,4 @@
+using AppKit;
 using OMN3.Droid;
 using OMN3.Printing;
 using OMN3.Resources;
@@ -14,9 +15,10 @@ namespace OMN3.UI
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PrintPanel : ContentView
     {
-        private PrintPanel()
+        public PrintPanel()
         {
             InitializeComponent();
+            BindingContext = PrintingVM;
             PrintingVM.PropertyChanged += PrintingViewModel_PropertyChanged;
         }
 
@@ -174,6 +176,7 @@ namespace OMN3.UI
                 PickerScale.SelectedIndex = IndexScale < 0 ? 0 : IndexScale;
                 PickerMapType.SelectedIndex = IndexMapType < 0 ? 0 : IndexMapType;
                 PickerPrinter.SelectedIndex = IndexPrinter < 0 ? 0 : IndexPrinter;
+                PageSetup();
             }
             catch (Exception ex)
             {
@@ -229,9 +232,8 @@ namespace OMN3.UI
         }
 
         /// <summary>
-        /// Invoked by PrintMap with the current page and a percentage. PrintProgress is set before
-        /// CurrentPage, so the title built from the PrintProgress change shows the previous page
-        /// number.
+        /// Invoked by PrintMap with the current page and a percentage. PrintMap sets CurrentPage
+        /// before, so the title built from the PrintProgress change shows this page.
         /// </summary>
         private void Callback(int page, int progress)
         {
@@ -283,8 +285,12 @@ namespace OMN3.UI
             btnPrint.IsEnabled = true;
         }
 
+        /// <summary>
+        /// Takes the page's paper from the printer's print info.
+        /// </summary>
         private void PageSetup()
         {
+            PrintingVM.PaperSize = NSPrintInfo.SharedPrintInfo.PaperSize;
         }
 
         /// <summary>

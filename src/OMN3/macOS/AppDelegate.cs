@@ -115,6 +115,7 @@ namespace OMN3.macOS
 		[Action("printOMN:")]
 		public void printAction(NSObject sender)
 		{
+			App.rtbPrinter.EnableKRT2Printer();
 		}
 
 		[Action("helpOMN:")]

@@ -73,6 +73,7 @@ namespace OMN3.macOS
 		[Action("printItem:")]
 		public void PrintAction(NSObject sender)
 		{
+			App.rtbPrinter.EnableKRT2Printer();
 		}
 
 		[Action("rtwItem:")]

@@ -576,7 +576,20 @@ namespace TelreTra.Services
                 point.Value = (await ALVATIA.Grids.GPs.GpsManager.GetGpDatumAsync(point.Longitude, point.Latitude))?.value ?? 0;
                 grid.tRes[i] = point;
             }
+            grid.tPointsListX = EveryTenth(grid.tPointsListX);
+            grid.tPointsListY = EveryTenth(grid.tPointsListY);
             return grid;
+        }
+
+        /// <summary>
+        /// The points on every tenth column and row of the points.
+        /// </summary>
+        private static List<Tuple<TelreTra.OGrids.OPoint, string>> EveryTenth(List<Tuple<TelreTra.OGrids.OPoint, string>> points)
+        {
+            List<int> Lines(Func<TelreTra.OGrids.OPoint, float> key) => points.Select(p => (int)key(p.Item1)).Distinct().OrderBy(v => v).Where((v, i) => i % 10 == 5).ToList();
+            var columns = Lines(p => p.X);
+            var rows = Lines(p => p.Y);
+            return points.Where(p => columns.Contains((int)p.Item1.X) && rows.Contains((int)p.Item1.Y)).ToList();
         }
 
         #endregion

@@ -99,7 +99,7 @@ namespace OMN3.macOS.Map
                 {
                     //draw value
                     textPaint.TextSize = SkHelpers.SetTextSize(gdaSKRect.Width);
-                    canvas.DrawText($"{item.Item1.X}", new SKPoint(item.Item1.X, item.Item1.Y), textPaint);
+                    canvas.DrawText(item.Item2, new SKPoint(item.Item1.X, item.Item1.Y), textPaint);
 
                     // The pixel-coordinate caption is one fifteenth of the value text size and
                     // sits 10 pixels lower.
@@ -113,7 +113,7 @@ namespace OMN3.macOS.Map
                 {
                     //draw value
                     textPaint.TextSize = SkHelpers.SetTextSize(gdaSKRect.Width);
-                    canvas.DrawText($"{item.Item1.Y}", new SKPoint(item.Item1.X, item.Item1.Y), textPaint);
+                    canvas.DrawText(item.Item2, new SKPoint(item.Item1.X, item.Item1.Y), textPaint);
 
                     textPaint.TextSize = SkHelpers.SetTextSize(gdaSKRect.Width) / 15;
                     canvas.DrawText($"({item.Item1.Px}, {item.Item1.Py})",
@@ -155,7 +155,7 @@ namespace OMN3.macOS.Map
 
             //drawing app logo scaled to the image
             var imageBytes = await App.LogoImage.ReadFully();
-            using (var logo = SKBitmap.Decode(imageBytes))
+            using (var logo = imageBytes.Length == 0 ? null : SKBitmap.Decode(imageBytes))
             {
                 // A logo that fails to decode is skipped rather than stopping the draw.
                 if (logo != null)
@@ -210,7 +210,7 @@ namespace OMN3.macOS.Map
             // Only points inside the lat/lon bounds of the map are kept; points at or beyond ±180
             // longitude or ±85 latitude get the "-9999" marker instead of a value.
             foreach (var point in res.tRes)
-                if (point.Latitude >= tX.Latitude && point.Latitude <= bX.Latitude
+                if (point.Latitude <= tX.Latitude && point.Latitude >= bX.Latitude
                                                   && point.Longitude >= tX.Longitude && point.Longitude <= bX.Longitude)
                 {
                     if (point.Longitude <= -180 || point.Longitude >= 180 ||
@@ -250,7 +250,7 @@ namespace OMN3.macOS.Map
                 }
 
             foreach (var point in res.tRes)
-                if (point.Latitude >= tX.Latitude && point.Latitude <= bX.Latitude
+                if (point.Latitude <= tX.Latitude && point.Latitude >= bX.Latitude
                                                   && point.Longitude >= tX.Longitude && point.Longitude <= bX.Longitude)
                 {
                     if (point.Longitude <= -180 || point.Longitude >= 180 ||

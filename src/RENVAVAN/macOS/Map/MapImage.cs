@@ -83,6 +83,7 @@ namespace OMN3.macOS.Map
                     // Remove Event Handler
                     if (_tileCacheService != null)
                         _tileCacheService.TileLoaded -= TileCacheOnTileLoaded;
+                _DrawTilesTimer.Dispose();
             }
             catch (Exception ex)
             {
@@ -104,7 +105,7 @@ namespace OMN3.macOS.Map
                 // Needs _dimensions set by BuildBitmap first; a null array throws here.
                 using (var surface = SKSurface.Create(new SKImageInfo((int)_dimensions[0], (int)_dimensions[1], SKImageInfo.PlatformColorType, SKAlphaType.Premul)))
                 {
-                    var layer = _mapTypeService.GetLayer(_mapTypeId, 2);
+                    var layer = _mapRect.LevelOfDetail;
                     // Highest tile index at this layer, for example layer 3 gives 7.
                     var maxTile = Math.Pow(2, (int)layer) - 1;
 
@@ -127,6 +128,8 @@ namespace OMN3.macOS.Map
                         {
                             if (cacheTile.Iy < _mapRect.Real_TopLeft.Y || cacheTile.Iy > maxTile)
                                 continue;
+                            if (cacheTile.Image == null)
+                                continue;
 
                             var tile = cacheTile.Ix;
 
@@ -135,12 +138,11 @@ namespace OMN3.macOS.Map
                             if (cacheTile.Ix > maxTile)
                                 tile = cacheTile.Ix - (int)maxTile - 1;
 
-                            // Each tile occupies one 256-pixel cell offset by one cell plus the
-                            // featured offset.
-                            var tDest = new SKRect((srcW + (float)(tile - _mapRect.Real_TopLeft.X) * srcW + diffW),
-                                (srcH + (float)(cacheTile.Iy - _mapRect.Real_TopLeft.Y) * srcH + diffH),
-                                2 * srcW + ((float)(tile - _mapRect.Real_TopLeft.X) + 1f) * srcW + diffW,
-                                2 * srcH + ((float)(cacheTile.Iy - _mapRect.Real_TopLeft.Y) + 1f) * srcH + diffH);
+                            // Each tile takes the size of a tile on the image, from the area's top
+                            // left corner.
+                            var tDest = SKRect.Create((float)(((tile - _mapRect.Real_TopLeft.X) * srcW - desX) * _mapRect.Tile_Rec.width / srcW),
+                                (float)(((cacheTile.Iy - _mapRect.Real_TopLeft.Y) * srcH - desY) * _mapRect.Tile_Rec.height / srcH),
+                                (float)_mapRect.Tile_Rec.width, (float)_mapRect.Tile_Rec.height);
                             canvas.DrawBitmap(cacheTile.Image, _src, tDest, _skPaint);
                         }
 
@@ -180,6 +182,11 @@ namespace OMN3.macOS.Map
                             }
                         }
 
+                        if (_drawUserData)
+                            foreach (var waypoint in App.ShownGpx.SelectMany(g => g.Waypoints))
+                                await DrawObjectOnMap.DrawWgs84(new wgs84Rect((waypoint.lon - 0.0005) * 1000000, (waypoint.lat - 0.0005) * 1000000,
+                                    (waypoint.lon + 0.0005) * 1000000, (waypoint.lat + 0.0005) * 1000000), _mapRect, canvas);
+
                         _drawUserData = true;
 
                         canvas.Flush();
@@ -194,45 +201,14 @@ namespace OMN3.macOS.Map
                         desW = _mapRect.Featured_Width;
                         desH = _mapRect.Featured_Height;
 
-                        // Tile size in units of 256-pixel tiles, used to turn the XXPoint offset
-                        // into source pixels.
-                        var scaleTemp = (float)_mapRect.Tile_Rec.width / 256;
-
-
-                        float wxx = srcW - (float)(_mapRect.XXPoint.X - _mapRect.Real_TopLeft.X) / scaleTemp;
-                        float hxx = srcH - (float)(_mapRect.XXPoint.Y - _mapRect.Real_TopLeft.Y) / scaleTemp;
-
-                        // Calculate Scale
-                        var xScale = (float)(_dimensions[0] - desX) / (srcW - wxx);
-                        var yScale = (float)(_dimensions[1] - desY) / (srcH - hxx);
-
                         using (var image2 = _bitmap.Copy(SKColorType.Rgba8888))
                         {
                             var surface2 = SKSurface.Create(new SKImageInfo((int)_dimensions[0], (int)_dimensions[1], SKImageInfo.PlatformColorType, SKAlphaType.Premul));
                             var canvas2 = surface2.Canvas;
 
-                            //   The end position is based the position from the point topLeft - X * scale and Y * scale if the points
-                            //   are not the same (this should not happen, if they are the same there is no need to use this setting)
+                            // The tiles were drawn at the image's size, so they are copied one to one.
                             SKRect tDest2;
-                            // Wider source aspect maps the bitmap into a computed rectangle;
-                            // otherwise it fills the whole surface.
-                            if (srcW / srcH >= _dimensions[0] / _dimensions[1])
-                                if (_mapRect.Real_TopLeft.X == _mapRect.Real_BottomRight.X && _mapRect.Real_TopLeft.Y == _mapRect.Real_BottomRight.Y)
-                                    tDest2 = new SKRect(
-                                        (float)desX,
-                                        (float)desY,
-                                        (float)(_mapRect.TopLeftTile.X * srcW + desX + (desW * xScale)),
-                                        (float)(_mapRect.TopLeftTile.Y * srcH + desY + (desH * yScale))
-                                    );
-                                else
-                                    tDest2 = new SKRect(
-                                        (float)desX,
-                                        (float)desY,
-                                        (float)((_mapRect.XXPoint.X - _mapRect.Real_TopLeft.X) / scaleTemp * xScale + desX + (desW * xScale)),
-                                        (float)((_mapRect.XXPoint.Y - _mapRect.Real_TopLeft.Y) / scaleTemp * yScale + desY + (desH * yScale))
-                                    );
-                            else
-                                tDest2 = new SKRect(0, 0, (float)_dimensions[0], (float)_dimensions[1]);
+                            tDest2 = new SKRect(0, 0, (float)_dimensions[0], (float)_dimensions[1]);
 
                             // Draw Only Tiles without user Data
                             surface2.Canvas.DrawBitmap(image2, new SKRect(0, 0, (float)_dimensions[0], (float)_dimensions[1]),

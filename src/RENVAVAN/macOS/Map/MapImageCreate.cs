@@ -64,6 +64,9 @@ namespace OMN3.macOS.Map
                     await App.DbCache.LoadFromDbAsync();
                 }
 
+                // Needs to be populated to DB before will be used
+                FixPointWDb(wgsTL.Latitude, wgsTL.Longitude, wgsBR.Latitude, wgsBR.Longitude);
+
                 var cacheThreadHolder = new DebugTimer();
                 var bitmapThreadHolder = new DebugTimer();
 
@@ -116,9 +119,10 @@ namespace OMN3.macOS.Map
                         //we need to guarantee the calc
                         dimensions = new[] { dimensions[0] + dimensions[0] % 256, dimensions[1] + dimensions[1] % 256 };
                 }
+                _dimensions = dimensions;
 
                 bitmapThreadHolder.StartSegment($"Building Image - {DateTimeOffset.Now}");
-                _mapRect = await GridGraph.GetScreenCoordinatesAsync(pointRect, wgsTL, wgsBR, mapTypeId, rectGps.Level,
+                _mapRect = await GridGraph.GetScreenCoordinatesAsync(pointRect, wgsTL, wgsBR, mapTypeId, pointRect.Value.LevelOfDetail > 0 ? pointRect.Value.LevelOfDetail : rectGps.Level,
                     drawUserData,
                     dimensions);
 
@@ -136,9 +140,6 @@ namespace OMN3.macOS.Map
                 }
 
 
-
-                // Needs to be populated to DB before will be used
-                FixPointWDb(wgsTL.Latitude, wgsTL.Longitude, wgsBR.Latitude, wgsBR.Longitude);
 
                 FixPointWDb(_mapRect.OtherPoint.Latitude, _mapRect.OtherPoint.Longitude,
                     _mapRect.OtherPoint.Latitude - 0.002, _mapRect.OtherPoint.Longitude + 0.002);

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using OMN3.Const;
+using OMN3.ViewModels.MyMaps;
+using omn3Functions.Shared.Map;
+using SkiaSharp;
+using TelreTra.Interfaces;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace OMN3.Tests
+{
+    /// <summary>
+    /// Printing through the print window's view model, the program's printer's, on a map type of
+    /// the test's own and a printer folder in a home folder of its own.
+    /// </summary>
+    public class PrintTests : IDisposable
+    {
+        private readonly string _home = Path.Combine(Path.GetTempPath(), "omn3-print-" + Guid.NewGuid().ToString("N"));
+        private string Printer => Path.Combine(_home, "printer");
+        private readonly PrintingViewModel _print;
+
+        public PrintTests()
+        {
+            var appData = Directory.CreateDirectory(Path.Combine(_home, "Library", "Application Support", "OMN3")).FullName;
+            Environment.SetEnvironmentVariable("HOME", _home);
+            MapViewTests.AddMapType(appData, 7, "Hills", SKColors.Red, SKColors.Lime);
+            Preferences.Set(Settings.PrinterFolder, Printer);
+            Startup.Init("appsettings.json");
+            App.Resolve<ITileIOService>().SetDirectory(Path.Combine(appData, "Tiles"));
+            _print = App.rtbPrinter.PrintingVM;
+            _print.MapType = (Common.Common.MapType)7;
+            _print.OrientationSelection = "Landscape";
+            _print.PageLayoutSelection = "Print Page";
+            _print.OverlapSelection = "0";
+            _print.ZoomSelection = "11";
+            _print.ShowGlobalGrid = false;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_home, true);
+        }
+
+        /// <summary>
+        /// An area around the place of the size in pixels of level 11.
+        /// </summary>
+        private void Area(double width, double height)
+        {
+            var (x, y) = GoogleMaps.LatLonToPixel(MapViewTests.Latitude, MapViewTests.Longitude, 11);
+            var topLeft = GoogleMaps.PixelToLatLon(x - width / 2, y - height / 2, 11);
+            var bottomRight = GoogleMaps.PixelToLatLon(x + width / 2, y + height / 2, 11);
+            _print.PrintArea = (topLeft.Latitude, topLeft.Longitude, bottomRight.Latitude, bottomRight.Longitude);
+        }
+
+        private List<(int Page, int Progress)> Print()
+        {
+            var pages = new List<(int, int)>();
+            _print._printing.PrintMap((page, progress) => pages.Add((page, progress)));
+            return pages;
+        }
+
+        private SKBitmap Page(string name) => SKBitmap.Decode(Path.Combine(Printer, name));
+
+        [Fact]
+        public void AreaOfTwoPagesPrintsTwoPageImagesOfTheMapsTiles()
+        {
+            Area(1200, 400);
+
+            Assert.Equal(new[] { (1, 50), (2, 100) }, Print());
+
+            Assert.Equal(new[] { "page1.png", "page2.png" }, Directory.GetFiles(Printer).Select(Path.GetFileName).OrderBy(n => n));
+            foreach (var name in new[] { "page1.png", "page2.png" })
+            {
+                using var page = Page(name);
+                Assert.Equal((842, 595), (page.Width, page.Height));
+                var level11 = page.Pixels.Count(p => p == SKColors.Lime || p == new SKColor(0, 85, 0));
+                Assert.True(level11 > page.Width * page.Height * 9 / 10, $"{name} holds {level11} pixels of the tiles");
+            }
+            // The place's bright tile is at the pages' join: the right of page 1 and the left of page 2.
+            using (var page1 = Page("page1.png"))
+                Assert.Equal(SKColors.Lime, page1.GetPixel(835, 297));
+            using (var page2 = Page("page2.png"))
+                Assert.Equal(SKColors.Lime, page2.GetPixel(5, 297));
+        }
+
+        [Fact]
+        public void GridLinesOnAndOffDiffer()
+        {
+            Area(400, 300);
+            Print();
+            _print.ShowGlobalGrid = true;
+            Print();
+
+            using var off = Page("page1.png");
+            using var on = Page("page1-2.png");
+            var changed = off.Pixels.Zip(on.Pixels).Count(p => p.First != p.Second);
+            Assert.True(changed > off.Width * off.Height / 20, $"{changed} pixels differ");
+        }
+
+        [Fact]
+        public void OverlapOutsideItsRangeIsRefused()
+        {
+            Area(1200, 400);
+            _print.OverlapSelection = "20";
+            _print.OverlapSelection = "100";
+
+            Assert.Equal("20", _print.OverlapSelection);
+            var boxes = _print.PrintBoxes();
+            Assert.Equal(842 * 0.8, boxes[1].BL.x - boxes[0].BL.x, 3);
+        }
+    }
+}

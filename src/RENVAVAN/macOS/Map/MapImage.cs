@@ -184,8 +184,8 @@ namespace OMN3.macOS.Map
 
                         if (_drawUserData)
                             foreach (var waypoint in App.ShownGpx.SelectMany(g => g.Waypoints))
-                                await DrawObjectOnMap.DrawWgs84(new wgs84Rect((waypoint.lon - 0.0005) * 1000000, (waypoint.lat - 0.0005) * 1000000,
-                                    (waypoint.lon + 0.0005) * 1000000, (waypoint.lat + 0.0005) * 1000000), _mapRect, canvas);
+                                await DrawObjectOnMap.DrawWgs84(new wgs84Rect((waypoint.lon - 0.002) * 1000000, (waypoint.lat - 0.002) * 1000000,
+                                    (waypoint.lon + 0.002) * 1000000, (waypoint.lat + 0.002) * 1000000), _mapRect, canvas);
 
                         _drawUserData = true;
 

@@ -150,6 +150,7 @@ namespace OMN3
             services.AddSingleton<IIconManagerWindow, IconManagerWindow>();
             services.AddSingleton<ILoginWindow, LoginWindow>();
             services.AddSingleton<IFindWindow, OMN3.macOS.Windows.FindWindowController>();
+            services.AddSingleton<IPrintWindow, PrintWindow>();
             services.AddScoped<MainViewModel>();
             services.AddScoped<MenuViewModel>();
             services.AddScoped<OpenViewModel>();

@@ -10,7 +10,6 @@ using GeolocationViewModel = OMN3.ViewModels.GeolocationViewModel;
 using StatsViewModel = OMN3.ViewModels.StatsViewModel;
 using TelreTra.Services;
 using Xamarin.Essentials;
-using Xamarin.Forms.Platform.MacOS;
 using Xunit;
 
 namespace OMN3.Tests
@@ -65,7 +64,7 @@ namespace OMN3.Tests
             Preferences.Set(Settings.GPSPositionsFile, _fixes);
             await _gps.StartGPSAsync();
             Assert.True(_gps.GPSOn);
-            await WaitFor(() => _gps.Location != null);
+            await Waiting.For(() => _gps.Location != null);
         }
 
         /// <summary>
@@ -79,18 +78,8 @@ namespace OMN3.Tests
             Startup.Init("appsettings.json");
             var geolocation = new GeolocationViewModel();
             Assert.True(await geolocation.ConnectAsync());
-            await WaitFor(() => App.GPSConnectionService.Location != null);
+            await Waiting.For(() => App.GPSConnectionService.Location != null);
             return geolocation;
-        }
-
-        private static async Task WaitFor(Func<bool> aCondition)
-        {
-            for (int i = 0; i < 200 && !aCondition(); i++)
-            {
-                MainThreadQueue.RunPending();
-                await Task.Delay(50);
-            }
-            Assert.True(aCondition());
         }
 
         [Fact]
@@ -102,7 +91,7 @@ namespace OMN3.Tests
 
             await _gps.StartTracklogAsync();
             File.AppendAllText(_fixes, "52.01 -1.0 110 2021-06-01T10:01:00Z\n52.02 -1.0 120 2021-06-01T10:02:00Z\n");
-            await WaitFor(() => _gps.TracklogTrkseg.TrackPoints.Count == 3);
+            await Waiting.For(() => _gps.TracklogTrkseg.TrackPoints.Count == 3);
             await _gps.StopTracklogAsync();
 
             Assert.False(_gps.TracklogRecording);
@@ -124,7 +113,7 @@ namespace OMN3.Tests
             var geolocation = await ConnectThroughTheProgramAsync("52.0 -1.0 100 2021-06-01T10:00:00Z");
             await geolocation.TracklogAsync(GeolocationViewModel.TracklogStart);
             File.AppendAllText(_fixes, "52.01 -1.0 110 2021-06-01T10:01:00Z\n52.02 -1.0 130 2021-06-01T10:02:00Z\n");
-            await WaitFor(() => App.GPSConnectionService.TracklogTrkseg.TrackPoints.Count == 3);
+            await Waiting.For(() => App.GPSConnectionService.TracklogTrkseg.TrackPoints.Count == 3);
 
             var stats = StatsViewModel.SharedVM;
             Assert.Equal("2.22 km", stats.Distance);
@@ -147,10 +136,10 @@ namespace OMN3.Tests
 
             await geolocation.TracklogAsync(GeolocationViewModel.TracklogPause);
             File.AppendAllText(_fixes, "53.0 -1.0\n");
-            await WaitFor(() => gps.Location.Latitude == 53.0);
+            await Waiting.For(() => gps.Location.Latitude == 53.0);
             await geolocation.TracklogAsync(GeolocationViewModel.TracklogResume);
             File.AppendAllText(_fixes, "54.0 -1.0\n");
-            await WaitFor(() => gps.TracklogTrkseg.TrackPoints.Count == 2);
+            await Waiting.For(() => gps.TracklogTrkseg.TrackPoints.Count == 2);
             await geolocation.TracklogAsync(GeolocationViewModel.TracklogStop);
 
             var segments = GPX.LoadFile(gpx.FileName).Tracks.Last().trkseg;

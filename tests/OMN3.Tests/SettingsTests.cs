@@ -45,16 +45,6 @@ namespace OMN3.Tests
 
         private static int Files(string aFolder) => Directory.Exists(aFolder) ? Directory.GetFiles(aFolder, "*", SearchOption.AllDirectories).Length : 0;
 
-        private static async Task WaitFor(Func<bool> aCondition)
-        {
-            for (int i = 0; i < 200 && !aCondition(); i++)
-            {
-                MainThreadQueue.RunPending();
-                await Task.Delay(50);
-            }
-            Assert.True(aCondition());
-        }
-
         [Fact]
         public void SettingsChangedAreThereAfterARestartAndResetBringsThemBack()
         {
@@ -98,7 +88,7 @@ namespace OMN3.Tests
             var copy = new CopyFilesViewModel();
 
             copy.IsImportPathSelected(moved);
-            await WaitFor(() => !ViewModels.Settings.MovingMapData);
+            await Waiting.For(() => !ViewModels.Settings.MovingMapData);
 
             Assert.Equal(100, Files(moved));
             Assert.Equal(moved + "/", ViewModels.Settings.ValidateMapRoot);
@@ -106,7 +96,7 @@ namespace OMN3.Tests
             var again = Path.Combine(_home, "again");
             copy.IsImportPathSelected(again);
             copy.CancelCopyCommand.Execute(null);
-            await WaitFor(() => !ViewModels.Settings.MovingMapData);
+            await Waiting.For(() => !ViewModels.Settings.MovingMapData);
 
             Assert.True(Files(again) < 100);
             Assert.Equal(moved + "/", ViewModels.Settings.ValidateMapRoot);
@@ -128,7 +118,7 @@ namespace OMN3.Tests
             File.WriteAllText(file, "");
 
             new CopyFilesViewModel().IsImportPathSelected(Path.Combine(file, "maps"));
-            await WaitFor(() => message != null);
+            await Waiting.For(() => message != null);
 
             Assert.Contains("can't be written", message);
             Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);

@@ -35,8 +35,6 @@ namespace AppKit
 
         public bool ShowsPrintPanel { get; set; } = true;
 
-        public bool ShowsProgressPanel { get; set; } = true;
-
         public string JobTitle { get; set; }
 
         /// <summary>

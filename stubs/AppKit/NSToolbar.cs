@@ -69,8 +69,6 @@ namespace AppKit
 
         public string Label { get; set; }
 
-        public string ToolTip { get; set; }
-
         public NSImage Image { get; set; }
 
         public NSView View { get; set; }

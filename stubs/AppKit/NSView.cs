@@ -32,8 +32,6 @@ namespace AppKit
 
         public CGRect Frame { get; set; }
 
-        public NSView[] Subviews => _subviews.ToArray();
-
         public NSGestureRecognizer[] GestureRecognizers => _gestureRecognizers.ToArray();
 
         public void AddSubview(NSView aView)

@@ -118,8 +118,6 @@ namespace AppKit
             NSApplication.SharedApplication.Remove(this);
             Delegate?.WillClose(new NSNotification());
         }
-
-        public void PerformClose(NSObject sender) => Close();
     }
 
     public class NSWindowDelegate : NSObject

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials.Clipboard, whose netstandard build throws on this OS: the text
-// copied is held for the program to paste.
+// copied is held.
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -8,17 +8,10 @@ namespace Xamarin.Essentials
     {
         private static string _text;
 
-        public static bool HasText => !string.IsNullOrEmpty(_text);
-
         public static Task SetTextAsync(string text)
         {
             _text = text;
             return Task.CompletedTask;
-        }
-
-        public static Task<string> GetTextAsync()
-        {
-            return Task.FromResult(_text);
         }
     }
 }

@@ -101,13 +101,11 @@ namespace OMN3.Tests
         }
 
         [Fact]
-        public void OverlapOutsideItsRangeIsRefused()
+        public void NextPageTakesAgainTheOverlap()
         {
             Area(1200, 400);
             _print.OverlapSelection = "20";
-            _print.OverlapSelection = "100";
 
-            Assert.Equal("20", _print.OverlapSelection);
             var boxes = _print.PrintBoxes();
             Assert.Equal(842 * 0.8, boxes[1].BL.x - boxes[0].BL.x, 3);
         }

@@ -111,7 +111,7 @@ namespace ALVATIA.Map
         }
 
         /// <summary>
-        /// Marshalled to the main thread because IsMouseOver drives bound map and list visuals.
+        /// Marshalled to the main thread because MouseOver drives bound map and list visuals.
         /// </summary>
         public static void MouseOverClearAll()
         {

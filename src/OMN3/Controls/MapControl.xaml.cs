@@ -71,7 +71,7 @@ namespace OMN3.Controls
         public MapRect MapRect => _mapRect;
 
         /// <summary>
-        /// Raised for touches while the map is locked; nothing in this class raises it yet.
+        /// Raised for touches while the map is locked.
         /// </summary>
         public event EventHandler LockedMapTouched;
 

@@ -86,7 +86,7 @@ namespace TelreTra.Services
         {
             var records = (await _databaseService.GetUserMapsAsync(UserId)).Where(r => !r.Deleted).ToList();
             DataManager.GetInstance().Put("Map", UserId, records);
-            var saved = await _databaseService.GetMyMapsAsync() ?? new List<MyMapsDb>();
+            var saved = await _databaseService.GetMyMapsAsync();
             await Access.WaitAsync();
             try
             {

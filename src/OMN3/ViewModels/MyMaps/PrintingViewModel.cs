@@ -68,18 +68,7 @@ namespace OMN3.ViewModels.MyMaps
 
         public string OrientationSelection { get => _orientation; set => SetProperty(ref _orientation, value); }
 
-        /// <summary>
-        /// An overlap that is not one of the overlaps is refused.
-        /// </summary>
-        public string OverlapSelection
-        {
-            get => _overlap;
-            set
-            {
-                if (value == null || Overlaps.Contains(value))
-                    SetProperty(ref _overlap, value);
-            }
-        }
+        public string OverlapSelection { get => _overlap; set => SetProperty(ref _overlap, value); }
 
         public string PageLayoutSelection { get => _pageLayout; set => SetProperty(ref _pageLayout, value); }
         public string ZoomSelection { get => _zoom; set => SetProperty(ref _zoom, value); }

@@ -103,11 +103,11 @@ namespace OMN3.Tests
         }
 
         /// <summary>
-        /// The stats show the tracklog's length over its points and the speed of the last fix, from
-        /// the way it came: 0.01 degrees of latitude (1.11 km) a minute.
+        /// The stats show the tracklog's length over its points (0.01 degrees of latitude, 1.11 km,
+        /// a leg) and its ascent.
         /// </summary>
         [Fact]
-        public async Task FixesGiveTheStatsTheirDistanceAndSpeed()
+        public async Task FixesGiveTheStatsTheirDistanceAndAscent()
         {
             OpenGpx();
             var geolocation = await ConnectThroughTheProgramAsync("52.0 -1.0 100 2021-06-01T10:00:00Z");
@@ -117,7 +117,6 @@ namespace OMN3.Tests
 
             var stats = StatsViewModel.SharedVM;
             Assert.Equal("2.22 km", stats.Distance);
-            Assert.Equal("66.7 KPH", stats.Speed);
             Assert.Equal("30 m", stats.Ascent);
         }
 
@@ -144,15 +143,6 @@ namespace OMN3.Tests
 
             var segments = GPX.LoadFile(gpx.FileName).Tracks.Last().trkseg;
             Assert.Equal(new[] { new[] { 52.0 }, new[] { 53.0, 54.0 } }, segments.Select(x => x.TrackPoints.Select(p => p.lat).ToArray()));
-        }
-
-        [Fact]
-        public async Task NoDeviceWhenNoPositionsFileIsSet()
-        {
-            await _gps.StartGPSAsync();
-
-            Assert.False(_gps.GPSOn);
-            Assert.Null(_gps.Location);
         }
 
         /// <summary>

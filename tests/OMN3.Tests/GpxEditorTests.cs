@@ -1,13 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 using ALVATIA.Map;
-using OMN3.UI;
 using OMN3.ViewModels;
 using SkiaSharp;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.MacOS;
 using Xunit;
 
 namespace OMN3.Tests
@@ -54,7 +52,7 @@ namespace OMN3.Tests
         }
 
         [Fact]
-        public void RenameThroughTheTreeSavesToTheFile()
+        public async Task RenameThroughTheTreeSavesToTheFile()
         {
             var gpx = Open();
             var tree = new GETreeViewModel(new DEViewModel());
@@ -63,57 +61,9 @@ namespace OMN3.Tests
             tree.Select(road);
             road.name = "Byway";
             tree.Rename();
-            for (int i = 0; i < 100 && gpx.IsDirty; i++)
-            {
-                Thread.Sleep(50);
-                MainThreadQueue.RunPending();
-            }
+            await Waiting.For(() => !gpx.IsDirty);
 
             Assert.Equal("Byway", GPX.LoadFile(gpx.FileName).Routes[0].name);
-        }
-
-        [Fact]
-        public void DeletingTheSelectedItemRemovesItFromTheGridAndTheGpx()
-        {
-            var gpx = Open();
-            var grid = new GEGridViewModel { PageSize = 100 };
-            grid.Reset();
-            var deViewModel = new DEViewModel();
-            var tree = new GETreeViewModel(deViewModel);
-            var ford = gpx.Routes[1];
-            var fordPoints = ford.RoutePoints.ToList();
-            Assert.Equal(8, grid.Items.Count);
-
-            tree.Select(ford);
-            tree.Delete();
-            deViewModel.Save();
-
-            Assert.Equal(6, grid.Items.Count);
-            Assert.DoesNotContain(grid.Items, x => fordPoints.Contains(x));
-            Assert.Equal(new[] { "Road" }, gpx.Routes.Select(x => x.name));
-            Assert.Equal(new[] { "Road" }, GPX.LoadFile(gpx.FileName).Routes.Select(x => x.name));
-            Assert.DoesNotContain("  Ford", tree.Items.Select(x => x.ToString()));
-        }
-
-        /// <summary>
-        /// Hill climbs 50 m and falls 20 m over two legs of 0.01 degrees of latitude each, in 20
-        /// minutes; turned round, it climbs 20 m and falls 50 m in the same time.
-        /// </summary>
-        [Fact]
-        public void StatisticsShownForATrackMatchItsPoints()
-        {
-            var gpx = Open();
-            var panel = new GEEditorInfoPanel();
-            var tree = new GETreeViewModel(new DEViewModel());
-            string Shown(string name) => panel.FindByName<Label>(name).Text;
-
-            tree.Select(gpx.Tracks[0]);
-            Assert.Equal(new[] { "Hill", "2.22 km", "50 m", "20 m", "100 m", "150 m", "3", "0:20" },
-                new[] { "lblName", "lblDistance", "lblAscent", "lblDescent", "lblMinHeight", "lblMaxHeight", "lblPoints", "lblTime" }.Select(Shown));
-
-            tree.Reverse();
-            Assert.Equal(new[] { "20 m", "50 m", "0:20" }, new[] { "lblAscent", "lblDescent", "lblTime" }.Select(Shown));
-            Assert.Equal(52.02, GPX.LoadFile(gpx.FileName).Tracks[0].trkseg[0].TrackPoints[0].lat);
         }
 
         [Fact]

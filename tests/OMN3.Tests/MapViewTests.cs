@@ -34,7 +34,7 @@ namespace OMN3.Tests
             Directory.Delete(_home, true);
         }
 
-        private static byte[] Png(SKColor colour)
+        internal static byte[] Png(SKColor colour)
         {
             using var bitmap = new SKBitmap(256, 256);
             bitmap.Erase(colour);

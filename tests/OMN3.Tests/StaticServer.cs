@@ -8,7 +8,7 @@ using System.Threading;
 namespace OMN3.Tests
 {
     /// <summary>
-    /// The map server as DESIGN.md has it: python's static file server over a folder, on a free port
+    /// The map server as README has it: python's static file server over a folder, on a free port
     /// of this machine.
     /// </summary>
     public sealed class StaticServer : IDisposable

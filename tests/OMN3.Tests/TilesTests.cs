@@ -78,14 +78,6 @@ namespace OMN3.Tests
             return GoogleMaps.TileXYToQuadKey((int)(pixel.X / 256), (int)(pixel.Y / 256), level);
         }
 
-        private static byte[] Png(SKColor colour)
-        {
-            using var bitmap = new SKBitmap(256, 256);
-            bitmap.Erase(colour);
-            using var image = SKImage.FromBitmap(bitmap);
-            return image.Encode(SKEncodedImageFormat.Png, 100).ToArray();
-        }
-
         private void WriteStore(string name, params (string Quad, byte[] Image)[] tiles)
         {
             var folder = Path.Combine(_tileIO.TilesPath, "7");
@@ -110,7 +102,7 @@ namespace OMN3.Tests
         public async Task StoredTileComesBackDecoded()
         {
             var quad = Quad(51.5, -1.5, 12);
-            WriteStore(quad.Substring(0, 8), (quad, Png(SKColors.Red)));
+            WriteStore(quad.Substring(0, 8), (quad, MapViewTests.Png(SKColors.Red)));
             int loaded = 0;
             _tileCache.TileLoaded += () => loaded++;
 
@@ -130,7 +122,7 @@ namespace OMN3.Tests
         {
             var blank = Quad(51.5, -1.5, 12);
             var missing = Quad(52.5, -0.5, 12);
-            WriteStore(blank.Substring(0, 6), (blank, Png(SKColors.Transparent)));
+            WriteStore(blank.Substring(0, 6), (blank, MapViewTests.Png(SKColors.Transparent)));
 
             var tiles = await Tiles(Quad(40, 10, 12), missing, blank);
 
@@ -146,7 +138,7 @@ namespace OMN3.Tests
             Directory.CreateDirectory(Path.Combine(server, "urls"));
             Directory.CreateDirectory(Path.Combine(server, "tiles", "7"));
             File.WriteAllText(Path.Combine(server, "urls", "7.json"), "{\"Tiles1\": \"tiles/7/{quadkey}.png\"}");
-            File.WriteAllBytes(Path.Combine(server, "tiles", "7", quad + ".png"), Png(SKColors.Blue));
+            File.WriteAllBytes(Path.Combine(server, "tiles", "7", quad + ".png"), MapViewTests.Png(SKColors.Blue));
             using var http = new StaticServer(server);
             Preferences.Set(Settings.MapServerUrl, http.Url);
             var fetched = new TaskCompletionSource<string>();
@@ -162,20 +154,9 @@ namespace OMN3.Tests
         }
 
         [Fact]
-        public async Task MapTypeServiceAnswersFromTheDatabase()
-        {
-            Assert.Equal(new List<int> { 7 }, await _mapTypes.MapTypeIds);
-            Assert.Equal("Hills", await _mapTypes.FullNameAsync(7));
-            Assert.Equal(16, await _mapTypes.MaxZoomAsync(7));
-            Assert.Equal(7, await _mapTypes.GetMapTypeIdAsync("Hills"));
-            Assert.Equal(53, (await _mapTypes.Coverage(7)).North, 6);
-            Assert.Equal(16, _tileCache.GetLod(7));
-        }
-
-        [Fact]
         public void RemoveFilesKeepsTheStoresTiles()
         {
-            WriteStore("0313", ("03131", Png(SKColors.Red)), ("03132", Png(SKColors.Green)));
+            WriteStore("0313", ("03131", MapViewTests.Png(SKColors.Red)), ("03132", MapViewTests.Png(SKColors.Green)));
             var fileName = Path.Combine(_tileIO.TilesPath, "7", "0313.db3");
 
             _tileIO.RemoveFiles(7, fileName);

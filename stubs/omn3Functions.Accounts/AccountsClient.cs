@@ -25,12 +25,15 @@ namespace omn3Functions.Accounts
         }
 
         /// <summary>
-        /// Makes an account and gives its user id; throws when the email has one already.
+        /// Makes an account and gives its user id; throws when the email or the password is empty or
+        /// the email has one already.
         /// </summary>
         public Task<long> SignUpAsync(string email, string password)
         {
             return Change(accounts =>
             {
+                if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password))
+                    throw new ArgumentException("An account needs an email and a password.");
                 if (accounts.ContainsKey(email ?? ""))
                     throw new InvalidOperationException($"There is an account for {email} already.");
                 var account = new Account { PasswordHash = Hash(password), UserId = accounts.Values.Select(a => a.UserId).DefaultIfEmpty(0).Max() + 1 };

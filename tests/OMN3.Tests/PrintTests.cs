@@ -8,6 +8,7 @@ using omn3Functions.Shared.Map;
 using SkiaSharp;
 using TelreTra.Interfaces;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 
 namespace OMN3.Tests
@@ -84,6 +85,21 @@ namespace OMN3.Tests
                 Assert.Equal(SKColors.Lime, page1.GetPixel(835, 297));
             using (var page2 = Page("page2.png"))
                 Assert.Equal(SKColors.Lime, page2.GetPixel(5, 297));
+        }
+
+        [Fact]
+        public void FirstPrinterCanBeChosenAgain()
+        {
+            Directory.CreateDirectory(Path.Combine(Printer, "second"));
+            var printer = new UI.PrintPanel().FindByName<Picker>("PickerPrinter");
+            printer.ItemsSource = _print.Printers;
+            printer.SelectedIndex = 1;
+            printer.SelectedIndex = 0;
+            Area(400, 300);
+
+            Print();
+
+            Assert.True(File.Exists(Path.Combine(Printer, "page1.png")));
         }
 
         [Fact]

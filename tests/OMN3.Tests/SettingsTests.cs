@@ -69,6 +69,19 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void ResetStylesLastsARestart()
+        {
+            ProgramRunner.Run(_home, "waypointStyleManager:\ntap btnNewWpStyle\nTrail\nclose\nlineStyleManager:\ntap btnNewLineStyle\nWide\nclose\n" +
+                "settings:\npick PickerSettings 7\ntap ResetStylesClicked\nYes\nquit:\n");
+
+            var (output, _) = ProgramRunner.Run(_home, "waypointStyleManager:\nshow\nclose\nlineStyleManager:\nshow\nquit:\n");
+
+            Assert.Contains("[0] Default", output);
+            Assert.DoesNotContain("Trail", output);
+            Assert.DoesNotContain("Wide", output);
+        }
+
+        [Fact]
         public void ChangedDistanceUnitIsKeptAndChangesTheDistanceShown()
         {
             var point = new Waypoint { Distance = 1609.344 };

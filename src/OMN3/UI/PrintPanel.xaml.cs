@@ -223,9 +223,7 @@ namespace OMN3.UI
 
         private void PickerPrinter_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Index 0 is never stored as the selected printer, so the first printer in the list
-            // cannot be chosen here.
-            if (PickerPrinter.SelectedIndex > 0)
+            if (PickerPrinter.SelectedIndex >= 0)
             {
                 PrintingVM.SelectedPrinter = PickerPrinter.Items[PickerPrinter.SelectedIndex];
             }

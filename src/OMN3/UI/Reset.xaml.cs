@@ -51,8 +51,11 @@ namespace OMN3.UI {
 		}
 
 		private async void ResetStylesClicked(Object sender, EventArgs e) {
-			if (await Confirm(SettingsVM.ResetStylesText))
-				MelvatraStyleManager.Clear();
+			if (!await Confirm(SettingsVM.ResetStylesText))
+				return;
+			foreach (var table in new[] { "StyleWpDb", "StyleLineDb" })
+				await DependencyService.Get<IDbOps>().ExecuteAsync($"delete from {table}");
+			MelvatraStyleManager.Clear();
 		}
 
 		/// <summary>

@@ -397,7 +397,7 @@ namespace OMN3.ViewModels
             aConfig.Col2 = aColumns[1];
             aConfig.Col3 = aColumns[2];
             aConfig.Columns = aColumns.Select(c => new Column { Header = c.HeaderText, DataField = c.Name }).ToList();
-            if (aKey == _currentOption.ToString())
+            if (aKey == ColumnsKey(_currentOption))
                 ColumnConfig = aConfig;
         }
 
@@ -410,8 +410,7 @@ namespace OMN3.ViewModels
         {
             return Task.Run(() =>
             {
-                var key = aOption == FindPlaceFilter.Roads ? "aRoad" : aOption == FindPlaceFilter.Postcodes ? "aPostcode" : aOption.ToString();
-                _columns = aColumns[key].Select(c => new Column { Header = c.HeaderText, DataField = c.Name }).ToList();
+                _columns = aColumns[ColumnsKey(aOption)].Select(c => new Column { Header = c.HeaderText, DataField = c.Name }).ToList();
                 var places = new List<Place>();
                 foreach (var file in aFiles.Where(f => f.Item2 == aOption))
                     using (var placeFile = new SortedListFile(file.Item1))
@@ -419,6 +418,8 @@ namespace OMN3.ViewModels
                 return places;
             });
         }
+
+        private static string ColumnsKey(FindPlaceFilter aOption) => aOption == FindPlaceFilter.Roads ? "aRoad" : aOption == FindPlaceFilter.Postcodes ? "aPostcode" : aOption.ToString();
 
         /// <summary>
         /// The first or the second column's value of the item selected.

@@ -72,15 +72,18 @@ namespace OMN3.Tests
             Assert.Equal(new[] { "Ridgeway.gpx" }, Directory.GetFiles(Path.Combine(Gallery, "Walks")).Select(Path.GetFileName));
         }
 
-        [Fact]
-        public void FileThatIsNotGpxIsRefused()
+        [Theory]
+        [InlineData("notes.txt")]
+        [InlineData("notes.gpx")]
+        public void FileThatIsNotGpxIsRefused(string name)
         {
-            var notes = Path.Combine(_home, "notes.txt");
+            var notes = Path.Combine(_home, name);
             File.WriteAllText(notes, "Bridge closed at the ford");
 
-            var (output, _) = ProgramRunner.Run(_home, $"gpxManager:\ntap btnImport\n{notes}\nOK\nshow\nquit:\n");
+            var (output, exitCode) = ProgramRunner.Run(_home, $"gpxManager:\ntap btnImport\n{notes}\nOK\nshow\nquit:\n");
 
             Assert.Contains("That file cannot be read as GPX.", output);
+            Assert.Equal(0, exitCode);
             Assert.DoesNotContain("[0]", output);
             Assert.Empty(Directory.GetFileSystemEntries(Gallery));
         }

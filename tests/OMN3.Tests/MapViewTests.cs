@@ -117,6 +117,41 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void ShownFileHasItsRouteAndTrackDrawnAlongTheirLegsUntilHidden()
+        {
+            AddMapType(AppData, 8, "Plains", SKColors.Blue, SKColors.Yellow);
+            var route = new[] { (51.51, -1.53), (51.52, -1.50), (51.51, -1.47) };
+            var track = new[] { (51.49, -1.54), (51.48, -1.52), (51.49, -1.50), (51.48, -1.48), (51.49, -1.46) };
+            var walk = Path.Combine(_home, "walk.gpx");
+            File.WriteAllText(walk, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\"><rte>" +
+                string.Concat(route.Select(p => $"<rtept lat=\"{p.Item1}\" lon=\"{p.Item2}\" />")) + "</rte><trk><trkseg>" +
+                string.Concat(track.Select((p, i) => $"<trkpt lat=\"{p.Item1}\" lon=\"{p.Item2}\"><time>2021-06-01T10:0{i}:00Z</time></trkpt>")) +
+                "</trkseg></trk></gpx>");
+
+            var (output, _) = ProgramRunner.Run(_home, $"gpxManager:\ntap btnImport\n{walk}\npick listView 0\ntap btnOpen\nshow\ntap btnShowHide\nshow\nquit:\n");
+
+            var place = GoogleMaps.LatLonToPixel(Latitude, Longitude, 11);
+            var drawn = Regex.Matches(output, @"canvasView painted: (\S+)").Select(m =>
+            {
+                using var bitmap = SKBitmap.Decode(m.Groups[1].Value);
+                // The bright tile holds the place; its top left pixel places the points.
+                int corner = Array.IndexOf(bitmap.Pixels, SKColors.Yellow);
+                SKPoint On((double Lat, double Lon) a)
+                {
+                    var (x, y) = GoogleMaps.LatLonToPixel(a.Lat, a.Lon, 11);
+                    return new SKPoint((float)(corner % bitmap.Width + x - place.X + place.X % 256), (float)(corner / bitmap.Width + y - place.Y + place.Y % 256));
+                }
+                bool Between(SKPoint a, SKPoint b) =>
+                    !new[] { SKColors.Yellow, new SKColor(85, 85, 0) }.Contains(bitmap.GetPixel((int)(a.X + b.X) / 2, (int)(a.Y + b.Y) / 2));
+                return route.Zip(route.Skip(1)).Concat(track.Zip(track.Skip(1))).Select(leg => Between(On(leg.First), On(leg.Second)))
+                    .Concat(new[] { route[0], track[0] }.Select(p => Between(SKPoint.Empty, On(p)))).ToArray();
+            }).ToArray();
+
+            Assert.Equal(new[] { true, true, true, true, true, true, false, false }, drawn[0]);
+            Assert.All(drawn[1], Assert.False);
+        }
+
+        [Fact]
         public void NoteIsSavedOnceInTheStoreNamedForIt()
         {
             var store = Path.Combine(_home, "notes.realm");

@@ -67,6 +67,7 @@ namespace OMN3.UI
             if (Selected != null)
             {
                 GMVM.ShowOnMap(Selected, !Selected.ShowOnMap);
+                Statics.Map?.SpeedRender(false);
                 RefreshUI();
             }
         }

@@ -64,11 +64,11 @@ namespace OMN3.UI
         /// <summary>
         /// The point on the British National Grid.
         /// </summary>
-        private static GPGrid_OSGB GroundWaypoint(Waypoint aWaypoint)
+        private static GPGrid_NatGridUK GroundWaypoint(Waypoint aWaypoint)
         {
-            IGP ground = new GPGrid_OSGB();
+            IGP ground = new GPGrid_NatGridUK();
             GPConvert.ConvertTo(ref ground, new GPGrid_WGS84 { Latitude = aWaypoint.lat, Longitude = aWaypoint.lon });
-            return (GPGrid_OSGB)ground;
+            return (GPGrid_NatGridUK)ground;
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace OMN3.UI
             if (aPoint.Z == 1)
             {
                 IGP wgs84 = new GPGrid_WGS84();
-                GPConvert.ConvertTo(ref wgs84, new GPGrid_OSGB(GPGeodesy.BritishSquare(aPoint.X, aPoint.Y), aPoint.X, aPoint.Y));
+                GPConvert.ConvertTo(ref wgs84, new GPGrid_NatGridUK(aPoint.X, aPoint.Y));
                 latitude = ((GPGrid_WGS84)wgs84).Latitude ?? 0;
                 longitude = ((GPGrid_WGS84)wgs84).Longitude ?? 0;
             }

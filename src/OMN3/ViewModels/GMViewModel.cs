@@ -498,7 +498,16 @@ namespace OMN3.ViewModels
             {
                 case "gpx":
                     //Create one LY per gpx with the right name
-                    GpxFile LY = GetGpxFromUrl(path, App.appDir);
+                    GpxFile LY;
+                    try
+                    {
+                        LY = GetGpxFromUrl(path, App.appDir);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        await App.AlertAsync(AppResources.ErrorOnFile);
+                        break;
+                    }
 
 
                     if (!string.IsNullOrEmpty(LY.Name))

@@ -162,6 +162,8 @@ namespace OMN3.ViewModels
         /// </summary>
         public void Open(GpxFile aFile)
         {
+            if (!GPXManager.GPXS.Any(x => x.FileName == aFile.FileName))
+                GPXManager.GPXS.Add(aFile.Gpx);
             aFile.Gpx = GPXManager.OpenFile(aFile.FileName);
             GPXManager.SelectedGpx = aFile.Gpx;
             if (!_gpxFiles.Contains(aFile))

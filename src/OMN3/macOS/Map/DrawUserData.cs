@@ -210,28 +210,17 @@ namespace OMN3.macOS.Map
                             while (ren.MoveNext())
                             {
                                 Route r1 = ren.Current;
-                                // Points are keyed by millisecond timestamp; a later point with
-                                // the same time as an earlier one is dropped, so the first point
-                                // wins.
-                                OrderedDictionary<String, Waypoint> sortedWps = new OrderedDictionary<string, Waypoint>();
-                                foreach (Waypoint w in r1.RoutePoints)
-                                    if (!sortedWps.ContainsKey(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")))
-                                        sortedWps.Add(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), w);
-                                List<Waypoint> routePoints = new List<Waypoint>(sortedWps.Values);
+                                List<Waypoint> routePoints = new List<Waypoint>(r1.RoutePoints);
                                 SKPoint lastPoint = new SKPoint(0,0);
-                                // Throws if the route has no points once deduplicated, because
-                                // Last on an empty sequence fails.
-                                Waypoint last = routePoints.Last();
                                 foreach (Waypoint w in routePoints)
                                 {
                                     SKPoint p = await SKMapTiles.FromLatLong_Web(mapRect, w.lat, w.lon);
-                                    // Each point is joined to the one before it; the last point is
-                                    // matched by reference, so it only moves lastPoint and draws
-                                    // no segment.
-                                    if (w != last)
+                                    // Each point is joined to the one before it; the first point
+                                    // only moves lastPoint and draws no segment.
+                                    if (w != routePoints[0])
                                     {
                                         SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
-                                        if (r1.ShowOnMap)
+                                        if (g1.ShowOnMap)
                                         {
                                             await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, r1.RouteColor());
                                         }
@@ -288,20 +277,15 @@ namespace OMN3.macOS.Map
                                     while (trksegen.MoveNext())
                                     {
                                         trkseg t = trksegen.Current;
-                                        OrderedDictionary<String, Waypoint> sortedWps = new OrderedDictionary<string, Waypoint>();
-                                        foreach (Waypoint w in t.TrackPoints)
-                                            if (!sortedWps.ContainsKey(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")))
-                                                sortedWps.Add(w.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), w);
-                                        List<Waypoint> trackPoints = new List<Waypoint>(sortedWps.Values);
+                                        List<Waypoint> trackPoints = new List<Waypoint>(t.TrackPoints);
                                         double trkLength = 0;
                                         SKPoint lastPoint = new SKPoint(0, 0);
-                                        Waypoint last = trackPoints.Last();
-                                        if (t1.ShowOnMap)
+                                        if (g1.ShowOnMap)
                                         {
                                             foreach (Waypoint w in trackPoints)
                                             {
                                                 SKPoint p = await SKMapTiles.FromLatLong_Web(mapRect, w.lat, w.lon);
-                                                if (w != last)
+                                                if (w != trackPoints[0])
                                                 {
                                                     SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
 

@@ -42,6 +42,7 @@ namespace Xamarin.Forms.Platform.MacOS
             Listen();
             application.Delegate?.DidFinishLaunching(new NSNotification());
             RunQueue();
+            LayOut();
 
             while (!application.Terminated)
             {
@@ -63,7 +64,18 @@ namespace Xamarin.Forms.Platform.MacOS
                     Console.WriteLine($"error: {e.GetType().Name}: {e.Message}");
                 }
                 RunQueue();
+                LayOut();
             }
+            RunQueue();
+        }
+
+        /// <summary>
+        /// Lays out each window's page at the window's size, as AppKit does on a pass of its run loop.
+        /// </summary>
+        private static void LayOut()
+        {
+            foreach (var window in _application.Windows.ToList())
+                (window.ContentView as PageView)?.Layout(new CGSize(window.Frame.Width, window.Frame.Height));
             RunQueue();
         }
 
@@ -352,6 +364,7 @@ namespace Xamarin.Forms.Platform.MacOS
 
         private static void Show()
         {
+            LayOut();
             foreach (var window in _application.Windows)
             {
                 Console.WriteLine($"window \"{window.Title}\"{(window == _application.MainWindow ? " (main)" : "")}");
@@ -361,8 +374,6 @@ namespace Xamarin.Forms.Platform.MacOS
                     Console.WriteLine("  toolbar: " + string.Join(", ", window.Toolbar.Items.Select(ToolbarText)));
                 if (window.ContentView is PageView pageView)
                 {
-                    pageView.Layout(new CGSize(window.Frame.Width, window.Frame.Height));
-                    RunQueue();
                     Print(pageView.Page, 1);
                     foreach (var modal in pageView.Page.Navigation.ModalStack)
                     {

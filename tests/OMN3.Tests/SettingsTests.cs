@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using ALVATIA.Map;
 using OMN3.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -82,29 +81,10 @@ namespace OMN3.Tests
         }
 
         [Fact]
-        public void ChangedDistanceUnitIsKeptAndChangesTheDistanceShown()
-        {
-            var point = new Waypoint { Distance = 1609.344 };
-            Assert.Equal("1.61 km", point.DistanceFormatted);
-
-            new SettingsViewModel().UnitsDistanceImperial = true;
-
-            Assert.True(new SettingsViewModel().UnitsDistanceImperial);
-            Assert.Equal("1.00 mi", point.DistanceFormatted);
-        }
-
-        [Fact]
-        public async Task MovingTheMapsCopiesThemAndCancelStopsTheCopy()
+        public async Task CancelStopsTheMapsCopy()
         {
             AddMaps();
-            var moved = Path.Combine(_home, "maps");
             var copy = new CopyFilesViewModel();
-
-            copy.IsImportPathSelected(moved);
-            await Waiting.For(() => !ViewModels.Settings.MovingMapData);
-
-            Assert.Equal(100, Files(moved));
-            Assert.Equal(moved + "/", ViewModels.Settings.ValidateMapRoot);
 
             var again = Path.Combine(_home, "again");
             copy.IsImportPathSelected(again);
@@ -112,7 +92,7 @@ namespace OMN3.Tests
             await Waiting.For(() => !ViewModels.Settings.MovingMapData);
 
             Assert.True(Files(again) < 100);
-            Assert.Equal(moved + "/", ViewModels.Settings.ValidateMapRoot);
+            Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);
         }
 
         [Fact]

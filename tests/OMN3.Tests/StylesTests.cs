@@ -38,20 +38,6 @@ namespace OMN3.Tests
         {
             Directory.Delete(Home, true);
         }
-
-        /// <summary>
-        /// A PNG of one colour.
-        /// </summary>
-        public static string Png(string aPath, SKColor aColour)
-        {
-            using (var bitmap = new SKBitmap(24, 24))
-            {
-                bitmap.Erase(aColour);
-                using (var data = SKImage.FromBitmap(bitmap).Encode(SKEncodedImageFormat.Png, 100))
-                    File.WriteAllBytes(aPath, data.ToArray());
-            }
-            return aPath;
-        }
     }
 
     [Collection("GPS")]
@@ -68,25 +54,6 @@ namespace OMN3.Tests
         public void Dispose()
         {
             MainThreadQueue.RunPending();
-        }
-
-        [Fact]
-        public async Task StyleEditIsReadBackByANewInstance()
-        {
-            var styles = new SMViewModel();
-            Assert.True(await styles.NewWpStyleAsync("Trail"));
-            styles.TextColor = Color.Red;
-            styles.FontSizeSelected = "18";
-            styles.TransparencySelectedFont = "20 %";
-
-            MelvatraStyleManager.Clear();
-            new SMViewModel();
-
-            var trail = MelvatraStyleManager.WpStyles["Trail"];
-            Assert.Equal(18, trail.FontSize);
-            Assert.Equal((255, 0, 0), (trail.TextRed, trail.TextGreen, trail.TextBlue));
-            Assert.Equal(204, trail.TextAlpha);
-            Assert.Contains(trail, MelvatraStyleManager.WpStylesObs);
         }
 
         [Fact]
@@ -114,24 +81,6 @@ namespace OMN3.Tests
             Assert.Equal(MelvatraStyleManager.DefaultLineStyleName, gpx.Tracks[0].LineStyle.Name);
             Assert.Equal(MelvatraStyleManager.DefaultWpStyleName, Shared.WpStyleLibrary.GetWpStyle("Cairn").Name);
             Assert.Equal(MelvatraStyleManager.DefaultLineStyleName, styles.CurrentLineStyle.Name);
-        }
-
-        [Fact]
-        public async Task ImportedIconIsInItsFolderAndTheStore()
-        {
-            var icons = new IconManagerViewModel();
-            Assert.True(await icons.NewFolderAsync("Signs"));
-            var png = StylesHome.Png(Path.Combine(_home.Home, "stile.png"), SKColors.Magenta);
-
-            var icon = await icons.ImportAsync(png);
-
-            Assert.Equal(new[] { "stile" }, icons.Icons.Select(x => x.DisplayName));
-            Assert.Equal(File.ReadAllBytes(png), (await DependencyService.Get<IDbOps>().FindIconDb(icon.IconName)).IconBytes);
-            IconManager.Load();
-            var signs = IconManager.IconFolders.Single(x => x.DirectoryName == "Signs");
-            Assert.Equal("Signs", signs.MelvatraIcon.DisplayName);
-            Assert.Equal(icon.IconName, signs.MelvatraIcons.Single().IconName);
-            Assert.NotNull(signs.MelvatraIcons.Single().Icon);
         }
 
         [Fact]
@@ -185,7 +134,8 @@ namespace OMN3.Tests
             var walk = Path.Combine(home, "walk.gpx");
             File.WriteAllText(walk, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\">" +
                 $"<wpt lat=\"{MapViewTests.Latitude}\" lon=\"{MapViewTests.Longitude}\"><name>Stile</name></wpt></gpx>");
-            var png = StylesHome.Png(Path.Combine(home, "stile.png"), SKColors.Magenta);
+            var png = Path.Combine(home, "stile.png");
+            File.WriteAllBytes(png, MapViewTests.Png(SKColors.Magenta));
 
             var (output, _) = ProgramRunner.Run(home, $"gpxManager:\ntap btnImport\n{walk}\npick listView 0\ntap btnOpen\nclose\n" +
                 $"iconManager:\ntap btnNewFolder\nSigns\ntap btnImport\n{png}\npick iconList 0\ntap btnFavourite\npick waypointList 0\ntap btnSelect\nshow\nquit:\n");

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using ALVATIA.Map;
 using ALVATIA.Models;
-using OMN3.Abstractions;
 using OMN3.ViewModels;
 using SkiaSharp;
 using TelreTra.Interfaces;

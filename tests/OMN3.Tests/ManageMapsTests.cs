@@ -6,16 +6,21 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using OMN3.Controls;
 using OMN3.Download;
 using OMN3.Helpers;
 using OMN3.macOS.Map;
 using OMN3.Map;
 using OMN3.Services.HostedServices.Mapping;
+using OMN3.Utils;
 using OMN3.ViewModels;
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
 using TelreTra.Interfaces;
 using TelreTra.Maps.MyMaps;
 using TelreTra.Services;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 using Settings = OMN3.Const.Settings;
 
@@ -47,7 +52,7 @@ namespace OMN3.Tests
             {
                 new wgs84Polygon { Points = new List<wgs84Pt> { new wgs84Pt(-3e6, 50e6), new wgs84Pt(0, 53e6) } }
             }).ToBytes());
-            File.WriteAllText(Path.Combine(server, "maptypes.json"), $"[{{\"id\": \"7\", \"MapTypeId\": 7, \"FullName\": \"Hills\", \"MaxLevelOfDetail\": 11, \"Coverage\": \"{south}\"}}]");
+            File.WriteAllText(Path.Combine(server, "maptypes.json"), $"[{{\"id\": \"7\", \"MapTypeId\": 7, \"FullName\": \"Hills\", \"MinLevelOfDetail\": 10, \"MaxLevelOfDetail\": 11, \"Coverage\": \"{south}\"}}]");
             File.WriteAllText(Path.Combine(server, "maps.json"), $"[{{\"id\": \"m1\", \"MapName\": \"South\", \"ProductName\": \"England\", \"MapTypeId\": 7, \"Polygons\": \"{south}\"}}]");
             _server = new StaticServer(server);
             Preferences.Set(Settings.MapServerUrl, _server.Url);
@@ -60,6 +65,7 @@ namespace OMN3.Tests
         public void Dispose()
         {
             _server.Dispose();
+            StaticDataNew.Map = null;
             Directory.Delete(_home, true);
         }
 
@@ -97,6 +103,26 @@ namespace OMN3.Tests
             Assert.Contains((7, "Hills"), MapPlugin.InstalledMapTypes());
             Assert.Equal(53, App.Resolve<IMyCoverageService>().Coverage(7).North, 6);
             Assert.Empty(new MapFileQueue().MapFileQueueDictionary);
+        }
+
+        /// <summary>
+        /// The map server's store holds MapViewTests' tiles: red where the home map is centred.
+        /// </summary>
+        [Fact]
+        public async Task HomeMapDrawsTheMapOnceItsDownloadEnds()
+        {
+            var server = Path.Combine(_home, "server");
+            MapViewTests.AddMapType(server, 7, "Hills", SKColors.Red, SKColors.Lime);
+            File.Move(Path.Combine(server, "Tiles", "7", "0.db3"), Path.Combine(server, "files", "7", "0.db3"));
+            File.WriteAllText(Path.Combine(server, "files", "7", "index.json"), "[{\"Quad\": \"0\"}]");
+            var map = new MapControl();
+            StaticDataNew.Map = map;
+            map.Content.Layout(new Rectangle(0, 0, 512, 512));
+            var viewModel = await OpenAsync();
+
+            await viewModel.DownloadAsync();
+
+            await Waiting.For(() => SKBitmap.FromImage(((SKCanvasView)map.Content).Snapshot()).GetPixel(256, 256) == SKColors.Red);
         }
 
         [Fact]

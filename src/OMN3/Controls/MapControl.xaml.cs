@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ALVATIA.Grids.GPs;
@@ -44,6 +45,8 @@ namespace OMN3.Controls
         /// </summary>
         private (int X, int Y, int Level, int MapTypeId) _loading;
 
+        private int _tilesDownloaded;
+
         /// <summary>
         /// Builds the canvas; no timers are attached here.
         /// </summary>
@@ -60,6 +63,7 @@ namespace OMN3.Controls
                 {
                     _tileCache = App.Resolve<ITileCacheService>();
                     _tileCache.TileLoaded += TileCacheOnTileLoaded;
+                    _tileCache.tileDownloaded += TileCacheOnTileDownloaded;
                 }
                 return _tileCache;
             }
@@ -273,6 +277,16 @@ namespace OMN3.Controls
 #pragma warning disable 4014
             SpeedRender(false);
 #pragma warning restore 4014
+        }
+
+        /// <summary>
+        /// A tile fetched from the map server is read into the buffer with those fetched with it,
+        /// half a second after the first.
+        /// </summary>
+        private void TileCacheOnTileDownloaded(string quad)
+        {
+            if (Interlocked.Exchange(ref _tilesDownloaded, 1) == 0)
+                Device.StartTimer(TimeSpan.FromSeconds(0.5), () => { _tilesDownloaded = 0; SpeedRender(); return false; });
         }
 
         private void BlankBuffer()

@@ -77,6 +77,11 @@ namespace TelreTra.Map
             try
             {
                 await CheckSlotsAsync();
+                if (_slots.IsEmpty)
+                {
+                    throw new InvalidOperationException("the map server lists no tile stores for the map");
+                }
+
                 if (!MapDownloading)
                 {
                     _cts.Cancel();
@@ -149,6 +154,8 @@ namespace TelreTra.Map
                 SYS.File.Delete(StorePath(gridId));
             }
 
+            OMN3.App.Resolve<ITileCacheService>().EmptyCache(MapTypeId);
+            OMN3.Utils.StaticDataNew.Map?.SpeedRender();
             UpdateSizeOnDisk();
             StatusMessage = "Removed";
             DownloadStatus = DownloadStatus.NOT_DOWNLOAD;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using OMN3.Utils;
 using TelreTra.Interfaces;
+using Xamarin.Forms;
 
 namespace OMN3.Services.HostedServices.Mapping
 {
@@ -16,6 +18,7 @@ namespace OMN3.Services.HostedServices.Mapping
         public static async Task SearchForOMapsAsync()
         {
             InstalledMapTypeIds = await Task.Run(FindInstalled);
+            Device.BeginInvokeOnMainThread(() => StaticDataNew.Map?.SpeedRender());
         }
 
         /// <summary>

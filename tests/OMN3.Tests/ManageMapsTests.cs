@@ -69,13 +69,6 @@ namespace OMN3.Tests
             Directory.Delete(_home, true);
         }
 
-        private static void Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                Thread.Sleep(50);
-            Assert.True(condition());
-        }
-
         /// <summary>
         /// The window's view model with its lists read, the product opened and map South selected.
         /// </summary>
@@ -83,7 +76,7 @@ namespace OMN3.Tests
         {
             var viewModel = new ManageMapsViewModel();
             viewModel.CommandSync.Execute(null);
-            Until(() => viewModel.Items != null && !viewModel.IsSyncRunning);
+            await Waiting.For(() => viewModel.Items != null && !viewModel.IsSyncRunning);
             await viewModel.ExpandCollapseAsync(viewModel.Items.Single(m => m.IsProduct));
             viewModel.SelectedItem = viewModel.Items.Single(m => m.MapName == "South");
             return viewModel;
@@ -198,7 +191,7 @@ namespace OMN3.Tests
                 }
 
                 var file = Path.Combine(App.PackagesFolder, "wales.sqlitedb");
-                Until(() => File.Exists(file) && new FileInfo(file).Length == content.Length);
+                await Waiting.For(() => File.Exists(file) && new FileInfo(file).Length == content.Length);
                 var viewModel = await OpenAsync();
                 Assert.Equal(new[] { $"wales.sqlitedb ({content.Length} bytes)" }, viewModel.Packages);
             }

@@ -107,7 +107,7 @@ namespace TelreTra.Map
 
                 _downloadBlockDb3s.Complete();
                 await _downloadBlockDb3s.Completion;
-                StatusMessage = "Downloaded";
+                StatusMessage = _slots.Values.All(s => s.SlotStatus == SlotStatus.SUCCESS) ? "Downloaded" : "Failed: the map server did not give every tile store";
             }
             catch (OperationCanceledException)
             {

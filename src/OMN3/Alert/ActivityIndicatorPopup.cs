@@ -4,16 +4,13 @@ using Xamarin.Forms;
 namespace OMN3.Alert
 {
     /// <summary>
-    /// Busy indicator: a running activity indicator with neither header nor buttons.
+    /// Busy indicator; the constructor only calls the SfPopupLayout base constructor.
     /// </summary>
     public class ActivityIndicatorPopup : SfPopupLayout
     {
         public ActivityIndicatorPopup()
             : base()
         {
-            PopupView.ShowHeader = false;
-            PopupView.ShowFooter = false;
-            PopupView.ContentTemplate = new DataTemplate(() => new ActivityIndicator { IsRunning = true });
         }
     }
 }

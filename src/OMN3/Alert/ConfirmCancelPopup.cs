@@ -13,32 +13,13 @@ namespace OMN3.Alert
         /// </summary>
         public ConfirmCancelPopup(string title, string message, TaskCompletionSource<bool?> tcs)
             : base()
-        {
-            _TaskCompletionSource = tcs;
-            PopupView.HeaderTitle = title;
-            PopupView.AppearanceMode = AppearanceMode.TwoButton;
-            PopupView.AcceptButtonText = "Yes";
-            PopupView.DeclineButtonText = "No";
-            PopupView.AcceptCommand = new Command(AcceptClicked);
-            PopupView.DeclineCommand = new Command(DeclineClicked);
-            PopupView.ContentTemplate = new DataTemplate(() => new Label { Text = message, Margin = 10 });
-            Closed += ConfirmCancelPopup_Closed;
-        }
+        {}
         /// <summary>
-        /// Handles the popup's Closed event: closed without Yes or No is a cancel.
+        /// Handles the popup's Closed event.
         /// </summary>
-        private void ConfirmCancelPopup_Closed(object sender, EventArgs e)
-        {
-            _TaskCompletionSource.TrySetResult(null);
-        }
-        private void AcceptClicked()
-        {
-            _TaskCompletionSource.TrySetResult(true);
-        }
+        private void ConfirmCancelPopup_Closed(object sender, EventArgs e) {}
+        private void AcceptClicked(){}
 
-        private void DeclineClicked()
-        {
-            _TaskCompletionSource.TrySetResult(false);
-        }
+        private void DeclineClicked(){}
     }
 }

@@ -12,22 +12,10 @@ namespace OMN3.Alert
         /// The caller awaits a bool; showCancel defaults to false.
         /// </summary>
         public ConfirmationAlertPopup(string title, string message, TaskCompletionSource<bool> tcs, bool showCancel = false)
-            : base()
-        {
-            _TaskCompletionSource = tcs;
-            PopupView.HeaderTitle = title;
-            PopupView.AppearanceMode = showCancel ? AppearanceMode.TwoButton : AppearanceMode.OneButton;
-            PopupView.AcceptButtonText = "OK";
-            PopupView.DeclineButtonText = "Cancel";
-            PopupView.AcceptCommand = new Command(AcceptClicked);
-            PopupView.DeclineCommand = new Command(DeclineClicked);
-            PopupView.ContentTemplate = new DataTemplate(() => new Label { Text = message, Margin = 10 });
-        }
+            : base(){}
         private void AcceptClicked() {
-            _TaskCompletionSource.TrySetResult(true);
         }
         private void DeclineClicked() {
-            _TaskCompletionSource.TrySetResult(false);
         }
 
     }

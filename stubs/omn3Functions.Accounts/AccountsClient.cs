@@ -34,7 +34,7 @@ namespace omn3Functions.Accounts
             {
                 if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password))
                     throw new ArgumentException("An account needs an email and a password.");
-                if (accounts.ContainsKey(email ?? ""))
+                if (accounts.ContainsKey(email))
                     throw new InvalidOperationException($"There is an account for {email} already.");
                 var account = new Account { PasswordHash = Hash(password), UserId = accounts.Values.Select(a => a.UserId).DefaultIfEmpty(0).Max() + 1 };
                 accounts[email ?? ""] = account;

@@ -44,18 +44,24 @@ namespace OMN3.UI {
 		private async void ResetIconsClicked(Object sender, EventArgs e) {
 			if (!await Confirm(SettingsVM.ResetIconsText))
 				return;
-			var dbOps = DependencyService.Get<IDbOps>();
-			foreach (var table in new[] { "Melvatra", "FavouriteDb", "IconDb" })
-				await dbOps.ExecuteAsync($"delete from {table}");
+			await ClearTablesAsync("Melvatra", "FavouriteDb", "IconDb");
 			Services.IconManager.Clear();
 		}
 
 		private async void ResetStylesClicked(Object sender, EventArgs e) {
 			if (!await Confirm(SettingsVM.ResetStylesText))
 				return;
-			foreach (var table in new[] { "StyleWpDb", "StyleLineDb" })
-				await DependencyService.Get<IDbOps>().ExecuteAsync($"delete from {table}");
+			await ClearTablesAsync("StyleWpDb", "StyleLineDb");
 			MelvatraStyleManager.Clear();
+		}
+
+		/// <summary>
+		/// Deletes every row of the tables.
+		/// </summary>
+		private static async System.Threading.Tasks.Task ClearTablesAsync(params string[] aTables) {
+			var dbOps = DependencyService.Get<IDbOps>();
+			foreach (var table in aTables)
+				await dbOps.ExecuteAsync($"delete from {table}");
 		}
 
 		/// <summary>

@@ -76,7 +76,6 @@ namespace Xamarin.Forms.Platform.MacOS
         {
             foreach (var window in _application.Windows.ToList())
                 (window.ContentView as PageView)?.Layout(new CGSize(window.Frame.Width, window.Frame.Height));
-            RunQueue();
         }
 
         private static void ReadInput()
@@ -365,6 +364,7 @@ namespace Xamarin.Forms.Platform.MacOS
         private static void Show()
         {
             LayOut();
+            RunQueue();
             foreach (var window in _application.Windows)
             {
                 Console.WriteLine($"window \"{window.Title}\"{(window == _application.MainWindow ? " (main)" : "")}");

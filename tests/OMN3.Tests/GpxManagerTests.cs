@@ -62,6 +62,17 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void OpeningAFileWithNoPointsLeavesTheMapWhereItWas()
+        {
+            MapViewTests.AddMapType(AppData, 8, "Plains", SKColors.Blue, SKColors.Yellow);
+
+            var (output, _) = ProgramRunner.Run(_home, "show\ngpxManager:\ntap btnNewGPX\nTrip\npick listView 0\ntap btnOpen\nshow\nquit:\n");
+
+            Assert.Contains("[0] Trip (on map)", output);
+            Assert.Equal(2, Regex.Matches(output, "Label \"51.50000, -1.50000\"\\s+Label \"Level 10\"").Count);
+        }
+
+        [Fact]
         public void RenameAndDeleteChangeTheFolderOnDisk()
         {
             var (output, _) = ProgramRunner.Run(_home,

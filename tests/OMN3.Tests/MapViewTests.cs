@@ -46,7 +46,7 @@ namespace OMN3.Tests
         /// A map type of levels 10 and 11 around the place: the tile holding the place bright in the
         /// level's colour, the tiles around it dark.
         /// </summary>
-        internal static void AddMapType(string appData, int mapTypeId, string name, SKColor level10, SKColor level11)
+        internal static void AddMapType(string appData, int mapTypeId, string name, SKColor level10, SKColor level11, GPDatum datum = GPDatum.nWGS84)
         {
             var polygon = new wgs84Polygon { Points = new List<wgs84Pt> { new wgs84Pt(-3e6, 50e6), new wgs84Pt(0, 53e6) } };
             using (var database = new SQLiteConnection(Path.Combine(appData, "omn3.db3")))
@@ -55,7 +55,7 @@ namespace OMN3.Tests
                 database.Insert(new OMN3MapType
                 {
                     Id = mapTypeId.ToString(), MapTypeId = mapTypeId, FullName = name, MinLevelOfDetail = 10, MaxLevelOfDetail = 11,
-                    MapDatum = GPDatum.nWGS84, Coverage = new Coverage(new List<wgs84Polygon> { polygon }).ToBytes()
+                    MapDatum = datum, Coverage = new Coverage(new List<wgs84Polygon> { polygon }).ToBytes()
                 });
             }
 
@@ -113,6 +113,19 @@ namespace OMN3.Tests
             }, Shown(output));
             Assert.Contains("[MapPopup: Hills | Plains; selected Plains]", output);
             Assert.Contains("\"51.50000, -1.50000\"", output);
+            Assert.Equal(0, exitCode);
+        }
+
+        [Fact]
+        public void StatusOfABritishMapTypeShowsDegreesOutsideItsGrid()
+        {
+            AddMapType(AppData, 7, "Hills", SKColors.Red, SKColors.Lime, GPDatum.nOSGB36);
+
+            var (output, exitCode) = ProgramRunner.Run(_home,
+                "show\nfind:\ntap btnGridRef\npick gridRefPicker 2\ntype tbLatLon -33.87 151.21\ntap btnGo\nshow\nquit:\n");
+
+            Assert.Contains("Label \"SU 34803 78014\"", output);
+            Assert.Contains("Label \"-33.87000, 151.21000\"", output);
             Assert.Equal(0, exitCode);
         }
 

@@ -13,12 +13,13 @@ namespace OMN3.ViewModels
 
         /// <summary>
         /// Centres the map on the point and zooms to the level at which the span of latitude, in
-        /// degrees, fits the map; a span of 0 zooms in fully. Nothing moves while no map is registered.
+        /// degrees, fits the map; a span of 0 zooms in fully. Nothing moves while no map is registered,
+        /// or when there is no point (the centre of a file with no points).
         /// </summary>
         public async Task ZoomMapToFitLocationBoundsAsync(double aSpan, Waypoint aCenter, bool aSetGpsCentreOff)
         {
             var map = OMN3.UI.Statics.Map;
-            if (map == null)
+            if (map == null || aCenter == null)
                 return;
             await map.SetCentreWP(aCenter, aSetGpsCentreOff);
             map.Zoom = aSpan <= 0 ? MaxZoom : (float)Math.Clamp(Math.Floor(Math.Log2(180 / aSpan)), 1, MaxZoom);

@@ -34,26 +34,35 @@ namespace OMN3.ViewModels
         {
             GPGrid_WGS84 = new GridCell(aLatitude, aLongitude);
             var position = new ALVATIA.Grids.GPs.GPGrid_WGS84 { Latitude = aLatitude, Longitude = aLongitude };
-            switch (aDatum)
+            var degrees = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00000}, {1:0.00000}", aLatitude, aLongitude);
+            try
             {
-                case GPDatum.nOSGB36:
-                case GPDatum.nOSGB36LatLon:
-                case GPDatum.nNatGridUK:
-                    IGP british = new GPGrid_OSGB();
-                    GPConvert.ConvertTo(ref british, position);
-                    var osgb = (GPGrid_OSGB)british;
-                    MousePositionText = $"{osgb.squareNameValue} {(int)osgb.xValue % 100000:00000} {(int)osgb.yValue % 100000:00000}";
-                    break;
-                case GPDatum.nOSI65:
-                case GPDatum.nTM75:
-                    IGP irish = new GPGrid_OSI();
-                    GPConvert.ConvertTo(ref irish, position);
-                    var osi = (GPGrid_OSI)irish;
-                    MousePositionText = $"{osi.squareNameValue} {(int)osi.xValue % 100000:00000} {(int)osi.yValue % 100000:00000}";
-                    break;
-                default:
-                    MousePositionText = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00000}, {1:0.00000}", aLatitude, aLongitude);
-                    break;
+                switch (aDatum)
+                {
+                    case GPDatum.nOSGB36:
+                    case GPDatum.nOSGB36LatLon:
+                    case GPDatum.nNatGridUK:
+                        IGP british = new GPGrid_OSGB();
+                        GPConvert.ConvertTo(ref british, position);
+                        var osgb = (GPGrid_OSGB)british;
+                        MousePositionText = $"{osgb.squareNameValue} {(int)osgb.xValue % 100000:00000} {(int)osgb.yValue % 100000:00000}";
+                        break;
+                    case GPDatum.nOSI65:
+                    case GPDatum.nTM75:
+                        IGP irish = new GPGrid_OSI();
+                        GPConvert.ConvertTo(ref irish, position);
+                        var osi = (GPGrid_OSI)irish;
+                        MousePositionText = $"{osi.squareNameValue} {(int)osi.xValue % 100000:00000} {(int)osi.yValue % 100000:00000}";
+                        break;
+                    default:
+                        MousePositionText = degrees;
+                        break;
+                }
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                // The centre lies in no 100 km square of the map type's grid.
+                MousePositionText = degrees;
             }
             Zoom = aLevel;
         }

@@ -18,6 +18,7 @@ namespace RENVAVAN.ViewModels
             MaxLatitude = points.Max(x => x.lat);
             MinLongitude = points.Min(x => x.lon);
             MaxLongitude = points.Max(x => x.lon);
+            Center = new Waypoint(null, "", (MinLatitude + MaxLatitude) / 2, (MinLongitude + MaxLongitude) / 2);
         }
 
         public double MinLatitude { get; }
@@ -25,6 +26,9 @@ namespace RENVAVAN.ViewModels
         public double MinLongitude { get; }
         public double MaxLongitude { get; }
 
-        public Waypoint Center => new Waypoint(null, "", (MinLatitude + MaxLatitude) / 2, (MinLongitude + MaxLongitude) / 2);
+        /// <summary>
+        /// The middle of the span; null when there are no points.
+        /// </summary>
+        public Waypoint Center { get; }
     }
 }

@@ -200,5 +200,51 @@ namespace OMN3.Tests
                 App.Resolve<SideLoadService>().StopServer();
             }
         }
+
+        /// <summary>
+        /// Sends each piece of a package in a write of its own, a moment after the one before.
+        /// </summary>
+        private static void Sideload(int port, params byte[][] pieces)
+        {
+            using var sender = new TcpClient("127.0.0.1", port);
+            foreach (var piece in pieces)
+            {
+                sender.GetStream().Write(piece);
+                Thread.Sleep(200);
+            }
+        }
+
+        private static byte[] Int(int value) => BitConverter.GetBytes(value);
+
+        /// <summary>
+        /// The size header comes in two reads; a header of a negative size, a file name longer
+        /// than its packet, or a packet cut short, is refused, and what comes next is still received.
+        /// </summary>
+        [Fact]
+        public async Task SideloadReadsASplitHeaderAndRefusesABrokenOne()
+        {
+            int port = StaticServer.FreePort();
+            Preferences.Set(Settings.SideLoadAddress, "127.0.0.1");
+            Preferences.Set(Settings.SideLoadPort, port);
+            App.StartSideLoad();
+            var name = Encoding.Unicode.GetBytes("dale.sqlitedb");
+            var content = Encoding.ASCII.GetBytes("tile store");
+            var header = Int(4 + 4 * name.Length);
+            try
+            {
+                Sideload(port, Int(-5));
+                Sideload(port, Int(8), Int(4000), name.Take(4).ToArray());
+                Sideload(port, Int(100), Int(4 * name.Length));
+                Sideload(port, header.Take(1).ToArray(), header.Skip(1).Concat(Int(4 * name.Length)).Concat(name)
+                    .Concat(new byte[3 * name.Length]).Concat(content).ToArray());
+
+                var file = Path.Combine(App.PackagesFolder, "dale.sqlitedb");
+                await Waiting.For(() => File.Exists(file) && new FileInfo(file).Length == content.Length);
+            }
+            finally
+            {
+                App.Resolve<SideLoadService>().StopServer();
+            }
+        }
     }
 }

@@ -46,12 +46,19 @@ namespace TelreTra.Services
                 {
                     clientSocket = serverSocket.AcceptTcpClient();
                 }
-                catch (SocketException) when (!runFlag)
+                catch (Exception) when (!runFlag)
                 {
                     break;
                 }
 
-                clientHandler.startSideload(clientSocket, packagesFolder);
+                try
+                {
+                    clientHandler.startSideload(clientSocket, packagesFolder);
+                }
+                catch (IOException e)
+                {
+                    Log.Error(e, "SideLoadService");
+                }
             }
         }
 
@@ -73,6 +80,8 @@ namespace TelreTra.Services
 
     internal class ClientHandler
     {
+        private const int MaxPacketSize = 1 << 24;
+
         private TcpClient clientSocket;
         private string packagesFolder;
 
@@ -90,9 +99,12 @@ namespace TelreTra.Services
 
             byte[] bytesPacketSize;
 
-            int numBytesRead = networkStream.Read(bytesPacketSize = new byte[4], 0, 4);
+            int numBytesRead = networkStream.ReadAtLeast(bytesPacketSize = new byte[4], 4, false);
 
             int packetSize = BitConverter.ToInt32(bytesPacketSize, 0);
+            // A packet holds the file name's length, the file name and at most the start of the file.
+            if (packetSize != 0 && (packetSize < 4 || packetSize > MaxPacketSize))
+                return;
             byte[] bytesFrom = new byte[packetSize];
 
             if (packetSize == 0) respondTestRequest(networkStream);
@@ -102,6 +114,8 @@ namespace TelreTra.Services
                 networkStream.ReadExactly(bytesFrom, 0, packetSize);
 
                 var fnLen = BitConverter.ToInt32(bytesFrom, 0) / 4;
+                if (fnLen < 0 || fnLen > (packetSize - 4) / 4)
+                    return;
                 var fnArr = new byte[fnLen];
                 for (int t = 4; t < fnLen + 4; t++) fnArr[t - 4] = bytesFrom[t];
 

@@ -117,6 +117,24 @@ namespace OMN3.Tests
             Assert.Equal(1, loaded);
         }
 
+        /// <summary>
+        /// A map type whose source tiles run the other way is drawn at a level above its deepest.
+        /// </summary>
+        [Fact]
+        public async Task ReversedTileAboveTheDeepestLevelComesBackLoaded()
+        {
+            var mapType = _connection.Find<OMN3MapType>("7");
+            mapType.SourceTilesY = 1;
+            _connection.Update(mapType);
+            var quad = Quad(51.5, -1.5, 12);
+            WriteStore(quad.Substring(0, 8), (quad, MapViewTests.Png(SKColors.Red)));
+
+            var tile = Assert.Single(await Tiles(quad));
+
+            Assert.Equal(MapTileStatus.loaded, tile.Status);
+            Assert.Equal(SKColors.Red, tile.Image.GetPixel(10, 10));
+        }
+
         [Fact]
         public async Task TilesOutsideCoverageOrMissingOrBlankAreNotLoaded()
         {

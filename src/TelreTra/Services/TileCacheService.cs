@@ -432,9 +432,8 @@ namespace TelreTra.Services
 
             
             // Remove(maxLvlOfDetail) cuts the quadkey down to its ancestor at the map's deepest
-            // level. If the quadkey has fewer characters than maxLvlOfDetail, this throws
-            // ArgumentOutOfRangeException.
-            var myTilePoint = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(maxLvlOfDetail));
+            // level; a quadkey no deeper than that level stands for itself.
+            var myTilePoint = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(Math.Min(maxLvlOfDetail, tile.Quad.Length)));
             SKRect myTileRectPoints = new SKRect();
             myTileRectPoints.Left = (float)myTilePoint.X;
             myTileRectPoints.Top = (float)myTilePoint.Y;
@@ -474,9 +473,9 @@ namespace TelreTra.Services
             var myTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quad);
 
             
-            // Remove(18) requires the quadkey to have more than 18 characters. Otherwise it throws
-            // ArgumentOutOfRangeException.
-            var myZeroTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quad.Remove(18));
+            // Remove(18) cuts the quadkey down to its level-18 ancestor; a quadkey of 18 or fewer
+            // characters stands for itself.
+            var myZeroTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quad.Remove(Math.Min(18, tile.Quad.Length)));
 
             
             var myTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad);
@@ -488,7 +487,7 @@ namespace TelreTra.Services
             myTileRectPointsWithOffset.Right = myTileRectPointsWithOffset.Left + 255;
             myTileRectPointsWithOffset.Bottom = myTileRectPointsWithOffset.Top + 255;
             
-            var myZeroTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(18));
+            var myZeroTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(Math.Min(18, tile.Quad.Length)));
             SKRect myZeroTileRectPointsWithOffset = new SKRect();
             myZeroTileRectPointsWithOffset.Left = (float)myZeroTilePointsWithOffset.X + (int)myZeroTileDatumShiftPixels.X;
             myZeroTileRectPointsWithOffset.Top = (float)myZeroTilePointsWithOffset.Y + (int)myZeroTileDatumShiftPixels.Y;

@@ -171,6 +171,30 @@ namespace OMN3.Tests
             Assert.True(File.Exists(Path.Combine(_tileIO.TilesPath, "7", "str.db3")));
         }
 
+        /// <summary>
+        /// A map type of a rotated category takes the interpolated URLs, asked for again while
+        /// the map server has given none.
+        /// </summary>
+        [Fact]
+        public async Task RotatedMapTypeTakesItsInterpolatedUrlsOnceTheServerGivesThem()
+        {
+            var mapType = _connection.Find<OMN3MapType>("7");
+            mapType.CategoryRotation = 90;
+            _connection.Update(mapType);
+            var urls = Path.Combine(_home, "server", "urls", "7.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(urls));
+            File.WriteAllText(urls, "{\"Files1\": \"files/7/\", \"Tiles1\": \"tiles/7/{quadkey}.png\"}");
+            using var http = new StaticServer(Path.Combine(_home, "server"));
+            Preferences.Set(Settings.MapServerUrl, http.Url);
+            Assert.Null(await _mapTypes.Files2Async(7));
+            Assert.Null(await _mapTypes.Tiles2Async(7));
+
+            File.WriteAllText(urls, "{\"Files1\": \"files/7/\", \"Files2\": \"files/7r/\", \"Tiles2\": \"tiles/7r/{quadkey}.png\"}");
+
+            Assert.Equal(http.Url + "files/7r/", await _mapTypes.Files2Async(7));
+            Assert.Equal(http.Url + "tiles/7r/{quadkey}.png", await _mapTypes.Tiles2Async(7));
+        }
+
         [Fact]
         public void RemoveFilesKeepsTheStoresTiles()
         {

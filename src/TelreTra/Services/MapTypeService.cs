@@ -227,10 +227,11 @@ namespace TelreTra.Services
                     _mapTypeData.GetOrAdd(mapTypeId, mtd);
                 }
 
-                // Both URLs are fetched only while Files1 is null or empty. If the plain fetch
-                // keeps returning null, both downloads are retried on every call, and a Files2
-                // that came back null is never fetched again once Files1 is set.
-                if (String.IsNullOrEmpty(mtd.Files1))
+                // Both URLs are fetched while Files1 is null or empty, or while Files2 is for a
+                // map type that takes it. If a fetch keeps returning null, both downloads are
+                // retried on every call.
+                if (String.IsNullOrEmpty(mtd.Files1)
+                    || (String.IsNullOrEmpty(mtd.Files2) && mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0))
                 {
                 await this
                             .GetFileUrlsSafeAsync( new FileDownloadInfo(mapType) {
@@ -300,7 +301,8 @@ namespace TelreTra.Services
 
                 // Synchronous twin of FilesAsync: each download is waited on with Wait(), so the
                 // two URLs are fetched one after the other on the calling thread.
-                if (String.IsNullOrEmpty(mtd.Files1))
+                if (String.IsNullOrEmpty(mtd.Files1)
+                    || (String.IsNullOrEmpty(mtd.Files2) && mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0))
                 {
                     this
                         .GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
@@ -381,10 +383,11 @@ namespace TelreTra.Services
                     _mapTypeData.GetOrAdd(mapTypeID, mtd);
                 }
 
-                // Tile URLs are cached once per map type, not per position. The latitude,
-                // longitude and scale of the first call decide the FileName that is sent, and
-                // later calls reuse that URL whatever they pass.
-                if (String.IsNullOrEmpty(mtd.Tiles1))
+                // Tile URLs are cached once per map type, not per position: the map server gives
+                // a map type one tile URL, with {quadkey} where the tile's quadkey goes, whatever
+                // latitude, longitude and scale are passed.
+                if (String.IsNullOrEmpty(mtd.Tiles1)
+                    || (String.IsNullOrEmpty(mtd.Tiles2) && mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0))
                 {
                     await this.GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
                     {

@@ -206,5 +206,26 @@ namespace OMN3.Tests
             Assert.NotNull(_tileIO.LoadDbTile("03131", "7"));
             Assert.NotNull(_tileIO.LoadDbTile("03132", "7"));
         }
+
+        /// <summary>
+        /// A store whose tiles can't all go back in (its table asks for a column a tile lacks)
+        /// keeps them all.
+        /// </summary>
+        [Fact]
+        public void RemoveFilesThatCantPutATileBackKeepsTheStore()
+        {
+            var fileName = Path.Combine(_tileIO.TilesPath, "7", "0313.db3");
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+            using (var store = new SQLiteConnection(fileName))
+            {
+                store.Execute("create table DbTile (SubQuad varchar primary key, Version integer, Processed integer, Size integer, Image blob, Layer integer not null)");
+                store.CreateTable<DbIndex>();
+                store.Execute("insert into DbTile (SubQuad, Image, Layer) values ('03131', ?, 1)", MapViewTests.Png(SKColors.Red));
+            }
+
+            _tileIO.RemoveFiles(7, fileName);
+
+            Assert.NotNull(_tileIO.LoadDbTile("03131", "7"));
+        }
     }
 }

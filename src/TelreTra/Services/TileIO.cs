@@ -104,9 +104,11 @@ namespace TelreTra.Services
             var tiles = connection.Table<DbTile>().ToList();
             var indexTable = connection.Table<DbIndex>().Take(1).ToList();
 
+            connection.BeginTransaction();
             connection.DeleteAll<DbTile>();
             connection.DeleteAll<DbIndex>();
 
+            var lost = false;
             foreach (var tile in tiles)
             {
                 try
@@ -115,7 +117,8 @@ namespace TelreTra.Services
                 }
                 catch (Exception)
                 {
-                    // ignored
+                    // A tile that can't go back in leaves the store as it was.
+                    lost = true;
                 }
             }
 
@@ -130,6 +133,11 @@ namespace TelreTra.Services
                     // ignored
                 }
             }
+
+            if (lost)
+                connection.Rollback();
+            else
+                connection.Commit();
 
             FileAccessControl.UnlockFile(fileName);
 

@@ -1,13 +1,19 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
+using Microsoft.WindowsAzure.MobileServices;
+using Microsoft.WindowsAzure.MobileServices.Sync;
+using Newtonsoft.Json.Linq;
 using omn3Functions.Accounts;
 using OMN3.Const;
 using Plugin.Connectivity;
 using SQLite;
 using TelreTra.Models;
 using TelreTra.Services;
+using TelreTra.Services.Utils;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -118,6 +124,30 @@ namespace OMN3.Tests
 
             Assert.Equal("<gpx creator=\"desktop\"/>", File.ReadAllText(Path.Combine(AppData(laptop), "Archive", "hill.gpx")));
             Assert.False(Assert.Single(await store.GetGpxDbCollectionAsync()).IsDeleted);
+        }
+
+        /// <summary>
+        /// A GPX's delete that the service refuses with no record in its answer, as for one it
+        /// doesn't hold, is taken as done.
+        /// </summary>
+        [Fact]
+        public async Task RefusedDeleteWithNoRecordInTheAnswerIsTakenAsDone()
+        {
+            var result = await new SyncHandler().ExecuteTableOperationAsync(new RefusedDelete());
+
+            Assert.True((bool)result["deleted"]);
+        }
+
+        private class RefusedDelete : IMobileServiceTableOperation
+        {
+            public string TableName => "GpxDb";
+
+            public MobileServiceTableOperationKind Kind => MobileServiceTableOperationKind.Delete;
+
+            public Task<JObject> ExecuteAsync() => throw new MobileServiceInvalidOperationException("Not found",
+                new HttpResponseMessage(HttpStatusCode.NotFound) { Content = new StringContent("{\"message\": \"Not found\"}") });
+
+            public Task<JObject> GetTableItem() => Task.FromResult(new JObject());
         }
 
         [Fact]

@@ -34,8 +34,8 @@ namespace TelreTra.Services.Utils
                             {
                                 var result = JObject.Parse("{\"deleted\":true}");
 
-                                var serverItem = JToken.Parse(e.Response.Content.ReadAsStringAsync().Result)["item"];
-                                var gpx = JsonConvert.DeserializeObject<GpxDb>(serverItem.ToString());
+                                var serverItem = JToken.Parse(await e.Response.Content.ReadAsStringAsync())["item"];
+                                var gpx = serverItem == null ? null : JsonConvert.DeserializeObject<GpxDb>(serverItem.ToString());
                                 // FilterMatched gpx on cloud to archive it
 
                                 if (gpx != null)

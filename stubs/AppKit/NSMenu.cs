@@ -64,6 +64,11 @@ namespace AppKit
 
         public string Title { get; set; }
 
+        /// <summary>
+        /// The string that identifies the item.
+        /// </summary>
+        public string Identifier { get; set; }
+
         public NSImage Image { get; set; }
 
         public nint Tag { get; set; }

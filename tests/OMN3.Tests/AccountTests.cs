@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using omn3Functions.Accounts;
 using OMN3.Const;
 using Plugin.Connectivity;
 using SQLite;
+using TelreTra.Azure;
 using TelreTra.Models;
 using TelreTra.Services;
 using Xamarin.Essentials;
@@ -153,6 +157,33 @@ namespace OMN3.Tests
             await MySubscriptions.SyncAsync(store, store.UserId);
 
             Assert.Equal("Standard", Assert.Single(MySubscriptions.Subscriptions).Name);
+        }
+
+        [Fact]
+        public async Task ABlobDownloadIsSignedInTheSharedKeyForm()
+        {
+            var key = Convert.ToBase64String(Encoding.UTF8.GetBytes("blob account key"));
+            var url = $"http://127.0.0.1:{StaticServer.FreePort()}/";
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                var context = await listener.GetContextAsync();
+                var signed = "GET\n\n\n\n\n\n\n\n\n\n\n\nx-ms-date:" + context.Request.Headers["x-ms-date"] +
+                             "\nx-ms-version:2012-02-12\n/walker/gpx/hills/dale.gpx";
+                var signature = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(Encoding.UTF8.GetBytes(signed)));
+                var body = Encoding.UTF8.GetBytes("<gpx/>");
+                context.Response.StatusCode = context.Request.Headers["Authorization"] == "SharedKey walker:" + signature ? 200 : 403;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            });
+            var storage = new Storage { Account = "walker", Key = key, BlobEndPoint = url.TrimEnd('/'), SharedKeyAuthorizationScheme = "SharedKey" };
+
+            var blob = await storage.GetBlobAsync("gpx", "hills/dale.gpx");
+
+            Assert.NotNull(blob);
+            Assert.Equal("<gpx/>", Encoding.Unicode.GetString(blob.Content));
         }
     }
 }

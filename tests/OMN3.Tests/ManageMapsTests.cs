@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -17,6 +18,7 @@ using OMN3.ViewModels;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using TelreTra.Interfaces;
+using TelreTra.Maps;
 using TelreTra.Maps.MyMaps;
 using TelreTra.Services;
 using Xamarin.Essentials;
@@ -198,6 +200,58 @@ namespace OMN3.Tests
             finally
             {
                 App.Resolve<SideLoadService>().StopServer();
+            }
+        }
+
+        [Fact]
+        public async Task EachPartOfAFeatureBecomesOnePolygon()
+        {
+            File.WriteAllText(Path.Combine(AppData, "fames.json"), @"{""type"": ""FeatureCollection"", ""features"": [
+                {""geometry"": {""type"": ""MultiPolygon"", ""coordinates"": [[[[1, 50], [2, 50], [2, 51], [1, 51]]], [[[5, 50], [6, 50], [6, 51], [5, 51]]]]},
+                 ""properties"": {""type"": ""Shop""}},
+                {""geometry"": {""type"": ""MultiLineString"", ""coordinates"": [[[10, 50], [11, 50], [11, 51], [10, 51]], [[20, 50], [21, 50], [21, 51], [20, 51]]]},
+                 ""properties"": {""type"": ""Road""}}]}");
+
+            var polygons = await TelreTra.Map.wgs84GbbUtils.GbbToUtm33();
+
+            Assert.Equal(new[] { (1.0, 4), (5.0, 4), (10.0, 4), (20.0, 4) }, polygons.Select(p => (p.Points[0].lon, p.Points.Count)));
+        }
+
+        [Fact]
+        public void MapTypeZoomsAreSavedOnceAfterALoadThatFailed()
+        {
+            var rows = Path.Combine(_home, "rows.db3");
+            using (var connection = new SQLite.SQLiteConnection(rows))
+            {
+                connection.CreateTable<MtzDataDb>();
+                foreach (var zoom in new[] { "50.5", "52" })
+                    connection.Insert(new MtzDataDb { MapTypeID = "7", MapTypeZoomID = zoom, Zoom = zoom, Name = "Hills", ShortName = "H", PkgDownload = "", PkgHistoric = "", PkgNewer = "", MapTypeName = "" });
+            }
+            var saved = Path.Combine(_home, "zooms.bin");
+
+            MapTypes.Load(Encoding.ASCII.GetBytes("not a database"));
+            MapTypes.Load(rows);
+            MapTypes.Save(saved);
+            MapTypes.Save(saved);
+
+            using (var reader = new BinaryReader(File.OpenRead(saved)))
+                Assert.Equal(2, reader.ReadInt32());
+        }
+
+        [Fact]
+        public void ZoomTextIsReadTheSameInACommaDecimalLocale()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var data = new MtzData(new MtzDataDb { Zoom = "50.5", TileSide = "256", PkgSize = "1.25", CmPerPixel = "0.5" });
+
+                Assert.Equal((50.5f, 1.25f, 0.5f), (data.Zoom, data.PkgSize, data.CmPerPixel));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
     }

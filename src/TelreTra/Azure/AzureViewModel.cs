@@ -2,6 +2,7 @@ using System;
 using System.Net.NetworkInformation;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace TelreTra.Azure
@@ -169,9 +170,9 @@ namespace TelreTra.Azure
 			{
 				var data = System.IO.File.ReadAllText(filePath);
 
-				// The file is read as text, and ToAsciiByteArray turns it into the bytes given to
-				// CreateBlobAsync.
-				return await SaveBlobContentAsync(containerName, isUserDataServer, blobName, data.ToAsciiByteArray());
+				// The file is read as text and handed to CreateBlobAsync as the UTF-16 bytes it
+				// takes.
+				return await SaveBlobContentAsync(containerName, isUserDataServer, blobName, Encoding.Unicode.GetBytes(data));
 			}
 			catch (Exception ex)
 			{

@@ -158,8 +158,8 @@ namespace TelreTra.Azure
 			{
 				var uri = new Uri(string.Format(@"{0}/{1}?restype=container&comp=list&prefix={2}", blobEndPoint, containerName, prefix.Replace("/", "%2F")));
 
-				// The prefix is passed where a blob name goes, so the signed resource ends in the
-				// prefix.
+				// The prefix is passed where a blob name goes; NewRequest signs it as the list's
+				// prefix parameter.
 				var request = NewRequest(uri, HttpMethod.Get, containerName, prefix);
 
 				var response = await request.GetResponseAsync();
@@ -257,13 +257,15 @@ namespace TelreTra.Azure
 				{
 					// Construct the canonicalized resource
 
-					var resource = string.Format(@"/{0}/{1}/{2}", account, containerName, blobName).Replace("%2F", "/");
+					var isList = !string.IsNullOrEmpty(uri.Query);
+					var resource = isList ? string.Format(@"/{0}/{1}", account, containerName) : string.Format(@"/{0}/{1}/{2}", account, containerName, blobName).Replace("%2F", "/");
 
-					// GET and HEAD are both signed as GET with the list query parameters.
+					// A list of the container is signed with its query parameters, sorted by name; a
+					// single blob with none.
 					auth_header = GetSharedKeyAuthorizationHeader_v2(
-						"GET",
+						method.ToString(),
 						resource,
-						"restype=container\ncomp=list\nprefix=" + blobName,
+						isList ? "\ncomp:list\nprefix:" + blobName + "\nrestype:container" : "",
 						0,
 						"",
 						headerDate, "");
@@ -327,14 +329,16 @@ namespace TelreTra.Azure
 
 			// https://azure.microsoft.com/en-us/documentation/articles/storage-rest-api-auth/
 			var sharedKey = string.Format(
-				"{0}\n" + "\n" +
+				"{0}\n" + "\n" + "\n" +
 				"{2}\n" + "\n"
-				+ "" + ""
+				+ "{5}\n" + "\n" + "\n" + "\n" + "\n" + "\n"
 				+ faster.Testing.Constants.NewLine + "" + "x-ms-date:{1}\n" + "x-ms-version:{3}\n" + "{4}",
-				"",
+				method,
 				headerDate,
-				string.Format(@"/{0}/{1}", resource, queryFormat3),
-				"2012-02-12");
+				content_length == 0 ? "" : content_length.ToString(CultureInfo.InvariantCulture),
+				"2012-02-12",
+				resource + queryFormat3,
+				content_type);
 			authorizationToken.Append(sharedKeyAuthorizationScheme);
 			authorizationToken.Append(" ");
 

@@ -98,18 +98,18 @@ namespace TelreTra.Helpers
                 { // will need to determine if going out of top, bottom or side
 
                     Double lx;
-                    // lx is the outside point's x distance past the edge it crossed. For example,
-                    // with TR.X = 100 and an outside x of 130, lx = 30.
+                    // lx is the x of the edge the outside point lies past. For example, with
+                    // TR.X = 100 and an outside x of 130, lx = 100.
                     if (aPointOutside.X > aBB.TR.X) // along the right side
-                        lx = aPointOutside.X - aBB.TR.X;
+                        lx = aBB.TR.X;
                     else // along the left side
-                        lx = aPointOutside.X - aBB.BL.X;
+                        lx = aBB.BL.X;
 
                     // lx is the point where the line crosses the left or right maptile edge.
-                    // The gradient of the line anywhere is dy/dx, so the length along the
-                    // Line is ((A-C)/(y1-y2))* SQRT(((y1-y2)^2+(x1-x2)^2)
+                    // The line reaches it a fraction (x1-lx)/(x1-x2) of the way along, so the
+                    // length along the Line is ((x1-lx)/(x1-x2))* SQRT(((y1-y2)^2+(x1-x2)^2)
                     Double lLengthAlong = ((aPointInside.X - lx) /
-                        (aPointInside.Y - aPointOutside.Y)) *
+                        (aPointInside.X - aPointOutside.X)) *
                         Math.Sqrt(Math.Pow(aPointInside.Y - aPointOutside.Y, 2) + Math.Pow(aPointInside.X - aPointOutside.X, 2));
 
                     // Half the diagonal is the cut-off. For a 300 by 400 box the diagonal is 500,

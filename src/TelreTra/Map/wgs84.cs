@@ -43,17 +43,17 @@ namespace TelreTra.Map
 
 			if (gbbFeatureCollection.type != null && gbbFeatureCollection.type == "FeatureCollection")
 			{
-				// The whole collection is processed five times, so each kept polygon appears five
-				// times in the result.
-				for (int z = 0; z < 5; z++)
+				// The whole collection is processed once, so each kept polygon appears once in the
+				// result.
+				for (int z = 0; z < 1; z++)
 				{
 					foreach (var gbbFeature in gbbFeatureCollection.features)
 					{
 						if (gbbFeature.geometry.type == "MultiPolygon" || gbbFeature.geometry.type == "MultiLineString")
 						{
-							// Each coordinate entry is checked on its own, but on success all
-							// entries of the feature are converted. A feature with several parts
-							// can therefore be added once per part.
+							// Each coordinate entry is checked on its own, and on success that
+							// entry is converted, so a feature with several parts gives one polygon
+							// per part.
 							for (int iPoly = 0; iPoly < gbbFeature.geometry.coordinates.Count; iPoly++)
 							{
 								var sides = new Dictionary<string, SideFromGbb>();
@@ -156,7 +156,7 @@ namespace TelreTra.Map
 
 											if (gbbFeature.geometry.type == "MultiPolygon")
 											{
-												for (var q = 0; q < gbbFeature.geometry.coordinates.Count; q++)
+												for (var q = iPoly; q == iPoly; q++)
 												{
 													// Outer rings:
 													for (int r = 0; r < (gbbFeature.geometry.coordinates[q] as List<List<double[]>>).Count; r++)
@@ -175,13 +175,12 @@ namespace TelreTra.Map
 											}
 											else
 											{
-												// For line strings only the first line,
-												// coordinates[0], is converted, whatever the value
-												// of iPoly.
-												for (int j = 0; j < (gbbFeature.geometry.coordinates[0] as List<double[]>).Count; j += 1)
+												// For line strings the line of this part,
+												// coordinates[iPoly], is converted.
+												for (int j = 0; j < (gbbFeature.geometry.coordinates[iPoly] as List<double[]>).Count; j += 1)
 												{
 													gbbConverted.Points.Add(new wgs84Pt(
-														(gbbFeature.geometry.coordinates[0] as List<double[]>)[j][0] * 1000000, (gbbFeature.geometry.coordinates[0] as List<double[]>)[j][1] * 1000000));
+														(gbbFeature.geometry.coordinates[iPoly] as List<double[]>)[j][0] * 1000000, (gbbFeature.geometry.coordinates[iPoly] as List<double[]>)[j][1] * 1000000));
 												}
 
 											}

@@ -26,8 +26,7 @@ namespace TelreTra.Maps
 	    public static List<Tuple<int, int, string, string>> AllowedMapTypes;
         public static DataTable mapTypeZooms = null;
         /// <summary>
-        /// Entries are only ever added, never removed, so each Load or Save call appends another
-        /// copy of every database row.
+        /// Each Load or Save call fills it afresh with the database rows.
         /// </summary>
         static readonly ConcurrentBag<MtzDataDb> mapTypeZoomslist = new ConcurrentBag<MtzDataDb>();
         /// <summary>
@@ -59,6 +58,7 @@ namespace TelreTra.Maps
                 var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
                 var mapTypeConn = databaseService.GetlistMapZoom();
+                mapTypeZoomslist.Clear();
                 foreach (MtzDataDb t in mapTypeConn)
                 {
                     // Each copy is added to the bag inside a using block, so it is disposed as
@@ -82,12 +82,11 @@ namespace TelreTra.Maps
                         mapTypeZoomslist.Add(mapTypeZoom);
                     }
                 }
-                // Only reset on success; if an exception is thrown the flag stays true and every
-                // later Load returns immediately.
                 _loading = false;
             }
             catch (Exception ex)
             {
+                _loading = false;
                 LogHelper.ProcessException(ex, LogType.GeneralException, "Error loading maps");
                 // On any failure the catalogue falls back to the built-in rows plus whatever the
                 // database returns.
@@ -104,7 +103,9 @@ namespace TelreTra.Maps
                 var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
                 var mapTypeConn = databaseService.GetlistMapZoom();
-                // The same copy loop as Load, so the bag grows again before it is written.
+                // The same copy loop as Load, so the bag holds the database rows once when it is
+                // written.
+                mapTypeZoomslist.Clear();
                 foreach (MtzDataDb t in mapTypeConn)
                     {
                         using (var mapTypeZoom = new MtzDataDb())

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Microsoft.Extensions.Logging;
 using System.Runtime.CompilerServices;
 
@@ -86,14 +87,14 @@ namespace TelreTra.Maps
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MtzData(MtzDataDb aMtzDataDb)
         {
-            // Convert.ChangeType parses using the current culture, so a value like "1.5" can parse
-            // differently under a comma-decimal locale. A badly formed string throws
-            // FormatException; a null string throws InvalidCastException.
-            PkgSize = (float)Convert.ChangeType(aMtzDataDb.PkgSize, typeof(float));
-            CmPerPixel = (float)Convert.ChangeType(aMtzDataDb.CmPerPixel, typeof(float));
+            // The database holds dot-decimal text, so it is parsed with the invariant culture
+            // whatever the device's locale. A badly formed string throws FormatException; a null
+            // string throws InvalidCastException.
+            PkgSize = (float)Convert.ChangeType(aMtzDataDb.PkgSize, typeof(float), CultureInfo.InvariantCulture);
+            CmPerPixel = (float)Convert.ChangeType(aMtzDataDb.CmPerPixel, typeof(float), CultureInfo.InvariantCulture);
             MapType = aMtzDataDb.MapTypeID1;
-            Zoom = (float)Convert.ChangeType(aMtzDataDb.Zoom, typeof(float));
-            TileSide = (float)Convert.ChangeType(aMtzDataDb.TileSide, typeof(float));
+            Zoom = (float)Convert.ChangeType(aMtzDataDb.Zoom, typeof(float), CultureInfo.InvariantCulture);
+            TileSide = (float)Convert.ChangeType(aMtzDataDb.TileSide, typeof(float), CultureInfo.InvariantCulture);
         }
     }
 }

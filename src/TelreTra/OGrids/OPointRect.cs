@@ -22,7 +22,7 @@ namespace TelreTra.OGrids
         public OPointRect(OPoint bl, OPoint tr, int version = -1)
         {
             // The map type and level of detail come from bl only; tr's values are ignored.
-            _skRect = new SKRect(bl.X, bl.Y, tr.X, tr.Y);
+            _skRect = new SKRect(bl.X, tr.Y, tr.X, bl.Y);
             MapTypeId = bl.MapTypeId;
             LevelOfDetail = bl.LevelOfDetail;
             _version = version;

@@ -30,6 +30,7 @@ namespace TelreTra.Utils
 
 
             var menu = new NSMenuItem();
+            new NSMenu("").AddItem(menu);
 
             PouplateStylesMenu(menu, true);
 
@@ -102,9 +103,11 @@ namespace TelreTra.Utils
 
                 IconPool.GetCompleteImage(action);
 
-                // Items have an empty title and show only a 35x35 image of the icon.
+                // Items have an empty title and show only a 35x35 image of the icon; the icon's
+                // name is kept as the item's Identifier.
                 var waypointIcon = new NSMenuItem("")
                 {
+                    Identifier = action,
                     Image = ImageHelper.ImageFromSkBitmap(await IconPool.GetCompleteImage(action), new CoreGraphics.CGSize(35, 35)),
                 };
 
@@ -134,7 +137,7 @@ namespace TelreTra.Utils
             // The item's Tag carries the integer value of a PenColor.
             var color = (PenColor)(int)nsMenuItem.Tag;
 
-            Document.SharedInstance.mapLayer.waypointEditAction(OMN3.EditAction.Style, null);
+            Document.SharedInstance.mapLayer.waypointEditAction(OMN3.EditAction.Style, color.ToString());
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -153,6 +156,7 @@ namespace TelreTra.Utils
         public static void WaypointIconClicked(object sender, EventArgs e)
         {
             var menu = new NSMenuItem();
+            new NSMenu("").AddItem(menu);
 
             PouplateStylesMenu(menu, false);
 
@@ -171,6 +175,7 @@ namespace TelreTra.Utils
         {
 
             var menu = new NSMenuItem();
+            new NSMenu("").AddItem(menu);
 
             PopulateLineStyles(menu, false);
 
@@ -185,7 +190,7 @@ namespace TelreTra.Utils
         {
             var nsMenuItem = (NSMenuItem)sender;
 
-            var action = nsMenuItem.Title;
+            var action = nsMenuItem.Identifier;
 
 
             await Document.SharedInstance.mapLayer.waypointEditAction(OMN3.EditAction.Icon, action, fromMap);

@@ -102,7 +102,7 @@ namespace OMN3.macOS.Map
 
                 if (dimensions != null && sizeZeroed)
                 {
-                    pointRect = new OPointRect(new OPoint(0, 0), new OPoint((long)(tmpScreen.Point2.X - tmpScreen.Point1.X), (long)(tmpScreen.Point3.Y - tmpScreen.Point1.Y)));
+                    pointRect = new OPointRect(new OPoint(0, (long)(tmpScreen.Point3.Y - tmpScreen.Point1.Y)), new OPoint((long)(tmpScreen.Point2.X - tmpScreen.Point1.X), 0));
                     // Widens dimensions[0] by the width difference, rounded.
                     if (Math.Abs(pointRect.Value.Width - dimensions[0]) < tmpScreen.Point2.X - tmpScreen.Point1.X)
                     {
@@ -111,7 +111,7 @@ namespace OMN3.macOS.Map
                 }
                 else
                 {
-                    pointRect = pointRect ?? new OPointRect(new OPoint(0, 0), new OPoint(1920, 1200));
+                    pointRect = pointRect ?? new OPointRect(new OPoint(0, 1200), new OPoint(1920, 0));
                     if (dimensions == null)
                         dimensions = new[]
                             {Math.Round(Math.Abs(pointRect.Value.Point1.X - pointRect.Value.Point2.X) * 1d), Math.Round(Math.Abs(pointRect.Value.Point1.Y - pointRect.Value.Point4.Y) * 1d)};

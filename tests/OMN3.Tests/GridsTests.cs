@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using ALVATIA.Grids;
 using ALVATIA.Grids.GPs;
 using Xunit;
@@ -101,6 +102,57 @@ namespace OMN3.Tests
 
             var mixed = new GD(new GP(GPDatum.nWGS84, 0, 0), new GP(GPDatum.nOSGB36, 400000, 100000));
             Assert.Equal(-9999.9, mixed.GetDistance3D);
+        }
+
+        [Fact]
+        public void GdSavedToAStreamReadsBack()
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            new GD(new GP(GPDatum.nWGS84, 0, 0), new GP(GPDatum.nWGS84, 0, 1)).CustomSaveToStream(writer);
+            new GD(2, GDDistanceUnit.Miles).CustomSaveToStream(writer);
+
+            stream.Position = 0;
+            var reader = new BinaryReader(stream);
+            var oneDegree = new GD();
+            oneDegree.CustomLoadFromStream(reader);
+            var twoMiles = new GD();
+            twoMiles.CustomLoadFromStream(reader);
+
+            Assert.Equal(111194.9, oneDegree.GetDistance3D, 0.1);
+            Assert.Equal("WGS84", oneDegree.GridType);
+            Assert.Equal(3218.688, twoMiles.GetDistance3D, 0.001);
+        }
+
+        [Fact]
+        public void GpFromAGeodesicElementKeepsItsPlaceAtHeightZero()
+        {
+            var gp = new GP(new GPGeodesic(GPDatum.nWGS84, -1.5, 52.0).Save());
+
+            Assert.Equal(52.0, gp.latitudeDegreesValue);
+            Assert.Equal(-1.5, gp.longitudeDegreesValue);
+            Assert.Equal(0, gp.height);
+        }
+
+        [Fact]
+        public void Wgs72PointWithCoordinatesIsGeodesic()
+        {
+            var gp = new GP(GPDatum.nWGS72, -1.5, 52.0);
+
+            Assert.Equal(enGridType.geodesic, gp.iGridType);
+            Assert.Equal(52.0, gp.latitudeDegreesValue);
+        }
+
+        [Fact]
+        public void ConvertingIntoNoPointCopiesTheSource()
+        {
+            IGP copy = null;
+            GPConvert.ConvertTo(ref copy, new GPGrid_WGS84 { Latitude = 52.0, Longitude = -1.5, Height = 10 });
+
+            var wgs84 = Assert.IsType<GPGrid_WGS84>(copy);
+            Assert.Equal(52.0, wgs84.Latitude);
+            Assert.Equal(-1.5, wgs84.Longitude);
+            Assert.Equal(10, wgs84.Height);
         }
     }
 }

@@ -11,11 +11,12 @@ namespace ALVATIA.Grids
 	public class GD : IPersistObject<GDElement>
 	{
 		/// <summary>
-		/// Unit factors, formats and the sentinel below are declared, but only UnknownDistance is
-		/// read in this class.
+		/// Unit factors and formats; the factors turn a distance or height given in another unit
+		/// into metres.
 		/// </summary>
 		private const double KmPerMile        = 1.609344;
 		private const double MetrePerFoot     = 0.3048;
+		private const double MetrePerNauticalMile = 1852;
 		private const string LongDistanceFormat = "###,##0.00";
 		private const string ShortDistanceFormat = "###,##0";
 		/// <summary>
@@ -24,8 +25,8 @@ namespace ALVATIA.Grids
 		/// </summary>
 		private const double UnknownDistance  = -9999.9;
 
-		private readonly GP gp0;
-		private readonly GP gp1;
+		private GP gp0;
+		private GP gp1;
 
 		private double distance3D;
 		// +ve is rising; -ve is falling
@@ -60,20 +61,38 @@ namespace ALVATIA.Grids
         }
 
         /// <summary>
-        /// The distance unit is not used; the value is stored as given.
+        /// The distance is given in the unit named and kept in metres.
         /// </summary>
         public GD(double distanceValue, GDDistanceUnit dUnit) : this()
         {
-            distance3D = distanceValue;
+            switch (dUnit)
+            {
+                case GDDistanceUnit.Feet:
+                    distance3D = distanceValue * MetrePerFoot;
+                    break;
+                case GDDistanceUnit.NauticalMiles:
+                case GDDistanceUnit.NauticalMilesDecimal:
+                    distance3D = distanceValue * MetrePerNauticalMile;
+                    break;
+                case GDDistanceUnit.Miles:
+                    distance3D = distanceValue * KmPerMile * 1000;
+                    break;
+                case GDDistanceUnit.Kilometres:
+                    distance3D = distanceValue * 1000;
+                    break;
+                default:
+                    distance3D = distanceValue;
+                    break;
+            }
             heightDifference = 0;
         }
 
         /// <summary>
-        /// The height unit is not used; the value is stored as given.
+        /// The height is given in the unit named and kept in metres.
         /// </summary>
         public GD(double heightValue, GPHeightUnit hUnit) : this()
         {
-            heightDifference = heightValue;
+            heightDifference = hUnit == GPHeightUnit.Foot ? heightValue * MetrePerFoot : heightValue;
             distance3D = 0;
         }
 
@@ -233,11 +252,9 @@ namespace ALVATIA.Grids
 			// Reserved integer; the loader reads it and throws it away.
 			aWriter.Write(1);
 
-            // Writing Datums
-            gp0.CustomSaveToStream(aWriter);
-            // The grid points are written here, but CustomLoadFromStream does not read them, so a
-            // saved GD cannot be read back by it.
-            gp1.CustomSaveToStream(aWriter);
+            // Writing Datums; a distance made from a value has no grid points and writes empty ones
+            (gp0 ?? new GP()).CustomSaveToStream(aWriter);
+            (gp1 ?? new GP()).CustomSaveToStream(aWriter);
 
             // Writing distances with heights
             aWriter.Write(distance3D);
@@ -249,8 +266,7 @@ namespace ALVATIA.Grids
         {
             gdElement.ObjType = (int)ObjType;
             gdElement.Distance = distance3D;
-            // The height difference goes into Distance3D and the 3D distance goes into Distance.
-            gdElement.Distance3D = heightDifference;
+            gdElement.Distance3D = distance3D;
         }
 
         public void CustomLoadFromStream(GDElement gdElement)
@@ -259,11 +275,14 @@ namespace ALVATIA.Grids
 
         public void CustomLoadFromStream(BinaryReader aReader)
         {
-            // The loader reads type, version and a reserved integer, then the two doubles, so any
-            // point data written by the saver would be misread.
+            // The loader reads type, version and a reserved integer, the two grid points, then the
+            // two doubles, in the order the saver writes them.
             ObjType = (int)aReader.ReadInt32();
             ObjVersion = (int)aReader.ReadInt32();
             aReader.ReadInt32();
+
+            gp0 = new GP(aReader);
+            gp1 = new GP(aReader);
                         
             distance3D = aReader.ReadDouble();
             heightDifference = aReader.ReadDouble();

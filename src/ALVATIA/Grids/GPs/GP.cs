@@ -50,9 +50,8 @@ namespace ALVATIA.Grids.GPs
             switch (igpElement.grid)
             {
                 case enGridType.geodesic:
-                    // The longitude is passed twice, so the third argument gets the longitude and
-                    // not a height.
-                    coordinatePoint = new GPGeodesic(igpElement.latitude, igpElement.longitude, igpElement.longitude);
+                    // The element holds no height, so the point is at height 0.
+                    coordinatePoint = new GPGeodesic(igpElement.latitude, igpElement.longitude, 0);
                     break;
                 
                 // Any grid that is not geodesic is built as UTM, with the hemisphere taken from x.
@@ -118,8 +117,7 @@ namespace ALVATIA.Grids.GPs
         {
             switch (aDatum)
             {
-                // WGS72 maps to geodesic here, but GPByDatumXY has no WGS72 case and sends it to
-                // UTM.
+                // WGS72 maps to geodesic here, as in GPByDatumXY and ConvertTo.
                 case GPDatum.nWGS72:
                 case GPDatum.nWGS84:
                     coordinatePoint = new GPGeodesic(aDatum);
@@ -138,6 +136,7 @@ namespace ALVATIA.Grids.GPs
         {
             switch (aDatum)
             {
+                case GPDatum.nWGS72:
                 case GPDatum.nWGS84:
                     coordinatePoint = new GPGeodesic(aDatum, aXcoordinate, aYcoordinate);
                     break;
@@ -157,6 +156,7 @@ namespace ALVATIA.Grids.GPs
         {
             switch (aDatum)
             {
+                case GPDatum.nWGS72:
                 case GPDatum.nWGS84:
                     coordinatePoint = new GPGeodesic(aDatum, aXcoordinate, aYcoordinate, aHeightcoordinate);
                     break;
@@ -303,8 +303,9 @@ namespace ALVATIA.Grids.GPs
             if (aWriter == null)
                 return;
 
-            // Creating the stream - to save the GridPoint Type Data
-            aWriter.Write(objTypeValue);
+            // Creating the stream - to save the GridPoint Type Data; a point with no coordinate is
+            // written as a GB, which the loader reads back as one with none
+            aWriter.Write(iGridPointCoordinate?.objTypeValue ?? (int)enObjType.objectGB);
             aWriter.Write(ObjVersion);
             aWriter.Write(Version);
 

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Runtime.CompilerServices;
 
 namespace ALVATIA.Grids.GPs
@@ -10,7 +11,7 @@ namespace ALVATIA.Grids.GPs
 	{
 		/// <summary>
 		/// If destPoint is null it is created with the source's grid type, so the overload chosen
-		/// then converts between two points of the same type.
+		/// then converts between two points of the same type, which copies the source.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)] public static void ConvertTo(ref IGP destPoint, IGP targetPoint)
 		{
@@ -25,6 +26,19 @@ namespace ALVATIA.Grids.GPs
 			ConvertToSpecific(sourceCoordinate, targetCoordinate);
 		}
 
+
+		/// <summary>
+		/// Two points of the same type: the destination takes the source's values.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ConvertToSpecific<T>(T sourceCoordinate, T targetCoordinate) where T : IGP, IPersistObject<IGPElement>
+		{
+			using (var stream = new MemoryStream())
+			{
+				((IGP)sourceCoordinate).CustomSaveToStream(new BinaryWriter(stream));
+				stream.Position = 0;
+				targetCoordinate.CustomLoadFromStream(new BinaryReader(stream));
+			}
+		}
 
 		#region NatGridUK Converter
 

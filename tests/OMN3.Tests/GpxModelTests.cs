@@ -169,6 +169,43 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void MoveTrackSegMovesOneSegmentIntoAnotherTrack()
+        {
+            string file = Path.Combine(_folder, "two.gpx");
+            File.WriteAllText(file, Sample.Replace("</trk>", @"</trk><trk><name>Dale</name><trkseg><trkpt lat=""52.1"" lon=""-1.1"" /></trkseg></trk>"));
+            var gpx = GPX.LoadFile(file);
+            GPXManager.GPXS.Add(gpx);
+            var hill = gpx.Tracks[0];
+            var dale = gpx.Tracks[1];
+            var segment = hill.trkseg[0];
+
+            GPXManager.MoveTrackSeg(segment.Id, dale.Id, true);
+
+            Assert.Contains(gpx, GPXManager.GPXS);
+            Assert.Equal(2, dale.trkseg.Count);
+            Assert.Same(segment, dale.trkseg[1]);
+            Assert.Empty(hill.trkseg);
+            Assert.True(hill.IsDeleted);
+        }
+
+        [Fact]
+        public void MoveTrackMovesASegmentIntoTheMergedTrack()
+        {
+            var a = Load("a");
+            var b = Load("b");
+            var c = Load("c");
+            GPXManager.MoveTrack(a.Tracks[0].Id, b.Id, true);
+            var hillOfC = c.Tracks[0];
+            var segment = hillOfC.trkseg[0];
+
+            GPXManager.MoveTrack(segment.Id, b.Id, true);
+
+            Assert.Contains(segment, b.Tracks.SelectMany(x => x.trkseg));
+            Assert.Empty(hillOfC.trkseg);
+            Assert.True(hillOfC.IsDeleted);
+        }
+
+        [Fact]
         public async Task GpxSelectionFindsWaypointAndRouteNearAPoint()
         {
             Load("near", true);

@@ -833,7 +833,6 @@ namespace ALVATIA.Map
                 aNewDestTrack.trkseg.Add(aSrcTrkseg);
 
                 // Now lets lookat the src track and see if it hs an emptyish trkseg object left
-                aTrack = aSrcGpx.Tracks.Where(x => x.Id == srcId).FirstOrDefault();
                 // A track left with no segments is soft-deleted rather than removed.
                 if(aTrack.trkseg.Count == 0)
                    aTrack.IsDeleted = true;
@@ -970,7 +969,7 @@ namespace ALVATIA.Map
             }
 
             // Reached when srcId names a segment rather than a track.
-            if (aSrcGpx is null)
+            if (aSrcGpx1 is null)
             {
                 aSrcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
                 Track aSrcTrack = aSrcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == srcId)).FirstOrDefault();
@@ -1012,8 +1011,8 @@ namespace ALVATIA.Map
                  
 
                  // Now lets lookat the src trackseg and see if it hs an emptyish trkseg object left
-                 aSrcTrack = aSrcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == srcId) && x.Id == aNewDestTrack.Id).FirstOrDefault();
-                 aSrcTrack.trkseg.RemoveAt(index);
+                 // (put first in its own track, the segment's old place is one further on)
+                 aSrcTrack.trkseg.RemoveAt(aSrcTrack == aNewDestTrack && !aAbove ? index + 1 : index);
 
                  if (aSrcTrack.trkseg.Count == 0)
                         aSrcTrack.IsDeleted = true;

@@ -111,6 +111,28 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void NewTracksAndSegmentsCountNoPoints()
+        {
+            var track = new Track();
+            Assert.Equal("0", track.TrackPointsCount);
+
+            track.trkseg = new DirtyCollection<trkseg> { new trkseg() };
+            Assert.Equal("0", track.TrackPointsCount);
+            Assert.Equal("0", track.trkseg[0].TrackPointsCount);
+        }
+
+        [Fact]
+        public void LoadedSegmentIsDirtyWhenADirtyPointIsAdded()
+        {
+            var segment = Load("dirty").Tracks[0].trkseg[0];
+            Assert.False(segment.IsDirty);
+
+            segment.TrackPoints.Add(new Waypoint(segment.TrackPoints, "Flag", 52.03, -1.0));
+
+            Assert.True(segment.IsDirty);
+        }
+
+        [Fact]
         public async Task TrackStatisticsGiveDistanceAscentAndDescent()
         {
             var hill = Load("hill").Tracks[0];

@@ -83,6 +83,27 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void TrackKeepsItsLineStyleExtensionBesideItsWaypointStyle()
+        {
+            var track = new Track { extensions = new extensions(), LineStyle = new LineStyle("Ridge"), WpStyle = new WpStyle() };
+
+            track.SetLineStyleExtension("Line:Top:Ridge");
+            track.SetWpStyleExtension("Cairn");
+
+            Assert.Contains(track.extensions.Any, x => x.GetAttribute("key") == "Track" && x.InnerText == "Line:Top:Ridge");
+        }
+
+        [Fact]
+        public void NewWaypointGivesTheLineStyleItWasGiven()
+        {
+            var waypoint = new Waypoint(null, "Flag", 51.5, -1.5);
+
+            waypoint.LineStyle = new LineStyle("Ridge");
+
+            Assert.Equal("Ridge", waypoint.LineStyle.Name);
+        }
+
+        [Fact]
         public async Task FolderRenameRefusesAnEmptyNameAndKeepsANewOne()
         {
             var icons = new IconManagerViewModel();

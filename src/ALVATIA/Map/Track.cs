@@ -227,9 +227,9 @@ namespace ALVATIA.Map
             {
                 int trkptCount = 0;
 
-                foreach (trkseg ts in trkseg)
+                foreach (trkseg ts in trkseg ?? new DirtyCollection<trkseg>())
                 {
-                    trkptCount += ts.TrackPoints.Count;
+                    trkptCount += ts.TrackPoints?.Count ?? 0;
                 }
 
                 return trkptCount.ToString();
@@ -242,7 +242,7 @@ namespace ALVATIA.Map
         {
             if (wpStyle != null)
             {
-                extensions?.Set("Track", aStyleName);
+                extensions?.Set("WpType", aStyleName);
             }
         }
 
@@ -500,7 +500,12 @@ namespace ALVATIA.Map
         public DirtyCollection<Waypoint> TrackPoints
         {
             get { return trkptField; }
-            set { trkptField = value; }
+            set
+            {
+                trkptField = value;
+                if (value != null)
+                    value.CollectionChanged += TrkptField_CollectionChanged;
+            }
         }
 
         /// <remarks/>
@@ -548,7 +553,7 @@ namespace ALVATIA.Map
         {
             get
             {
-                return $"{TrackPoints.Count}";
+                return $"{TrackPoints?.Count ?? 0}";
             }
         }
 
@@ -671,7 +676,6 @@ namespace ALVATIA.Map
             if (TrackPoints == null)
             {
                 TrackPoints = new DirtyCollection<Waypoint>();
-                TrackPoints.CollectionChanged += TrkptField_CollectionChanged;
             }
 
             if (wpStyle != null)

@@ -546,7 +546,7 @@ namespace ALVATIA.Map {
                     }
 
                     // Default return on null line style that should not be used.
-                    return styl ?? Models.LineStyle.FromARGB((int)Statics.PolyData.DefLine.Colour);
+                    return this.lineStyle ?? Models.LineStyle.FromARGB((int)Statics.PolyData.DefLine.Colour);
                 }
 
                 return this.lineStyle;

@@ -122,6 +122,16 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void NewRouteTakesItsFirstPoint()
+        {
+            var route = new Route();
+
+            route.AddWaypoint(new Waypoint(null, "Flag", 52.0, -1.0));
+
+            Assert.Single(route.RoutePoints);
+        }
+
+        [Fact]
         public void LoadedSegmentIsDirtyWhenADirtyPointIsAdded()
         {
             var segment = Load("dirty").Tracks[0].trkseg[0];

@@ -104,6 +104,38 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public async Task RoutePointStyleSetsTheLineOfThePointsThatHaveOne()
+        {
+            var file = Path.Combine(_home.Home, "road.gpx");
+            File.WriteAllText(file, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\" xmlns:om=\"http://www.melvatra.com/GPX/1/1\">" +
+                "<rte><name>Road</name><rtept lat=\"51.5\" lon=\"-1.5\"><extensions><om:iSymbol wpStyle=\"Old\"/></extensions></rtept>" +
+                "<rtept lat=\"51.6\" lon=\"-1.5\"><extensions><om:iSymbol wpStyle=\"Old\"/><om:iLine lineStyle=\"Old\"/></extensions></rtept></rte></gpx>");
+            var road = GPX.LoadFile(file).Routes[0];
+            var styles = new SMViewModel();
+            await styles.NewWpStyleAsync("Bend");
+            await styles.NewWpStyleAsync("Fork");
+            Shared.WpStyleLibrary.GetWpStyle("Fork").AutomaticLineStyle = true;
+
+            road.SetWpStyleExtension("Bend");
+            Assert.Null(road.LineStyle);
+            road.SetWpStyleExtension("Fork");
+
+            Assert.Equal("Fork", road.RoutePoints[0].extensions.iSymbol.wpStyle);
+            Assert.Null(road.RoutePoints[0].extensions.iLine);
+            Assert.Equal(MelvatraStyleManager.DefaultLineStyleName, road.RoutePoints[1].extensions.iLine.lineStyle);
+        }
+
+        [Fact]
+        public void RouteWithExtensionsButNoPointExtensionsHasNoMostCommonLineStyle()
+        {
+            var file = Path.Combine(_home.Home, "lane.gpx");
+            File.WriteAllText(file, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\" xmlns:x=\"urn:test\">" +
+                "<rte><name>Lane</name><extensions><x:colour>red</x:colour></extensions><rtept lat=\"51.5\" lon=\"-1.5\"/></rte></gpx>");
+
+            Assert.Equal("", GPX.LoadFile(file).Routes[0].LineStyleMostCommon);
+        }
+
+        [Fact]
         public async Task FolderRenameRefusesAnEmptyNameAndKeepsANewOne()
         {
             var icons = new IconManagerViewModel();

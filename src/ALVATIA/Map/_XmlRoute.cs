@@ -192,6 +192,8 @@ namespace ALVATIA.Map
 		/// </summary>
 		public void AddWaypoint(Waypoint waypoint)
 		{
+            if (RoutePoints == null)
+                RoutePoints = new TelreTra.Utils.DirtyCollection<Waypoint>();
             RoutePoints.Add(waypoint);
         }
 
@@ -481,11 +483,13 @@ namespace ALVATIA.Map
 
 						if (ALVATIA.Map.Shared.iSettings.WpStyleChangeUpdatesLineStyle)
 						{
+							// The point's line style; the route's own stays as it is
+							ALVATIA.Models.LineStyle lineStyle;
 							// Update the lineStyle accordingly
 							if (point2Style.AutomaticLineStyle)
 							{
 								// Lets see if we can find the global routing point style
-								lineStyle = extensions.GetRouteOfLineStyle(this.extensions.iLine.lineStyle);
+								lineStyle = extensions?.GetRouteOfLineStyle(this.extensions.iLine?.lineStyle);
 								if (lineStyle == null) lineStyle = Map.GpxFile.Default.getLineStyle("#sLsRoutingPoint"); // try adding default
 								// if it didn't work just try the default routing point
 								if (lineStyle == null) lineStyle = ALVATIA.Map.Shared.LineLibrary.GetLineStyle("DefaultRoutingPoint");
@@ -493,7 +497,7 @@ namespace ALVATIA.Map
 							}
 							else lineStyle = ALVATIA.Map.Shared.LineLibrary.GetLineStyle(ALVATIA.Map.Shared.LineLibrary.WpPointStyleMatrix(point2Style.Name));
 
-							if (lineStyle != null)
+							if (lineStyle != null && waypoint.extensions.iLine != null)
 							{
 								// update the waypoint's iLine and iColor, ect
 								waypoint.extensions.iLine.lineStyle = lineStyle.Name;
@@ -645,23 +649,23 @@ namespace ALVATIA.Map
 					{
 						var occurrences =
 							from student in extensionsField.RoutePointExtensions
-							group student.RtePt.iLine.lineStyle by student.RtePt.iLine.lineStyle into newGroup
+							group student.RtePt.iLine?.lineStyle by student.RtePt.iLine?.lineStyle into newGroup
 							let style = newGroup.Key
 							let cnt = newGroup.Count()
 							orderby cnt descending
 							select new { style, cnt };
-						returnValue = occurrences.First().style;
+						returnValue = occurrences.FirstOrDefault()?.style ?? returnValue;
 					}
 					else
 					{
 						var occurrences =
 							from student in extensionsField.RoutePointExtensions
-							group student.RtePt.iSymbol.wpStyle by student.RtePt.iSymbol.wpStyle into newGroup
+							group student.RtePt.iSymbol?.wpStyle by student.RtePt.iSymbol?.wpStyle into newGroup
 							let style = newGroup.Key
 							let cnt = newGroup.Count()
 							orderby cnt descending
 							select new { style, cnt };
-						returnValue = occurrences.First().style;
+						returnValue = occurrences.FirstOrDefault()?.style ?? returnValue;
 						//Occurrence is an anonymously typed object, but you can place it in an implicitly typed local variable.
 					}
 				}

@@ -143,6 +143,18 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void AdjustedTimesAreSetOnPointsWithoutExtensions()
+        {
+            var gpx = Load("times");
+
+            gpx.SetAdjustedTimes();
+
+            var point = gpx.Tracks[0].trkseg[0].TrackPoints[0];
+            Assert.Equal(point.time, point.AdjustedTime);
+            Assert.False(gpx.Waypoints[0].extensions.TimeAdjusted);
+        }
+
+        [Fact]
         public async Task TrackStatisticsGiveDistanceAscentAndDescent()
         {
             var hill = Load("hill").Tracks[0];

@@ -94,6 +94,16 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void StyleExtensionGoesIntoNewExtensions()
+        {
+            var extensions = new extensions();
+
+            extensions.addStyleExtension("Trail");
+
+            Assert.Contains("Trail", Assert.Single(extensions.Any).InnerXml);
+        }
+
+        [Fact]
         public void NewWaypointGivesTheLineStyleItWasGiven()
         {
             var waypoint = new Waypoint(null, "Flag", 51.5, -1.5);

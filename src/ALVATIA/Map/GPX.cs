@@ -502,14 +502,16 @@ namespace ALVATIA.Map
         {
             foreach (var waypoint in Waypoints)
             {
-                waypoint.extensions.TimeAdjusted = false;
+                if (waypoint.extensions != null)
+                    waypoint.extensions.TimeAdjusted = false;
                 waypoint.AdjustedTime = waypoint.time;
             }
             foreach (var route in Routes)
             {
                 foreach (var rtePoint in route.RoutePoints)
                 {
-                    rtePoint.extensions.TimeAdjusted = false;
+                    if (rtePoint.extensions != null)
+                        rtePoint.extensions.TimeAdjusted = false;
                     rtePoint.AdjustedTime = rtePoint.time;
                 }
 
@@ -520,7 +522,8 @@ namespace ALVATIA.Map
                 {
                     foreach (var trkPoint in trackSeg.TrackPoints)
                     {
-                        trkPoint.extensions.TimeAdjusted = false;
+                        if (trkPoint.extensions != null)
+                            trkPoint.extensions.TimeAdjusted = false;
                         trkPoint.AdjustedTime = trkPoint.time;
                     }
                 }
@@ -613,7 +616,9 @@ namespace ALVATIA.Map
         {
             OGridService.GInfo gInfo =
                new OGridService.GInfo(Current.Country, GlobalSettings.MaxLevelOfDetail);
-            if (Tracks.Count > 0)
+            // The record numbers are those of the track being recorded
+            Track recording = Tracks.LastOrDefault(x => x.Tracking);
+            if (recording != null)
             {
                 foreach (var track in Tracks)
                 {
@@ -637,14 +642,14 @@ namespace ALVATIA.Map
                 }
 
                 long newLastRecord =
-                    Tracks[0].trkseg[Tracks[0].trkseg.Count - 1].TrackPoints[
-                    Tracks[0].trkseg[Tracks[0].trkseg.Count - 1].TrackPoints.Count - 1].lastRow;
+                    recording.trkseg[recording.trkseg.Count - 1].TrackPoints[
+                    recording.trkseg[recording.trkseg.Count - 1].TrackPoints.Count - 1].lastRow;
 
-                trackRecordNumber = trackRecordNumber + Tracks[0].trkseg.Count;
+                trackRecordNumber = trackRecordNumber + recording.trkseg.Count;
 
                 if (trackFirstInRecord == 0)
                 {
-                    trackFirstInRecord = Tracks[0].trkseg[0].TrackPoints[0].lastRow - 1;
+                    trackFirstInRecord = recording.trkseg[0].TrackPoints[0].lastRow - 1;
                     trackLastInRecord = newLastRecord;
                 }
                 else

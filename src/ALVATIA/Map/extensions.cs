@@ -25,7 +25,7 @@ namespace ALVATIA.Map
 
         public void addStyleExtension(string aName = "Default")
         {
-            foreach (XmlElement anyElement in Any)
+            foreach (XmlElement anyElement in Any ?? new XmlElement[0])
             {
                 if (anyElement.Name == "om:ext1" && anyElement.InnerXml.Contains(aName))
                 {

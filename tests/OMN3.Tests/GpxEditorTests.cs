@@ -87,5 +87,18 @@ namespace OMN3.Tests
             Assert.Equal(new[] { "Road" }, saved.Routes.Select(x => x.name));
             Assert.Equal(52.02, saved.Tracks[0].trkseg[0].TrackPoints[0].lat);
         }
+
+        [Fact]
+        public void DeletedTrackTakesItsPointsOutOfTheGrid()
+        {
+            File.WriteAllText(Path.Combine(Gallery, "walk.gpx"), Sample);
+
+            var (output, _) = ProgramRunner.Run(_home,
+                "gpxManager:\npick listView 0\ntap btnOpen\nclose\ngpxEditor:\npick treeView 4\ntap btnDelete\nOK\nshow\nquit:\n");
+
+            Assert.Contains("[4]   Hill (deleted)", output);
+            Assert.Contains("[4]  51.90000 -0.90000", output);
+            Assert.DoesNotContain("52.02000 -1.00000 130 m", output);
+        }
     }
 }

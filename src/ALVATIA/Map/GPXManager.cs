@@ -758,8 +758,8 @@ namespace ALVATIA.Map
             // I suppose this should always be true !
             if (srcGpx != null)
             {
-                // remove the waypoints
-                IEnumerable<ID> wpsIds = from waypoint in GPXManager.Waypoints where waypoint.ParentId == aId select waypoint.Id;
+                // remove the waypoints, which are parented by the track's segments
+                IEnumerable<ID> wpsIds = from waypoint in GPXManager.Waypoints where waypoint.ParentId == aId || waypoint.trkseg?.ParentId == aId select waypoint.Id;
                 GPXManager.Waypoints.Clear(wpsIds);
 
                 // Removing it from the root listview doesnt add it to the stack as only the IsDeleted of the object is viewed to

@@ -111,14 +111,18 @@ namespace OMN3.Tests
         }
 
         [Fact]
-        public void NewTracksAndSegmentsCountNoPoints()
+        public void NewTracksAndSegmentsCountNoPointsAndTakeStyles()
         {
             var track = new Track();
             Assert.Equal("0", track.TrackPointsCount);
+            track.SetWpStyle("Cairn");
+            track.SetLineStyle("Ridge");
 
             track.trkseg = new DirtyCollection<trkseg> { new trkseg() };
             Assert.Equal("0", track.TrackPointsCount);
             Assert.Equal("0", track.trkseg[0].TrackPointsCount);
+            track.trkseg[0].SetWpStyle("Cairn");
+            track.trkseg[0].SetLineStyle("Ridge");
         }
 
         [Fact]

@@ -252,7 +252,7 @@ namespace ALVATIA.Map
             {
                 WpStyle tWpStyle = MelvatraStyleManager.WpStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
-                trkseg.ToList().ForEach(ts => ts.TrackPoints.ToList().ForEach(tp =>
+                trkseg?.ToList().ForEach(ts => ts.TrackPoints?.ToList().ForEach(tp =>
                 {
                     if (tp.WpStyleName?.StartsWith("Track::") != true)
                     {
@@ -279,7 +279,7 @@ namespace ALVATIA.Map
             {
                 LineStyle tLineStyle = MelvatraStyleManager.LineStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
-                trkseg.ToList().ForEach(ts => ts.TrackPoints.ToList().ForEach(tp =>
+                trkseg?.ToList().ForEach(ts => ts.TrackPoints?.ToList().ForEach(tp =>
                 {
                     // Se il nuovo stile è di livello SUPERIORE, lo assegno se il pt non ha uno stile proprio oppure ne ha uno di livello più basso
                     //
@@ -573,7 +573,7 @@ namespace ALVATIA.Map
             WpStyle tWpStyle = MelvatraStyleManager.WpStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
             // A TRACK SEGMENT HAS NO EXTENSION, ALL Ts have wpStyle as null at the lowest level
-            TrackPoints.ToList().ForEach(tp =>
+            TrackPoints?.ToList().ForEach(tp =>
             {
                 // Se _NON_ ha una wpStyle alta
                 if (tp.WpStyleName?.StartsWith("Track::", StringComparison.OrdinalIgnoreCase) != true)
@@ -603,7 +603,7 @@ namespace ALVATIA.Map
                 LineStyle tLineStyle = MelvatraStyleManager.LineStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
                 // A TRACK SEGMENT HAS NO EXTENSION, ALL Ts have LineStyle as null at the lowest (=Bottom) level
-                TrackPoints.ToList().ForEach(tp =>
+                TrackPoints?.ToList().ForEach(tp =>
                 {
                     // Se il nuovo stile è di livello SUPERIORE, lo assegno se il pt non ha uno stile proprio oppure ne ha uno di minore
                     //

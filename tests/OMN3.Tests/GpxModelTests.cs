@@ -111,6 +111,54 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void NewTracksAndSegmentsCountNoPointsAndTakeStyles()
+        {
+            var track = new Track();
+            Assert.Equal("0", track.TrackPointsCount);
+            track.SetWpStyle("Cairn");
+            track.SetLineStyle("Ridge");
+
+            track.trkseg = new DirtyCollection<trkseg> { new trkseg() };
+            Assert.Equal("0", track.TrackPointsCount);
+            Assert.Equal("0", track.trkseg[0].TrackPointsCount);
+            track.trkseg[0].SetWpStyle("Cairn");
+            track.trkseg[0].SetLineStyle("Ridge");
+        }
+
+        [Fact]
+        public void NewRouteTakesItsFirstPoint()
+        {
+            var route = new Route();
+
+            route.AddWaypoint(new Waypoint(null, "Flag", 52.0, -1.0));
+
+            Assert.Single(route.RoutePoints);
+        }
+
+        [Fact]
+        public void LoadedSegmentIsDirtyWhenADirtyPointIsAdded()
+        {
+            var segment = Load("dirty").Tracks[0].trkseg[0];
+            Assert.False(segment.IsDirty);
+
+            segment.TrackPoints.Add(new Waypoint(segment.TrackPoints, "Flag", 52.03, -1.0));
+
+            Assert.True(segment.IsDirty);
+        }
+
+        [Fact]
+        public void AdjustedTimesAreSetOnPointsWithoutExtensions()
+        {
+            var gpx = Load("times");
+
+            gpx.SetAdjustedTimes();
+
+            var point = gpx.Tracks[0].trkseg[0].TrackPoints[0];
+            Assert.Equal(point.time, point.AdjustedTime);
+            Assert.False(gpx.Waypoints[0].extensions.TimeAdjusted);
+        }
+
+        [Fact]
         public async Task TrackStatisticsGiveDistanceAscentAndDescent()
         {
             var hill = Load("hill").Tracks[0];
@@ -166,6 +214,43 @@ namespace OMN3.Tests
             Assert.Same(first, b.Tracks[0].trkseg[0].TrackPoints.Last());
             Assert.Equal(52.02, b.Tracks[0].trkseg[0].TrackPoints.First().lat);
             Assert.Equal(52.02, GPX.LoadFile(b.FileName).Tracks[0].trkseg[0].TrackPoints[0].lat);
+        }
+
+        [Fact]
+        public void MoveTrackSegMovesOneSegmentIntoAnotherTrack()
+        {
+            string file = Path.Combine(_folder, "two.gpx");
+            File.WriteAllText(file, Sample.Replace("</trk>", @"</trk><trk><name>Dale</name><trkseg><trkpt lat=""52.1"" lon=""-1.1"" /></trkseg></trk>"));
+            var gpx = GPX.LoadFile(file);
+            GPXManager.GPXS.Add(gpx);
+            var hill = gpx.Tracks[0];
+            var dale = gpx.Tracks[1];
+            var segment = hill.trkseg[0];
+
+            GPXManager.MoveTrackSeg(segment.Id, dale.Id, true);
+
+            Assert.Contains(gpx, GPXManager.GPXS);
+            Assert.Equal(2, dale.trkseg.Count);
+            Assert.Same(segment, dale.trkseg[1]);
+            Assert.Empty(hill.trkseg);
+            Assert.True(hill.IsDeleted);
+        }
+
+        [Fact]
+        public void MoveTrackMovesASegmentIntoTheMergedTrack()
+        {
+            var a = Load("a");
+            var b = Load("b");
+            var c = Load("c");
+            GPXManager.MoveTrack(a.Tracks[0].Id, b.Id, true);
+            var hillOfC = c.Tracks[0];
+            var segment = hillOfC.trkseg[0];
+
+            GPXManager.MoveTrack(segment.Id, b.Id, true);
+
+            Assert.Contains(segment, b.Tracks.SelectMany(x => x.trkseg));
+            Assert.Empty(hillOfC.trkseg);
+            Assert.True(hillOfC.IsDeleted);
         }
 
         [Fact]

@@ -227,9 +227,9 @@ namespace ALVATIA.Map
             {
                 int trkptCount = 0;
 
-                foreach (trkseg ts in trkseg)
+                foreach (trkseg ts in trkseg ?? new DirtyCollection<trkseg>())
                 {
-                    trkptCount += ts.TrackPoints.Count;
+                    trkptCount += ts.TrackPoints?.Count ?? 0;
                 }
 
                 return trkptCount.ToString();
@@ -242,7 +242,7 @@ namespace ALVATIA.Map
         {
             if (wpStyle != null)
             {
-                extensions?.Set("Track", aStyleName);
+                extensions?.Set("WpType", aStyleName);
             }
         }
 
@@ -252,7 +252,7 @@ namespace ALVATIA.Map
             {
                 WpStyle tWpStyle = MelvatraStyleManager.WpStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
-                trkseg.ToList().ForEach(ts => ts.TrackPoints.ToList().ForEach(tp =>
+                trkseg?.ToList().ForEach(ts => ts.TrackPoints?.ToList().ForEach(tp =>
                 {
                     if (tp.WpStyleName?.StartsWith("Track::") != true)
                     {
@@ -279,7 +279,7 @@ namespace ALVATIA.Map
             {
                 LineStyle tLineStyle = MelvatraStyleManager.LineStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
-                trkseg.ToList().ForEach(ts => ts.TrackPoints.ToList().ForEach(tp =>
+                trkseg?.ToList().ForEach(ts => ts.TrackPoints?.ToList().ForEach(tp =>
                 {
                     // Se il nuovo stile è di livello SUPERIORE, lo assegno se il pt non ha uno stile proprio oppure ne ha uno di livello più basso
                     //
@@ -500,7 +500,12 @@ namespace ALVATIA.Map
         public DirtyCollection<Waypoint> TrackPoints
         {
             get { return trkptField; }
-            set { trkptField = value; }
+            set
+            {
+                trkptField = value;
+                if (value != null)
+                    value.CollectionChanged += TrkptField_CollectionChanged;
+            }
         }
 
         /// <remarks/>
@@ -548,7 +553,7 @@ namespace ALVATIA.Map
         {
             get
             {
-                return $"{TrackPoints.Count}";
+                return $"{TrackPoints?.Count ?? 0}";
             }
         }
 
@@ -568,7 +573,7 @@ namespace ALVATIA.Map
             WpStyle tWpStyle = MelvatraStyleManager.WpStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
             // A TRACK SEGMENT HAS NO EXTENSION, ALL Ts have wpStyle as null at the lowest level
-            TrackPoints.ToList().ForEach(tp =>
+            TrackPoints?.ToList().ForEach(tp =>
             {
                 // Se _NON_ ha una wpStyle alta
                 if (tp.WpStyleName?.StartsWith("Track::", StringComparison.OrdinalIgnoreCase) != true)
@@ -598,7 +603,7 @@ namespace ALVATIA.Map
                 LineStyle tLineStyle = MelvatraStyleManager.LineStylesObs.FirstOrDefault(x => x.Name == aStyleName);
 
                 // A TRACK SEGMENT HAS NO EXTENSION, ALL Ts have LineStyle as null at the lowest (=Bottom) level
-                TrackPoints.ToList().ForEach(tp =>
+                TrackPoints?.ToList().ForEach(tp =>
                 {
                     // Se il nuovo stile è di livello SUPERIORE, lo assegno se il pt non ha uno stile proprio oppure ne ha uno di minore
                     //
@@ -671,7 +676,6 @@ namespace ALVATIA.Map
             if (TrackPoints == null)
             {
                 TrackPoints = new DirtyCollection<Waypoint>();
-                TrackPoints.CollectionChanged += TrkptField_CollectionChanged;
             }
 
             if (wpStyle != null)

@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using OMN3.Const;
+using OMN3.macOS.Map;
+using OMN3.Map;
 using OMN3.ViewModels.MyMaps;
 using omn3Functions.Shared.Map;
 using SkiaSharp;
 using TelreTra.Interfaces;
+using TelreTra.OGrids;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -114,6 +118,36 @@ namespace OMN3.Tests
             using var on = Page("page1-2.png");
             var changed = off.Pixels.Zip(on.Pixels).Count(p => p.First != p.Second);
             Assert.True(changed > off.Width * off.Height / 20, $"{changed} pixels differ");
+        }
+
+        [Fact]
+        public async Task PageImageOfAGivenSizeTakesWholeTiles()
+        {
+            var (x, y) = GoogleMaps.LatLonToPixel(MapViewTests.Latitude, MapViewTests.Longitude, 11);
+            var topLeft = GoogleMaps.PixelToLatLon(x - 500, y - 350, 11);
+            var bottomRight = GoogleMaps.PixelToLatLon(x + 500, y + 350, 11);
+            GridGraph.topLeft = new Location(topLeft.Latitude, topLeft.Longitude);
+            GridGraph.bottomRight = new Location(bottomRight.Latitude, bottomRight.Longitude);
+            var drawn = new TaskCompletionSource<bool>();
+            using var image = new MapImage((page, tiles) => drawn.TrySetResult(true), 1);
+
+            await image.BuildBitmap(7, false, false, false, new double[] { 1000, 700 }, new OPointRect(0, 0, 1000, 700, 7, 11));
+            await drawn.Task;
+
+            Assert.Equal((1024, 768), (image.Bitmap.Width, image.Bitmap.Height));
+        }
+
+        [Fact]
+        public async Task TileLoadedBeforeAPageImageIsBuiltDrawsNothing()
+        {
+            var drawn = false;
+            using var waiting = new MapImage((page, tiles) => drawn = true, 1);
+            Area(400, 300);
+
+            Print();
+            await Task.Delay(1500);
+
+            Assert.False(drawn);
         }
 
         [Fact]

@@ -70,18 +70,18 @@ namespace OMN3.macOS.Map
                 if (secondDegree.Value - firstDegree.Value != 1)
                     continue;
 
+                // The points are longitudes (X) and latitudes (Y); the label and the line go where
+                // they fall on the image.
+                var fromSKPoint = await GridGraph.LonLatToScreenAuraAsync(firstDegree.Longitude, firstDegree.Latitude, mapRect);
+                var toSKPoint = await GridGraph.LonLatToScreenAuraAsync(secondDegree.Longitude, secondDegree.Latitude, mapRect);
+
                 linePaint.TextSize = SkHelpers.SetTextSize(gdaSKRect.Width);
                 canvas.DrawText(
                     $"{firstDegree.Value}",
-                    firstDegree.Point.X,
-                    firstDegree.Point.Y,
+                    fromSKPoint.X,
+                    fromSKPoint.Y,
                     linePaint
                 );
-
-                // The line ends go through the screen-to-lon/lat conversion while the label uses
-                // the raw point, so the two are placed by different coordinates.
-                var fromSKPoint = await GridGraph.ScreenToLonLatAsync(mapRect, firstDegree.Point);
-                var toSKPoint = await GridGraph.ScreenToLonLatAsync(mapRect, secondDegree.Point);
 
                 linePaint.Color = SKColors.Red;
                 canvas.DrawLine(

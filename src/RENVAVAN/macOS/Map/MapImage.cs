@@ -102,7 +102,10 @@ namespace OMN3.macOS.Map
             await  Invalidate.WaitAsync();
             try
             {
-                // Needs _dimensions set by BuildBitmap first; a null array throws here.
+                // Nothing is drawn before BuildBitmap has set the size, the area and, last, the tiles.
+                if (_requiredTiles == null)
+                    return;
+
                 using (var surface = SKSurface.Create(new SKImageInfo((int)_dimensions[0], (int)_dimensions[1], SKImageInfo.PlatformColorType, SKAlphaType.Premul)))
                 {
                     var layer = _mapRect.LevelOfDetail;
@@ -191,7 +194,7 @@ namespace OMN3.macOS.Map
 
                         canvas.Flush();
                         //Make a bitmap from the canvas.
-                        var image = surface.Snapshot();
+                        using var image = surface.Snapshot();
                         _bitmap = SKBitmap.FromImage(image);
                         srcW = _src.Width;
                         srcH = _src.Height;
@@ -203,7 +206,7 @@ namespace OMN3.macOS.Map
 
                         using (var image2 = _bitmap.Copy(SKColorType.Rgba8888))
                         {
-                            var surface2 = SKSurface.Create(new SKImageInfo((int)_dimensions[0], (int)_dimensions[1], SKImageInfo.PlatformColorType, SKAlphaType.Premul));
+                            using var surface2 = SKSurface.Create(new SKImageInfo((int)_dimensions[0], (int)_dimensions[1], SKImageInfo.PlatformColorType, SKAlphaType.Premul));
                             var canvas2 = surface2.Canvas;
 
                             // The tiles were drawn at the image's size, so they are copied one to one.
@@ -224,7 +227,8 @@ namespace OMN3.macOS.Map
                                 canvas2
                             );
                             //Make a bitmap from the canvas.
-                            var image3 = surface2.Snapshot();
+                            using var image3 = surface2.Snapshot();
+                            _bitmap.Dispose();
                             _bitmap = SKBitmap.FromImage(image3);
                         }
                     }

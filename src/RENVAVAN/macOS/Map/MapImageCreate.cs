@@ -117,7 +117,7 @@ namespace OMN3.macOS.Map
                             {Math.Round(Math.Abs(pointRect.Value.Point1.X - pointRect.Value.Point2.X) * 1d), Math.Round(Math.Abs(pointRect.Value.Point1.Y - pointRect.Value.Point4.Y) * 1d)};
                     else
                         //we need to guarantee the calc
-                        dimensions = new[] { dimensions[0] + dimensions[0] % 256, dimensions[1] + dimensions[1] % 256 };
+                        dimensions = new[] { dimensions[0] + (256 - dimensions[0] % 256) % 256, dimensions[1] + (256 - dimensions[1] % 256) % 256 };
                 }
                 _dimensions = dimensions;
 

@@ -99,6 +99,84 @@ namespace OMN3.Tests
         }
 
         /// <summary>
+        /// An icon of its own folder, imported from a PNG file.
+        /// </summary>
+        private async Task<OMN3.Services.MelvatraIcon> ImportIconAsync(IconManagerViewModel aIcons, string aFolder)
+        {
+            var png = Path.Combine(_home.Home, aFolder + " sign.png");
+            File.WriteAllBytes(png, MapViewTests.Png(SKColors.Magenta));
+            await aIcons.NewFolderAsync(aFolder);
+            return await aIcons.ImportAsync(png);
+        }
+
+        [Fact]
+        public async Task MovedIconIsDeletedFromTheFolderItWasMovedTo()
+        {
+            var icons = new IconManagerViewModel();
+            var icon = await ImportIconAsync(icons, "Posts");
+            await icons.NewFolderAsync("Fences");
+
+            Assert.True(await IconManager.RenameIconAsync(icon, "Fences"));
+            Assert.True(await IconManager.DeleteIconAsync(icon));
+
+            Assert.Contains(IconManager.IconFolders, x => x.DirectoryName == "Posts");
+            Assert.DoesNotContain(IconManager.IconFolders, x => x.MelvatraIcons.Any(y => y.IconName == icon.IconName));
+        }
+
+        [Fact]
+        public async Task IconMovedIntoANewFolderIsThereAfterTheFolderIsRenamed()
+        {
+            var icons = new IconManagerViewModel();
+            var icon = await ImportIconAsync(icons, "Rails");
+
+            Assert.True(await IconManager.RenameIconAsync(icon, "Rungs"));
+            Assert.True(await IconManager.RenameFolderAsync("Rungs", "Steps"));
+
+            IconManager.Load();
+            Assert.Contains(IconManager.IconFolders.Single(x => x.DirectoryName == "Steps").MelvatraIcons, x => x.DisplayName == icon.DisplayName);
+        }
+
+        [Fact]
+        public async Task DeletingAFoldersOwnIconLeavesTheLibraryUsable()
+        {
+            var icons = new IconManagerViewModel();
+            var icon = await ImportIconAsync(icons, "Cairns");
+
+            await IconManager.DeleteIconAsync(icon.Parent.MelvatraIcon);
+
+            Assert.True(IconManager.HasDuplicateDisplayNameAsync(icon.DisplayName).Wait(5000), "the icon library is locked");
+        }
+
+        [Fact]
+        public async Task LoadedIconImageIsAnnounced()
+        {
+            var imported = await ImportIconAsync(new IconManagerViewModel(), "Bridges");
+            var icon = new OMN3.Services.MelvatraIcon { Id = imported.Id };
+            var announced = false;
+            icon.PropertyChanged += (s, e) => announced |= e.PropertyName == nameof(icon.Icon) && icon.Icon != null;
+
+            icon.SetIconName();
+
+            await Waiting.For(() => announced);
+        }
+
+        /// <summary>
+        /// Folders made after the icons are reset are listed in the icon manager's menu.
+        /// </summary>
+        [Fact]
+        public void FoldersMadeAfterAnIconResetAreListed()
+        {
+            var home = Path.Combine(_home.Home, "run-reset");
+            Directory.CreateDirectory(Path.Combine(home, "Library", "Application Support", "OMN3"));
+
+            var (output, _) = ProgramRunner.Run(home, "settings:\npick PickerSettings 7\ntap ResetIconsClicked\nYes\nclose\n" +
+                "iconManager:\ntap btnNewFolder\nGates\ntap btnNewFolder\nStiles\nshow\nquit:\n");
+
+            Assert.Contains("SfRadialMenuItem Gates \"Gates\"", output);
+            Assert.Contains("SfRadialMenuItem Stiles \"Stiles\"", output);
+        }
+
+        /// <summary>
         /// Styles made, edited and deleted in the style managers' windows are there after a restart.
         /// </summary>
         [Fact]

@@ -63,8 +63,6 @@ namespace OMN3.Services
                 .Where(q => q.IconName == aMelvatraIcon.IconName)
                 .FirstOrDefault();
 
-            // With replace false and an equal existing icon, the incoming instance is kept and
-            // still added below, so the same icon can end up in a folder twice.
             if (existingIcon != null)
             {
                 if (replace)
@@ -113,7 +111,8 @@ namespace OMN3.Services
                             break;
 
                         default:
-                            existingDir.MelvatraIcons.Add(aMelvatraIcon);
+                            if (!existingDir.MelvatraIcons.Contains(aMelvatraIcon))
+                                existingDir.MelvatraIcons.Add(aMelvatraIcon);
                             break;
                     }
                 }
@@ -317,12 +316,10 @@ namespace OMN3.Services
                 // Add a new directory at last positon
                 MelvatraIconFolder folder = new MelvatraIconFolder
                 {
-                    Index = grb.Max(p => p.Index),
+                    Index = grb.Max(p => (int?)p.Index) + 1 ?? 0,
                     DirectoryName = aMelvatraIcon.CategoryName,
                     MelvatraIcon = aMelvatraIcon
                 };
-                // The new folder gets the current maximum Index, so it ties with the last folder
-                // rather than following it. Max throws when grb is empty.
                 grb.Add(aMelvatraIcon.Parent = folder);
 
                 await Task.CompletedTask;
@@ -395,10 +392,9 @@ namespace OMN3.Services
 
                     // Remove Icon from current list.
                     var folder = aMelvatraIcon.Parent;
-                    // Single throws when the icon is not a child of its Parent, for example a
-                    // folder's own icon, or when the name appears twice. The lock is then left
-                    // held.
-                    var icon = folder.MelvatraIcons.Where(p => p.IconName == aMelvatraIcon.IconName).Single();
+                    // Null when the icon is not a child of its Parent, for example a folder's own
+                    // icon; with the name twice, the first goes.
+                    var icon = folder.MelvatraIcons.Where(p => p.IconName == aMelvatraIcon.IconName).FirstOrDefault();
                     folder.MelvatraIcons.Remove(icon);
 
                     switch (folder.MelvatraIcons.Count)
@@ -497,34 +493,39 @@ namespace OMN3.Services
 
                             // Remove it while it is renamed and add it back afterwards.
                             grb.Remove(folder);
-                            // Rename the folder
-                            folder.DirectoryName = aNewFolderName;
-
-                            switch (folder.MelvatraIcon.IconName)
+                            try
                             {
-                                case "Root":
-                                    break;
+                                // Rename the folder
+                                folder.DirectoryName = aNewFolderName;
+
+                                switch (folder.MelvatraIcon.IconName)
+                                {
+                                    case "Root":
+                                        break;
                         
-                                default:
-                                    folder.MelvatraIcon.CategoryName = aNewFolderName;
-                                    folder.MelvatraIcon.DisplayName = aNewFolderName;
-                                    // Waits on database updates while the folder is out of grb, so
-                                    // observers see it missing until the icons are updated.
-                                    await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(folder.MelvatraIcon);
-                                    break;
-                            }
+                                    default:
+                                        folder.MelvatraIcon.CategoryName = aNewFolderName;
+                                        folder.MelvatraIcon.DisplayName = aNewFolderName;
+                                        // Waits on database updates while the folder is out of grb, so
+                                        // observers see it missing until the icons are updated.
+                                        await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(folder.MelvatraIcon);
+                                        break;
+                                }
 
-                            // Care for collections
-                            foreach (MelvatraIcon icon in folder.MelvatraIcons)
+                                // Care for collections
+                                foreach (MelvatraIcon icon in folder.MelvatraIcons)
+                                {
+                                    icon.CategoryName = aNewFolderName;
+                                    await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(icon, true);
+                                }
+                            }
+                            finally
                             {
-                                icon.CategoryName = aNewFolderName;
-                                await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(icon, true);
+                                // Add it back to Directory, also when an update fails
+                                grb.Add(folder);
+
+                                access.Release();
                             }
-
-                            // Add it back to Directory
-                            grb.Add(folder);
-
-                            access.Release();
                             flag = true;
                             break;
 
@@ -615,14 +616,14 @@ namespace OMN3.Services
                                         var tmp2 = aMelvatraIcon.Parent;
                                         access.Release();
                                         // CreateFolderFromIconAsync adds a copy to the target
-                                        // folder, not this instance; the Parent set here is
-                                        // overwritten just below by the old folder.
-                                        aMelvatraIcon.Parent = await CreateFolderFromIconAsync(aMelvatraIcon, aNewFolderName);
+                                        // folder, not this instance; this instance's Parent is the
+                                        // target folder too.
+                                        var tmp4 = await CreateFolderFromIconAsync(aMelvatraIcon, aNewFolderName);
                                         // The lock is taken again so the release after this switch
                                         // stays balanced.
                                         await access.WaitAsync();
 
-                                        aMelvatraIcon.Parent = tmp2;
+                                        aMelvatraIcon.Parent = tmp4;
 
                                         // Update icon
                                         var tmp3 = tmp2.MelvatraIcons.Where(p => p.CategoryName == aMelvatraIcon.DisplayName).SingleOrDefault();
@@ -892,7 +893,7 @@ namespace OMN3.Services
                 // Add new folder
                 grb.Add(folder = new MelvatraIconFolder
                 {
-                    Index = grb.Max(p => p.Index) + 1,
+                    Index = grb.Max(p => (int?)p.Index) + 1 ?? 0,
                     DirectoryName = aFolderName,
                     MelvatraIcon = aMelvatraIcon.Clone(aFolderName) // Root needs a special icon, which we borrow here
                 });

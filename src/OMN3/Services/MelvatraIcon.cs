@@ -187,13 +187,15 @@ namespace OMN3.Services
 
         /// <summary>
         /// A copy outside any folder, filed under aFolderName and shown by that name, as a
-        /// folder's own icon.
+        /// folder's own icon, with a key of its own so that it is stored apart from this icon.
         /// </summary>
         public MelvatraIcon Clone(string aFolderName)
         {
             var copy = Clone();
             copy.CategoryName = aFolderName;
             copy.DisplayName = aFolderName;
+            copy.Id = null;
+            copy.IconName = Guid.NewGuid().ToString();
             return copy;
         }
 
@@ -227,12 +229,12 @@ namespace OMN3.Services
 
         private async void _iconBitmapAsync(string value)
         {
-            _icon = await DependencyService.Get<IDbOps>().FindSKImage("MelvatraIcon", value);
+            var icon = await DependencyService.Get<IDbOps>().FindSKImage("MelvatraIcon", value);
 
                     iconSource = ImageSource.FromStream(() => _icon.Encode().AsStream());
             // Raises the change notification for "Icon" after the image and its source are
             // updated.
-            SetProperty(ref _icon, _icon, "Icon");
+            SetProperty(ref _icon, icon, "Icon");
         }
         #endregion
 

@@ -97,7 +97,7 @@ namespace OMN3.UI
         private void PickerUnfocused(object sender, EventArgs e)
         {
             Command ip = ((Picker)sender).SelectedItem as Command;
-            ip.Execute("");
+            ip?.Execute("");
         }
 
         /// <summary>
@@ -152,6 +152,8 @@ namespace OMN3.UI
         {
             // Rebuilds the menu on every binding context change, so a new menu is sent each time.
             IconVM = this.BindingContext as IconManagerViewModel;
+            if (IconVM == null)
+                return;
             IconVM.PropertyChanged += (s, a) =>
             {
                 if (a.PropertyName == nameof(IconManagerViewModel.Folders) || a.PropertyName == nameof(IconManagerViewModel.SelectedFolderIndexValue))

@@ -73,6 +73,19 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void OpeningAFileWithinOneDegreeZoomsToFitIt()
+        {
+            MapViewTests.AddMapType(AppData, 8, "Plains", SKColors.Blue, SKColors.Yellow);
+            var walk = Path.Combine(_home, "walk.gpx");
+            File.WriteAllText(walk, "<gpx version=\"1.1\" creator=\"hand\" xmlns=\"http://www.topografix.com/GPX/1/1\">" +
+                "<wpt lat=\"51.45\" lon=\"-1.5\"><name>Stile</name></wpt><wpt lat=\"51.6\" lon=\"-1.5\"><name>Gate</name></wpt></gpx>");
+
+            var (output, _) = ProgramRunner.Run(_home, $"gpxManager:\ntap btnImport\n{walk}\npick listView 0\ntap btnOpen\nclose\nshow\nquit:\n");
+
+            Assert.Contains("Level 10", output);
+        }
+
+        [Fact]
         public void RenameAndDeleteChangeTheFolderOnDisk()
         {
             var (output, _) = ProgramRunner.Run(_home,

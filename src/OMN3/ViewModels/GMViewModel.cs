@@ -149,18 +149,16 @@ namespace OMN3.ViewModels
             var allFiles = SatPlanSupport.GetAllGpxFile(items);
             var list = new List<GpxFile>();
             // Files shown on the map take priority; only when none are shown does the export fall
-            // back to the map's selected item, or to every file when nothing is selected.
+            // back to the map's selected file, or to every file when no file is selected.
             list = allFiles.Where(x => x.ShowOnMap == true).ToList();
             if (list.Count == 0)
             {
-                if (Controller.CurrentMapView.SelectedItem == null)
+                if (!(Controller.CurrentMapView.SelectedItem is BaseGpxFile))
                 {
                     list = allFiles.ToList();
                 }
                 else
                 {
-                    // The selected map item is cast to BaseGpxFile without a check; selecting any
-                    // other kind of map item makes this cast throw.
                     var Name = ((BaseGpxFile)Controller.CurrentMapView.SelectedItem).Name;
                     // First() throws when no file in the tree carries the selected item's name, so
                     // the selected map item is expected to come from this tree.
@@ -227,10 +225,8 @@ namespace OMN3.ViewModels
                     // The zoom is queued on the main thread after the file has been added to the
                     // map, so it runs after the current tree update finishes.
                     Device.BeginInvokeOnMainThread(async () =>{
-                        // The span passed to the zoom is the latitude difference after truncating
-                        // each bound to a whole degree, so a file lying between 45.2 and 45.9
-                        // gives a span of 0, and one between 44.9 and 46.1 gives 2.
-                        await Globals.MapController.ZoomMapToFitLocationBoundsAsync(Math.Abs((long)gpxFile.Bounds.MinLatitude - (long)gpxFile.Bounds.MaxLatitude),gpxFile.Bounds.Center,true);
+                        // The span passed to the zoom is the latitude difference of the bounds.
+                        await Globals.MapController.ZoomMapToFitLocationBoundsAsync(Math.Abs(gpxFile.Bounds.MinLatitude - gpxFile.Bounds.MaxLatitude),gpxFile.Bounds.Center,true);
                     }); 
 
                 }
@@ -265,7 +261,7 @@ namespace OMN3.ViewModels
                         if (gpxFolder.Elements.Count() > 0)
                         {
                             Device.BeginInvokeOnMainThread(async () =>{
-                                await Globals.MapController.ZoomMapToFitLocationBoundsAsync(Math.Abs((long)gpxFolder.fullBounds.MinLatitude - (long)gpxFolder.fullBounds.MaxLatitude),gpxFolder.fullBounds.Center,true);
+                                await Globals.MapController.ZoomMapToFitLocationBoundsAsync(Math.Abs(gpxFolder.fullBounds.MinLatitude - gpxFolder.fullBounds.MaxLatitude),gpxFolder.fullBounds.Center,true);
                             });
                         }
                     }
@@ -386,9 +382,8 @@ namespace OMN3.ViewModels
                     }
 
                     Controller.CurrentMapView.AddOrRemoveGpx(parent as BaseGpxFile);
-                    // Recursing here means each level detaches and reattaches the handlers once,
-                    // so the handler count stays balanced only if every level reaches the reattach
-                    // loop.
+                    // Recursing here means each level detaches and reattaches the handlers; the
+                    // reattach detaches first, so each folder keeps one handler.
                     UpdateParentShowOnMap(parent);
                 }
                 else
@@ -406,6 +401,7 @@ namespace OMN3.ViewModels
                 {
                     foreach (var folder in Globals.GPXFolders)
                     {
+                        folder.Elements.CollectionChanged -= OnCollectionChanged;
                         folder.Elements.CollectionChanged += OnCollectionChanged;
                     }
                 }
@@ -560,7 +556,7 @@ namespace OMN3.ViewModels
             list = allFiles.Where(x => x.ShowOnMap == true).ToList();
             if (list.Count == 0)
             {
-                if (Controller.CurrentMapView.SelectedItem == null)
+                if (!(Controller.CurrentMapView.SelectedItem is BaseGpxFile))
                 {
                     list = allFiles.ToList();
                 }

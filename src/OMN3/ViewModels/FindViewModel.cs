@@ -105,9 +105,8 @@ namespace OMN3.ViewModels
         }
 
         /// <summary>
-        /// Does nothing without an internet connection. Both inner tasks are fire-and-forget, so
-        /// the worker completes before the insert and update finish, and their failures never reach
-        /// RunWorkerCompleted.
+        /// Does nothing without an internet connection. The worker waits for the insert, so its
+        /// failure reaches RunWorkerCompleted; the update is fire-and-forget.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -127,8 +126,7 @@ namespace OMN3.ViewModels
 
                 DatabaseService.CreateEmptyDatabaseIfNotExists(Catalog.Instance.database);
                 var connection = DatabaseService.CreateConnection();
-                // CreateTable leaves an existing table as it is, so repeated runs insert the CSV
-                // rows again.
+                // CreateTable leaves an existing table as it is, so its rows are replaced below.
                 connection.CreateTable<OldPlace>();
 
                 var csvStream = EmbeddedResources.Instance.GetGazetteerTextStream();
@@ -139,8 +137,9 @@ namespace OMN3.ViewModels
 
                     // Uses a separate connection because this work runs on another thread.
                     var connection2 = DatabaseService.CreateConnection();
+                    connection2.DeleteAll<OldPlace>();
                     connection2.InsertAll(locations);
-                });
+                }).GetAwaiter().GetResult();
 
                 Task.Run(() =>
                 {

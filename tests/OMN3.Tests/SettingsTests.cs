@@ -116,5 +116,28 @@ namespace OMN3.Tests
             Assert.Contains("can't be written", message);
             Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);
         }
+
+        [Fact]
+        public async Task MapsCopyThatFailsSaysSo()
+        {
+            AddMaps();
+            string message = null;
+            Application.Current = new Application { MainPage = new ContentPage() };
+            Application.Current.MainPage.CreateViewController();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+            {
+                message = alert.Message;
+                alert.SetResult(true);
+            });
+            var maps = Directory.CreateDirectory(Path.Combine(_home, "maps")).FullName;
+            File.WriteAllText(Path.Combine(maps, "0"), "");
+
+            var copy = new CopyFilesViewModel();
+            copy.IsImportPathSelected(maps);
+            await Waiting.For(() => message != null && copy.ProgressString == "Copying failed");
+
+            Assert.Contains(Path.Combine(maps, "0"), message);
+            Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);
+        }
     }
 }

@@ -90,7 +90,7 @@ namespace OMN3.ViewModels
 
         /// <summary>
         /// Runs when the copy ends, whether it finished or was cancelled, so the status text reads
-        /// "Finished Copying" in both cases.
+        /// "Finished Copying" in both cases; a failed copy reads "Copying failed".
         /// </summary>
         private async void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -104,7 +104,7 @@ namespace OMN3.ViewModels
             }
             Settings.MovingMapData = false;
 
-            ProgressString = "Finished Copying";
+            ProgressString = e.Result is true || tBackgroundWorker.CancellationPending ? "Finished Copying" : "Copying failed";
 
             // Free space is read again because the copy has changed what is on the drives.
             await TelreTra.Helpers.MapHelpers.GetDriveFreeSpace();
@@ -274,6 +274,8 @@ namespace OMN3.ViewModels
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
+                Device.BeginInvokeOnMainThread(async () =>
+                    await UserDialogs.Instance.AlertAsync("Error", ex.Message, "OK"));
                 success = false;
             }
 

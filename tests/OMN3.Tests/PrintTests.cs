@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using OMN3.Const;
 using OMN3.ViewModels.MyMaps;
 using omn3Functions.Shared.Map;
 using SkiaSharp;
+using Syncfusion.SfBusyIndicator.XForms;
 using TelreTra.Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.MacOS;
 using Xunit;
 
 namespace OMN3.Tests
@@ -100,6 +103,58 @@ namespace OMN3.Tests
             Print();
 
             Assert.True(File.Exists(Path.Combine(Printer, "page1.png")));
+        }
+
+        [Fact]
+        public void PrintButtonShowsTheProgressOnTheMainThreadUntilThePrintEnds()
+        {
+            Forms.Init();
+            var context = SynchronizationContext.Current;
+            MainThreadQueue.BecomeMainThread();
+            try
+            {
+                Area(400, 300);
+                var panel = new UI.PrintPanel();
+                var button = panel.FindByName<Button>("btnPrint");
+                var busy = panel.FindByName<SfBusyIndicator>("busyIndicator");
+                var offMainThread = false;
+                busy.PropertyChanged += (s, e) => offMainThread |= !MainThreadQueue.IsMainThread;
+
+                for (int print = 1; print <= 2; print++)
+                {
+                    button.SendClicked();
+                    Assert.False(button.IsEnabled);
+                    Assert.True(busy.IsVisible);
+                    for (int i = 0; i < 200 && !button.IsEnabled; i++)
+                    {
+                        MainThreadQueue.RunPending();
+                        Thread.Sleep(50);
+                    }
+                    Assert.True(button.IsEnabled);
+                    Assert.False(busy.IsVisible);
+                }
+
+                Assert.True(File.Exists(Path.Combine(Printer, "page1-2.png")));
+                Assert.False(offMainThread);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        [Fact]
+        public void PrintThatFailsIsShownAndTheProgramGoesOn()
+        {
+            var home = Path.Combine(_home, "nomaps");
+            var appData = Directory.CreateDirectory(Path.Combine(home, "Library", "Application Support", "OMN3")).FullName;
+            File.WriteAllText(Path.Combine(appData, "preferences.json"), $"{{\"{Settings.PrinterFolder}\": \"{Printer}\"}}");
+
+            var (output, exitCode) = ProgramRunner.Run(home, "printOMN:\ntap btnPrint\nOK\nshow\nquit:\n");
+
+            Assert.Contains("[alert]", output);
+            Assert.Contains("Button btnPrint \"Print\"", output);
+            Assert.Equal(0, exitCode);
         }
 
         [Fact]

@@ -111,13 +111,25 @@ namespace OMN3.UI
 
         private async void BtnPrint_Clicked(object sender, EventArgs e)
         {
-            // PrintMap runs on a thread-pool thread, so Callback and the PropertyChanged handler
-            // it triggers may also run off the UI thread.
+            ShowProgressbar();
+            // PrintMap runs on a thread-pool thread, so Callback hands its progress to the UI
+            // thread, where the PropertyChanged handler updates the indicator.
             Task t = Task.Run(() => PrintingVM._printing.PrintMap(Callback));
 
-            // The await resumes on the UI thread. Exceptions from PrintMap surface here, inside an
-            // async void handler.
-            await t; // await with continue on captured context...
+            // The await resumes on the UI thread, after the progress Callback queued there.
+            // Exceptions from PrintMap surface here and are shown to the user.
+            try
+            {
+                await t; // await with continue on captured context...
+            }
+            catch (Exception ex)
+            {
+                await App.AlertAsync(ex.Message);
+            }
+            finally
+            {
+                HideProgressbar();
+            }
         }
 
         /// <summary>
@@ -230,13 +242,17 @@ namespace OMN3.UI
         }
 
         /// <summary>
-        /// Invoked by PrintMap with the current page and a percentage. PrintMap sets CurrentPage
-        /// before, so the title built from the PrintProgress change shows this page.
+        /// Invoked by PrintMap on its thread with the current page and a percentage, which are set
+        /// on the UI thread, the page first, so the title built from the PrintProgress change
+        /// shows this page.
         /// </summary>
         private void Callback(int page, int progress)
         {
-            PrintingVM.PrintProgress = progress;
-            PrintingVM.CurrentPage = page;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                PrintingVM.CurrentPage = page;
+                PrintingVM.PrintProgress = progress;
+            });
         }
 
         /// <summary>
@@ -271,6 +287,9 @@ namespace OMN3.UI
         /// </summary>
         private void HideProgressbar()
         {
+            // The next print starts from no progress, so ShowProgressbar sets up the overlay again.
+            PrintingVM.TotalPages = 0;
+            PrintingVM.PrintProgress = 0;
             busyIndicator.IsVisible = false;
             busyIndicator.IsBusy = false;
             busyIndicator.IsActive = false;

@@ -87,5 +87,17 @@ namespace OMN3.Tests
             Assert.Equal(new[] { "Road" }, saved.Routes.Select(x => x.name));
             Assert.Equal(52.02, saved.Tracks[0].trkseg[0].TrackPoints[0].lat);
         }
+
+        [Fact]
+        public void SaveAsWithNoGpxSelectedSavesTheFirstOpenOne()
+        {
+            File.WriteAllText(Path.Combine(Gallery, "walk.gpx"), Sample.Replace(@"<rtept lat=""52.0"" lon=""-0.9"" />", ""));
+            string folder = Directory.CreateDirectory(Path.Combine(_home, "saved")).FullName;
+
+            ProgramRunner.Run(_home,
+                $"gpxManager:\npick listView 0\ntap btnOpen\nclose\ngpxEditor:\npick DataGrid 0\ntap AcceptButton\ntap btnSaveAs\n{folder}\nquit:\n");
+
+            Assert.Equal(new[] { "Road", "Ford" }, GPX.LoadFile(Path.Combine(folder, "walk.gpx")).Routes.Select(x => x.name));
+        }
     }
 }

@@ -223,7 +223,8 @@ namespace OMN3.ViewModels
                     // When the track being saved is the selected one, the selection moves to the
                     // new file and the old file is deleted. The file is only removed after the new
                     // one has been opened.
-                    var fix = (new FileInfo(oldFile).Name == new FileInfo(GPXManager.SelectedGpx.FileName).Name);
+                    var fix = GPXManager.SelectedGpx != null &&
+                        (new FileInfo(oldFile).Name == new FileInfo(GPXManager.SelectedGpx.FileName).Name);
 
                     if (fix)
                         GPXManager.SelectedGpx =

@@ -244,10 +244,9 @@ namespace OMN3
                 bot.mapXStart = (float)right.mapWidth;
                 bot.mapWidth = (float)StkBottomPanel.Bounds.Width;
                 bot.controlsYStart = (float)((StkBottomPanel.Y) / (float)root.Height) * 100;
-                // This subtracts a percentage from the page height in layout units. With a page
-                // 800 high and the bottom panel at Y 600 of a root 800 high, the result is 800 -
-                // 75 = 725.
-                bot.mapHeight = (float)this.Bounds.Height - ((float)((StkBottomPanel.Y) / (float)root.Height) * 100);
+                // The share of the page below the bottom panel's top: with the panel at Y 600 of a
+                // root 800 high, 100 - 75 = 25.
+                bot.mapHeight = 100 - ((float)((StkBottomPanel.Y) / (float)root.Height) * 100);
             }
 
             if (left.controlsVisible == true)

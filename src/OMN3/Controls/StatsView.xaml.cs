@@ -89,8 +89,9 @@ namespace OMN3.Controls
         public void Update(int index, string title, string val)
         {
             var t = title;
-            // A title change rebuilds every tile; a changed value is then shown in its own tile.
-            if (title != "") if (title != dict[index].Item1) this.Redraw();// redraw replaces Refresh
+            // A title change rebuilds every tile once it is stored; a changed value is then shown
+            // in its own tile.
+            var retitled = title != "" && title != dict[index].Item1;
             // The event fires before the value is stored, so handlers compare against the stored
             // value, not the new one.
             if (val != "" && val != dict[index].Item2) ItemUpdated?.Invoke(this, new StatsItemEventArgs { ItemIndex = index, Item = val });
@@ -102,6 +103,7 @@ namespace OMN3.Controls
             // or the indexer throws.
             var shown = dict[index].Item2;
             dict[index] = (t, v,dict[index].Item3,dict[index].Item4,dict[index].Item5);
+            if (retitled) this.Redraw();// redraw replaces Refresh
             if (v != shown) UpdateView(index - 1, t.ToUpper(), v);
 
 

@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Net.NetworkInformation;
+using Plugin.Connectivity;
 
 using Xamarin.Essentials;
 
@@ -20,13 +23,17 @@ namespace OMN3.Services
         }
 
         /// <summary>
-        /// Static get-only; the value is shared across all instances.
+        /// Static get-only, read from the device's network at each get; the value is shared across
+        /// all instances.
         /// </summary>
-        public static bool ConnectivityWiFi { get; }
+        public static bool ConnectivityWiFi => IsUp(NetworkInterfaceType.Wireless80211);
 
-        public static bool ConnectivityCellular { get; }
+        public static bool ConnectivityCellular => IsUp(NetworkInterfaceType.Wwanpp) || IsUp(NetworkInterfaceType.Wwanpp2);
 
-        public static bool Connectivity { get; }
+        public static bool Connectivity => CrossConnectivity.Current.IsConnected;
+
+        private static bool IsUp(NetworkInterfaceType aType) =>
+            NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType == aType);
 
         /// <summary>
         /// Raised for each compass reading; Rotation holds its heading.

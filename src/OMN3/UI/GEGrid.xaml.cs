@@ -209,10 +209,12 @@ namespace OMN3.UI
                 if (OMN3.Droid.App._GIS.XG.POPView != null)
                 {
                     // Get the index of the row based on selected point
-                    GPXManager.selectedIndex = DataGrid.ResolveToRowIndex((int)e.Point.Y);
+                    int rowIndex = DataGrid.ResolveToRowIndex((int)e.Point.Y);
+                    // The selected index is a record's, as the grid's selection takes it.
+                    GPXManager.selectedIndex = DataGrid.ResolveToRecordIndex(rowIndex);
 
                     // Get the record entity based on row index
-                    Waypoint o = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(GPXManager.selectedIndex);
+                    Waypoint o = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(rowIndex);
 
                     object Entity = (object)o;
                     GPXManager.SelectedBreadCrumb = (Waypoint)Entity;

@@ -318,7 +318,7 @@ namespace OMN3.UI
                     }
 
                     // NONE, or auto gun, stops both engine timers and hides both engine layers.
-                    // ETU and MAST then each enable only their own timer and hide the other's
+                    // Otherwise ETU and MAST each enable only their own timer and hide the other's
                     // layer.
                     if ((GMVM.EngineMonitoring == GMViewModel.EMonitoring.NONE) || (GMVM.FAutoGun))
                     {
@@ -338,8 +338,7 @@ namespace OMN3.UI
                             GMVM.LayerETU.Visible = false;
                         }
                     }
-
-                    if (GMVM.EngineMonitoring == GMViewModel.EMonitoring.ETU)
+                    else if (GMVM.EngineMonitoring == GMViewModel.EMonitoring.ETU)
                     {
                         ETUUpdateTimer.IsEnabled = true;
                         MRUpdateTimer.IsEnabled = false;
@@ -348,8 +347,7 @@ namespace OMN3.UI
                         lblEt.IsVisible = true;
                         GMVM.LayerMR.Visible = false;
                     }
-
-                    if (GMVM.EngineMonitoring == GMViewModel.EMonitoring.MAST)
+                    else if (GMVM.EngineMonitoring == GMViewModel.EMonitoring.MAST)
                     {
                         MRUpdateTimer.IsEnabled = true;
                         ETUUpdateTimer.IsEnabled = false;

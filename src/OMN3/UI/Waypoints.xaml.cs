@@ -40,12 +40,17 @@ namespace OMN3.UI
                     {
 
 
+                        // With no waypoints there is none to move to.
+                        if (GPXManager.GetListOfAllWaypointIDs().Count == 0)
+                        {
+                            return;
+                        }
+
                         // A missing ID gives IndexOf -1, which becomes 0, so the list starts from
                         // the first waypoint.
                         int WPIndex = GPXManager.GetListOfAllWaypointIDs().IndexOf(this.SelectedWaypointID);
                         WPIndex++;
-                        // Stepping past the end wraps back to 0, but an empty ID list would still
-                        // throw on the next line.
+                        // Stepping past the end wraps back to 0.
                         if (WPIndex >= GPXManager.GetListOfAllWaypointIDs().Count)
                         {
                             WPIndex = 0;

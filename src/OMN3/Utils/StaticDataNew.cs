@@ -20,6 +20,7 @@ using Xamarin.Forms;
 using OMN3.UI;
 using ID = OMN3.Services.StateSettingsService.ID;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.AppCenter.Crashes;
 
 namespace OMN3.Utils
 {
@@ -279,7 +280,15 @@ namespace OMN3.Utils
                     if (dirty.Id.Id != -3619)
                     {
                         Debug.WriteLine("AUTOSAVE BEFORE TRACK SAVE");
-                        await databaseService.TrackSave(dirty.FileName, dirty, false, true);
+                        // A save that fails is reported, and the other changed GPX are still saved.
+                        try
+                        {
+                            await databaseService.TrackSave(dirty.FileName, dirty, false, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            Crashes.TrackError(ex);
+                        }
                     }
                 }
             }

@@ -158,6 +158,14 @@ namespace OMN3.Tests
         }
 
         [Fact]
+        public void PrintWindowOpenedAgainOffersItsZoomLevelsAgain()
+        {
+            var (output, _) = ProgramRunner.Run(_home, "printOMN:\nclose\nprintOMN:\nshow\nquit:\n");
+
+            Assert.Contains("Picker PickerZoom \"Auto\" of 3", output);
+        }
+
+        [Fact]
         public void GridLinesOnAndOffDiffer()
         {
             Area(400, 300);

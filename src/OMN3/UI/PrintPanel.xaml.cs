@@ -198,8 +198,9 @@ namespace OMN3.UI
 
         private void PickerOrientation_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Guards against an empty picker. The other picker handlers index Items without this
-            // check and would throw when SelectedIndex is -1.
+            // Guards against an empty picker. The zoom, map type and printer handlers skip a
+            // SelectedIndex of -1, which their lists, built afresh on each Refresh, give; the
+            // others index Items directly.
             if (PickerOrientation.Items.Count > 0)
             {
                 PrintingVM.OrientationSelection = PickerOrientation.Items[PickerOrientation.SelectedIndex];
@@ -218,7 +219,10 @@ namespace OMN3.UI
 
         private void PickerZoom_SelectedIndexChanged(object sender, EventArgs e)
         {
-            PrintingVM.ZoomSelection = PickerZoom.Items[PickerZoom.SelectedIndex];
+            if (PickerZoom.SelectedIndex >= 0)
+            {
+                PrintingVM.ZoomSelection = PickerZoom.Items[PickerZoom.SelectedIndex];
+            }
         }
 
         private void PickerScale_SelectedIndexChanged(object sender, EventArgs e)
@@ -230,7 +234,10 @@ namespace OMN3.UI
         {
             // The picker text is converted back to the enum, so the MapTypes entries must match
             // enum names.
-            PrintingVM.MapType = PickerMapType.Items[PickerMapType.SelectedIndex].ToEnum<OMN3.Common.Common.MapType>();
+            if (PickerMapType.SelectedIndex >= 0)
+            {
+                PrintingVM.MapType = PickerMapType.Items[PickerMapType.SelectedIndex].ToEnum<OMN3.Common.Common.MapType>();
+            }
         }
 
         private void PickerPrinter_SelectedIndexChanged(object sender, EventArgs e)

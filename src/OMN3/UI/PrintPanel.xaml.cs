@@ -111,13 +111,25 @@ namespace OMN3.UI
 
         private async void BtnPrint_Clicked(object sender, EventArgs e)
         {
-            // PrintMap runs on a thread-pool thread, so Callback and the PropertyChanged handler
-            // it triggers may also run off the UI thread.
+            ShowProgressbar();
+            // PrintMap runs on a thread-pool thread, so Callback hands its progress to the UI
+            // thread, where the PropertyChanged handler updates the indicator.
             Task t = Task.Run(() => PrintingVM._printing.PrintMap(Callback));
 
-            // The await resumes on the UI thread. Exceptions from PrintMap surface here, inside an
-            // async void handler.
-            await t; // await with continue on captured context...
+            // The await resumes on the UI thread, after the progress Callback queued there.
+            // Exceptions from PrintMap surface here and are shown to the user.
+            try
+            {
+                await t; // await with continue on captured context...
+            }
+            catch (Exception ex)
+            {
+                await App.AlertAsync(ex.Message);
+            }
+            finally
+            {
+                HideProgressbar();
+            }
         }
 
         /// <summary>
@@ -186,8 +198,9 @@ namespace OMN3.UI
 
         private void PickerOrientation_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Guards against an empty picker. The other picker handlers index Items without this
-            // check and would throw when SelectedIndex is -1.
+            // Guards against an empty picker. The zoom, map type and printer handlers skip a
+            // SelectedIndex of -1, which their lists, built afresh on each Refresh, give; the
+            // others index Items directly.
             if (PickerOrientation.Items.Count > 0)
             {
                 PrintingVM.OrientationSelection = PickerOrientation.Items[PickerOrientation.SelectedIndex];
@@ -206,7 +219,10 @@ namespace OMN3.UI
 
         private void PickerZoom_SelectedIndexChanged(object sender, EventArgs e)
         {
-            PrintingVM.ZoomSelection = PickerZoom.Items[PickerZoom.SelectedIndex];
+            if (PickerZoom.SelectedIndex >= 0)
+            {
+                PrintingVM.ZoomSelection = PickerZoom.Items[PickerZoom.SelectedIndex];
+            }
         }
 
         private void PickerScale_SelectedIndexChanged(object sender, EventArgs e)
@@ -218,7 +234,10 @@ namespace OMN3.UI
         {
             // The picker text is converted back to the enum, so the MapTypes entries must match
             // enum names.
-            PrintingVM.MapType = PickerMapType.Items[PickerMapType.SelectedIndex].ToEnum<OMN3.Common.Common.MapType>();
+            if (PickerMapType.SelectedIndex >= 0)
+            {
+                PrintingVM.MapType = PickerMapType.Items[PickerMapType.SelectedIndex].ToEnum<OMN3.Common.Common.MapType>();
+            }
         }
 
         private void PickerPrinter_SelectedIndexChanged(object sender, EventArgs e)
@@ -230,13 +249,17 @@ namespace OMN3.UI
         }
 
         /// <summary>
-        /// Invoked by PrintMap with the current page and a percentage. PrintMap sets CurrentPage
-        /// before, so the title built from the PrintProgress change shows this page.
+        /// Invoked by PrintMap on its thread with the current page and a percentage, which are set
+        /// on the UI thread, the page first, so the title built from the PrintProgress change
+        /// shows this page.
         /// </summary>
         private void Callback(int page, int progress)
         {
-            PrintingVM.PrintProgress = progress;
-            PrintingVM.CurrentPage = page;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                PrintingVM.CurrentPage = page;
+                PrintingVM.PrintProgress = progress;
+            });
         }
 
         /// <summary>
@@ -271,6 +294,9 @@ namespace OMN3.UI
         /// </summary>
         private void HideProgressbar()
         {
+            // The next print starts from no progress, so ShowProgressbar sets up the overlay again.
+            PrintingVM.TotalPages = 0;
+            PrintingVM.PrintProgress = 0;
             busyIndicator.IsVisible = false;
             busyIndicator.IsBusy = false;
             busyIndicator.IsActive = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using OMN3.ViewModels;
@@ -99,21 +100,14 @@ namespace OMN3.Tests
         public async Task MovingTheMapsToAFolderThatCannotBeWrittenIsRefused()
         {
             AddMaps();
-            string message = null;
-            Application.Current = new Application { MainPage = new ContentPage() };
-            Application.Current.MainPage.CreateViewController();
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
-            {
-                message = alert.Message;
-                alert.SetResult(true);
-            });
+            var alerts = AnswerAlerts();
             var file = Path.Combine(_home, "file");
             File.WriteAllText(file, "");
 
             new CopyFilesViewModel().IsImportPathSelected(Path.Combine(file, "maps"));
-            await Waiting.For(() => message != null);
+            await Waiting.For(() => alerts.Count > 0);
 
-            Assert.Contains("can't be written", message);
+            Assert.Contains("can't be written", alerts[0]);
             Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);
         }
 
@@ -121,23 +115,32 @@ namespace OMN3.Tests
         public async Task MapsCopyThatFailsSaysSo()
         {
             AddMaps();
-            string message = null;
-            Application.Current = new Application { MainPage = new ContentPage() };
-            Application.Current.MainPage.CreateViewController();
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
-            {
-                message = alert.Message;
-                alert.SetResult(true);
-            });
+            var alerts = AnswerAlerts();
             var maps = Directory.CreateDirectory(Path.Combine(_home, "maps")).FullName;
             File.WriteAllText(Path.Combine(maps, "0"), "");
 
             var copy = new CopyFilesViewModel();
             copy.IsImportPathSelected(maps);
-            await Waiting.For(() => message != null && copy.ProgressString == "Copying failed");
+            await Waiting.For(() => alerts.Count > 0 && copy.ProgressString == "Copying failed");
 
-            Assert.Contains(Path.Combine(maps, "0"), message);
+            Assert.Contains(Path.Combine(maps, "0"), alerts[0]);
             Assert.EndsWith("Tiles/", ViewModels.Settings.ValidateMapRoot);
+        }
+
+        /// <summary>
+        /// An app whose alerts are answered at once; their messages are kept in the list.
+        /// </summary>
+        private List<string> AnswerAlerts()
+        {
+            var messages = new List<string>();
+            Application.Current = new Application { MainPage = new ContentPage() };
+            Application.Current.MainPage.CreateViewController();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+            {
+                messages.Add(alert.Message);
+                alert.SetResult(true);
+            });
+            return messages;
         }
     }
 }

@@ -207,7 +207,8 @@ namespace OMN3.Tests
 
             await IconManager.DeleteIconAsync(icon.Parent.MelvatraIcon);
 
-            Assert.True(IconManager.HasDuplicateDisplayNameAsync(icon.DisplayName).Wait(5000), "the icon library is locked");
+            var lookup = IconManager.HasDuplicateDisplayNameAsync(icon.DisplayName);
+            Assert.True(await Task.WhenAny(lookup, Task.Delay(5000)) == lookup, "the icon library is locked");
         }
 
         [Fact]

@@ -204,6 +204,15 @@ namespace TelreTra.Services
 
         #region URLs
 
+        /// <summary>
+        /// Whether a map type takes the interpolated URLs, Files2 and Tiles2, rather than Files1 and
+        /// Tiles1.
+        /// </summary>
+        private static bool TakesInterpolated(OMN3MapType aMapType)
+        {
+            return aMapType.MapTypeCategory.Rotation != 0 && aMapType.Rotation == 0;
+        }
+
         #region Grids
         public async Task<string> FilesAsync(int mapTypeId)
         {
@@ -231,7 +240,7 @@ namespace TelreTra.Services
                 // map type that takes it. If a fetch keeps returning null, both downloads are
                 // retried on every call.
                 if (String.IsNullOrEmpty(mtd.Files1)
-                    || (String.IsNullOrEmpty(mtd.Files2) && mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0))
+                    || (String.IsNullOrEmpty(mtd.Files2) && TakesInterpolated(mapType)))
                 {
                 await this
                             .GetFileUrlsSafeAsync( new FileDownloadInfo(mapType) {
@@ -261,7 +270,7 @@ namespace TelreTra.Services
                 // interpolated (Files2) URL; every other map type takes the plain one. For
                 // example, category rotation 90 with map rotation 0 gives Files2, while category
                 // rotation 0 or map rotation 45 gives Files1.
-                if (mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0)
+                if (TakesInterpolated(mapType))
                     using (await _mutex.LockAsync())
                         result = mtd.Files2;
                 else
@@ -302,7 +311,7 @@ namespace TelreTra.Services
                 // Synchronous twin of FilesAsync: each download is waited on with Wait(), so the
                 // two URLs are fetched one after the other on the calling thread.
                 if (String.IsNullOrEmpty(mtd.Files1)
-                    || (String.IsNullOrEmpty(mtd.Files2) && mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0))
+                    || (String.IsNullOrEmpty(mtd.Files2) && TakesInterpolated(mapType)))
                 {
                     this
                         .GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
@@ -333,7 +342,7 @@ namespace TelreTra.Services
                         .Wait();
                 }
 
-                if (mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0)
+                if (TakesInterpolated(mapType))
                     using (_mutex.Lock())
                         result = mtd.Files2;
                 else
@@ -387,7 +396,7 @@ namespace TelreTra.Services
                 // a map type one tile URL, with {quadkey} where the tile's quadkey goes, whatever
                 // latitude, longitude and scale are passed.
                 if (String.IsNullOrEmpty(mtd.Tiles1)
-                    || (String.IsNullOrEmpty(mtd.Tiles2) && mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0))
+                    || (String.IsNullOrEmpty(mtd.Tiles2) && TakesInterpolated(mapType)))
                 {
                     await this.GetFileUrlsSafeAsync(new FileDownloadInfo(mapType)
                     {
@@ -410,7 +419,7 @@ namespace TelreTra.Services
 
                 // Same rule as for files: rotated category with an unrotated map type picks
                 // Tiles2, otherwise Tiles1.
-                if (mapType.MapTypeCategory.Rotation != 0 && mapType.Rotation == 0)
+                if (TakesInterpolated(mapType))
                     using (await _mutex.LockAsync())
                         result = mtd.Tiles2;
                 else

@@ -475,7 +475,8 @@ namespace TelreTra.Services
             
             // Remove(18) cuts the quadkey down to its level-18 ancestor; a quadkey of 18 or fewer
             // characters stands for itself.
-            var myZeroTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, tile.Quad.Remove(Math.Min(18, tile.Quad.Length)));
+            var zeroQuad = tile.Quad.Remove(Math.Min(18, tile.Quad.Length));
+            var myZeroTileDatumShiftPixels = _mapTypeService.ConvertToDatum(mapDatum, zeroQuad);
 
             
             var myTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad);
@@ -487,7 +488,7 @@ namespace TelreTra.Services
             myTileRectPointsWithOffset.Right = myTileRectPointsWithOffset.Left + 255;
             myTileRectPointsWithOffset.Bottom = myTileRectPointsWithOffset.Top + 255;
             
-            var myZeroTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(tile.Quad.Remove(Math.Min(18, tile.Quad.Length)));
+            var myZeroTilePointsWithOffset = omn3Functions.Shared.Map.GoogleMaps.GetPixelCoordinatesFromQuadkey(zeroQuad);
             SKRect myZeroTileRectPointsWithOffset = new SKRect();
             myZeroTileRectPointsWithOffset.Left = (float)myZeroTilePointsWithOffset.X + (int)myZeroTileDatumShiftPixels.X;
             myZeroTileRectPointsWithOffset.Top = (float)myZeroTilePointsWithOffset.Y + (int)myZeroTileDatumShiftPixels.Y;

@@ -175,22 +175,12 @@ namespace OMN3.Tests
         [Fact]
         public async Task SideloadedPackageLandsInThePackagesFolder()
         {
-            int port = StaticServer.FreePort();
-            Preferences.Set(Settings.SideLoadAddress, "127.0.0.1");
-            Preferences.Set(Settings.SideLoadPort, port);
-            App.StartSideLoad();
+            int port = StartSideLoad();
             var content = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("tile store ", 500)));
             var name = Encoding.Unicode.GetBytes("wales.sqlitedb");
             try
             {
-                using (var sender = new TcpClient("127.0.0.1", port))
-                {
-                    var stream = sender.GetStream();
-                    stream.Write(BitConverter.GetBytes(4 + 4 * name.Length));
-                    stream.Write(BitConverter.GetBytes(4 * name.Length));
-                    stream.Write(name.Concat(new byte[3 * name.Length]).ToArray());
-                    stream.Write(content);
-                }
+                Sideload(port, Int(4 + 4 * name.Length), Int(4 * name.Length), name.Concat(new byte[3 * name.Length]).ToArray(), content);
 
                 var file = Path.Combine(App.PackagesFolder, "wales.sqlitedb");
                 await Waiting.For(() => File.Exists(file) && new FileInfo(file).Length == content.Length);
@@ -201,6 +191,18 @@ namespace OMN3.Tests
             {
                 App.Resolve<SideLoadService>().StopServer();
             }
+        }
+
+        /// <summary>
+        /// Starts the sideload server on a free port of this machine, which it gives.
+        /// </summary>
+        private static int StartSideLoad()
+        {
+            int port = StaticServer.FreePort();
+            Preferences.Set(Settings.SideLoadAddress, "127.0.0.1");
+            Preferences.Set(Settings.SideLoadPort, port);
+            App.StartSideLoad();
+            return port;
         }
 
         /// <summary>
@@ -225,10 +227,7 @@ namespace OMN3.Tests
         [Fact]
         public async Task SideloadReadsASplitHeaderAndRefusesABrokenOne()
         {
-            int port = StaticServer.FreePort();
-            Preferences.Set(Settings.SideLoadAddress, "127.0.0.1");
-            Preferences.Set(Settings.SideLoadPort, port);
-            App.StartSideLoad();
+            int port = StartSideLoad();
             var name = Encoding.Unicode.GetBytes("dale.sqlitedb");
             var content = Encoding.ASCII.GetBytes("tile store");
             var header = Int(4 + 4 * name.Length);

@@ -39,8 +39,8 @@ namespace TelreTra.Services
         private static ALVATIA.Grids.GPs.GPDatum _mapDatum;
         private static bool _reverseYAxis;
 
-        private TileLoaded con = null;
-        private TileDownloaded coo = null;
+        private TileLoaded _tileLoaded = null;
+        private TileDownloaded _tileDownloaded = null;
 
 
         private static float _metresY;
@@ -233,7 +233,7 @@ namespace TelreTra.Services
 
                             // The last load of a quadkey replaces any earlier entry.
                             _tiles.AddOrUpdate(tile.Quad, tile, (key, oldValue) => tile);
-                            con?.Invoke();
+                            _tileLoaded?.Invoke();
 
 
                             yield return tile;
@@ -387,8 +387,8 @@ namespace TelreTra.Services
                         continue;
                     }
 
-                    coo?.Invoke(tile.Quad);
-                    con?.Invoke();
+                    _tileDownloaded?.Invoke(tile.Quad);
+                    _tileLoaded?.Invoke();
                 }
             }
             finally
@@ -540,22 +540,22 @@ namespace TelreTra.Services
         }
 
         /// <summary>
-        /// These accessors store subscribers in con, raised as each tile is loaded or downloaded.
+        /// These accessors store subscribers in _tileLoaded, raised as each tile is loaded or downloaded.
         /// </summary>
         public event TileLoaded TileLoaded
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add => con += value;
+            add => _tileLoaded += value;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove => con -= value;
+            remove => _tileLoaded -= value;
         }
 
         public event TileDownloaded tileDownloaded
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add => coo += value;
+            add => _tileDownloaded += value;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove => coo -= value;
+            remove => _tileDownloaded -= value;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace TelreTra.Services.ServiceSupport
         public volatile bool OnDisk;
         public int References;
         private string _fileName;
-        private SQLiteConnection _sqlConnectionX;
+        private SQLiteConnection _connection;
         private bool _writeAccess;
 
         public bool WriteAccess
@@ -24,13 +24,13 @@ namespace TelreTra.Services.ServiceSupport
                 if (value != _writeAccess)
                 {
                     _writeAccess = value;
-                    if (value == false && _sqlConnectionX != null)
+                    if (value == false && _connection != null)
                     {
                         // Change Journal mode back to memory and destroy old journal
-                        _sqlConnectionX.ExecuteScalar<string>($"pragma journal_mode=memory");
+                        _connection.ExecuteScalar<string>($"pragma journal_mode=memory");
 
                         // Use DELETE if file is small
-                        _sqlConnectionX.ExecuteScalar<string>($"pragma journal_mode=DELETE");
+                        _connection.ExecuteScalar<string>($"pragma journal_mode=DELETE");
                     }
                 }
             }
@@ -49,16 +49,16 @@ namespace TelreTra.Services.ServiceSupport
 
         public SQLiteConnection SQLiteConnection
         {
-            get => _sqlConnectionX;
+            get => _connection;
             set
             {
-                if (value != _sqlConnectionX)
+                if (value != _connection)
                 {
-                    _sqlConnectionX?.Dispose();
-                    _sqlConnectionX = value;
+                    _connection?.Dispose();
+                    _connection = value;
                     if (value != null && _writeAccess)
                     {
-                        _sqlConnectionX.ExecuteScalar<string>($"pragma journal_mode={AppEnvironment.JournalMode}");
+                        _connection.ExecuteScalar<string>($"pragma journal_mode={AppEnvironment.JournalMode}");
                     }
                 }
             }

@@ -7,13 +7,13 @@ namespace TelreTra.Services.ServiceSupport
     public static class FileAccessControl
     {
         private static Dictionary<string, AccessControl> _access = new Dictionary<string, AccessControl>();
-        private static readonly object obj = new object();
+        private static readonly object _lock = new object();
         /// <summary>
         /// Whether the file is free to be written: no one holds it locked.
         /// </summary>
         public static bool HasFileWriteAccess(string fileName)
         {
-            lock (obj)
+            lock (_lock)
                 return !(_access.TryGetValue(fileName, out var ac) && ac.Locked);
         }
 
@@ -22,7 +22,7 @@ namespace TelreTra.Services.ServiceSupport
         /// </summary>
         public static void OpenConnection(string fileName)
         {
-            lock (obj)
+            lock (_lock)
             {
                 if (!_access.TryGetValue(fileName, out var ac))
                 {
@@ -39,13 +39,13 @@ namespace TelreTra.Services.ServiceSupport
 
         public static SQLite.SQLiteConnection SQLiteConnection(string fileName)
         {
-            lock (obj)
+            lock (_lock)
                 return _access.TryGetValue(fileName, out var ac) ? ac.SQLiteConnection : null;
         }
 
         public static void ReleaseConnection(string fileName)
         {
-            lock (obj)
+            lock (_lock)
                 if (_access != null && _access.ContainsKey(fileName))
                 {
                     var ac = _access[fileName];
@@ -56,7 +56,7 @@ namespace TelreTra.Services.ServiceSupport
 
         public static void CloseConnections()
         {
-            lock (obj)
+            lock (_lock)
                 if (_access != null)
                     foreach (var ac in _access)
                         ac.Value.SQLiteConnection = null;
@@ -65,7 +65,7 @@ namespace TelreTra.Services.ServiceSupport
         public static void UnlockFile(string fileName, bool downloaded = false)
         {
             AccessControl control;
-            lock (obj)
+            lock (_lock)
                 if (_access != null && _access.TryGetValue(fileName, out control))
                 {
                     control.Locked = false;

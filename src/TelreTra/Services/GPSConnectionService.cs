@@ -136,9 +136,9 @@ namespace TelreTra.Services
                     }
                 }
 
-                var iOSDialogService = DependencyService.Get<IDialog>();
+                var dialogService = DependencyService.Get<IDialog>();
                 var ans = await
-                    iOSDialogService.DisplayAlert("Alert!", AppResources.Tracklog_GPSServiceNotRunning);
+                    dialogService.DisplayAlert("Alert!", AppResources.Tracklog_GPSServiceNotRunning);
 
                 if (ans)
                 {
@@ -353,8 +353,8 @@ namespace TelreTra.Services
         {
             // Sets the recordingTrackId to 0; the Timer will stop when 
             // the recordingTrackId is equal to 0.
-            var iOSTabService = DependencyService.Get<ITab>();
-            iOSTabService.RecordingTrackId = 0;
+            var tabService = DependencyService.Get<ITab>();
+            tabService.RecordingTrackId = 0;
 
             SendTracklogServiceIntent(false, null);
         }

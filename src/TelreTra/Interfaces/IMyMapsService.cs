@@ -64,10 +64,10 @@ namespace TelreTra.Interfaces
         Task<ObservableCollection<Map.Map>> VisibleMaps();
 
         /// <summary>
-        /// The map type in excludeMapTypeId is left out of the result. It is a string, unlike the
+        /// The map whose id is excludeMapId is left out of the result. It is a string, unlike the
         /// int mapTypeId.
         /// </summary>
-        Task<List<Coverage>> InstalledCoverages(int mapTypeId, string excludeMapTypeId = "");
+        Task<List<Coverage>> InstalledCoverages(int mapTypeId, string excludeMapId = "");
 
         /// <summary>
         /// Persists statuses. RemoveStatuses clears them.

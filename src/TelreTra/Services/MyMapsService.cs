@@ -406,11 +406,11 @@ namespace TelreTra.Services
             return Task.CompletedTask;
         }
 
-        public Task<List<Coverage>> InstalledCoverages(int mapTypeId, string excludeMapTypeId = "")
+        public Task<List<Coverage>> InstalledCoverages(int mapTypeId, string excludeMapId = "")
         {
             lock (readWriteLock)
                 return Task.FromResult(_myMaps
-                    .Where(m => !m.IsProduct && m.MapTypeId == mapTypeId && m.MapId != excludeMapTypeId && (IsInstalled(m) || m.MapDownloading))
+                    .Where(m => !m.IsProduct && m.MapTypeId == mapTypeId && m.MapId != excludeMapId && (IsInstalled(m) || m.MapDownloading))
                     .Select(m => m.Coverage).ToList());
         }
 

@@ -11,7 +11,7 @@ namespace TelreTra.Services.Utils
         /// into the Archive folder of the app's data folder, under the record's folder and name,
         /// and the record is handed back.
         /// </summary>
-        public static async Task<GpxDb> CloudGpxGetFilterMatched(this GpxDb aGpx)
+        public static async Task<GpxDb> ArchiveAsync(this GpxDb aGpx)
         {
             var folder = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "Archive", aGpx.Folder ?? "");
             Directory.CreateDirectory(folder);

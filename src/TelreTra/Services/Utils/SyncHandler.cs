@@ -42,7 +42,7 @@ namespace TelreTra.Services.Utils
                                 {
                                     result = JObject.Parse(await Task.Run(async () =>
                                     {
-                                        return JsonConvert.SerializeObject(await gpx.CloudGpxGetFilterMatched());
+                                        return JsonConvert.SerializeObject(await gpx.ArchiveAsync());
                                     }));
                                 }
                                 return result;

@@ -17,7 +17,7 @@ namespace TelreTra.Interfaces
         /// <summary>
         /// Lists every map type id whose coverage includes the given WGS84 point.
         /// </summary>
-        List<int> MapsTypIdsAtLocation(wgs84Pt wgps84);
+        List<int> MapTypeIdsAtLocation(wgs84Pt wgps84);
 
         /// <summary>
         /// Coverage

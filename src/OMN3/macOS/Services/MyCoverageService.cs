@@ -48,7 +48,7 @@ namespace OMN3.macOS.Services
 			return _coverages.TryGetValue(mapTypeId, out var myCoverage) && myCoverage.FullCoverage;
 		}
 
-		public List<int> MapsTypIdsAtLocation(wgs84Pt wgps84)
+		public List<int> MapTypeIdsAtLocation(wgs84Pt wgps84)
 		{
 			return _coverages.Where(x => x.Value.Coverage.Polygons.Any(p => Contains(p, wgps84))).Select(x => x.Key).ToList();
 		}

@@ -355,7 +355,7 @@ namespace TelreTra.Services
             // loop also drains those entries.
             while (!_toDownload.IsEmpty)
             {
-                _toDownload.TryPop(out string dd);
+                _toDownload.TryPop(out _);
             }
         }
 

@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _maptypeId;
 
@@ -41,9 +41,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // UserId reads and writes _gId, so the JSON name follows the property, not the field.
-            get { return _gId; }
-            set { _gId = value; }
+            // UserId reads and writes _userId, so the JSON name follows the property, not the field.
+            get { return _userId; }
+            set { _userId = value; }
         }
 
         public int MapTypeId

@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _maptypeId;
 
@@ -41,9 +41,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // Serialized as UserId though backed by _gId.
-            get { return _gId; }
-            set { _gId = value; }
+            // Serialized as UserId though backed by _userId.
+            get { return _userId; }
+            set { _userId = value; }
         }
         public int MapTypeId
         {

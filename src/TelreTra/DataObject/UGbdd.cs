@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _maptypeId;
 
@@ -41,9 +41,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // JSON name is UserId; the field name _gId does not reach the wire.
-            get { return _gId; }
-            set { _gId = value; }
+            // JSON name is UserId; the field name _userId does not reach the wire.
+            get { return _userId; }
+            set { _userId = value; }
         }
 
         public int MapTypeId

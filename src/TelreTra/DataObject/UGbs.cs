@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _maptypezoomId;
 
@@ -41,9 +41,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // Backed by _gId but serialized under the property name UserId.
-            get { return _gId; }
-            set { _gId = value; }
+            // Backed by _userId but serialized under the property name UserId.
+            get { return _userId; }
+            set { _userId = value; }
         }
         public int MapTypeZoomId
         {

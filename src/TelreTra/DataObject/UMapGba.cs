@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _mapId;
 
@@ -43,9 +43,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // Backed by _gId; the wire name is UserId.
-            get { return _gId; }
-            set { _gId = value; }
+            // Backed by _userId; the wire name is UserId.
+            get { return _userId; }
+            set { _userId = value; }
         }
 
         public int MapId

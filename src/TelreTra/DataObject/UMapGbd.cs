@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _mapId;
 
@@ -43,9 +43,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // Serialized as UserId though the field is _gId.
-            get { return _gId; }
-            set { _gId = value; }
+            // Serialized as UserId though the field is _userId.
+            get { return _userId; }
+            set { _userId = value; }
         }
 
         public int MapId

@@ -14,7 +14,7 @@ namespace TelreTra.DataObject
 
         private string _version;
 
-        private int _gId;
+        private int _userId;
 
         private int _mapId;
 
@@ -42,9 +42,9 @@ namespace TelreTra.DataObject
 
         public int UserId
         {
-            // JSON name is UserId; the backing field name _gId is not serialized.
-            get { return _gId; }
-            set { _gId = value; }
+            // JSON name is UserId; the backing field name _userId is not serialized.
+            get { return _userId; }
+            set { _userId = value; }
         }
 
         public int MapId

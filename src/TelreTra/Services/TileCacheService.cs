@@ -458,7 +458,7 @@ namespace TelreTra.Services
             // 25 + 256 = 281.
             var o =
                 (metresY * (myJPEGBitmap256.Height) /
-                    Math.Abs((double)(mapTypeCoverage.North - mapTypeCoverage.South))) / 2.0 +
+                    Math.Abs(mapTypeCoverage.North - mapTypeCoverage.South)) / 2.0 +
 
                 ((myJPEGBitmap256.Height) - myVerticalOffset);
 

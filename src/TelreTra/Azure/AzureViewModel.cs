@@ -56,8 +56,8 @@ namespace TelreTra.Azure
 				string access_key = faster.Testing.Constants.Key;
 				Init(account_name, access_key, false);
 
-				string account_name_userdata = faster.Testing.Constants.a_userdate;
-				string access_key_userdata = faster.Testing.Constants.k_userdate;
+				string account_name_userdata = faster.Testing.Constants.UserDataAccount;
+				string access_key_userdata = faster.Testing.Constants.UserDataKey;
 				Init(account_name_userdata, access_key_userdata, true);
 			}
 			catch (Exception ex)

@@ -13,9 +13,9 @@ namespace faster.Testing
 
         public static string Key => Preferences.Get(Settings.StorageKey, "");
 
-        public static string a_userdate => Preferences.Get(Settings.UserDataStorageAccount, "");
+        public static string UserDataAccount => Preferences.Get(Settings.UserDataStorageAccount, "");
 
-        public static string k_userdate => Preferences.Get(Settings.UserDataStorageKey, "");
+        public static string UserDataKey => Preferences.Get(Settings.UserDataStorageKey, "");
 
         public const string BlockBlob = "BlockBlob";
 

@@ -185,16 +185,16 @@ namespace OMN3.macOS.Map
             var tmpPoint =
                 new OPoint((long) mapRect.TopLeftTile.X, (long) mapRect.TopLeftTile.Y, mapRect.LevelOfDetail);
             var mapType = await mapTypeService.GetAtPointAsync(tmpPoint, false);
-            var tX = mapRect.Real_TopLeft;
-            var bX = mapRect.Real_BottomRight;
+            var mapTopLeft = mapRect.Real_TopLeft;
+            var mapBottomRight = mapRect.Real_BottomRight;
 
             // Longitudes above 180 are moved into the -180..180 range so they compare with the
             // sampled points.
-            if (tX.Longitude > 180)
-                tX.Longitude -= 360;
+            if (mapTopLeft.Longitude > 180)
+                mapTopLeft.Longitude -= 360;
 
-            if (bX.Longitude > 180)
-                bX.Longitude -= 360;
+            if (mapBottomRight.Longitude > 180)
+                mapBottomRight.Longitude -= 360;
 
             for (var x1 = 0; x1 < drawSKRect.Width; x1 = (int) (x1 + diffX))
                 for (var y1 = 0; y1 < drawSKRect.Height; y1 = (int) (y1 + diffY))
@@ -210,8 +210,8 @@ namespace OMN3.macOS.Map
             // Only points inside the lat/lon bounds of the map are kept; points at or beyond ±180
             // longitude or ±85 latitude get the "-9999" marker instead of a value.
             foreach (var point in res.tRes)
-                if (point.Latitude <= tX.Latitude && point.Latitude >= bX.Latitude
-                                                  && point.Longitude >= tX.Longitude && point.Longitude <= bX.Longitude)
+                if (point.Latitude <= mapTopLeft.Latitude && point.Latitude >= mapBottomRight.Latitude
+                                                  && point.Longitude >= mapTopLeft.Longitude && point.Longitude <= mapBottomRight.Longitude)
                 {
                     if (point.Longitude <= -180 || point.Longitude >= 180 ||
                         point.Latitude <= -85 || point.Latitude >= 85)
@@ -250,8 +250,8 @@ namespace OMN3.macOS.Map
                 }
 
             foreach (var point in res.tRes)
-                if (point.Latitude <= tX.Latitude && point.Latitude >= bX.Latitude
-                                                  && point.Longitude >= tX.Longitude && point.Longitude <= bX.Longitude)
+                if (point.Latitude <= mapTopLeft.Latitude && point.Latitude >= mapBottomRight.Latitude
+                                                  && point.Longitude >= mapTopLeft.Longitude && point.Longitude <= mapBottomRight.Longitude)
                 {
                     if (point.Longitude <= -180 || point.Longitude >= 180 ||
                         point.Latitude <= -85 || point.Latitude >= 85)

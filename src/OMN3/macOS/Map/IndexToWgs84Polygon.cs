@@ -33,10 +33,10 @@ namespace OMN3.macOS.Map
                     SectionId = tileRect.SectionId
                 };
 
-                var wgs84Pt55 = GridGraph.GetWgs84FromTile(tileRect.TopLeftTile, mapType);
-                polygon.Points.Add(wgs84Pt55);
-                var wgs84Pt56 = GridGraph.GetWgs84FromTile(tileRect.BottomRightTile, mapType);
-                polygon.Points.Add(wgs84Pt56);
+                var topLeftCorner = GridGraph.GetWgs84FromTile(tileRect.TopLeftTile, mapType);
+                polygon.Points.Add(topLeftCorner);
+                var bottomRightCorner = GridGraph.GetWgs84FromTile(tileRect.BottomRightTile, mapType);
+                polygon.Points.Add(bottomRightCorner);
                 list.Add(polygon);
             }
             return list;

@@ -31,16 +31,16 @@ namespace OMN3.macOS.Map
                 var wgsTL = GridGraph.topLeft;
                 var wgsBR = GridGraph.bottomRight;
 
-                var tmp1 = new Location(wgsTL.Latitude - GridGraph.wgs84OriginLatitude, wgsTL.Longitude - GridGraph.wgs84OriginLongitude);
-                var tmp2 = new Location(wgsBR.Latitude - GridGraph.wgs84OriginLatitude, wgsBR.Longitude - GridGraph.wgs84OriginLongitude);
+                var shiftedTopLeft = new Location(wgsTL.Latitude - GridGraph.wgs84OriginLatitude, wgsTL.Longitude - GridGraph.wgs84OriginLongitude);
+                var shiftedBottomRight = new Location(wgsBR.Latitude - GridGraph.wgs84OriginLatitude, wgsBR.Longitude - GridGraph.wgs84OriginLongitude);
 
                 // Shifts the corners by the WGS84 origin; the writes go to GridGraph's own
                 // topLeft/bottomRight only if Location is a reference type.
-                wgsTL.Latitude = tmp1.Latitude;
-                wgsTL.Longitude = tmp1.Longitude;
+                wgsTL.Latitude = shiftedTopLeft.Latitude;
+                wgsTL.Longitude = shiftedTopLeft.Longitude;
 
-                wgsBR.Latitude = tmp2.Latitude;
-                wgsBR.Longitude = tmp2.Longitude;
+                wgsBR.Latitude = shiftedBottomRight.Latitude;
+                wgsBR.Longitude = shiftedBottomRight.Longitude;
 
 
                 // Any shifted corner beyond wgs84Max aborts the build with an exception.

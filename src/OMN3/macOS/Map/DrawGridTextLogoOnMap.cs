@@ -179,8 +179,8 @@ namespace OMN3.macOS.Map
 
             // The screen is sampled about 50 times per axis; the casts in the loop step truncate,
             // so a step below 1 pixel never advances.
-            var diffX = (float) drawSKRect.Width / 50;
-            var diffY = (float) drawSKRect.Height / 50;
+            var diffX = drawSKRect.Width / 50;
+            var diffY = drawSKRect.Height / 50;
             var mapTypeService = App.Resolve<IMapTypeService>();
             var tmpPoint =
                 new OPoint((long) mapRect.TopLeftTile.X, (long) mapRect.TopLeftTile.Y, mapRect.LevelOfDetail);

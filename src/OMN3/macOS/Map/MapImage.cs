@@ -110,7 +110,7 @@ namespace OMN3.macOS.Map
                 {
                     var layer = _mapRect.LevelOfDetail;
                     // Highest tile index at this layer, for example layer 3 gives 7.
-                    var maxTile = Math.Pow(2, (int)layer) - 1;
+                    var maxTile = Math.Pow(2, layer) - 1;
 
                     var srcW = _src.Width;
                     var srcH = _src.Height;

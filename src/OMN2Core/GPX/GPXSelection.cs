@@ -15,7 +15,7 @@ namespace OMN2Core.GPX
         /// <summary>
         /// Hit radius in screen pixels before scaling.
         /// </summary>
-        private const int _tollerance = 5; // Pixels
+        private const int _tolerance = 5; // Pixels
 
         /// <summary>
         /// One search at a time; the recursive overload below takes no lock, so it does not wait on
@@ -75,9 +75,9 @@ namespace OMN2Core.GPX
             {
                 // Converts the pixel tolerance into map units, e.g. a scale of 2 times 5 pixels
                 // over 4 pixels per point gives 2.5.
-                double a100PointsInPixels = mapRect.Scaler.ScaleValue * _tollerance; // i.e. 5 pixels
+                double tolerancePixels = mapRect.Scaler.ScaleValue * _tolerance; // i.e. 5 pixels
                 double aZoom = mapRect.ZoomPixelsPerPoint;
-                double aDist = a100PointsInPixels / aZoom;
+                double aDist = tolerancePixels / aZoom;
                 // The source list depends on the static trkSelected flag, not on each file.
                 foreach (ALVATIA.Map.GPX g1 in GPX11.GPX.GPXMatch.trkSelected ? GPX11.GPX.GPXs.GetGPXList((MapList)null, GPX11.GPX.GPXMatch.trkVisible).VisibleGPXsForHighlight : GPX11.GPX.GPXs.GetGPXList((MapList)null, GPX11.GPX.GPXMatch.Visible).VisibleGPXsForHighlight)
                 {

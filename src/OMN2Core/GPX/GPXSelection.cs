@@ -31,7 +31,7 @@ namespace OMN2Core.GPX
             {
                 // Returns on the first route, track segment or waypoint list found within aDist,
                 // in that order.
-                foreach (ALVATIA.Map.GPX g1 in GPX11.GPX.GPXs.GetGPXList((MapList)null, GPX11.GPX.GPXMatch.Visible))
+                foreach (ALVATIA.Map.GPX g1 in GPX11.GPX.GPXs.GetGPXList(null, GPX11.GPX.GPXMatch.Visible))
                 {
                     {
                         // Search Routes
@@ -79,7 +79,7 @@ namespace OMN2Core.GPX
                 double aZoom = mapRect.ZoomPixelsPerPoint;
                 double aDist = tolerancePixels / aZoom;
                 // The source list depends on the static trkSelected flag, not on each file.
-                foreach (ALVATIA.Map.GPX g1 in GPX11.GPX.GPXMatch.trkSelected ? GPX11.GPX.GPXs.GetGPXList((MapList)null, GPX11.GPX.GPXMatch.trkVisible).VisibleGPXsForHighlight : GPX11.GPX.GPXs.GetGPXList((MapList)null, GPX11.GPX.GPXMatch.Visible).VisibleGPXsForHighlight)
+                foreach (ALVATIA.Map.GPX g1 in GPX11.GPX.GPXMatch.trkSelected ? GPX11.GPX.GPXs.GetGPXList(null, GPX11.GPX.GPXMatch.trkVisible).VisibleGPXsForHighlight : GPX11.GPX.GPXs.GetGPXList(null, GPX11.GPX.GPXMatch.Visible).VisibleGPXsForHighlight)
                 {
                     {
                         // Search Routes
@@ -140,10 +140,10 @@ namespace OMN2Core.GPX
                         foreach (Track t in g1.Tracks)
                             foreach (trkseg te in t.trkseg)
                                 foreach (Waypoint tr in te.TrackPoints)
-                                    if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, ((trkpt)tr).lat, ((trkpt)tr).lon, aDist))
+                                    if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, tr.lat, tr.lon, aDist))
                                     {
-                                        R.aTrackHighlight = new trkpt(((trkpt)tr).lat, ((trkpt)tr).lon,
-                                            ((trkpt)tr).time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"));
+                                        R.aTrackHighlight = new trkpt(tr.lat, tr.lon,
+                                            tr.time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"));
                                         // Stops only the inner point loop, so each segment records
                                         // at most one hit.
                                         break;
@@ -177,7 +177,7 @@ namespace OMN2Core.GPX
                         foreach (Track t in g1.Tracks)
                             foreach (trkseg te in t.trkseg)
                                 foreach (trkpt tr in te.TrackPoints)
-                                    if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, ((trkpt)tr).lat, ((trkpt)tr).lon, aDist))
+                                    if (await isNearPointMapRect(mapRect, aPoint.X, aPoint.Y, tr.lat, tr.lon, aDist))
                                     {
                                         R.aTrackMarker.Add(tr);
                                         break;

@@ -66,7 +66,7 @@ namespace OMN2Core.GPX
 				{
 					// Expanding a child of that points file flips the show-all flag and refills
 					// the list, so every expansion toggles it again.
-					if (ThirdPartyAction.ForwardDataPoints1.Count > 0 && this.Parent != null && ((TreeViewItemBase)this.Parent).name.ToLower() == "bspointsinyourarea.xml")
+					if (ThirdPartyAction.ForwardDataPoints1.Count > 0 && this.Parent != null && this.Parent.name.ToLower() == "bspointsinyourarea.xml")
 					{
 						R.showAllDataPoints = !R.showAllDataPoints;
 						BspointsFill1.loadbspointsinyourareaFromUnsortedData();

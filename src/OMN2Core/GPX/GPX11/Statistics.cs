@@ -151,7 +151,7 @@ namespace OMN2Core.GPX.GPX11
         /// <summary>
         /// Mean Earth radius in metres, so distances derived from it come out in metres.
         /// </summary>
-        private const double EARTH_RADIUS = (double)6371009;
+        private const double EARTH_RADIUS = 6371009;
 
         #region MinHeight
         private string minHeightFormatted;

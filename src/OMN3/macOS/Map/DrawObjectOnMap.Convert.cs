@@ -10,7 +10,7 @@ namespace OMN3.macOS.Map
         /// <summary>
         /// Where a longitude and latitude fall on the map image.
         /// </summary>
-        static async Task<SKPoint> ConvertToSkPaintAsync(double longitude, double latitude, MapRect mapRect)
+        static async Task<SKPoint> ConvertToSkPointAsync(double longitude, double latitude, MapRect mapRect)
         {
             var point = await GridGraph.LonLatToScreenAuraAsync(longitude, latitude, mapRect);
             return new SKPoint(point.X, point.Y);

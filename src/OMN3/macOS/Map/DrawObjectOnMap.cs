@@ -55,8 +55,8 @@ namespace OMN3.macOS.Map
             int width,
             SKColor colour)
         {
-            var pt1x = await ConvertToSkPaintAsync(pt1.lon, pt1.lat, mapRect);
-            var pt2x = await ConvertToSkPaintAsync(pt2.lon, pt2.lat, mapRect);
+            var pt1x = await ConvertToSkPointAsync(pt1.lon, pt1.lat, mapRect);
+            var pt2x = await ConvertToSkPointAsync(pt2.lon, pt2.lat, mapRect);
 
             var linePaint = new SKPaint
             {
@@ -76,10 +76,10 @@ namespace OMN3.macOS.Map
         public static async Task DrawLineOnMap(OPointRect rectangle, SKColor colour, int width, SKCanvas canvas,
             MapRect mapRect)
         {
-            var nw = await ConvertToSkPaintAsync(rectangle.Point1.Longitude, rectangle.Point1.Latitude, mapRect);
-            var ne = await ConvertToSkPaintAsync(rectangle.Point2.Longitude, rectangle.Point2.Latitude, mapRect);
-            var se = await ConvertToSkPaintAsync(rectangle.Point2.Longitude, rectangle.Point3.Latitude, mapRect);
-            var sw = await ConvertToSkPaintAsync(rectangle.Point1.Longitude, rectangle.Point4.Latitude, mapRect);
+            var nw = await ConvertToSkPointAsync(rectangle.Point1.Longitude, rectangle.Point1.Latitude, mapRect);
+            var ne = await ConvertToSkPointAsync(rectangle.Point2.Longitude, rectangle.Point2.Latitude, mapRect);
+            var se = await ConvertToSkPointAsync(rectangle.Point2.Longitude, rectangle.Point3.Latitude, mapRect);
+            var sw = await ConvertToSkPointAsync(rectangle.Point1.Longitude, rectangle.Point4.Latitude, mapRect);
 
             var linePaint = new SKPaint
             {

@@ -18,7 +18,7 @@ using TelreTra.DataObject;
 namespace OMN3.Services
 {
     /// <summary>
-    /// Static store of the icon library: folders in grb, loaded images cached by display name, and
+    /// Static store of the icon library: folders in iconFolders, loaded images cached by display name, and
     /// one async lock shared by the public async members.
     /// </summary>
     public static class IconManager
@@ -29,11 +29,11 @@ namespace OMN3.Services
         /// </summary>
         private static readonly Dictionary<string, SKImage> IconSkImages = new Dictionary<string, SKImage>();
         /// <summary>
-        /// Binary lock for grb. It is not reentrant, so a member that already holds it must release
+        /// Binary lock for iconFolders. It is not reentrant, so a member that already holds it must release
         /// it before calling another member that waits on it, or it deadlocks.
         /// </summary>
         private static readonly SemaphoreSlim access = new SemaphoreSlim(1, 1);
-        private static ObservableCollection<MelvatraIconFolder> grb = new ObservableCollection<MelvatraIconFolder>();
+        private static ObservableCollection<MelvatraIconFolder> iconFolders = new ObservableCollection<MelvatraIconFolder>();
 
         static IconManager()
         {
@@ -58,7 +58,7 @@ namespace OMN3.Services
         {
             // Looks at both each folder's child icons and each folder's own icon, so a folder icon
             // with the same IconName counts as a match.
-            var existingIcon = grb
+            var existingIcon = iconFolders
                 .SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }))
                 .Where(q => q.IconName == aMelvatraIcon.IconName)
                 .FirstOrDefault();
@@ -97,7 +97,7 @@ namespace OMN3.Services
             {
                 // Matching is by CategoryName, so an icon is filed under the first folder of that
                 // name.
-                var existingDir = grb
+                var existingDir = iconFolders
                     .Where(p => p.DirectoryName == aMelvatraIcon.CategoryName)
                     .FirstOrDefault();
 
@@ -118,10 +118,10 @@ namespace OMN3.Services
                 }
                 else
                 {
-                    Trace.Info("Add {0} to grb...", nameof(AddIcon));
+                    Trace.Info("Add {0} to iconFolders...", nameof(AddIcon));
                     // The assignment sets the icon's Parent and also serves as the value added, so
                     // the new folder and its icon point at each other.
-                    grb.Add(aMelvatraIcon.Parent = new MelvatraIconFolder
+                    iconFolders.Add(aMelvatraIcon.Parent = new MelvatraIconFolder
                     {
                         DirectoryName = aMelvatraIcon.CategoryName,
                         MelvatraIcon = aMelvatraIcon
@@ -139,11 +139,11 @@ namespace OMN3.Services
         {
             var records = DependencyService.Get<IDbOps>().QueryAsync<Melvatra>("select * from Melvatra order by \"Index\"").Result;
             access.Wait();
-            grb.Clear();
-            grb.Add(new MelvatraIconFolder { DirectoryName = "Root", MelvatraIcon = new MelvatraIcon { IconName = "Root", CategoryName = "Root" } });
+            iconFolders.Clear();
+            iconFolders.Add(new MelvatraIconFolder { DirectoryName = "Root", MelvatraIcon = new MelvatraIcon { IconName = "Root", CategoryName = "Root" } });
             foreach (var category in records.GroupBy(r => r.CategoryName))
             {
-                var folder = new MelvatraIconFolder { DirectoryName = category.Key, Index = grb.Count };
+                var folder = new MelvatraIconFolder { DirectoryName = category.Key, Index = iconFolders.Count };
                 foreach (var record in category)
                 {
                     var icon = new MelvatraIcon { Id = record.ID, Index = record.Index, CategoryName = record.CategoryName, DisplayName = record.DisplayName, Parent = folder };
@@ -154,7 +154,7 @@ namespace OMN3.Services
                         folder.MelvatraIcons.Add(icon);
                 }
                 folder.MelvatraIcon = folder.MelvatraIcon ?? new MelvatraIcon().Clone(category.Key);
-                grb.Add(folder);
+                iconFolders.Add(folder);
             }
             MakeDefaultsComply();
             access.Release();
@@ -166,7 +166,7 @@ namespace OMN3.Services
         /// </summary>
         public static void Dispose()
         {
-            foreach (var item in grb)
+            foreach (var item in iconFolders)
                 foreach (var icon in item.MelvatraIcons)
                     icon.Icon = null;
         }
@@ -177,23 +177,23 @@ namespace OMN3.Services
         /// </summary>
         public static void DeleteFolder(string folderName)
         {
-            var directoryToDelete = grb
+            var directoryToDelete = iconFolders
                 .Where(p => p.DirectoryName == folderName)
                 .FirstOrDefault();
 
             if (directoryToDelete != null)
-                grb.Remove(directoryToDelete);
+                iconFolders.Remove(directoryToDelete);
         }
 
         public static void UnSelectAll()
         {
-            foreach (var directory in grb)
+            foreach (var directory in iconFolders)
                 directory.ClearSelection();
         }
 
         public static void SelectAll()
         {
-            foreach (var directory in grb)
+            foreach (var directory in iconFolders)
                 directory.SelectAll();
         }
 
@@ -201,12 +201,12 @@ namespace OMN3.Services
         {
             // Relies on Root sitting at position 0 when present; if it sits elsewhere, the first
             // folder stays expanded instead and Root collapses.
-            if (grb.Where(p => p.DirectoryName == "Root").Any())
+            if (iconFolders.Where(p => p.DirectoryName == "Root").Any())
                 // The first item in the list is always the root, which is skipped so it stays expanded.
-                foreach (var directory in grb.Skip(1))
+                foreach (var directory in iconFolders.Skip(1))
                     directory.IsExpanded = false;
             else
-                foreach (var directory in grb)
+                foreach (var directory in iconFolders)
                     directory.IsExpanded = false;
         }
 
@@ -217,7 +217,7 @@ namespace OMN3.Services
         /// </summary>
         public static void Clear()
         {
-            grb.Clear();
+            iconFolders.Clear();
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace OMN3.Services
         /// </summary>
         private static void MakeDefaultsComply()
         {
-            foreach (var directory in grb)
+            foreach (var directory in iconFolders)
             {
                 // Root has a different icon
                 if (directory.MelvatraIcon.IconName == "Root")
@@ -265,15 +265,15 @@ namespace OMN3.Services
         #region ASYNCRONOUS PROCESSING
         private static async Task AddIconAsync(MelvatraIcon aMelvatraIcon)
         {
-            // Try to read a directory, if its availabe in grb.
+            // Try to read a directory, if its availabe in iconFolders.
             // Otherwise create one.
-            var folders = grb.Where(p => p.DirectoryName == aMelvatraIcon.CategoryName);
+            var folders = iconFolders.Where(p => p.DirectoryName == aMelvatraIcon.CategoryName);
 
             // The null-conditional is redundant because Where never returns null; an empty
             // sequence goes to the else branch.
             if (folders?.Any() ?? false)
             {
-                // Iterates lazily over grb, so if several folders share the name the icon is added
+                // Iterates lazily over iconFolders, so if several folders share the name the icon is added
                 // to each, and Parent ends up as the last one.
                 foreach (var folder in folders)
                 {
@@ -316,11 +316,11 @@ namespace OMN3.Services
                 // Add a new directory at last positon
                 MelvatraIconFolder folder = new MelvatraIconFolder
                 {
-                    Index = grb.Max(p => (int?)p.Index) + 1 ?? 0,
+                    Index = iconFolders.Max(p => (int?)p.Index) + 1 ?? 0,
                     DirectoryName = aMelvatraIcon.CategoryName,
                     MelvatraIcon = aMelvatraIcon
                 };
-                grb.Add(aMelvatraIcon.Parent = folder);
+                iconFolders.Add(aMelvatraIcon.Parent = folder);
 
                 await Task.CompletedTask;
             }
@@ -347,17 +347,17 @@ namespace OMN3.Services
                     await access.WaitAsync();
 
                     // check if directory contains icons
-                    var icons = grb.SelectMany(p => p.MelvatraIcons)
+                    var icons = iconFolders.SelectMany(p => p.MelvatraIcons)
                         .Where(q => q.CategoryName == aFolderName)
                         .Any();
 
                     if (!icons)
                     {
                         // No icons are present. Therefore, we delete the directory here.
-                        var folderToDelete = grb.SingleOrDefault(p => p.DirectoryName == aFolderName);
+                        var folderToDelete = iconFolders.SingleOrDefault(p => p.DirectoryName == aFolderName);
 
                         if (folderToDelete != null)
-                            grb.Remove(folderToDelete);
+                            iconFolders.Remove(folderToDelete);
                     }
 
                     access.Release();
@@ -406,15 +406,15 @@ namespace OMN3.Services
                                     break;
 
                                 default:
-                                    grb.Remove(folder);
+                                    iconFolders.Remove(folder);
                                     // Removes every remaining folder with that name. The switch
                                     // after it does the same on both branches and then finds
                                     // nothing left.
-                                    while (DeviceInfo.Platform == DevicePlatform.macOS && grb.Count(p => p.DirectoryName == folder.DirectoryName) > 0)
+                                    while (DeviceInfo.Platform == DevicePlatform.macOS && iconFolders.Count(p => p.DirectoryName == folder.DirectoryName) > 0)
                                     {
                                         ICollection<MelvatraIconFolder> selItem;
 
-                                        selItem = grb
+                                        selItem = iconFolders
                                           .Where(p => p.DirectoryName == folder.DirectoryName)
                                           .ToList();
 
@@ -423,7 +423,7 @@ namespace OMN3.Services
                                             MelvatraIconFolder item = selItem.FirstOrDefault();
                                             if (item != null)
                                             {
-                                                grb.Remove(item);
+                                                iconFolders.Remove(item);
                                                 selItem.Remove(item);
                                             }
                                         }
@@ -432,11 +432,11 @@ namespace OMN3.Services
                                     switch (DeviceInfo.Platform == DevicePlatform.macOS)
                                     {
                                         case false:
-                                            grb.Where(p => p.DirectoryName == folder.DirectoryName).ToList().ForEach(q => grb.Remove(q));
+                                            iconFolders.Where(p => p.DirectoryName == folder.DirectoryName).ToList().ForEach(q => iconFolders.Remove(q));
                                             break;
 
                                         default:
-                                            grb.Where(p => p.DirectoryName == folder.DirectoryName).ToList().ForEach(q => grb.Remove(q));
+                                            iconFolders.Where(p => p.DirectoryName == folder.DirectoryName).ToList().ForEach(q => iconFolders.Remove(q));
                                             break;
                                     }
                                     break;
@@ -456,7 +456,7 @@ namespace OMN3.Services
         }
 
         /// <summary>
-        /// Rename works by taking the folder out and adding it back, so it moves to the end of grb
+        /// Rename works by taking the folder out and adding it back, so it moves to the end of iconFolders
         /// and observers see a remove and an add. A missing folder still returns true.
         /// </summary>
         public static async Task<bool> RenameFolderAsync(string aFolderName, string aNewFolderName)
@@ -470,7 +470,7 @@ namespace OMN3.Services
                     await access.WaitAsync();
 
                     // Get all folders that already use the new name
-                    var icons = grb.Where(p => p.DirectoryName == aNewFolderName)
+                    var icons = iconFolders.Where(p => p.DirectoryName == aNewFolderName)
                         .Where(q => q.DirectoryName != aFolderName)
                         .ToList();
 
@@ -480,7 +480,7 @@ namespace OMN3.Services
                         case 0:
 
                             // Get the folder from Directory.
-                            var folder = grb
+                            var folder = iconFolders
                                 .Where(p => p.DirectoryName == aFolderName)
                                 .FirstOrDefault();
                             if (folder == null)
@@ -492,7 +492,7 @@ namespace OMN3.Services
                             }
 
                             // Remove it while it is renamed and add it back afterwards.
-                            grb.Remove(folder);
+                            iconFolders.Remove(folder);
                             try
                             {
                                 // Rename the folder
@@ -506,7 +506,7 @@ namespace OMN3.Services
                                     default:
                                         folder.MelvatraIcon.CategoryName = aNewFolderName;
                                         folder.MelvatraIcon.DisplayName = aNewFolderName;
-                                        // Waits on database updates while the folder is out of grb, so
+                                        // Waits on database updates while the folder is out of iconFolders, so
                                         // observers see it missing until the icons are updated.
                                         await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(folder.MelvatraIcon);
                                         break;
@@ -522,7 +522,7 @@ namespace OMN3.Services
                             finally
                             {
                                 // Add it back to Directory, also when an update fails
-                                grb.Add(folder);
+                                iconFolders.Add(folder);
 
                                 access.Release();
                             }
@@ -570,7 +570,7 @@ namespace OMN3.Services
                     if (aNewFolderName != aMelvatraIcon.CategoryName)
                     {
                         // Check if there is already an icon with that name.
-                        var icon = grb.SelectMany(p => p.MelvatraIcons)
+                        var icon = iconFolders.SelectMany(p => p.MelvatraIcons)
                             .Where(q => q.CategoryName == aNewFolderName)
                             .Where(r => r.DisplayName == aMelvatraIcon.DisplayName)
                             .SingleOrDefault();
@@ -700,7 +700,7 @@ namespace OMN3.Services
         {
             await access.WaitAsync();
 
-            var icon = grb.SelectMany(p => p.MelvatraIcons)
+            var icon = iconFolders.SelectMany(p => p.MelvatraIcons)
                 .Where(p => p.DisplayName == aDisplayName)
                 .FirstOrDefault();
 
@@ -726,7 +726,7 @@ namespace OMN3.Services
         {
             await access.WaitAsync();
 
-            var icon = grb.SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }))
+            var icon = iconFolders.SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }))
                 .Where(p => p.DisplayName == aDisplayName)
                 .FirstOrDefault();
 
@@ -736,7 +736,7 @@ namespace OMN3.Services
             {
                 case null when ReserveredIconNames.Where(p => p.Contains(aDisplayName)).Any() && !aIgnoreNoIcon:
                     // Return the default icon for reserved display names.
-                    return grb.SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }))
+                    return iconFolders.SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }))
                               .Where(p => p.DisplayName == "No Icon")
                               .FirstOrDefault();
 
@@ -764,7 +764,7 @@ namespace OMN3.Services
                         case 0:
                             // Counts the children of the first folder, for example "Icons 3" when
                             // it has three, so this default name can match an existing folder.
-                            aNewFolderName = $"Icons {grb.First().MelvatraIcons.Count}"; // Default directory name
+                            aNewFolderName = $"Icons {iconFolders.First().MelvatraIcons.Count}"; // Default directory name
                             break;
                     };
                     aMelvatraIcon.Initialise(aNewFolderName, Guid.NewGuid().ToString(), aNewIconName);
@@ -842,7 +842,7 @@ namespace OMN3.Services
         /// </summary>
         public static async Task SetNextIndexAsync (string aName, int aIndex)
         {
-            var icon = grb.SelectMany(p => p.MelvatraIcons)
+            var icon = iconFolders.SelectMany(p => p.MelvatraIcons)
                 .Where(p => p.DisplayName == aName)
                 .FirstOrDefault();
             if (icon != null) icon.Index = aIndex;
@@ -860,7 +860,7 @@ namespace OMN3.Services
 
             try
             {
-                var melvatraIcons = grb.SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }));
+                var melvatraIcons = iconFolders.SelectMany(p => p.MelvatraIcons.Concat(new[] { p.MelvatraIcon }));
                 // Single throws when the display name is missing or appears more than once, for
                 // example on a folder icon and a child; the catch then returns null.
                 var currentIcon = melvatraIcons.Where(p => p.DisplayName == aName).Single();
@@ -884,16 +884,16 @@ namespace OMN3.Services
             await access.WaitAsync();
 
             // Insert icon into collection of new folder
-            MelvatraIconFolder folder = grb
+            MelvatraIconFolder folder = iconFolders
                 .Where(p => p.DirectoryName == aFolderName)
                 .FirstOrDefault();
 
             if (folder == null)
             {
                 // Add new folder
-                grb.Add(folder = new MelvatraIconFolder
+                iconFolders.Add(folder = new MelvatraIconFolder
                 {
-                    Index = grb.Max(p => (int?)p.Index) + 1 ?? 0,
+                    Index = iconFolders.Max(p => (int?)p.Index) + 1 ?? 0,
                     DirectoryName = aFolderName,
                     MelvatraIcon = aMelvatraIcon.Clone(aFolderName) // Root needs a special icon, which we borrow here
                 });
@@ -921,10 +921,10 @@ namespace OMN3.Services
         #region GETTER/SETTER
         public static ObservableCollection<MelvatraIconFolder> IconFolders
         {
-            get => grb;
-            // Replacing the collection swaps grb without the lock, and observers bound to the old
+            get => iconFolders;
+            // Replacing the collection swaps iconFolders without the lock, and observers bound to the old
             // collection keep the old one.
-            set => grb = value;
+            set => iconFolders = value;
         }
         #endregion GETTER/SETTER
     }

@@ -461,7 +461,7 @@ namespace OMN3.Services
         /// </summary>
         public static async Task<bool> RenameFolderAsync(string aFolderName, string aNewFolderName)
         {
-            bool flag;
+            bool renamed;
 
             // A null aFolderName throws inside Contains before the lock is taken.
             switch (ReserveredFolderNames.Where(p => p.Contains(aFolderName)).Any())
@@ -526,7 +526,7 @@ namespace OMN3.Services
 
                                 access.Release();
                             }
-                            flag = true;
+                            renamed = true;
                             break;
 
                         default:
@@ -538,7 +538,7 @@ namespace OMN3.Services
                                 "Sorry",
                                 "This directory " + aNewFolderName + " is already orcupied by icons. Please use Tools Tab and edit the icons first.",
                                 "OK");
-                            flag = false;
+                            renamed = false;
                             break;
                     }
                     break;
@@ -548,10 +548,10 @@ namespace OMN3.Services
                         "Sorry",
                         "Directory names Root and Select icon are reserved system defaults. These names cannot be changed.",
                         "OK");
-                    flag = false;
+                    renamed = false;
                     break;
             }
-            return flag;
+            return renamed;
         }
 
         /// <summary>
@@ -560,7 +560,7 @@ namespace OMN3.Services
         /// </summary>
         public static async Task<bool> RenameIconAsync(MelvatraIcon aMelvatraIcon, string aNewFolderName)
         {
-            bool flag;
+            bool succeeded;
             // The case true branch handles reserved names; the default branch cannot be reached
             // for a bool.
             switch (ReserveredIconNames.Where(p => p.Contains(aMelvatraIcon.IconName)).Any())
@@ -607,28 +607,28 @@ namespace OMN3.Services
                                                 break;
 
                                             default:
-                                                var tmp = aMelvatraIcon.Parent;
-                                                tmp.MelvatraIcons.Remove(aMelvatraIcon);
+                                                var currentFolder = aMelvatraIcon.Parent;
+                                                currentFolder.MelvatraIcons.Remove(aMelvatraIcon);
                                                 break;
                                         }
 
                                         // Insert icon into collection of new folder
-                                        var tmp2 = aMelvatraIcon.Parent;
+                                        var oldFolder = aMelvatraIcon.Parent;
                                         access.Release();
                                         // CreateFolderFromIconAsync adds a copy to the target
                                         // folder, not this instance; this instance's Parent is the
                                         // target folder too.
-                                        var tmp4 = await CreateFolderFromIconAsync(aMelvatraIcon, aNewFolderName);
+                                        var newFolder = await CreateFolderFromIconAsync(aMelvatraIcon, aNewFolderName);
                                         // The lock is taken again so the release after this switch
                                         // stays balanced.
                                         await access.WaitAsync();
 
-                                        aMelvatraIcon.Parent = tmp4;
+                                        aMelvatraIcon.Parent = newFolder;
 
                                         // Update icon
-                                        var tmp3 = tmp2.MelvatraIcons.Where(p => p.CategoryName == aMelvatraIcon.DisplayName).SingleOrDefault();
-                                        if (tmp3 != null)
-                                            tmp3.CategoryName = aNewFolderName;
+                                        var matchingIcon = oldFolder.MelvatraIcons.Where(p => p.CategoryName == aMelvatraIcon.DisplayName).SingleOrDefault();
+                                        if (matchingIcon != null)
+                                            matchingIcon.CategoryName = aNewFolderName;
 
                                         // Update directory in database
                                         await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(aMelvatraIcon);
@@ -636,7 +636,7 @@ namespace OMN3.Services
                                 }
 
                                 access.Release();
-                                flag = true;
+                                succeeded = true;
                                 break;
                             default:
                                 // Icon already exist
@@ -645,7 +645,7 @@ namespace OMN3.Services
                                     "Sorry",
                                     "An icon named " + aMelvatraIcon.DisplayName + " already exists.",
                                     "OK");
-                                flag = false;
+                                succeeded = false;
                                 break;
                         }
                         // Leaves the switch so the update and release below run only when the
@@ -656,20 +656,20 @@ namespace OMN3.Services
                     // Update icon and release.
                     await TelreTra.Tools.MelvatraIconTools.UpdateMelvatraIconAsync(aMelvatraIcon);
                     access.Release();
-                    flag = true;
+                    succeeded = true;
                     break;
                 case true:
                     await App.DisplayAlertAsync(
                         "Sorry",
                         "Default Icons and Directory names are reserved system defaults that cannot be ereased.",
                         "OK");
-                    flag = false;
+                    succeeded = false;
                     break;
                 default:
-                    flag = false;
+                    succeeded = false;
                     break;
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>

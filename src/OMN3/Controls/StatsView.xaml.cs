@@ -12,7 +12,7 @@ namespace OMN3.Controls
     public partial class StatsView : RelativeLayout
     {
         private readonly Dictionary<int, (string, string, string, string, string)> dict = new Dictionary<int, (string, string, string, string, string)>();
-        private readonly StatsViewStyle showitems = new StatsViewStyle();
+        private readonly StatsViewStyle _defaultStyle = new StatsViewStyle();
         private ICommand _detailsClickedCommand;
 
         public static readonly BindableProperty ViewStyleProperty = BindableProperty.Create(nameof(ViewStyle), typeof(StatsViewStyle), typeof(StatsView), null, propertyChanged: OnPropertyChanged);
@@ -33,17 +33,17 @@ namespace OMN3.Controls
         {
             InitializeComponent();
 
-            showitems.TitleTextColor = Color.Black;
-            showitems.ValueTextColor = Color.Black;
-            showitems.ContainerColor = Color.White;
-            showitems.ShowSeperatorLines = true;
-            showitems.TextCenter = true;
-            showitems.Seperator = 1;
-            showitems.CrossSeperator = 1;
-            showitems.SeparatorColor = "black";
+            _defaultStyle.TitleTextColor = Color.Black;
+            _defaultStyle.ValueTextColor = Color.Black;
+            _defaultStyle.ContainerColor = Color.White;
+            _defaultStyle.ShowSeperatorLines = true;
+            _defaultStyle.TextCenter = true;
+            _defaultStyle.Seperator = 1;
+            _defaultStyle.CrossSeperator = 1;
+            _defaultStyle.SeparatorColor = "black";
             // ViewStyle is set last so AddView reads a fully configured style from the bindable
             // property.
-            ViewStyle = showitems;
+            ViewStyle = _defaultStyle;
          
 
         }
@@ -160,7 +160,7 @@ namespace OMN3.Controls
         {
             var viewStyle = (StatsViewStyle)GetValue(ViewStyleProperty);
 
-            ValueLabel st = new ValueLabel()
+            ValueLabel titleLabel = new ValueLabel()
             {
                 Text = title.ToUpper(),
                 FontSize = 8,
@@ -173,8 +173,8 @@ namespace OMN3.Controls
             };
 
             // TextCenter overrides the Start alignment set in the initializer.
-            if (viewStyle.TextCenter) { st.VerticalOptions = LayoutOptions.Center; st.VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center; }
-            ValueLabel e = new ValueLabel()
+            if (viewStyle.TextCenter) { titleLabel.VerticalOptions = LayoutOptions.Center; titleLabel.VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center; }
+            ValueLabel valueLabel = new ValueLabel()
             {
                 Text = val,
                 FontSize = 18,
@@ -186,11 +186,11 @@ namespace OMN3.Controls
                 WidthRequest = 100
             };
 
-            if (viewStyle.TextCenter) { e.VerticalOptions = LayoutOptions.Center; e.VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center; }
+            if (viewStyle.TextCenter) { valueLabel.VerticalOptions = LayoutOptions.Center; valueLabel.VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center; }
             RelativeLayout relativeLayout = new RelativeLayout();
 
 
-            Frame FFF = new Frame()
+            Frame tileFrame = new Frame()
             {
                 CornerRadius = 0,
                 HasShadow = true,
@@ -202,10 +202,10 @@ namespace OMN3.Controls
             };
             // The frame is visible only from the StandardRows-th child onward, counting before
             // this tile is added. With StandardRows 4, tiles 1 to 4 hide it.
-            FFF.IsVisible = StatsLayout.Children.Count >= (int)GetValue(StandardRowsProperty);
-            FFF.VerticalOptions = LayoutOptions.CenterAndExpand;
+            tileFrame.IsVisible = StatsLayout.Children.Count >= (int)GetValue(StandardRowsProperty);
+            tileFrame.VerticalOptions = LayoutOptions.CenterAndExpand;
 
-            BoxyView BV = new BoxyView()
+            BoxyView tileBox = new BoxyView()
             {
                 CornerRadius = 0,
                 Margin = new Thickness(-3),
@@ -215,13 +215,13 @@ namespace OMN3.Controls
                 VerticalOptions = LayoutOptions.Fill
             };
 
-            ((ICollection<View>)relativeLayout.Children).Add(FFF);
-            ((ICollection<View>)relativeLayout.Children).Add(BV);
+            ((ICollection<View>)relativeLayout.Children).Add(tileFrame);
+            ((ICollection<View>)relativeLayout.Children).Add(tileBox);
             ((ICollection<View>)relativeLayout.Children).Add(new StackLayout
             {
                 Children =
                 {
-                    st, e
+                    titleLabel, valueLabel
                 }
 
             });
@@ -239,12 +239,12 @@ namespace OMN3.Controls
         {
             // Depends on AddView's child order: frame, box, then the stack holding the title and
             // value labels.
-            var RL = (RelativeLayout)StatsLayout.Children[index];
-            var SL = (StackLayout)RL.Children[2];
-            var LL = (Label)SL.Children[0];
-            var UL = (Label)SL.Children[1];
-            LL.Text = title;
-            UL.Text = val;
+            var tileLayout = (RelativeLayout)StatsLayout.Children[index];
+            var labelStack = (StackLayout)tileLayout.Children[2];
+            var titleLabel = (Label)labelStack.Children[0];
+            var valueLabel = (Label)labelStack.Children[1];
+            titleLabel.Text = title;
+            valueLabel.Text = val;
             ItemUpdated?.Invoke(this, new StatsItemEventArgs { ItemIndex = index, Item = val });
             Device.BeginInvokeOnMainThread(() =>
             {

@@ -13,9 +13,9 @@ namespace OMN3.macOS.Services
 	/// </summary>
 	class MyCoverage
 	{
-		private bool _zone_Changed = false;
+		private bool _isFullCoverage = false;
 		private OMN3.macOS.Map.Coverage _MapCoverage;
-		public bool FullCoverage { get { return _zone_Changed; } set { _zone_Changed = value; } }
+		public bool FullCoverage { get { return _isFullCoverage; } set { _isFullCoverage = value; } }
 		public OMN3.macOS.Map.Coverage Coverage { get { return _MapCoverage; } set { _MapCoverage = value; } }
 	}
 }

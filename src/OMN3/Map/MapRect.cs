@@ -136,11 +136,11 @@ namespace OMN3.Map
         {
             // The pan offset is scaled by the rectangle's horizontal span before being added to
             // the centre.
-            var (point, acuresPP) = (this.CentrePoint, this._map.TL.X - this._map.TR.X);
+            var (point, horizontalSpan) = (this.CentrePoint, this._map.TL.X - this._map.TR.X);
             RebuildRect(new OPoint
             {
-                X = point.X + (float)(acuresPP * x),
-                Y = point.Y + (float)(acuresPP * y)
+                X = point.X + (float)(horizontalSpan * x),
+                Y = point.Y + (float)(horizontalSpan * y)
             });
         }
     }

@@ -12,7 +12,7 @@ namespace OMN3.Commands
         private readonly Func<bool> _canExecute;
         private readonly Action _execute;
         private readonly Action<string> _executeString;
-        private Action<bool> setRelatedMaps;
+        private Action<bool> _executeBool;
         private bool _isEnabled = true;
 
         public RelayCommand(Action execute)
@@ -32,9 +32,9 @@ namespace OMN3.Commands
             _canExecute = canExecute;
             _executeString = executeMyCommand;
         }
-        public RelayCommand(Action<bool> setRelatedMaps)
+        public RelayCommand(Action<bool> executeBool)
         {
-            this.setRelatedMaps = setRelatedMaps;
+            _executeBool = executeBool;
         }
 
         public event EventHandler CanExecuteChanged;
@@ -65,8 +65,8 @@ namespace OMN3.Commands
         {
             if (_executeString != null)
                 _executeString(parameter as string);
-            else if (setRelatedMaps != null)
-                setRelatedMaps(parameter is bool value && value);
+            else if (_executeBool != null)
+                _executeBool(parameter is bool value && value);
             else
                 _execute();
         }

@@ -23,9 +23,9 @@ namespace OMN3.Utils
                 saveDataPath = SaveData.Instance.GetSavePath();
             }
 
-            StreamWriter file2 = new StreamWriter(@"" + saveDataPath + "/startupchecker.txt");
-            file2.Write("0");
-            file2.Close();
+            StreamWriter countWriter = new StreamWriter(@"" + saveDataPath + "/startupchecker.txt");
+            countWriter.Write("0");
+            countWriter.Close();
         }
 
         public static void ResetStartupCheckerCount()
@@ -65,9 +65,9 @@ namespace OMN3.Utils
             {
                 try
                 {
-                    StreamReader file1 = new StreamReader(@"" + saveDataPath + "/startupchecker.txt");
-                    string startCount = file1.ReadToEnd();
-                    file1.Close();
+                    StreamReader countReader = new StreamReader(@"" + saveDataPath + "/startupchecker.txt");
+                    string startCount = countReader.ReadToEnd();
+                    countReader.Close();
 
                     int startCountInt = 0;
 
@@ -89,10 +89,10 @@ namespace OMN3.Utils
                     startCountInt = startCountInt + 1;
 
                     // StreamWriter replaces the whole file, so only the new count remains.
-                    StreamWriter file2 = new StreamWriter(@"" + saveDataPath + "/startupchecker.txt");
-                    file2.Write(startCountInt.ToString());
-                    file2.Flush();
-                    file2.Close();
+                    StreamWriter countWriter = new StreamWriter(@"" + saveDataPath + "/startupchecker.txt");
+                    countWriter.Write(startCountInt.ToString());
+                    countWriter.Flush();
+                    countWriter.Close();
 
                     return true;
                 }

@@ -30,10 +30,10 @@ namespace OMN3.Utils
                     try
                     {
                         // Now Sync New Tracks.
-                        long l = Math.Abs((long)await databaseStatus.LastSyncTrackList() - (long)(DateTime.Now - new DateTime(1, 1, 1, 0, 0, 0)).TotalMilliseconds);
+                        long sinceLastSync = Math.Abs((long)await databaseStatus.LastSyncTrackList() - (long)(DateTime.Now - new DateTime(1, 1, 1, 0, 0, 0)).TotalMilliseconds);
                         // 600000 ms is 10 minutes. If SyncTracks throws, the stamp is not updated,
                         // so the next call tries again.
-                        if (l > 600000.00)
+                        if (sinceLastSync > 600000.00)
                         {
                             await databaseService.SyncTracks();
                             // need to store Last Sync date

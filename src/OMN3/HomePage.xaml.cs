@@ -234,14 +234,14 @@ namespace OMN3
                 // bot.mapXStart takes right.mapWidth, which is a percentage, while bot.mapYStart
                 // and bot.mapWidth are raw layout values. Check which unit a field holds before
                 // changing this block.
-                bot.mapXStart = (float)right.mapWidth;
+                bot.mapXStart = right.mapWidth;
                 bot.mapWidth = (float)StkBottomPanel.Bounds.Width;
                 bot.mapHeight = (float)((StkBottomPanel.Y - globalMap.Y) / (float)root.Height) * 100;
             }
             else
             {
                 bot.mapYStart = (float)globalMap.Bounds.Y;
-                bot.mapXStart = (float)right.mapWidth;
+                bot.mapXStart = right.mapWidth;
                 bot.mapWidth = (float)StkBottomPanel.Bounds.Width;
                 bot.controlsYStart = (float)((StkBottomPanel.Y) / (float)root.Height) * 100;
                 // The share of the page below the bottom panel's top: with the panel at Y 600 of a
@@ -256,7 +256,7 @@ namespace OMN3
                 // For example, a 240 wide panel in a 1200 wide root gives an X start of 20 and a
                 // width of 80.
                 left.mapXStart = (float)((StkLeftPanel.Bounds.Width) / (float)root.Width) * 100;
-                left.mapWidth = (100 - (float)left.mapXStart);
+                left.mapWidth = (100 - left.mapXStart);
                 left.mapHeight = (float)((globalMap.Bounds.Height / (float)root.Height) * 100);
             }
             else

@@ -74,10 +74,10 @@ namespace OMN3.Map
 			// 0.3).
 			for (int q2 = 1; q2 < 10; q2++)
 			{
-				wgs84Pt l0n = await OTileSource.OtmToPt(e * 400000, (int)(200000.0 * (double)(n + (double)q2 / 10)));
+				wgs84Pt l0n = await OTileSource.OtmToPt(e * 400000, (int)(200000.0 * (n + (double)q2 / 10)));
 				q1List.Add(l0n);
 				q2List.Add(l0n);
-				wgs84Pt r0n = await OTileSource.OtmToPt((e + 1) * 400000, (int)(200000.0 * (double)(n + (double)q2 / 10)));
+				wgs84Pt r0n = await OTileSource.OtmToPt((e + 1) * 400000, (int)(200000.0 * (n + (double)q2 / 10)));
 				q3List.Add(r0n);
 				q4List.Add(r0n);
 			}

@@ -833,8 +833,7 @@ namespace OMN3.Services
         /// </summary>
         public static async Task<SKImage> LoadIconImageAsync(string aName, string aDefaultName = "Select icon (Search mode)")
         {
-            var image = await Task.FromResult(GetSKImage(aName, aDefaultName));
-            return image;
+            return await Task.FromResult(GetSKImage(aName, aDefaultName));
         }
 
         /// <summary>

@@ -92,8 +92,7 @@ namespace OMN3.Services
             // Root page can't be captured here, as the alert will not display
             Device.BeginInvokeOnMainThread(async () =>
             {
-                var result = (await App.Current.MainPage.DisplayPromptAsync(caption, text, initialValue: initialText));
-                taskSource.SetResult(result);
+                taskSource.SetResult(await App.Current.MainPage.DisplayPromptAsync(caption, text, initialValue: initialText));
             });
 
             return taskSource.Task;

@@ -175,11 +175,11 @@ namespace OMN3.macOS.Map
                     if (g1.Id.Path == ApplicationSettings.LiveMarkerFolder)
                     {
                         List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
-                        using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
+                        using (IEnumerator<Waypoint> waypointEnumerator = sortedPoints.GetEnumerator())
                         {
-                            while (wen.MoveNext())
+                            while (waypointEnumerator.MoveNext())
                             {
-                                Waypoint wp = wen.Current;
+                                Waypoint wp = waypointEnumerator.Current;
                                 SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, wp.lat, wp.lon);
                                 // read the waypoint values
                                 int markerSize = ApplicationSettings.ConstPointsLiveMarkerPoint;
@@ -205,11 +205,11 @@ namespace OMN3.macOS.Map
                     {
 
                         List<Route> sortedRoutes = g1.Routes.OrderBy(o => o.Id.PathAndFile).ToList();
-                        using (IEnumerator<Route> ren = sortedRoutes.GetEnumerator())
+                        using (IEnumerator<Route> routeEnumerator = sortedRoutes.GetEnumerator())
                         {
-                            while (ren.MoveNext())
+                            while (routeEnumerator.MoveNext())
                             {
-                                Route r1 = ren.Current;
+                                Route r1 = routeEnumerator.Current;
                                 List<Waypoint> routePoints = new List<Waypoint>(r1.RoutePoints);
                                 SKPoint lastPoint = new SKPoint(0,0);
                                 foreach (Waypoint w in routePoints)
@@ -232,15 +232,15 @@ namespace OMN3.macOS.Map
                         }
 
                         List<Track> sortedTracks = g1.Tracks.OrderBy(o => o.Id.PathAndFile).ToList();
-                        using (IEnumerator<Track> ren = sortedTracks.GetEnumerator())
+                        using (IEnumerator<Track> trackEnumerator = sortedTracks.GetEnumerator())
                         {
-                            while (ren.MoveNext())
+                            while (trackEnumerator.MoveNext())
                             {
-                                Track t1 = ren.Current;
+                                Track t1 = trackEnumerator.Current;
 
                                 // The pixel length is summed over every track in the file, not
                                 // only t1, so all tracks in a file share one icon spacing.
-                                double t1Len = 0;
+                                double tracksLength = 0;
                                 foreach (Track w in g1.Tracks.OrderBy(o => o.Id.PathAndFile))
                                 {
                                     foreach (trkseg t in w.trkseg)
@@ -259,7 +259,7 @@ namespace OMN3.macOS.Map
                                                     // Calc track length in pixels
                                                     SKPoint tP1 = await SKMapTiles.FromLatLong_Web(mapRect, w1.lat, w1.lon);
                                                     SKPoint tP2 = await SKMapTiles.FromLatLong_Web(mapRect, w2.lat, w2.lon);
-                                                    t1Len += Math.Sqrt(Math.Pow(tP1.X - tP2.X, 2) + Math.Pow(tP1.Y - tP2.Y, 2));
+                                                    tracksLength += Math.Sqrt(Math.Pow(tP1.X - tP2.X, 2) + Math.Pow(tP1.Y - tP2.Y, 2));
                                                 }
                                             }
                                         }
@@ -268,15 +268,15 @@ namespace OMN3.macOS.Map
 
                                 // Max with 1 avoids division by zero for an empty or single-point
                                 // track, e.g. 10 icons over 2000 pixels gives 0.005 per pixel.
-                                double zoomfactor = ((double)ApplicationSettings.ConstIconsPerTrack) / Math.Max(t1Len, 1.0);
+                                double zoomfactor = ((double)ApplicationSettings.ConstIconsPerTrack) / Math.Max(tracksLength, 1.0);
                                 // Equals ConstIconsPerTrack whenever the length is at least 1
                                 // pixel.
-                                tTrackDistanceBreak = t1Len * zoomfactor;
-                                using (IEnumerator<trkseg> trksegen = t1.trkseg.GetEnumerator())
+                                tTrackDistanceBreak = tracksLength * zoomfactor;
+                                using (IEnumerator<trkseg> segmentEnumerator = t1.trkseg.GetEnumerator())
                                 {
-                                    while (trksegen.MoveNext())
+                                    while (segmentEnumerator.MoveNext())
                                     {
-                                        trkseg t = trksegen.Current;
+                                        trkseg t = segmentEnumerator.Current;
                                         List<Waypoint> trackPoints = new List<Waypoint>(t.TrackPoints);
                                         double trkLength = 0;
                                         SKPoint lastPoint = new SKPoint(0, 0);
@@ -315,11 +315,11 @@ namespace OMN3.macOS.Map
                         if (ApplicationSettings.ShowMarkers)
                         {
                             List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
-                            using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
+                            using (IEnumerator<Waypoint> waypointEnumerator = sortedPoints.GetEnumerator())
                             {
-                                while (wen.MoveNext())
+                                while (waypointEnumerator.MoveNext())
                                 {
-                                    Waypoint wp = wen.Current;
+                                    Waypoint wp = waypointEnumerator.Current;
                                     // Unlike the live markers, this position already includes the
                                     // drag offset before the bounds test.
                                     SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, wp.lat, wp.lon) + mapRect.Moving;

@@ -168,13 +168,13 @@ namespace OMN3.macOS.Map
             try
             {
                 // Only GPX files marked visible are drawn.
-                foreach (GPX g1 in OMN2Core.GPX.GPX11.GPX.GPXs.GetGPXList((MapList)null, OMN2Core.GPX.GPX11.GPX.GPXMatch.Visible))
+                foreach (GPX gpx in OMN2Core.GPX.GPX11.GPX.GPXs.GetGPXList((MapList)null, OMN2Core.GPX.GPX11.GPX.GPXMatch.Visible))
                 {
                     // Live-marker files are drawn as icons only; their routes and tracks are
                     // skipped.
-                    if (g1.Id.Path == ApplicationSettings.LiveMarkerFolder)
+                    if (gpx.Id.Path == ApplicationSettings.LiveMarkerFolder)
                     {
-                        List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
+                        List<Waypoint> sortedPoints = gpx.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
                         using (IEnumerator<Waypoint> waypointEnumerator = sortedPoints.GetEnumerator())
                         {
                             while (waypointEnumerator.MoveNext())
@@ -204,13 +204,13 @@ namespace OMN3.macOS.Map
                     else
                     {
 
-                        List<Route> sortedRoutes = g1.Routes.OrderBy(o => o.Id.PathAndFile).ToList();
+                        List<Route> sortedRoutes = gpx.Routes.OrderBy(o => o.Id.PathAndFile).ToList();
                         using (IEnumerator<Route> routeEnumerator = sortedRoutes.GetEnumerator())
                         {
                             while (routeEnumerator.MoveNext())
                             {
-                                Route r1 = routeEnumerator.Current;
-                                List<Waypoint> routePoints = new List<Waypoint>(r1.RoutePoints);
+                                Route route = routeEnumerator.Current;
+                                List<Waypoint> routePoints = new List<Waypoint>(route.RoutePoints);
                                 SKPoint lastPoint = new SKPoint(0,0);
                                 foreach (Waypoint w in routePoints)
                                 {
@@ -220,9 +220,9 @@ namespace OMN3.macOS.Map
                                     if (w != routePoints[0])
                                     {
                                         SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
-                                        if (g1.ShowOnMap)
+                                        if (gpx.ShowOnMap)
                                         {
-                                            await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, r1.RouteColor());
+                                            await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, route.RouteColor());
                                         }
                                     }
                                     lastPoint.X = p.X;
@@ -231,25 +231,25 @@ namespace OMN3.macOS.Map
                             }
                         }
 
-                        List<Track> sortedTracks = g1.Tracks.OrderBy(o => o.Id.PathAndFile).ToList();
+                        List<Track> sortedTracks = gpx.Tracks.OrderBy(o => o.Id.PathAndFile).ToList();
                         using (IEnumerator<Track> trackEnumerator = sortedTracks.GetEnumerator())
                         {
                             while (trackEnumerator.MoveNext())
                             {
-                                Track t1 = trackEnumerator.Current;
+                                Track track = trackEnumerator.Current;
 
                                 // The pixel length is summed over every track in the file, not
-                                // only t1, so all tracks in a file share one icon spacing.
+                                // only this track, so all tracks in a file share one icon spacing.
                                 double tracksLength = 0;
-                                foreach (Track w in g1.Tracks.OrderBy(o => o.Id.PathAndFile))
+                                foreach (Track fileTrack in gpx.Tracks.OrderBy(o => o.Id.PathAndFile))
                                 {
-                                    foreach (trkseg t in w.trkseg)
+                                    foreach (trkseg t in fileTrack.trkseg)
                                     {
                                         foreach (Waypoint w1 in t.TrackPoints)
                                         {
                                             // When the file is in track-selected mode, only
                                             // visible tracks count toward the length.
-                                            if (!OMN2Core.GPX.GPX11.GPX.GPXMatch.trkSelected || (w.ShowOnMap))
+                                            if (!OMN2Core.GPX.GPX11.GPX.GPXMatch.trkSelected || (fileTrack.ShowOnMap))
                                             {
                                                 Waypoint w2 = t.TrackPoints.Next(w1, true);
                                                 // Next with wrap-around returns the same point for a
@@ -272,7 +272,7 @@ namespace OMN3.macOS.Map
                                 // Equals ConstIconsPerTrack whenever the length is at least 1
                                 // pixel.
                                 tTrackDistanceBreak = tracksLength * zoomfactor;
-                                using (IEnumerator<trkseg> segmentEnumerator = t1.trkseg.GetEnumerator())
+                                using (IEnumerator<trkseg> segmentEnumerator = track.trkseg.GetEnumerator())
                                 {
                                     while (segmentEnumerator.MoveNext())
                                     {
@@ -280,7 +280,7 @@ namespace OMN3.macOS.Map
                                         List<Waypoint> trackPoints = new List<Waypoint>(t.TrackPoints);
                                         double trkLength = 0;
                                         SKPoint lastPoint = new SKPoint(0, 0);
-                                        if (g1.ShowOnMap)
+                                        if (gpx.ShowOnMap)
                                         {
                                             foreach (Waypoint w in trackPoints)
                                             {
@@ -289,7 +289,7 @@ namespace OMN3.macOS.Map
                                                 {
                                                     SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
 
-                                                    await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, t1.TrackColor());
+                                                    await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, track.TrackColor());
 
                                                     double tTrackDistance = trkLength * zoomfactor;
                                                     // When the scaled distance crosses a whole-icon
@@ -314,7 +314,7 @@ namespace OMN3.macOS.Map
                         }
                         if (ApplicationSettings.ShowMarkers)
                         {
-                            List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
+                            List<Waypoint> sortedPoints = gpx.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
                             using (IEnumerator<Waypoint> waypointEnumerator = sortedPoints.GetEnumerator())
                             {
                                 while (waypointEnumerator.MoveNext())

@@ -98,7 +98,7 @@ namespace OMN3.macOS.Map
         private static void HighlightWaypoint(SKCanvas canvas, MapRect mapRect, SKPoint pt, Waypoint aWp, SKColor aColour)
         {
             // PLot the position
-            SKPaint p1 = new SKPaint(); p1.StrokeWidth = 5; p1.Color = aColour;
+            SKPaint labelPaint = new SKPaint(); labelPaint.StrokeWidth = 5; labelPaint.Color = aColour;
             // Write text to the right
 
             string txt = AppResources.WayPoint; //"Pnt"
@@ -117,11 +117,11 @@ namespace OMN3.macOS.Map
                     txt = "(" + aWp.GetUniqueName() + ")";
                 }
             }
-            p1.IsStroke = false;
+            labelPaint.IsStroke = false;
             // The handle is drawn before the text so the label is not hidden under the ring.
             MarkWaypointHandle(canvas, mapRect, pt, aColour, TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint);
 
-            canvas.DrawText(txt, pt.X, pt.Y - 5, p1);
+            canvas.DrawText(txt, pt.X, pt.Y - 5, labelPaint);
         }
 
         /// <summary>
@@ -135,23 +135,23 @@ namespace OMN3.macOS.Map
         {
             // IsStroke is false, so the circle is filled; the two lines extend 1.5 times the
             // radius beyond the centre to form a cross.
-            SKPaint p1 = new SKPaint { StrokeWidth = 5, Color = aColour, IsStroke = false };
-            canvas.DrawCircle(pt.X, pt.Y, w, p1);
-            canvas.DrawLine(pt.X - 1.5f * w, pt.Y, pt.X + 1.5f * w, pt.Y, p1);
-            canvas.DrawLine(pt.X, pt.Y - 1.5f * w, pt.X, pt.Y + 1.5f * w, p1);
+            SKPaint markPaint = new SKPaint { StrokeWidth = 5, Color = aColour, IsStroke = false };
+            canvas.DrawCircle(pt.X, pt.Y, w, markPaint);
+            canvas.DrawLine(pt.X - 1.5f * w, pt.Y, pt.X + 1.5f * w, pt.Y, markPaint);
+            canvas.DrawLine(pt.X, pt.Y - 1.5f * w, pt.X, pt.Y + 1.5f * w, markPaint);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void MarkWaypointHandle(SKCanvas canvas, MapRect mapRect, SKPoint pt, SKColor aColour, int w)
         {
-            SKPaint p1 = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = false };
-            SKPaint p2 = new SKPaint { StrokeWidth = 2, Color = SKColors.White, IsStroke = false };
-            SKPaint p3 = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = true };
+            SKPaint colourPaint = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = false };
+            SKPaint whitePaint = new SKPaint { StrokeWidth = 2, Color = SKColors.White, IsStroke = false };
+            SKPaint outlinePaint = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = true };
             // A white disc inside a coloured disc, outlined again in colour, gives a ring of width
             // 0.2 times w.
-            canvas.DrawCircle(pt.X, pt.Y, w*1.1f, p1);
-            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, p2);
-            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, p3);
+            canvas.DrawCircle(pt.X, pt.Y, w*1.1f, colourPaint);
+            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, whitePaint);
+            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, outlinePaint);
         }
 
 
@@ -360,7 +360,7 @@ namespace OMN3.macOS.Map
             // The ring spacing is also used as the stroke width.
             int markerWidthIntvlHalf = ApplicationSettings.ConstPointsHighlightRings;
 
-            SKPaint p1 = new SKPaint();
+            SKPaint ringPaint = new SKPaint();
             foreach (OMN2Core.GPX.trkpt w in R.aTrackMarker)
             {
                 if (w != null)
@@ -372,15 +372,15 @@ namespace OMN3.macOS.Map
                         if (pt.Y >= (0 - mapRect.DisplayArea.Height + mapRect.Moving.Y) &&
                             pt.Y <= mapRect.DisplayArea.Height + mapRect.Moving.Y)
                         {
-                            p1.StrokeWidth = markerWidthIntvlHalf;
-                            p1.Color = SKColors.Gold;
-                            p1.IsStroke = false;
+                            ringPaint.StrokeWidth = markerWidthIntvlHalf;
+                            ringPaint.Color = SKColors.Gold;
+                            ringPaint.IsStroke = false;
                             // Radii 0, 1 and 2 times the spacing; the first ring is gold and the
                             // rest light yellow, each filled over the one before.
                             for (int rings = 0; rings < 3; rings++)
                             {
-                                canvas.DrawCircle(pt.X, pt.Y, (rings * markerWidthIntvlHalf), p1);
-                                p1.Color = SKColors.LightYellow;
+                                canvas.DrawCircle(pt.X, pt.Y, (rings * markerWidthIntvlHalf), ringPaint);
+                                ringPaint.Color = SKColors.LightYellow;
                             }
                         }
                     }

@@ -70,14 +70,14 @@ namespace OMN3.Map
 			q4List.Add(r0b0);
 
 			// Nine intermediate points at tenths of the band height follow each vertical edge,
-			// since the projected edges need not be straight; q2 = 3 gives northing 200000 × (n +
+			// since the projected edges need not be straight; tenth = 3 gives northing 200000 × (n +
 			// 0.3).
-			for (int q2 = 1; q2 < 10; q2++)
+			for (int tenth = 1; tenth < 10; tenth++)
 			{
-				wgs84Pt l0n = await OTileSource.OtmToPt(e * 400000, (int)(200000.0 * (n + (double)q2 / 10)));
+				wgs84Pt l0n = await OTileSource.OtmToPt(e * 400000, (int)(200000.0 * (n + (double)tenth / 10)));
 				q1List.Add(l0n);
 				q2List.Add(l0n);
-				wgs84Pt r0n = await OTileSource.OtmToPt((e + 1) * 400000, (int)(200000.0 * (n + (double)q2 / 10)));
+				wgs84Pt r0n = await OTileSource.OtmToPt((e + 1) * 400000, (int)(200000.0 * (n + (double)tenth / 10)));
 				q3List.Add(r0n);
 				q4List.Add(r0n);
 			}

@@ -412,19 +412,19 @@ namespace OMN3.Services
                                     // nothing left.
                                     while (DeviceInfo.Platform == DevicePlatform.macOS && iconFolders.Count(p => p.DirectoryName == folder.DirectoryName) > 0)
                                     {
-                                        ICollection<MelvatraIconFolder> selItem;
+                                        ICollection<MelvatraIconFolder> sameNamedFolders;
 
-                                        selItem = iconFolders
+                                        sameNamedFolders = iconFolders
                                           .Where(p => p.DirectoryName == folder.DirectoryName)
                                           .ToList();
 
-                                        while (selItem.Count > 0)
+                                        while (sameNamedFolders.Count > 0)
                                         {
-                                            MelvatraIconFolder item = selItem.FirstOrDefault();
+                                            MelvatraIconFolder item = sameNamedFolders.FirstOrDefault();
                                             if (item != null)
                                             {
                                                 iconFolders.Remove(item);
-                                                selItem.Remove(item);
+                                                sameNamedFolders.Remove(item);
                                             }
                                         }
                                     }

@@ -98,7 +98,7 @@ namespace OMN3.macOS.Map
         private static void HighlightWaypoint(SKCanvas canvas, MapRect mapRect, SKPoint pt, Waypoint aWp, SKColor aColour)
         {
             // PLot the position
-            SKPaint p1 = new SKPaint(); p1.StrokeWidth = 5; p1.Color = aColour;
+            SKPaint labelPaint = new SKPaint(); labelPaint.StrokeWidth = 5; labelPaint.Color = aColour;
             // Write text to the right
 
             string txt = AppResources.WayPoint; //"Pnt"
@@ -117,11 +117,11 @@ namespace OMN3.macOS.Map
                     txt = "(" + aWp.GetUniqueName() + ")";
                 }
             }
-            p1.IsStroke = false;
+            labelPaint.IsStroke = false;
             // The handle is drawn before the text so the label is not hidden under the ring.
             MarkWaypointHandle(canvas, mapRect, pt, aColour, TelreTra.ApplicationSettings.ConstPointsGimerDrawPoint);
 
-            canvas.DrawText(txt, pt.X, pt.Y - 5, p1);
+            canvas.DrawText(txt, pt.X, pt.Y - 5, labelPaint);
         }
 
         /// <summary>
@@ -135,23 +135,23 @@ namespace OMN3.macOS.Map
         {
             // IsStroke is false, so the circle is filled; the two lines extend 1.5 times the
             // radius beyond the centre to form a cross.
-            SKPaint p1 = new SKPaint { StrokeWidth = 5, Color = aColour, IsStroke = false };
-            canvas.DrawCircle(pt.X, pt.Y, w, p1);
-            canvas.DrawLine(pt.X - 1.5f * w, pt.Y, pt.X + 1.5f * w, pt.Y, p1);
-            canvas.DrawLine(pt.X, pt.Y - 1.5f * w, pt.X, pt.Y + 1.5f * w, p1);
+            SKPaint markPaint = new SKPaint { StrokeWidth = 5, Color = aColour, IsStroke = false };
+            canvas.DrawCircle(pt.X, pt.Y, w, markPaint);
+            canvas.DrawLine(pt.X - 1.5f * w, pt.Y, pt.X + 1.5f * w, pt.Y, markPaint);
+            canvas.DrawLine(pt.X, pt.Y - 1.5f * w, pt.X, pt.Y + 1.5f * w, markPaint);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void MarkWaypointHandle(SKCanvas canvas, MapRect mapRect, SKPoint pt, SKColor aColour, int w)
         {
-            SKPaint p1 = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = false };
-            SKPaint p2 = new SKPaint { StrokeWidth = 2, Color = SKColors.White, IsStroke = false };
-            SKPaint p3 = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = true };
+            SKPaint colourPaint = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = false };
+            SKPaint whitePaint = new SKPaint { StrokeWidth = 2, Color = SKColors.White, IsStroke = false };
+            SKPaint outlinePaint = new SKPaint { StrokeWidth = 2, Color = aColour, IsStroke = true };
             // A white disc inside a coloured disc, outlined again in colour, gives a ring of width
             // 0.2 times w.
-            canvas.DrawCircle(pt.X, pt.Y, w*1.1f, p1);
-            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, p2);
-            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, p3);
+            canvas.DrawCircle(pt.X, pt.Y, w*1.1f, colourPaint);
+            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, whitePaint);
+            canvas.DrawCircle(pt.X, pt.Y, w*0.9f, outlinePaint);
         }
 
 
@@ -168,18 +168,18 @@ namespace OMN3.macOS.Map
             try
             {
                 // Only GPX files marked visible are drawn.
-                foreach (GPX g1 in OMN2Core.GPX.GPX11.GPX.GPXs.GetGPXList((MapList)null, OMN2Core.GPX.GPX11.GPX.GPXMatch.Visible))
+                foreach (GPX gpx in OMN2Core.GPX.GPX11.GPX.GPXs.GetGPXList((MapList)null, OMN2Core.GPX.GPX11.GPX.GPXMatch.Visible))
                 {
                     // Live-marker files are drawn as icons only; their routes and tracks are
                     // skipped.
-                    if (g1.Id.Path == ApplicationSettings.LiveMarkerFolder)
+                    if (gpx.Id.Path == ApplicationSettings.LiveMarkerFolder)
                     {
-                        List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
-                        using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
+                        List<Waypoint> sortedPoints = gpx.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
+                        using (IEnumerator<Waypoint> waypointEnumerator = sortedPoints.GetEnumerator())
                         {
-                            while (wen.MoveNext())
+                            while (waypointEnumerator.MoveNext())
                             {
-                                Waypoint wp = wen.Current;
+                                Waypoint wp = waypointEnumerator.Current;
                                 SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, wp.lat, wp.lon);
                                 // read the waypoint values
                                 int markerSize = ApplicationSettings.ConstPointsLiveMarkerPoint;
@@ -204,13 +204,13 @@ namespace OMN3.macOS.Map
                     else
                     {
 
-                        List<Route> sortedRoutes = g1.Routes.OrderBy(o => o.Id.PathAndFile).ToList();
-                        using (IEnumerator<Route> ren = sortedRoutes.GetEnumerator())
+                        List<Route> sortedRoutes = gpx.Routes.OrderBy(o => o.Id.PathAndFile).ToList();
+                        using (IEnumerator<Route> routeEnumerator = sortedRoutes.GetEnumerator())
                         {
-                            while (ren.MoveNext())
+                            while (routeEnumerator.MoveNext())
                             {
-                                Route r1 = ren.Current;
-                                List<Waypoint> routePoints = new List<Waypoint>(r1.RoutePoints);
+                                Route route = routeEnumerator.Current;
+                                List<Waypoint> routePoints = new List<Waypoint>(route.RoutePoints);
                                 SKPoint lastPoint = new SKPoint(0,0);
                                 foreach (Waypoint w in routePoints)
                                 {
@@ -220,9 +220,9 @@ namespace OMN3.macOS.Map
                                     if (w != routePoints[0])
                                     {
                                         SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
-                                        if (g1.ShowOnMap)
+                                        if (gpx.ShowOnMap)
                                         {
-                                            await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, r1.RouteColor());
+                                            await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, route.RouteColor());
                                         }
                                     }
                                     lastPoint.X = p.X;
@@ -231,25 +231,25 @@ namespace OMN3.macOS.Map
                             }
                         }
 
-                        List<Track> sortedTracks = g1.Tracks.OrderBy(o => o.Id.PathAndFile).ToList();
-                        using (IEnumerator<Track> ren = sortedTracks.GetEnumerator())
+                        List<Track> sortedTracks = gpx.Tracks.OrderBy(o => o.Id.PathAndFile).ToList();
+                        using (IEnumerator<Track> trackEnumerator = sortedTracks.GetEnumerator())
                         {
-                            while (ren.MoveNext())
+                            while (trackEnumerator.MoveNext())
                             {
-                                Track t1 = ren.Current;
+                                Track track = trackEnumerator.Current;
 
                                 // The pixel length is summed over every track in the file, not
-                                // only t1, so all tracks in a file share one icon spacing.
-                                double t1Len = 0;
-                                foreach (Track w in g1.Tracks.OrderBy(o => o.Id.PathAndFile))
+                                // only this track, so all tracks in a file share one icon spacing.
+                                double tracksLength = 0;
+                                foreach (Track fileTrack in gpx.Tracks.OrderBy(o => o.Id.PathAndFile))
                                 {
-                                    foreach (trkseg t in w.trkseg)
+                                    foreach (trkseg t in fileTrack.trkseg)
                                     {
                                         foreach (Waypoint w1 in t.TrackPoints)
                                         {
                                             // When the file is in track-selected mode, only
                                             // visible tracks count toward the length.
-                                            if (!OMN2Core.GPX.GPX11.GPX.GPXMatch.trkSelected || (w.ShowOnMap))
+                                            if (!OMN2Core.GPX.GPX11.GPX.GPXMatch.trkSelected || (fileTrack.ShowOnMap))
                                             {
                                                 Waypoint w2 = t.TrackPoints.Next(w1, true);
                                                 // Next with wrap-around returns the same point for a
@@ -259,7 +259,7 @@ namespace OMN3.macOS.Map
                                                     // Calc track length in pixels
                                                     SKPoint tP1 = await SKMapTiles.FromLatLong_Web(mapRect, w1.lat, w1.lon);
                                                     SKPoint tP2 = await SKMapTiles.FromLatLong_Web(mapRect, w2.lat, w2.lon);
-                                                    t1Len += Math.Sqrt(Math.Pow(tP1.X - tP2.X, 2) + Math.Pow(tP1.Y - tP2.Y, 2));
+                                                    tracksLength += Math.Sqrt(Math.Pow(tP1.X - tP2.X, 2) + Math.Pow(tP1.Y - tP2.Y, 2));
                                                 }
                                             }
                                         }
@@ -268,19 +268,19 @@ namespace OMN3.macOS.Map
 
                                 // Max with 1 avoids division by zero for an empty or single-point
                                 // track, e.g. 10 icons over 2000 pixels gives 0.005 per pixel.
-                                double zoomfactor = ((double)ApplicationSettings.ConstIconsPerTrack) / Math.Max(t1Len, 1.0);
+                                double zoomfactor = ((double)ApplicationSettings.ConstIconsPerTrack) / Math.Max(tracksLength, 1.0);
                                 // Equals ConstIconsPerTrack whenever the length is at least 1
                                 // pixel.
-                                tTrackDistanceBreak = t1Len * zoomfactor;
-                                using (IEnumerator<trkseg> trksegen = t1.trkseg.GetEnumerator())
+                                tTrackDistanceBreak = tracksLength * zoomfactor;
+                                using (IEnumerator<trkseg> segmentEnumerator = track.trkseg.GetEnumerator())
                                 {
-                                    while (trksegen.MoveNext())
+                                    while (segmentEnumerator.MoveNext())
                                     {
-                                        trkseg t = trksegen.Current;
+                                        trkseg t = segmentEnumerator.Current;
                                         List<Waypoint> trackPoints = new List<Waypoint>(t.TrackPoints);
                                         double trkLength = 0;
                                         SKPoint lastPoint = new SKPoint(0, 0);
-                                        if (g1.ShowOnMap)
+                                        if (gpx.ShowOnMap)
                                         {
                                             foreach (Waypoint w in trackPoints)
                                             {
@@ -289,7 +289,7 @@ namespace OMN3.macOS.Map
                                                 {
                                                     SKPoint aPoint = lastPoint; SKPoint bPoint = new SKPoint(p.X, p.Y);
 
-                                                    await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, t1.TrackColor());
+                                                    await UsefulStuff.DrawArc(canvas, aPoint, bPoint, 40, mapRect, track.TrackColor());
 
                                                     double tTrackDistance = trkLength * zoomfactor;
                                                     // When the scaled distance crosses a whole-icon
@@ -314,12 +314,12 @@ namespace OMN3.macOS.Map
                         }
                         if (ApplicationSettings.ShowMarkers)
                         {
-                            List<Waypoint> sortedPoints = g1.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
-                            using (IEnumerator<Waypoint> wen = sortedPoints.GetEnumerator())
+                            List<Waypoint> sortedPoints = gpx.Waypoints.OrderBy(o => o.Id.PathAndFile).ToList();
+                            using (IEnumerator<Waypoint> waypointEnumerator = sortedPoints.GetEnumerator())
                             {
-                                while (wen.MoveNext())
+                                while (waypointEnumerator.MoveNext())
                                 {
-                                    Waypoint wp = wen.Current;
+                                    Waypoint wp = waypointEnumerator.Current;
                                     // Unlike the live markers, this position already includes the
                                     // drag offset before the bounds test.
                                     SKPoint pt = await SKMapTiles.FromLatLong_Web(mapRect, wp.lat, wp.lon) + mapRect.Moving;
@@ -360,7 +360,7 @@ namespace OMN3.macOS.Map
             // The ring spacing is also used as the stroke width.
             int markerWidthIntvlHalf = ApplicationSettings.ConstPointsHighlightRings;
 
-            SKPaint p1 = new SKPaint();
+            SKPaint ringPaint = new SKPaint();
             foreach (OMN2Core.GPX.trkpt w in R.aTrackMarker)
             {
                 if (w != null)
@@ -372,15 +372,15 @@ namespace OMN3.macOS.Map
                         if (pt.Y >= (0 - mapRect.DisplayArea.Height + mapRect.Moving.Y) &&
                             pt.Y <= mapRect.DisplayArea.Height + mapRect.Moving.Y)
                         {
-                            p1.StrokeWidth = markerWidthIntvlHalf;
-                            p1.Color = SKColors.Gold;
-                            p1.IsStroke = false;
+                            ringPaint.StrokeWidth = markerWidthIntvlHalf;
+                            ringPaint.Color = SKColors.Gold;
+                            ringPaint.IsStroke = false;
                             // Radii 0, 1 and 2 times the spacing; the first ring is gold and the
                             // rest light yellow, each filled over the one before.
                             for (int rings = 0; rings < 3; rings++)
                             {
-                                canvas.DrawCircle(pt.X, pt.Y, (rings * markerWidthIntvlHalf), p1);
-                                p1.Color = SKColors.LightYellow;
+                                canvas.DrawCircle(pt.X, pt.Y, (rings * markerWidthIntvlHalf), ringPaint);
+                                ringPaint.Color = SKColors.LightYellow;
                             }
                         }
                     }

@@ -124,8 +124,7 @@ namespace OMN3.UI
                             {
                                 Waypoint o = (Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data;
 
-                                object Entity = (object)o;
-                                GPXManager.SelectedBreadCrumb = (Waypoint)Entity;
+                                GPXManager.SelectedBreadCrumb = o;
                                 GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                                 // moveToPosition is true only while MaptzEvent runs, so listeners
@@ -216,8 +215,7 @@ namespace OMN3.UI
                     // Get the record entity based on row index
                     Waypoint o = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(rowIndex);
 
-                    object Entity = (object)o;
-                    GPXManager.SelectedBreadCrumb = (Waypoint)Entity;
+                    GPXManager.SelectedBreadCrumb = o;
                     GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                     GPXManager.moveToPosition = true;

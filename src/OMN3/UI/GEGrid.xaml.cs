@@ -122,9 +122,9 @@ namespace OMN3.UI
                         {
                             if (DataGrid.View.Records[GPXManager.selectedIndex].IsSelected == true)
                             {
-                                Waypoint o = (Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data;
+                                Waypoint waypoint = (Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data;
 
-                                GPXManager.SelectedBreadCrumb = o;
+                                GPXManager.SelectedBreadCrumb = waypoint;
                                 GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                                 // moveToPosition is true only while MaptzEvent runs, so listeners
@@ -213,9 +213,9 @@ namespace OMN3.UI
                     GPXManager.selectedIndex = DataGrid.ResolveToRecordIndex(rowIndex);
 
                     // Get the record entity based on row index
-                    Waypoint o = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(rowIndex);
+                    Waypoint waypoint = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(rowIndex);
 
-                    GPXManager.SelectedBreadCrumb = o;
+                    GPXManager.SelectedBreadCrumb = waypoint;
                     GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                     GPXManager.moveToPosition = true;

@@ -161,14 +161,14 @@ namespace OMN3.UI
         {
             // A new InfoPanel is built on every tap but used only when the shared popup is first
             // created. After that, the existing popup is shown again.
-            InfoPanel FEMenu = new InfoPanel();
+            InfoPanel contextMenu = new InfoPanel();
 
             try
             {
                 if (OMN3.Droid.App._GIS.XG.POPView == null)
                 {
                     OMN3.Droid.App._GIS.XG.POPView = new SfPopupLayout();
-                    OMN3.Droid.App._GIS.XG.POPView.View = FEMenu;
+                    OMN3.Droid.App._GIS.XG.POPView.View = contextMenu;
                     OMN3.Droid.App._GIS.XG.POPView.Parent = this;
                     OMN3.Droid.App._GIS.XG.POPView.WidthRequest = 200;
                     OMN3.Droid.App._GIS.XG.POPView.HeightRequest = 100;
@@ -192,14 +192,14 @@ namespace OMN3.UI
         //.Note  Handle DataGrid Long Press
         private void DataGrid_GridLongPressed(object sender, GridLongPressedEventArgs e)
         {
-            InfoPanel FEMenu = new InfoPanel();
+            InfoPanel contextMenu = new InfoPanel();
 
             try
             {
                 if (OMN3.Droid.App._GIS.XG.POPView == null)
                 {
                     OMN3.Droid.App._GIS.XG.POPView = new SfPopupLayout();
-                    OMN3.Droid.App._GIS.XG.POPView.View = FEMenu;
+                    OMN3.Droid.App._GIS.XG.POPView.View = contextMenu;
                     OMN3.Droid.App._GIS.XG.POPView.Parent = this;
                     OMN3.Droid.App._GIS.XG.POPView.WidthRequest = 200;
                     OMN3.Droid.App._GIS.XG.POPView.HeightRequest = 100;
@@ -241,10 +241,10 @@ namespace OMN3.UI
         /// </summary>
         public void CreateContextMenu()
         {
-            InfoPanel FEMenu = new InfoPanel();
+            InfoPanel contextMenu = new InfoPanel();
 
             OMN3.Droid.App._GIS.XG.POPView = new SfPopupLayout();
-            OMN3.Droid.App._GIS.XG.POPView.View = FEMenu;
+            OMN3.Droid.App._GIS.XG.POPView.View = contextMenu;
             OMN3.Droid.App._GIS.XG.POPView.Parent = this;
             OMN3.Droid.App._GIS.XG.POPView.WidthRequest = 200;
             OMN3.Droid.App._GIS.XG.POPView.HeightRequest = 50;

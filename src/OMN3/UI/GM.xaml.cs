@@ -129,7 +129,7 @@ namespace OMN3.UI
 
                 // Fetches engine data, and passes whether any monitoring mode is selected. The
                 // result is not used.
-                bool b = GMVM._eng.GetEngineData(GMVM._OSInfo.UID, GMVM.EngineMonitoring != GMViewModel.EMonitoring.NONE);
+                GMVM._eng.GetEngineData(GMVM._OSInfo.UID, GMVM.EngineMonitoring != GMViewModel.EMonitoring.NONE);
 
                 // An empty layer name is replaced by RecordNone. Further down, the connected path
                 // blanks it again when the message equals RecordNone.
@@ -388,7 +388,7 @@ namespace OMN3.UI
 
                 // Fire-and-forget: the GENERAL map layer is updated on a background thread, and
                 // this method does not wait for it or see its exceptions.
-                Task t = Task.Run(() => Statics.UpdateMapLayersCallback((int)Statics.EMapLayer.GENERAL, false));
+                Task.Run(() => Statics.UpdateMapLayersCallback((int)Statics.EMapLayer.GENERAL, false));
             }
             catch (Exception ex)
             {

@@ -106,7 +106,7 @@ namespace OMN3.UI
             }
 
             // Reached only when the check is allowed, or when the box is being cleared.
-            PrintingVM.PrintToScale = (bool)chkPrintToScale.IsChecked;
+            PrintingVM.PrintToScale = chkPrintToScale.IsChecked;
         }
 
         private async void BtnPrint_Clicked(object sender, EventArgs e)

@@ -130,14 +130,14 @@ namespace OMN3.UI
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void CancalDownload()
+        public void CancelDownload()
         {
             _viewModel.CancelDownload();
         }
 
         private void CancelClicked(object sender, EventArgs e)
         {
-            CancalDownload();
+            CancelDownload();
         }
 
         /// <summary>

@@ -108,13 +108,13 @@ namespace OMN3.UI
             var eventProperties = new Dictionary<string, string>{ { Analytics.PropertyNames.Label, "Waypoint Details Go"}
                 };
             Analytics.TrackEvent("UI Waypoint selected", eventProperties);
-            Waypoint oSelW = _selectedWaypoint;
+            Waypoint selectedWaypoint = _selectedWaypoint;
 
 
-            // This throws if no waypoint has been set, because oSelW is dereferenced here.
-            GPXManager.SelectItemById(oSelW.Id);
+            // This throws if no waypoint has been set, because selectedWaypoint is dereferenced here.
+            GPXManager.SelectItemById(selectedWaypoint.Id);
 
-            Statics.Map?.SetCentreWP(oSelW);
+            Statics.Map?.SetCentreWP(selectedWaypoint);
 
             // ZOOM Level 16 is 5 * 2 * 2 * 2 = 40
             if (Statics.Map != null)

@@ -85,9 +85,9 @@ namespace OMN3.UI
         
         private void ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            // The tapped item must be a Command, otherwise ip is null and Execute throws.
-            Command ip = e.Item as Command;
-            ip.Execute("");
+            // The tapped item must be a Command, otherwise itemCommand is null and Execute throws.
+            Command itemCommand = e.Item as Command;
+            itemCommand.Execute("");
         }
 
         private void ItemLongTapped(object sender, ItemTappedEventArgs e)
@@ -96,8 +96,8 @@ namespace OMN3.UI
 
         private void PickerUnfocused(object sender, EventArgs e)
         {
-            Command ip = ((Picker)sender).SelectedItem as Command;
-            ip?.Execute("");
+            Command itemCommand = ((Picker)sender).SelectedItem as Command;
+            itemCommand?.Execute("");
         }
 
         /// <summary>

@@ -65,14 +65,14 @@ namespace OMN3.UI
 
         /// <summary>
         /// TryParse uses the current culture, so "1,5" parses in some locales and not others; on
-        /// failure num stays 0.
+        /// failure markersDistance stays 0.
         /// </summary>
         private void TxtDistanceUnfocussed(object sender, EventArgs e)
         {
-            double num = 0;
-            if (double.TryParse(((Entry)sender).Text, out num))
+            double markersDistance = 0;
+            if (double.TryParse(((Entry)sender).Text, out markersDistance))
             {
-                StaticSettings.MarkersDistance = num;
+                StaticSettings.MarkersDistance = markersDistance;
             }
             else
             {

@@ -16,10 +16,10 @@ namespace OMN3.UI
         void Handle_OnChanged(object sender, ToggledEventArgs e)
         {
             // Get Sender
-            var temp = (Switch)sender;
+            var infoWindowSwitch = (Switch)sender;
             // The toggle is kept as the setting that says whether waypoints show their
             // information window.
-            Preferences.Set(OMN3.Const.Settings.DisplayWaypointInfoWindow, temp.IsToggled);
+            Preferences.Set(OMN3.Const.Settings.DisplayWaypointInfoWindow, infoWindowSwitch.IsToggled);
         }
     }
 

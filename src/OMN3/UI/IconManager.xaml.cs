@@ -40,10 +40,10 @@ namespace OMN3.UI
         public object Result { get; private set; }
 
         /// <summary>
-        /// Async void: exceptions from ShowAsync are not observed by the caller. The obj parameter
+        /// Async void: exceptions from ShowAsync are not observed by the caller. The viewModel parameter
         /// is ignored; IconVM is read instead.
         /// </summary>
-        private async void ShowMenu(INotifyPropertyChanged obj)
+        private async void ShowMenu(INotifyPropertyChanged viewModel)
         {
             var menu = new SfRadialMenu();
             foreach (var g in IconVM.IconOptionGroups)

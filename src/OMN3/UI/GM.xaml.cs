@@ -91,10 +91,10 @@ namespace OMN3.UI
                 // entry in the list.
                 if (GMVM.AppliedDO != null && GMVM.AppliedDO != GMVM.BottomDOs[0].Option)
                 {
-                    LANUD p = GMVM.BottomDOs.Where(r => r.Option == GMVM.AppliedDO).FirstOrDefault();
-                    if (p != null)
+                    LANUD appliedOption = GMVM.BottomDOs.Where(r => r.Option == GMVM.AppliedDO).FirstOrDefault();
+                    if (appliedOption != null)
                     {
-                        if (GMVM.BottomDOs.IndexOf(p) >= 0)
+                        if (GMVM.BottomDOs.IndexOf(appliedOption) >= 0)
                         {
                             imgCalcBottomDO.Opacity = 1;
                         }
@@ -109,10 +109,10 @@ namespace OMN3.UI
                 // below searches GMVM.GearFactors.
                 if (GMVM.AppliedGG != null && GMVM.AppliedGG != OMN3.Common.Common.GearFactors[0].Option)
                 {
-                    LANUD p = GMVM.GearFactors.Where(r => r.Option == GMVM.AppliedGG).FirstOrDefault();
-                    if (p != null)
+                    LANUD appliedOption = GMVM.GearFactors.Where(r => r.Option == GMVM.AppliedGG).FirstOrDefault();
+                    if (appliedOption != null)
                     {
-                        if (GMVM.GearFactors.IndexOf(p) >= 0)
+                        if (GMVM.GearFactors.IndexOf(appliedOption) >= 0)
                         {
                             imgGearActions.Opacity = 1;
                         }

@@ -28,7 +28,7 @@ namespace OMN3.UI {
 				navbarButtonEdit.IsVisible = false;
 			}
 
-			TelreTra.Map.Map.DownloadProgress += Handler;
+			TelreTra.Map.Map.DownloadProgress += ShowDownloadProgress;
 		}
 
 		private ManageMapsViewModel ViewModel => (ManageMapsViewModel)BindingContext;
@@ -40,7 +40,7 @@ namespace OMN3.UI {
 		/// <summary>
 		/// Shows the latest progress of the downloads on the main thread, at most twice a second.
 		/// </summary>
-		private void Handler(double aPct, string aMessage) {
+		private void ShowDownloadProgress(double aPct, string aMessage) {
 			_pct = aPct;
 			_progress = aMessage;
 			if (Interlocked.Exchange(ref _showing, 1) == 1)

@@ -40,7 +40,7 @@ namespace OMN3.UI
                 // Visibility is then decided only by the TotalPages check further down.
                 if (PrintingVM.PrintProgress > 0 && PrintingVM.PrintProgress <= 100)
                 {
-                    double p = ((double)PrintingVM.PrintProgress);
+                    double p = PrintingVM.PrintProgress;
                     // Maps a percentage to the 0..1 range ProgressValue expects, e.g. 45 becomes
                     // 0.45.
                     p /= 100;

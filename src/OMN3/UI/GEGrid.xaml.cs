@@ -122,10 +122,9 @@ namespace OMN3.UI
                         {
                             if (DataGrid.View.Records[GPXManager.selectedIndex].IsSelected == true)
                             {
-                                Waypoint o = (Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data;
+                                Waypoint waypoint = (Waypoint)DataGrid.View.Records[GPXManager.selectedIndex].Data;
 
-                                object Entity = (object)o;
-                                GPXManager.SelectedBreadCrumb = (Waypoint)Entity;
+                                GPXManager.SelectedBreadCrumb = waypoint;
                                 GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                                 // moveToPosition is true only while MaptzEvent runs, so listeners
@@ -162,14 +161,14 @@ namespace OMN3.UI
         {
             // A new InfoPanel is built on every tap but used only when the shared popup is first
             // created. After that, the existing popup is shown again.
-            InfoPanel FEMenu = new InfoPanel();
+            InfoPanel contextMenu = new InfoPanel();
 
             try
             {
                 if (OMN3.Droid.App._GIS.XG.POPView == null)
                 {
                     OMN3.Droid.App._GIS.XG.POPView = new SfPopupLayout();
-                    OMN3.Droid.App._GIS.XG.POPView.View = FEMenu;
+                    OMN3.Droid.App._GIS.XG.POPView.View = contextMenu;
                     OMN3.Droid.App._GIS.XG.POPView.Parent = this;
                     OMN3.Droid.App._GIS.XG.POPView.WidthRequest = 200;
                     OMN3.Droid.App._GIS.XG.POPView.HeightRequest = 100;
@@ -193,14 +192,14 @@ namespace OMN3.UI
         //.Note  Handle DataGrid Long Press
         private void DataGrid_GridLongPressed(object sender, GridLongPressedEventArgs e)
         {
-            InfoPanel FEMenu = new InfoPanel();
+            InfoPanel contextMenu = new InfoPanel();
 
             try
             {
                 if (OMN3.Droid.App._GIS.XG.POPView == null)
                 {
                     OMN3.Droid.App._GIS.XG.POPView = new SfPopupLayout();
-                    OMN3.Droid.App._GIS.XG.POPView.View = FEMenu;
+                    OMN3.Droid.App._GIS.XG.POPView.View = contextMenu;
                     OMN3.Droid.App._GIS.XG.POPView.Parent = this;
                     OMN3.Droid.App._GIS.XG.POPView.WidthRequest = 200;
                     OMN3.Droid.App._GIS.XG.POPView.HeightRequest = 100;
@@ -214,10 +213,9 @@ namespace OMN3.UI
                     GPXManager.selectedIndex = DataGrid.ResolveToRecordIndex(rowIndex);
 
                     // Get the record entity based on row index
-                    Waypoint o = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(rowIndex);
+                    Waypoint waypoint = (Waypoint)DataGrid.GetRecordEntryAtRowIndex(rowIndex);
 
-                    object Entity = (object)o;
-                    GPXManager.SelectedBreadCrumb = (Waypoint)Entity;
+                    GPXManager.SelectedBreadCrumb = waypoint;
                     GPXManager.SelectedBreadCrumb.IsDirty = false;
 
                     GPXManager.moveToPosition = true;
@@ -243,10 +241,10 @@ namespace OMN3.UI
         /// </summary>
         public void CreateContextMenu()
         {
-            InfoPanel FEMenu = new InfoPanel();
+            InfoPanel contextMenu = new InfoPanel();
 
             OMN3.Droid.App._GIS.XG.POPView = new SfPopupLayout();
-            OMN3.Droid.App._GIS.XG.POPView.View = FEMenu;
+            OMN3.Droid.App._GIS.XG.POPView.View = contextMenu;
             OMN3.Droid.App._GIS.XG.POPView.Parent = this;
             OMN3.Droid.App._GIS.XG.POPView.WidthRequest = 200;
             OMN3.Droid.App._GIS.XG.POPView.HeightRequest = 50;

@@ -91,10 +91,10 @@ namespace OMN3.UI
                 // entry in the list.
                 if (GMVM.AppliedDO != null && GMVM.AppliedDO != GMVM.BottomDOs[0].Option)
                 {
-                    LANUD p = GMVM.BottomDOs.Where(r => r.Option == GMVM.AppliedDO).FirstOrDefault();
-                    if (p != null)
+                    LANUD appliedOption = GMVM.BottomDOs.Where(r => r.Option == GMVM.AppliedDO).FirstOrDefault();
+                    if (appliedOption != null)
                     {
-                        if (GMVM.BottomDOs.IndexOf(p) >= 0)
+                        if (GMVM.BottomDOs.IndexOf(appliedOption) >= 0)
                         {
                             imgCalcBottomDO.Opacity = 1;
                         }
@@ -109,10 +109,10 @@ namespace OMN3.UI
                 // below searches GMVM.GearFactors.
                 if (GMVM.AppliedGG != null && GMVM.AppliedGG != OMN3.Common.Common.GearFactors[0].Option)
                 {
-                    LANUD p = GMVM.GearFactors.Where(r => r.Option == GMVM.AppliedGG).FirstOrDefault();
-                    if (p != null)
+                    LANUD appliedOption = GMVM.GearFactors.Where(r => r.Option == GMVM.AppliedGG).FirstOrDefault();
+                    if (appliedOption != null)
                     {
-                        if (GMVM.GearFactors.IndexOf(p) >= 0)
+                        if (GMVM.GearFactors.IndexOf(appliedOption) >= 0)
                         {
                             imgGearActions.Opacity = 1;
                         }
@@ -129,7 +129,7 @@ namespace OMN3.UI
 
                 // Fetches engine data, and passes whether any monitoring mode is selected. The
                 // result is not used.
-                bool b = GMVM._eng.GetEngineData(GMVM._OSInfo.UID, GMVM.EngineMonitoring != GMViewModel.EMonitoring.NONE);
+                GMVM._eng.GetEngineData(GMVM._OSInfo.UID, GMVM.EngineMonitoring != GMViewModel.EMonitoring.NONE);
 
                 // An empty layer name is replaced by RecordNone. Further down, the connected path
                 // blanks it again when the message equals RecordNone.
@@ -388,7 +388,7 @@ namespace OMN3.UI
 
                 // Fire-and-forget: the GENERAL map layer is updated on a background thread, and
                 // this method does not wait for it or see its exceptions.
-                Task t = Task.Run(() => Statics.UpdateMapLayersCallback((int)Statics.EMapLayer.GENERAL, false));
+                Task.Run(() => Statics.UpdateMapLayersCallback((int)Statics.EMapLayer.GENERAL, false));
             }
             catch (Exception ex)
             {

@@ -40,7 +40,7 @@ namespace OMN3.UI
                 // Visibility is then decided only by the TotalPages check further down.
                 if (PrintingVM.PrintProgress > 0 && PrintingVM.PrintProgress <= 100)
                 {
-                    double p = ((double)PrintingVM.PrintProgress);
+                    double p = PrintingVM.PrintProgress;
                     // Maps a percentage to the 0..1 range ProgressValue expects, e.g. 45 becomes
                     // 0.45.
                     p /= 100;
@@ -106,7 +106,7 @@ namespace OMN3.UI
             }
 
             // Reached only when the check is allowed, or when the box is being cleared.
-            PrintingVM.PrintToScale = (bool)chkPrintToScale.IsChecked;
+            PrintingVM.PrintToScale = chkPrintToScale.IsChecked;
         }
 
         private async void BtnPrint_Clicked(object sender, EventArgs e)

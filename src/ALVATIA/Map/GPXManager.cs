@@ -41,7 +41,7 @@ namespace ALVATIA.Map
         /// Holds the last selected id so the overlay page does not have to be consulted as often.
         /// </summary>
         private static ID _lastIdSelected;       // as to avoid needing the @overlaypage as often
-        public static bool IsWayoint;
+        public static bool IsWaypoint;
         public static bool IsRoutePoint;
         public static bool IsTrackPoint;
         /// <summary>
@@ -162,7 +162,7 @@ namespace ALVATIA.Map
             ID lastSelectedTrvItem = _lastSelectedCollection;
             // Purpose of SetWpIconOnSelectedObjectsCollection() is for the ListView items
             // intially only waypoints so we will do trkpts, rtepts, wpts
-            if (GPXManager.IsWayoint)
+            if (GPXManager.IsWaypoint)
                 SetWpIconOnSelectedObjectsCollection(aIconName, lastSelectedTrvItem);
             else if( GPXManager.IsTrackPoint)
                 SetWpIconOnSelectedObjectsCollection(aIconName, lastSelectedTrvItem);
@@ -243,7 +243,7 @@ namespace ALVATIA.Map
         {
             // The non-short-circuit | operator evaluates all three flags. The result is the same
             // as with ||.
-            if (GPXManager.IsWayoint | GPXManager.IsRoutePoint | GPXManager.IsTrackPoint)
+            if (GPXManager.IsWaypoint | GPXManager.IsRoutePoint | GPXManager.IsTrackPoint)
             { 
                 // hmmpf .ToList messes it up but you need it  ( ha ha!)
                 GPXManager.Waypoints.Where(x => x.IsSelected == true && x.ForeUnknown == null).ToList<Waypoint>().ForEach(y => { y.BandColor = MapColoursHelper.FromString(aStyle); });
@@ -338,7 +338,7 @@ namespace ALVATIA.Map
         {
             // At this time the linestyle only works on objects that have a trackpoint or routepoint which will be track, trackseg, route
             // Note Wpt never neeeds since always have a Waypoint parent (which doesnt have a lineStyle);
-            if (GPXManager.IsWayoint)
+            if (GPXManager.IsWaypoint)
                 SetLineStyleOnSelectedWaypoints(aStyle);
             else if (GPXManager.IsTrackPoint || GPXManager.IsRoutePoint)
                 SetWpStyleOnSelections(aStyle);

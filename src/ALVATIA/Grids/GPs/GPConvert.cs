@@ -13,13 +13,13 @@ namespace ALVATIA.Grids.GPs
 		/// If destPoint is null it is created with the source's grid type, so the overload chosen
 		/// then converts between two points of the same type, which copies the source.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)] public static void ConvertTo(ref IGP destPoint, IGP targetPoint)
+		[MethodImpl(MethodImplOptions.NoInlining)] public static void ConvertTo(ref IGP destPoint, IGP sourceGridPoint)
 		{
 			if (destPoint == null)
-				destPoint = GPFactory.Create(targetPoint.GridType);
+				destPoint = GPFactory.Create(sourceGridPoint.GridType);
 			// Casting both points to dynamic makes overload resolution happen at run time on the
 			// actual classes rather than on IGP.
-			var sourceCoordinate = (dynamic)targetPoint;
+			var sourceCoordinate = (dynamic)sourceGridPoint;
 			var targetCoordinate = (dynamic)destPoint;
 			// A pair of types with no matching overload here fails at run time, not at compile
 			// time.

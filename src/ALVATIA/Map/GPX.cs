@@ -246,9 +246,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new {Value = g.Key, Count = count};
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qWpStyles.Add(prod.Value);
+                        _qWpStyles.Add(rankedStyle.Value);
                     }
                 }
 
@@ -281,9 +281,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new { Value = g.Key, Count = count };
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qWpStyles.Add(prod.Value);
+                        _qWpStyles.Add(rankedStyle.Value);
                     }
                 }
                 if (_qWpStyles.Any())
@@ -311,9 +311,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new { Value = g.Key, Count = count };
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qLineStyles.Add(prod.Value);
+                        _qLineStyles.Add(rankedStyle.Value);
                     }
                 }
                 if (_qLineStyles.Any())
@@ -341,9 +341,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new { Value = g.Key, Count = count };
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qLineStyles.Add(prod.Value);
+                        _qLineStyles.Add(rankedStyle.Value);
                     }
                 }
 

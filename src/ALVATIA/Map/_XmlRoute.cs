@@ -648,8 +648,8 @@ namespace ALVATIA.Map
 					if (Shared.iSettings.CopyWpStyleBoth)
 					{
 						var occurrences =
-							from student in extensionsField.RoutePointExtensions
-							group student.RtePt.iLine?.lineStyle by student.RtePt.iLine?.lineStyle into newGroup
+							from pointExtension in extensionsField.RoutePointExtensions
+							group pointExtension.RtePt.iLine?.lineStyle by pointExtension.RtePt.iLine?.lineStyle into newGroup
 							let style = newGroup.Key
 							let cnt = newGroup.Count()
 							orderby cnt descending
@@ -659,8 +659,8 @@ namespace ALVATIA.Map
 					else
 					{
 						var occurrences =
-							from student in extensionsField.RoutePointExtensions
-							group student.RtePt.iSymbol?.wpStyle by student.RtePt.iSymbol?.wpStyle into newGroup
+							from pointExtension in extensionsField.RoutePointExtensions
+							group pointExtension.RtePt.iSymbol?.wpStyle by pointExtension.RtePt.iSymbol?.wpStyle into newGroup
 							let style = newGroup.Key
 							let cnt = newGroup.Count()
 							orderby cnt descending

@@ -202,16 +202,16 @@ namespace ALVATIA.Grids
                 // x and y are the Longitude and latitude
 
                 double originLatRad = gp0.latitudeDegreesValue * Math.PI / 180;
-                double arr = gp1.latitudeDegreesValue * Math.PI / 180;
+                double destinationLatRad = gp1.latitudeDegreesValue * Math.PI / 180;
                 // Haversine formula on a sphere of radius 6371000 metres; one degree of latitude
                 // comes to about 111195 metres.
-                double sinDiffLat = Math.Pow(Math.Sin(((arr - originLatRad) / 2)), 2);
+                double sinDiffLat = Math.Pow(Math.Sin(((destinationLatRad - originLatRad) / 2)), 2);
 
 
                 double diffLong = (gp1.longitudeDegreesValue - gp0.longitudeDegreesValue) * Math.PI / 180;
                 double sinDiffLong = Math.Pow(Math.Sin((diffLong / 2)), 2);
 
-                double a = sinDiffLat + Math.Cos(originLatRad) * Math.Cos(arr) * sinDiffLong;
+                double a = sinDiffLat + Math.Cos(originLatRad) * Math.Cos(destinationLatRad) * sinDiffLong;
                 double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
                 double r = 6371000;
 

@@ -247,8 +247,8 @@ namespace ALVATIA.Grids
         public void CustomSaveToStream(BinaryWriter aWriter)
         {
             #region Custom Writing
-            aWriter.Write((int)ObjType);
-            aWriter.Write((int)ObjVersion);
+            aWriter.Write(ObjType);
+            aWriter.Write(ObjVersion);
 			// Reserved integer; the loader reads it and throws it away.
 			aWriter.Write(1);
 
@@ -264,7 +264,7 @@ namespace ALVATIA.Grids
 
         public void CustomSaveToStream(GDElement gdElement)
         {
-            gdElement.ObjType = (int)ObjType;
+            gdElement.ObjType = ObjType;
             gdElement.Distance = distance3D;
             gdElement.Distance3D = distance3D;
         }
@@ -277,8 +277,8 @@ namespace ALVATIA.Grids
         {
             // The loader reads type, version and a reserved integer, the two grid points, then the
             // two doubles, in the order the saver writes them.
-            ObjType = (int)aReader.ReadInt32();
-            ObjVersion = (int)aReader.ReadInt32();
+            ObjType = aReader.ReadInt32();
+            ObjVersion = aReader.ReadInt32();
             aReader.ReadInt32();
 
             gp0 = new GP(aReader);

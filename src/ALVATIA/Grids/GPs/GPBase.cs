@@ -99,8 +99,8 @@ namespace ALVATIA.Grids.GPs
 
         public override void CustomSaveToStream(BinaryWriter aWriter)
         {
-            aWriter.Write((int)ObjType);
-            aWriter.Write((int)ObjVersion);
+            aWriter.Write(ObjType);
+            aWriter.Write(ObjVersion);
             // Reserved value; on load it is read into a local and dropped.
             aWriter.Write(1);
 

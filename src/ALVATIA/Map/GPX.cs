@@ -489,8 +489,7 @@ namespace ALVATIA.Map
 
         private void changed(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
         {
-            object myReader = sender;
-            Debug.WriteLine($"GPX ({name}) Changed by: {myReader}");
+            Debug.WriteLine($"GPX ({name}) Changed by: {sender}");
             IsDirty = true;
         }
 

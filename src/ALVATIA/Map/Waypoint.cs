@@ -906,8 +906,7 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
-            var changed = this.PropertyChanged;
-            changed?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -73,7 +73,7 @@ namespace ALVATIA.Grids
             double rangle = ((degrees * 2) * Math.PI) / 360;
 
             // Calculate angle position of Target from reference cr/sr
-            double thetaTarget = Math.Atan2((double)(P1.Y - P2.Y), (double)(P1.X - P2.X));
+            double thetaTarget = Math.Atan2(P1.Y - P2.Y, P1.X - P2.X);
 
             double distToTarget = Math.Sqrt(Math.Pow(P1.Y - P2.Y, 2) + Math.Pow(P1.X - P2.X, 2));
 

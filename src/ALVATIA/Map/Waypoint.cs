@@ -631,7 +631,7 @@ namespace ALVATIA.Map {
                 var i = 0;
                 foreach (var v in this.extensions.Any) {
                     if (v.Name.Contains("Adj")) {
-                        (this.extensions.Any as XmlElement[])[i].InnerText =
+                        this.extensions.Any[i].InnerText =
                             n.ToString();
                     }
                     ++i;

@@ -654,7 +654,7 @@ namespace ALVATIA.Map
                 else
                 {
                     trackLastInRecord = newLastRecord;
-                    if (lastCommit.Ticks + 10000000 * 3f < DateTime.Now.Ticks)
+                    if (lastCommit.Ticks + TimeSpan.TicksPerSecond * 3f < DateTime.Now.Ticks)
                     {
                     }
                     else

@@ -625,14 +625,14 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetAdjustedTime(int aHours)
         {
-            var n = new gpxw_WaypointAdjustedTime();
-            n.AdjTime = aHours;
+            var adjustedTime = new gpxw_WaypointAdjustedTime();
+            adjustedTime.AdjTime = aHours;
             if (this.extensions != null && this.extensions.Any != null) {
                 var i = 0;
                 foreach (var v in this.extensions.Any) {
                     if (v.Name.Contains("Adj")) {
                         this.extensions.Any[i].InnerText =
-                            n.ToString();
+                            adjustedTime.ToString();
                     }
                     ++i;
                 }
@@ -642,10 +642,10 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetWpStyleExtension(string aStyleName) {
             // Set waypoint style extension.
-            var n = new gpxw_WaypointStyle_ext();
-            var m = new gpxw_WaypointAdjustedTime();
-            n.wpstyle = int.Parse(aStyleName);
-            m.AdjTime = 0;
+            var styleExtension = new gpxw_WaypointStyle_ext();
+            var adjustedTime = new gpxw_WaypointAdjustedTime();
+            styleExtension.wpstyle = int.Parse(aStyleName);
+            adjustedTime.AdjTime = 0;
 
             this.WpStyle = Models.MelvatraStyleManager.WpStylesObs[int.Parse(aStyleName)];
             try {
@@ -653,11 +653,11 @@ namespace ALVATIA.Map {
                     foreach (var v in this.extensions.Any) {
                         if (v != null) {
                             if (v.Name.Contains("Adj")) {
-                                v.InnerText = m.ToString();
+                                v.InnerText = adjustedTime.ToString();
                             }
 
                             if (v.Name.Contains("wpstyle")) {
-                                v.InnerText = n.ToString();
+                                v.InnerText = styleExtension.ToString();
                             }
                         }
                     }

@@ -688,24 +688,23 @@ namespace ALVATIA.Map {
         public void SetLineStyleExtension(string aStyleName) {
             var styl = this.LineStyle = Models.MelvatraStyleManager.LineStyles[aStyleName];
             if (this.extensions != null && this.extensions.Any != null && this.extensions.Any.Length > 0) {
-                var key = this.extensions.Any;
-                var s =
-                    key[0] == null
+                var extensionElements = this.extensions.Any;
+                var elementName =
+                    extensionElements[0] == null
                         ? null
-                        : (key[0].Name.Contains("trk")
+                        : (extensionElements[0].Name.Contains("trk")
                                ? "trk_Color"
-                               : (key[0].Name.Contains("rte")
+                               : (extensionElements[0].Name.Contains("rte")
                                       ? "rte_Color"
-                                      : (key[0].Name.Contains("Line") ? "Line" : null)));
-                if (s != null) {
-                    foreach (var v in key) {
-                        if (v != null && v.Name.Contains(s)) {
-                            if (s == "Line") {
+                                      : (extensionElements[0].Name.Contains("Line") ? "Line" : null)));
+                if (elementName != null) {
+                    foreach (var v in extensionElements) {
+                        if (v != null && v.Name.Contains(elementName)) {
+                            if (elementName == "Line") {
                                 v.InnerText = aStyleName;
                             }
                             else {
-                                var f = styl.ToInt();
-                                v.InnerText = $@"{f}";
+                                v.InnerText = $@"{styl.ToInt()}";
                             }
                         }
                     }

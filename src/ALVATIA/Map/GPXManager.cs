@@ -589,13 +589,13 @@ namespace ALVATIA.Map
 
 
            // Now unselect any seg/trkpt/wpt not in our GPX
-           GPX gpx1 = GPXManager.GPXS.Where(x=>x.Id == aId).FirstOrDefault();
-           if (gpx1 != null)
+           GPX ourGpx = GPXManager.GPXS.Where(x=>x.Id == aId).FirstOrDefault();
+           if (ourGpx != null)
            { 
-               gpx1.TrackPoints.Where(x => x.IsSelected == true && x.ParentId != aId).ToList<Waypoint>().ForEach(z => z.IsSelected = false);
-               gpx1.RoutePoints.Where(x => x.IsSelected == true && x.ParentId != aId).ToList<Waypoint>().ForEach(z => z.IsSelected = false);
+               ourGpx.TrackPoints.Where(x => x.IsSelected == true && x.ParentId != aId).ToList<Waypoint>().ForEach(z => z.IsSelected = false);
+               ourGpx.RoutePoints.Where(x => x.IsSelected == true && x.ParentId != aId).ToList<Waypoint>().ForEach(z => z.IsSelected = false);
 
-               foreach(Track track in gpx1.Tracks.Where(x => x.IsSelected == true))
+               foreach(Track track in ourGpx.Tracks.Where(x => x.IsSelected == true))
                { 
                    // Segments are deselected first, so the next line's filter on IsSelected
                    // matches nothing and clears no points.
@@ -603,7 +603,7 @@ namespace ALVATIA.Map
                    track.trkseg.Where(y => y.IsSelected == true && y.Id != aId).ToList<trkseg>().ForEach(z => z.TrackPoints.Where(y => y.IsSelected && y.ParentId != aId).ToList<Waypoint>().ForEach(w => w.IsSelected = false));
                }
 
-               foreach(Route route in gpx1.Routes.Where(x => x.IsSelected == true))
+               foreach(Route route in ourGpx.Routes.Where(x => x.IsSelected == true))
                { 
                    route.RoutePoints.Where(y => y.IsSelected == true && y.ParentId != aId).ToList<Waypoint>().ForEach(w => w.IsSelected = false);
                }
@@ -932,12 +932,12 @@ namespace ALVATIA.Map
         {
             // Note that for Tracks its possibel to move a trackseg to a totally differnt gpx/track/trackseg
             // (though not useful for output etc) which should be allowable
-            GPX aDestGpx1 = GPXS.Where(x => x.Id == destId).FirstOrDefault();
+            GPX aDestIdGpx = GPXS.Where(x => x.Id == destId).FirstOrDefault();
             
 
-            if (aDestGpx1 != null)  // we also need to set the destId to the gpx's Id 
+            if (aDestIdGpx != null)  // we also need to set the destId to the gpx's Id 
             { 
-                var results = from p in aDestGpx1.TrackPoints where p.ParentId == destId
+                var results = from p in aDestIdGpx.TrackPoints where p.ParentId == destId
                               select p;
 
                 if (results.Any())
@@ -950,26 +950,26 @@ namespace ALVATIA.Map
             }
 
 
-            GPX aSrcGpx1 = GPXS.Where(x => x.Tracks.Any(y => y.Id == srcId)).FirstOrDefault();
-            GPX aSrcGpx2 = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
+            GPX aSrcTrackGpx = GPXS.Where(x => x.Tracks.Any(y => y.Id == srcId)).FirstOrDefault();
+            GPX aSrcSegGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
  
 
             GPX aSrcGpx;
             GPX aDestGpx;
-            if (aSrcGpx1 != null)
+            if (aSrcTrackGpx != null)
             { 
-                aSrcGpx = aSrcGpx1;
-                aDestGpx = aDestGpx1;
+                aSrcGpx = aSrcTrackGpx;
+                aDestGpx = aDestIdGpx;
             }
             else
             {
-                aSrcGpx = aSrcGpx2;
-                aDestGpx = aDestGpx1;
+                aSrcGpx = aSrcSegGpx;
+                aDestGpx = aDestIdGpx;
 
             }
 
             // Reached when srcId names a segment rather than a track.
-            if (aSrcGpx1 is null)
+            if (aSrcTrackGpx is null)
             {
                 aSrcGpx = GPXS.Where(x => x.Tracks.Any(y => y.trkseg.Any(z => z.Id == srcId))).FirstOrDefault();
                 Track aSrcTrack = aSrcGpx.Tracks.Where(x => x.trkseg.Any(y => y.Id == srcId)).FirstOrDefault();
@@ -1149,16 +1149,16 @@ namespace ALVATIA.Map
         /// </summary>
         public static void Reverse()
         {
-            GPX oGpx1 = GPXManager.GPXS.Where(x => x.IsSelected == true).FirstOrDefault();
-            if (oGpx1 != null)
+            GPX gpxToReverse = GPXManager.GPXS.Where(x => x.IsSelected == true).FirstOrDefault();
+            if (gpxToReverse != null)
             {
-                oGpx1.Track.Reverse();
-                oGpx1.Track.SwapLatLons();
-                oGpx1.InitAfterAssignment();
-                oGpx1.IsDirty = true;
-                oGpx1.FileSave();
+                gpxToReverse.Track.Reverse();
+                gpxToReverse.Track.SwapLatLons();
+                gpxToReverse.InitAfterAssignment();
+                gpxToReverse.IsDirty = true;
+                gpxToReverse.FileSave();
                 // Each level of the chain is null-checked, but the first lookup is assumed to
-                // succeed, since oGpx1 was selected earlier.
+                // succeed, since gpxToReverse was selected earlier.
                 if(GPXS.FirstOrDefault(x=>x.IsSelected).Tracks.FirstOrDefault(x => x.IsSelected)?.trkseg.FirstOrDefault(x => x.IsSelected)?.TrackPoints.Any() == true)
                 { 
                    var trackPoints = GPXS.FirstOrDefault(x => x.IsSelected).Tracks.FirstOrDefault(x => x.IsSelected).trkseg.FirstOrDefault(x => x.IsSelected).TrackPoints ;

@@ -47,7 +47,7 @@ namespace ALVATIA.Map
         }
 
 
-        private void OnItemTappped()
+        private void OnItemTapped()
         {   
             
         }

@@ -289,9 +289,8 @@ namespace ALVATIA.Map {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 try_This.Try(
-                    new Action(
-                        () => this.nameField = (value.Length < 6 ? value : value.Substring(0, 6)).Trim()),
-                    new Action(() => this.nameField = "Unknown"));
+                    () => this.nameField = (value.Length < 6 ? value : value.Substring(0, 6)).Trim(),
+                    () => this.nameField = "Unknown");
                 this.nameNoTrim = value;
             }
         }

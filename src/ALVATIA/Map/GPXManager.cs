@@ -86,9 +86,9 @@ namespace ALVATIA.Map
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                var Gpxs = GPXManager.GPXS.Where(x => x.Id == aId);
-                if (Gpxs.Any<GPX>())
-                    foreach (GPX gpx in Gpxs)
+                var gpxsWithId = GPXManager.GPXS.Where(x => x.Id == aId);
+                if (gpxsWithId.Any<GPX>())
+                    foreach (GPX gpx in gpxsWithId)
                         gpx.IsSelected = true;
 
 
@@ -96,9 +96,9 @@ namespace ALVATIA.Map
                 // route points repaint their busy state from the new GPX selection.
                 GPXManager.UpdateTrackAndRoutePoints();   // we need to do this so the 'busyness' will repaint
 
-                var Waypoints = GPXManager.Waypoints.Where(x => x.Id == aId);
-                if (Waypoints.Any<Waypoint>())
-                    foreach (Waypoint waypoint in Waypoints)
+                var waypointsWithId = GPXManager.Waypoints.Where(x => x.Id == aId);
+                if (waypointsWithId.Any<Waypoint>())
+                    foreach (Waypoint waypoint in waypointsWithId)
                     {
                         waypoint.IsSelected = true;
                         // Band colour depends on IsSelected, so it is recomputed only after the

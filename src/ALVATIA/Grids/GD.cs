@@ -233,14 +233,11 @@ namespace ALVATIA.Grids
 		/// </summary>
 		private void CalculateHeightDifferenceNatGridUK()
 		{
-			double result = 0;
-
 			// A height of exactly zero is treated as missing, so a point at sea level leaves the
 			// earlier value in place.
 			if (gp0.height != 0 && gp1.height != 0)
 			{
-                result = gp1.height - gp0.height;
-                heightDifference = result;
+                heightDifference = gp1.height - gp0.height;
             }
 		}
 

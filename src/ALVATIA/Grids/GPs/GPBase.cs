@@ -64,7 +64,7 @@ namespace ALVATIA.Grids.GPs
 		/// <summary>
 		/// This copies from the given point into this point; the ref is not needed for that.
 		/// </summary>
-		protected void CopyTo(ref GPBase gp)
+		protected void CopyFrom(ref GPBase gp)
 		{
 			this.x = gp.x;
 			this.y = gp.y;

@@ -357,9 +357,9 @@ namespace ALVATIA.Map
             get
             {
                 var wptsCnt = 0;
-                foreach (var route in Waypoints)
+                foreach (var waypoint in Waypoints)
                 {
-                    wptsCnt += route != null ? 1 : 0;
+                    wptsCnt += waypoint != null ? 1 : 0;
                 }
 
                 return wptsCnt.ToString();

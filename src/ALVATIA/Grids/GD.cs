@@ -202,16 +202,16 @@ namespace ALVATIA.Grids
                 // x and y are the Longitude and latitude
 
                 double originLatRad = gp0.latitudeDegreesValue * Math.PI / 180;
-                double arr = gp1.latitudeDegreesValue * Math.PI / 180;
+                double destinationLatRad = gp1.latitudeDegreesValue * Math.PI / 180;
                 // Haversine formula on a sphere of radius 6371000 metres; one degree of latitude
                 // comes to about 111195 metres.
-                double sinDiffLat = Math.Pow(Math.Sin(((arr - originLatRad) / 2)), 2);
+                double sinDiffLat = Math.Pow(Math.Sin(((destinationLatRad - originLatRad) / 2)), 2);
 
 
                 double diffLong = (gp1.longitudeDegreesValue - gp0.longitudeDegreesValue) * Math.PI / 180;
                 double sinDiffLong = Math.Pow(Math.Sin((diffLong / 2)), 2);
 
-                double a = sinDiffLat + Math.Cos(originLatRad) * Math.Cos(arr) * sinDiffLong;
+                double a = sinDiffLat + Math.Cos(originLatRad) * Math.Cos(destinationLatRad) * sinDiffLong;
                 double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
                 double r = 6371000;
 
@@ -233,22 +233,19 @@ namespace ALVATIA.Grids
 		/// </summary>
 		private void CalculateHeightDifferenceNatGridUK()
 		{
-			double result = 0;
-
 			// A height of exactly zero is treated as missing, so a point at sea level leaves the
 			// earlier value in place.
 			if (gp0.height != 0 && gp1.height != 0)
 			{
-                result = gp1.height - gp0.height;
-                heightDifference = result;
+                heightDifference = gp1.height - gp0.height;
             }
 		}
 
         public void CustomSaveToStream(BinaryWriter aWriter)
         {
             #region Custom Writing
-            aWriter.Write((int)ObjType);
-            aWriter.Write((int)ObjVersion);
+            aWriter.Write(ObjType);
+            aWriter.Write(ObjVersion);
 			// Reserved integer; the loader reads it and throws it away.
 			aWriter.Write(1);
 
@@ -264,7 +261,7 @@ namespace ALVATIA.Grids
 
         public void CustomSaveToStream(GDElement gdElement)
         {
-            gdElement.ObjType = (int)ObjType;
+            gdElement.ObjType = ObjType;
             gdElement.Distance = distance3D;
             gdElement.Distance3D = distance3D;
         }
@@ -277,8 +274,8 @@ namespace ALVATIA.Grids
         {
             // The loader reads type, version and a reserved integer, the two grid points, then the
             // two doubles, in the order the saver writes them.
-            ObjType = (int)aReader.ReadInt32();
-            ObjVersion = (int)aReader.ReadInt32();
+            ObjType = aReader.ReadInt32();
+            ObjVersion = aReader.ReadInt32();
             aReader.ReadInt32();
 
             gp0 = new GP(aReader);

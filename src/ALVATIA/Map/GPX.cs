@@ -246,9 +246,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new {Value = g.Key, Count = count};
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qWpStyles.Add(prod.Value);
+                        _qWpStyles.Add(rankedStyle.Value);
                     }
                 }
 
@@ -281,9 +281,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new { Value = g.Key, Count = count };
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qWpStyles.Add(prod.Value);
+                        _qWpStyles.Add(rankedStyle.Value);
                     }
                 }
                 if (_qWpStyles.Any())
@@ -311,9 +311,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new { Value = g.Key, Count = count };
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qLineStyles.Add(prod.Value);
+                        _qLineStyles.Add(rankedStyle.Value);
                     }
                 }
                 if (_qLineStyles.Any())
@@ -341,9 +341,9 @@ namespace ALVATIA.Map
                         let count = g.Count()
                         orderby count descending
                         select new { Value = g.Key, Count = count };
-                    foreach (var prod in query)
+                    foreach (var rankedStyle in query)
                     {
-                        _qLineStyles.Add(prod.Value);
+                        _qLineStyles.Add(rankedStyle.Value);
                     }
                 }
 
@@ -357,9 +357,9 @@ namespace ALVATIA.Map
             get
             {
                 var wptsCnt = 0;
-                foreach (var route in Waypoints)
+                foreach (var waypoint in Waypoints)
                 {
-                    wptsCnt += route != null ? 1 : 0;
+                    wptsCnt += waypoint != null ? 1 : 0;
                 }
 
                 return wptsCnt.ToString();
@@ -489,8 +489,7 @@ namespace ALVATIA.Map
 
         private void changed(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
         {
-            object myReader = sender;
-            Debug.WriteLine($"GPX ({name}) Changed by: {myReader}");
+            Debug.WriteLine($"GPX ({name}) Changed by: {sender}");
             IsDirty = true;
         }
 
@@ -655,7 +654,7 @@ namespace ALVATIA.Map
                 else
                 {
                     trackLastInRecord = newLastRecord;
-                    if (lastCommit.Ticks + 10000000 * 3f < DateTime.Now.Ticks)
+                    if (lastCommit.Ticks + TimeSpan.TicksPerSecond * 3f < DateTime.Now.Ticks)
                     {
                     }
                     else

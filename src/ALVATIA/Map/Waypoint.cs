@@ -289,9 +289,8 @@ namespace ALVATIA.Map {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 try_This.Try(
-                    new Action(
-                        () => this.nameField = (value.Length < 6 ? value : value.Substring(0, 6)).Trim()),
-                    new Action(() => this.nameField = "Unknown"));
+                    () => this.nameField = (value.Length < 6 ? value : value.Substring(0, 6)).Trim(),
+                    () => this.nameField = "Unknown");
                 this.nameNoTrim = value;
             }
         }
@@ -625,14 +624,14 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetAdjustedTime(int aHours)
         {
-            var n = new gpxw_WaypointAdjustedTime();
-            n.AdjTime = aHours;
+            var adjustedTime = new gpxw_WaypointAdjustedTime();
+            adjustedTime.AdjTime = aHours;
             if (this.extensions != null && this.extensions.Any != null) {
                 var i = 0;
                 foreach (var v in this.extensions.Any) {
                     if (v.Name.Contains("Adj")) {
-                        (this.extensions.Any as XmlElement[])[i].InnerText =
-                            n.ToString();
+                        this.extensions.Any[i].InnerText =
+                            adjustedTime.ToString();
                     }
                     ++i;
                 }
@@ -642,10 +641,10 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetWpStyleExtension(string aStyleName) {
             // Set waypoint style extension.
-            var n = new gpxw_WaypointStyle_ext();
-            var m = new gpxw_WaypointAdjustedTime();
-            n.wpstyle = int.Parse(aStyleName);
-            m.AdjTime = 0;
+            var styleExtension = new gpxw_WaypointStyle_ext();
+            var adjustedTime = new gpxw_WaypointAdjustedTime();
+            styleExtension.wpstyle = int.Parse(aStyleName);
+            adjustedTime.AdjTime = 0;
 
             this.WpStyle = Models.MelvatraStyleManager.WpStylesObs[int.Parse(aStyleName)];
             try {
@@ -653,11 +652,11 @@ namespace ALVATIA.Map {
                     foreach (var v in this.extensions.Any) {
                         if (v != null) {
                             if (v.Name.Contains("Adj")) {
-                                v.InnerText = m.ToString();
+                                v.InnerText = adjustedTime.ToString();
                             }
 
                             if (v.Name.Contains("wpstyle")) {
-                                v.InnerText = n.ToString();
+                                v.InnerText = styleExtension.ToString();
                             }
                         }
                     }
@@ -688,24 +687,23 @@ namespace ALVATIA.Map {
         public void SetLineStyleExtension(string aStyleName) {
             var styl = this.LineStyle = Models.MelvatraStyleManager.LineStyles[aStyleName];
             if (this.extensions != null && this.extensions.Any != null && this.extensions.Any.Length > 0) {
-                var key = this.extensions.Any;
-                var s =
-                    key[0] == null
+                var extensionElements = this.extensions.Any;
+                var elementName =
+                    extensionElements[0] == null
                         ? null
-                        : (key[0].Name.Contains("trk")
+                        : (extensionElements[0].Name.Contains("trk")
                                ? "trk_Color"
-                               : (key[0].Name.Contains("rte")
+                               : (extensionElements[0].Name.Contains("rte")
                                       ? "rte_Color"
-                                      : (key[0].Name.Contains("Line") ? "Line" : null)));
-                if (s != null) {
-                    foreach (var v in key) {
-                        if (v != null && v.Name.Contains(s)) {
-                            if (s == "Line") {
+                                      : (extensionElements[0].Name.Contains("Line") ? "Line" : null)));
+                if (elementName != null) {
+                    foreach (var v in extensionElements) {
+                        if (v != null && v.Name.Contains(elementName)) {
+                            if (elementName == "Line") {
                                 v.InnerText = aStyleName;
                             }
                             else {
-                                var f = styl.ToInt();
-                                v.InnerText = $@"{f}";
+                                v.InnerText = $@"{styl.ToInt()}";
                             }
                         }
                     }
@@ -906,8 +904,7 @@ namespace ALVATIA.Map {
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
-            var changed = this.PropertyChanged;
-            changed?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -64,7 +64,7 @@ namespace ALVATIA.Grids.GPs
 		/// <summary>
 		/// This copies from the given point into this point; the ref is not needed for that.
 		/// </summary>
-		protected void CopyTo(ref GPBase gp)
+		protected void CopyFrom(ref GPBase gp)
 		{
 			this.x = gp.x;
 			this.y = gp.y;
@@ -99,8 +99,8 @@ namespace ALVATIA.Grids.GPs
 
         public override void CustomSaveToStream(BinaryWriter aWriter)
         {
-            aWriter.Write((int)ObjType);
-            aWriter.Write((int)ObjVersion);
+            aWriter.Write(ObjType);
+            aWriter.Write(ObjVersion);
             // Reserved value; on load it is read into a local and dropped.
             aWriter.Write(1);
 

@@ -23,7 +23,7 @@ namespace OMN3
             if (await Resolve<IDatabaseService>().MobileUserIsLoggedInAsync())
                 await SignedInAsync();
             else if (Preferences.Get(Settings.AccountsFolder, "") != "")
-                DeviceEventManager.RaisSwitchPageEvent(SharedApp, "Login");
+                DeviceEventManager.RaiseSwitchPageEvent(SharedApp, "Login");
         }
 
         /// <summary>

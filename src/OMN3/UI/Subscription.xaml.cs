@@ -30,7 +30,7 @@ namespace OMN3.UI
         /// </summary>
         void SignInClicked(object sender, EventArgs e)
         {
-            DeviceEventManager.RaisSwitchPageEvent(this, "Login");
+            DeviceEventManager.RaiseSwitchPageEvent(this, "Login");
         }
 
         void Handler(double aPct, string aMessage)

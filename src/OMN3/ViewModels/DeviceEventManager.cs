@@ -12,7 +12,7 @@ namespace OMN3.ViewModels
         /// </summary>
         public static event EventHandler<string> SwitchPage;
 
-        public static void RaisSwitchPageEvent(object sender, string page)
+        public static void RaiseSwitchPageEvent(object sender, string page)
         {
             SwitchPage?.Invoke(sender, page);
         }

@@ -204,7 +204,7 @@ namespace OMN3.ViewModels
 
         static void Skip(object parameter)
         {
-            DeviceEventManager.RaisSwitchPageEvent(null, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
+            DeviceEventManager.RaiseSwitchPageEvent(null, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
         }
 
         async void LoginAsync(object parameter)
@@ -245,7 +245,7 @@ namespace OMN3.ViewModels
                         await TelreTra.Services.UserService.Create(_email, _password);
                         // A non-null command parameter picks the target page by its string form.
                         // Without one, account creation goes to the main page without a reload.
-                        DeviceEventManager.RaisSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
+                        DeviceEventManager.RaiseSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
                     }
                     else
                     {
@@ -253,7 +253,7 @@ namespace OMN3.ViewModels
                         await TelreTra.Services.UserService.Login(_email, _password);
                         // After a login the default target reloads the main page, unlike the
                         // account creation path.
-                        DeviceEventManager.RaisSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainReload");
+                        DeviceEventManager.RaiseSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainReload");
                     }
                 }
                 catch (Exception e)

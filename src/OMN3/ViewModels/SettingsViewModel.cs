@@ -58,8 +58,8 @@ namespace OMN3.ViewModels
         private RelayCommand _setDefaultWpIcon;
         private RelayCommand _setDefaultRouteIcon;
         private RelayCommand _setDefaultTrackIcon;
-        private RelayCommand _estimatedTimeNewPofile;
-        private RelayCommand _estimatedTimeSyncPofiles;
+        private RelayCommand _estimatedTimeNewProfile;
+        private RelayCommand _estimatedTimeSyncProfiles;
         private ObservableCollection<OMN3.Utils.ComboItem> _precision;
         private ObservableCollection<string> _editMode;
         private ObservableCollection<string> _editStyleMode;
@@ -135,16 +135,16 @@ namespace OMN3.ViewModels
             internal set { _setDefaultTrackIcon = value; }
         }
 
-        public RelayCommand EstimatedTimeNewPofile
+        public RelayCommand EstimatedTimeNewProfile
         {
-            get { return _estimatedTimeNewPofile; }
-            internal set { _estimatedTimeNewPofile = value; }
+            get { return _estimatedTimeNewProfile; }
+            internal set { _estimatedTimeNewProfile = value; }
         }
 
-        public RelayCommand EstimatedTimeSyncPofiles
+        public RelayCommand EstimatedTimeSyncProfiles
         {
-            get { return _estimatedTimeSyncPofiles; }
-            internal set { _estimatedTimeSyncPofiles = value; }
+            get { return _estimatedTimeSyncProfiles; }
+            internal set { _estimatedTimeSyncProfiles = value; }
         }
 
         public string UserDataDirectoryText
@@ -801,7 +801,7 @@ namespace OMN3.ViewModels
                                    "Built by: builder@mail.example";
 
         /// <summary>
-        /// Commands are created once here. AboutLink and EstimatedTimeSyncPofiles are not assigned
+        /// Commands are created once here. AboutLink and EstimatedTimeSyncProfiles are not assigned
         /// in this constructor and stay null unless set through their internal setters.
         /// </summary>
         public SettingsViewModel()
@@ -815,7 +815,7 @@ namespace OMN3.ViewModels
             _setDefaultRouteIcon = new RelayCommand(ExecuteSetDefaultRouteIcon);
             _setDefaultTrackIcon = new RelayCommand(ExecuteSetDefaultTrackIcon);
             // Opens the estimated-time profile editor modally. The returned task is not awaited.
-            _estimatedTimeNewPofile = new Commands.RelayCommand(() => NavMan.PushModalAsync(new UI.EstimatedTime()));
+            _estimatedTimeNewProfile = new Commands.RelayCommand(() => NavMan.PushModalAsync(new UI.EstimatedTime()));
         }
 
         private async void ExecuteSubscriptionsLink()

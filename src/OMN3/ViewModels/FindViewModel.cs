@@ -245,7 +245,7 @@ namespace OMN3.ViewModels
 
             // Must run before findTextAsync, which takes these tuples, and after the load, which
             // may add place files.
-            var tuples = currentlyDownloQadedStatus(IsMobile);
+            var tuples = currentlyDownloadedStatus(IsMobile);
 
             UpdateMessage("Loaded");
             if (((BackgroundWorker)sender).CancellationPending)
@@ -259,7 +259,7 @@ namespace OMN3.ViewModels
 
                 var customColumnDict = new Dictionary<string, List<CustomColumn>>();
 
-                var columnsss = new List<CustomColumn>
+                var placeColumns = new List<CustomColumn>
                 {
                     new CustomColumn {Name =  "Col1", HeaderText="BNG Easting",WidthRatio = 0.4666m },
                     new CustomColumn { Name = "Col2", HeaderText="BNG Northing", MinimumWidth = 70, AutoWidth = false, WidthRatio = 0.4666m},
@@ -269,7 +269,7 @@ namespace OMN3.ViewModels
 
                 // The current option's name is the key, so a key equal to "aRoad" or "aPostcode"
                 // would make the following Add calls throw on the duplicate.
-                customColumnDict.Add(_currentOption.ToString(), columnsss);
+                customColumnDict.Add(_currentOption.ToString(), placeColumns);
 
                 customColumnDict.Add("aRoad", new List<CustomColumn>
             {
@@ -352,7 +352,7 @@ namespace OMN3.ViewModels
         /// <summary>
         /// The place files held, each with the option it is for.
         /// </summary>
-        private List<Tuple<string, FindPlaceFilter>> currentlyDownloQadedStatus(bool aIsMobile)
+        private List<Tuple<string, FindPlaceFilter>> currentlyDownloadedStatus(bool aIsMobile)
         {
             if (!Directory.Exists(GazetteerFolder))
                 return new List<Tuple<string, FindPlaceFilter>>();

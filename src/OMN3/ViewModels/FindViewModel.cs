@@ -59,8 +59,6 @@ namespace OMN3.ViewModels
         #region Constructors
         public FindViewModel()
         {
-            FindPlaceFilter tCurrentOption = FindPlaceFilter.Places;
-
             // The can-execute check must be re-raised whenever the text or the option changes,
             // which both setters do.
             SearchCommand = new RelayCommand(
@@ -69,7 +67,7 @@ namespace OMN3.ViewModels
 
             // Set after SearchCommand exists because the setter calls RaiseCanExecuteChanged on
             // it.
-            CurrentOption = tCurrentOption;
+            CurrentOption = FindPlaceFilter.Places;
 
             GotoCommand = new RelayCommand(() => OnGoto?.Invoke(_searchResultSelectedItem as RowPlace));
             AddWayPointCommand = new RelayCommand(() =>
@@ -120,9 +118,7 @@ namespace OMN3.ViewModels
                 var filename = "gaztilleer_zip_v1.zip";
                 var file = "OmnG/Catalogs/en/gazetteer/" + filename;
 
-                var fileFullPath = file;
-
-                Task<string> hash = Task.Run(() => this.CalculateFileChecksumAsString(fileFullPath));
+                Task<string> hash = Task.Run(() => this.CalculateFileChecksumAsString(file));
 
                 DatabaseService.CreateEmptyDatabaseIfNotExists(Catalog.Instance.database);
                 var connection = DatabaseService.CreateConnection();
@@ -145,7 +141,7 @@ namespace OMN3.ViewModels
                 {
                     try
                     {
-                        this.UpdateFileMapData(fileFullPath);
+                        this.UpdateFileMapData(file);
                     }
                     catch (Exception ex)
                     {

@@ -86,7 +86,7 @@ namespace OMN3.ViewModels
             _transparencyObsFont = new ObservableCollection<string>();
             _transparencyObsBackground = new ObservableCollection<string>();
 
-            FillTranparencyCollection(_transparencyObs);
+            FillTransparencyCollection(_transparencyObs);
             TransparencyObsFont = _transparencyObsFont;
             TransparencyObsBackground = _transparencyObsBackground;
 
@@ -97,8 +97,8 @@ namespace OMN3.ViewModels
             for (int size = 8; size <= 32; size += 2)
                 _fontSize.Add(size.ToString());
 
-            FillTranparencyCollection(_transparencyObsFont);
-            FillTranparencyCollection(_transparencyObsBackground);
+            FillTransparencyCollection(_transparencyObsFont);
+            FillTransparencyCollection(_transparencyObsBackground);
         }
 
         public Command CommandTextColor { get; set; }
@@ -205,9 +205,9 @@ namespace OMN3.ViewModels
         {
             set
             {
-                if (value != null && int.TryParse(value.Replace('%', ' '), out int check))
+                if (value != null && int.TryParse(value.Replace('%', ' '), out int percent))
                 {
-                    CurrentWpStyle.TextAlpha = (byte)(255 - check * 255 / 100);
+                    CurrentWpStyle.TextAlpha = (byte)(255 - percent * 255 / 100);
                     UpdateStyleWpUI();
                 }
             }
@@ -360,12 +360,12 @@ namespace OMN3.ViewModels
         /// <summary>
         /// Adds "0 %", then 20 to 100 in steps of 20, then "100%", giving seven entries.
         /// </summary>
-        private void FillTranparencyCollection(ObservableCollection<string> aCollection)
+        private void FillTransparencyCollection(ObservableCollection<string> aCollection)
         {
             aCollection.Add("0 %");
-            for (int ii = 20; ii <= 100; ii += 20)
+            for (int percent = 20; percent <= 100; percent += 20)
             {
-                aCollection.Add(ii.ToString() + " %");
+                aCollection.Add(percent.ToString() + " %");
             }
 
             aCollection.Add("100%");

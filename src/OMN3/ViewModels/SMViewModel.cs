@@ -40,8 +40,7 @@ namespace OMN3.ViewModels
             get => Color.FromHex(CurrentLineStyle.LineColor.GetColorHex());
             set
             {
-                var color = value;
-                CurrentLineStyle.LineColor.SetFromXFColor(color);
+                CurrentLineStyle.LineColor.SetFromXFColor(value);
                 UpdateStyleLineUI();
             }
         }
@@ -51,8 +50,7 @@ namespace OMN3.ViewModels
             get => Color.FromHex(CurrentWpStyle.FontColor.GetColorHex());
             set
             {
-                var color = value;
-                CurrentWpStyle.FontColor.SetFromXFColor(color);
+                CurrentWpStyle.FontColor.SetFromXFColor(value);
                 UpdateStyleWpUI();
             }
         }

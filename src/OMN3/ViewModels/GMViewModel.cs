@@ -411,25 +411,25 @@ namespace OMN3.ViewModels
         {
             Controller.CurrentMapView.SelectedItem = null;
 
-            string poidName = null;
+            string gpxName = null;
 
             if (Controller.CurrentOpenFolder == null)
             {
-                var addPoidViewModel = new AddGMItemViewModel();
-                poidName = await addPoidViewModel.GetNewGpxNameAsync();
+                var addGMItemViewModel = new AddGMItemViewModel();
+                gpxName = await addGMItemViewModel.GetNewGpxNameAsync();
             }
             else
             {
-                poidName = await App.RequestInputAsync(AppResources.InputName, AppResources.NewGPXTitle, AppResources.OK, text: AppResources.NewGPX);
+                gpxName = await App.RequestInputAsync(AppResources.InputName, AppResources.NewGPXTitle, AppResources.OK, text: AppResources.NewGPX);
             }
 
             // An empty or cancelled name stops creation.
-            if (string.IsNullOrEmpty(poidName))
+            if (string.IsNullOrEmpty(gpxName))
                 return;
             //Check if it doesnt already exist
             if (Controller.CurrentOpenFolder != null)
             {
-                var existingItems = Controller.CurrentOpenFolder.Elements.Where(x => x.Name == poidName);
+                var existingItems = Controller.CurrentOpenFolder.Elements.Where(x => x.Name == gpxName);
                 if (existingItems.Any())
                 {
                     await App.AlertAsync(AppResources.AlertExistWPName);
@@ -440,7 +440,7 @@ namespace OMN3.ViewModels
                 }
             }
             //Create item and add to list
-            var item = new GpxFile(poidName);
+            var item = new GpxFile(gpxName);
             item.Srs = await App.RequestAc();
             item.AttachDateTimeStamp();
 
@@ -472,7 +472,7 @@ namespace OMN3.ViewModels
             // The app directory holds the GPX folder; the names of its entries are used to spot
             // duplicate imports.
             var lyCarrier = App.appDir;
-            var layerListCarrier = Directory.EnumerateFileSystemEntries(lyCarrier + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
+            var storedEntries = Directory.EnumerateFileSystemEntries(lyCarrier + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
 
             //Select file with picker
             var path = await App.RequestFilePath();
@@ -493,11 +493,11 @@ namespace OMN3.ViewModels
             switch (extension)
             {
                 case "gpx":
-                    //Create one LY per gpx with the right name
-                    GpxFile LY;
+                    //Create one GpxFile per gpx with the right name
+                    GpxFile importedFile;
                     try
                     {
-                        LY = GetGpxFromUrl(path, App.appDir);
+                        importedFile = GetGpxFromUrl(path, App.appDir);
                     }
                     catch (InvalidOperationException)
                     {
@@ -506,11 +506,11 @@ namespace OMN3.ViewModels
                     }
 
 
-                    if (!string.IsNullOrEmpty(LY.Name))
+                    if (!string.IsNullOrEmpty(importedFile.Name))
                     {
                         var context = new GalleryContext();
                         //Check if not already existing
-                        var exist = layerListCarrier.Where(x => x.GetEndingFolder() == LY.Name).Any();
+                        var exist = storedEntries.Where(x => x.GetEndingFolder() == importedFile.Name).Any();
 
                         if (exist)
                         {
@@ -519,22 +519,22 @@ namespace OMN3.ViewModels
                             IsProcessing = false;
                             return;
                         }
-                        LY.ImportedFromPath = path;
-                        LY.Srs = await App.RequestAc();
-                        LY.AttachDateTimeStamp();
+                        importedFile.ImportedFromPath = path;
+                        importedFile.Srs = await App.RequestAc();
+                        importedFile.AttachDateTimeStamp();
 
                         // An imported file is added to the open folder, or kept at the top level
                         // when no folder is open.
                         if (Controller.CurrentOpenFolder == null)
                         {
-                            Globals.GPXFiles.Add(LY);
-                            context.SaveOrUpdateItems(new[] { LY });
+                            Globals.GPXFiles.Add(importedFile);
+                            context.SaveOrUpdateItems(new[] { importedFile });
                             RefreshUI?.Invoke();
                         }
                         else
                         {
-                        Controller.CurrentOpenFolder.Elements.Add(LY);
-                        LY.GmParent = Controller.CurrentOpenFolder as GpxFolder;
+                        Controller.CurrentOpenFolder.Elements.Add(importedFile);
+                        importedFile.GmParent = Controller.CurrentOpenFolder as GpxFolder;
                         }
 
                         IsProcessing = false;

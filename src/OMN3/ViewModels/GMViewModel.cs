@@ -388,12 +388,12 @@ namespace OMN3.ViewModels
                 }
                 else
                 {
-                    var folder = item as GpxFile;
-                    if (folder != null)
+                    var file = item as GpxFile;
+                    if (file != null)
                     {
-                        var options = "GPX File name - ShowOnMap - Gpx file color\n";
-                        options += $"        {folder.Name} - {folder.ShowOnMap} - {folder.ColorLine}";
-                        Debug.WriteLine(options);
+                        var message = "GPX File name - ShowOnMap - Gpx file color\n";
+                        message += $"        {file.Name} - {file.ShowOnMap} - {file.ColorLine}";
+                        Debug.WriteLine(message);
                     }
                 }
 

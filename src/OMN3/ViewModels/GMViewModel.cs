@@ -162,7 +162,7 @@ namespace OMN3.ViewModels
                     var Name = ((BaseGpxFile)Controller.CurrentMapView.SelectedItem).Name;
                     // First() throws when no file in the tree carries the selected item's name, so
                     // the selected map item is expected to come from this tree.
-                    list = new List<GpxFile> { (GpxFile)allFiles.Where(x => x.Name == Name).First() };
+                    list = new List<GpxFile> { allFiles.Where(x => x.Name == Name).First() };
                 }
             }
             await OnSaveFilesFromBundle(list);
@@ -220,7 +220,7 @@ namespace OMN3.ViewModels
                     {
                         track.LineStyle = gpxFile.ColorLine;
                     }
-                    Controller.CurrentMapView.ShowGpxFileOnMap((BaseGpxFile)gpxFile);
+                    Controller.CurrentMapView.ShowGpxFileOnMap(gpxFile);
 
                     // The zoom is queued on the main thread after the file has been added to the
                     // map, so it runs after the current tree update finishes.
@@ -294,7 +294,7 @@ namespace OMN3.ViewModels
 
                     // AddOrRemoveGpx is called after ShowOnMap has been set to false, so here it
                     // takes the file off the map.
-                    Controller.CurrentMapView.AddOrRemoveGpx((BaseGpxFile)gpxFile);
+                    Controller.CurrentMapView.AddOrRemoveGpx(gpxFile);
                     if (oldCenteredGpx != null)
                         Controller.CurrentMapView.CenteredGpx = oldCenteredGpx;
                 }
@@ -320,7 +320,7 @@ namespace OMN3.ViewModels
 
 
                             if (gpx != null)
-                                Controller.CurrentMapView.AddOrRemoveGpx(gpx.Gpx as BaseGpxFile);
+                                Controller.CurrentMapView.AddOrRemoveGpx(gpx.Gpx);
                         }
                         if (element is GpxFolder gpxFolder2)
                         {
@@ -458,9 +458,9 @@ namespace OMN3.ViewModels
                 Globals.GPXFiles = context.SaveOrUpdateItems(Globals.GPXFiles);
                 RefreshUI?.Invoke();
             }
-            // GmParent is null for a top level file, because the cast gives null when no folder is
+            // GmParent is null for a top level file, as CurrentOpenFolder is null when no folder is
             // open.
-            item.GmParent = Controller.CurrentOpenFolder as GpxFolder;
+            item.GmParent = Controller.CurrentOpenFolder;
             return;
         }
         async void OnImportGPX()
@@ -534,7 +534,7 @@ namespace OMN3.ViewModels
                         else
                         {
                         Controller.CurrentOpenFolder.Elements.Add(importedFile);
-                        importedFile.GmParent = Controller.CurrentOpenFolder as GpxFolder;
+                        importedFile.GmParent = Controller.CurrentOpenFolder;
                         }
 
                         IsProcessing = false;
@@ -563,7 +563,7 @@ namespace OMN3.ViewModels
                 else
                 {
                     var Name = ((BaseGpxFile)Controller.CurrentMapView.SelectedItem).Name;
-                    list = new List<GpxFile> { (GpxFile)allFiles.Where(x => x.Name == Name).First() };
+                    list = new List<GpxFile> { allFiles.Where(x => x.Name == Name).First() };
                 }
             }
             await OnSaveFilesFromBundle(list);

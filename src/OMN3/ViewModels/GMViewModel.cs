@@ -471,8 +471,7 @@ namespace OMN3.ViewModels
 
             // The app directory holds the GPX folder; the names of its entries are used to spot
             // duplicate imports.
-            var lyCarrier = App.appDir;
-            var storedEntries = Directory.EnumerateFileSystemEntries(lyCarrier + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
+            var storedEntries = Directory.EnumerateFileSystemEntries(App.appDir + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
 
             //Select file with picker
             var path = await App.RequestFilePath();

@@ -120,7 +120,7 @@ namespace OMN3.ViewModels
         public async void Copy()
         {
             //check if space is needed
-            var bNeedFreeSoace = false;
+            var validationFailed = false;
             var infoStr = "";
 
             // When any target lacks room, an alert lists the shortfalls and the worker never
@@ -132,7 +132,7 @@ namespace OMN3.ViewModels
 
                 if (needSpaceList.Count > 0)
                 {
-                    bNeedFreeSoace = true;
+                    validationFailed = true;
                     infoStr = "Not enough space for following changes\n";
                     foreach (var spaceNeeded in needSpaceList)
                     {
@@ -147,11 +147,11 @@ namespace OMN3.ViewModels
 
             if (!CanWrite(_destinationDirectory))
             {
-                bNeedFreeSoace = true;
+                validationFailed = true;
                 infoStr = $"The maps can't be moved to {_destinationDirectory}: that folder can't be written.";
             }
 
-            if (bNeedFreeSoace)
+            if (validationFailed)
             {
                 Settings.MovingMapData = false;
                 await UserDialogs.Instance.AlertAsync("Failed Validation",
@@ -219,7 +219,7 @@ namespace OMN3.ViewModels
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
             bool success;
-            string ss;
+            string error;
             try
             {
                 var fileCopier = new FileCopier(_sourceDirectory, _destinationDirectory);
@@ -257,7 +257,7 @@ namespace OMN3.ViewModels
                         map.TmpName = map.FileData.FullName;
                         foreach (var m in map.OMap.Group)
                         {
-                            var oMap = m.FileName.LoadOMap(out ss);
+                            var oMap = m.FileName.LoadOMap(out error);
                             if (oMap != null)
                             {
                                 oMap.FirstLoad(m.FileName);

@@ -212,8 +212,8 @@ namespace OMN3.ViewModels
 
             // A new SQLite connection and database service are built on every login attempt, using
             // the app database path and the platform cache directory.
-            IDatabaseService _databaseService     = new TelreTra.Services.DatabaseService(new SQLite.SQLiteConnection(OMN3.App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory);
-            bool TrueInternet = false;
+            IDatabaseService databaseService     = new TelreTra.Services.DatabaseService(new SQLite.SQLiteConnection(OMN3.App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory);
+            bool hasInternet = false;
             try
             {
 
@@ -222,18 +222,18 @@ namespace OMN3.ViewModels
                 // call fails.
                 if (!SignInMode)
                 {
-                    TrueInternet = await _databaseService.LoadDataFromCloud_CheckIfInternet();
+                    hasInternet = await databaseService.LoadDataFromCloud_CheckIfInternet();
                 }
-                else TrueInternet = true;
+                else hasInternet = true;
             }
             catch (Exception ex)
             {
                 // An exception from the connectivity check is treated the same as no connection,
                 // so nothing below runs.
-                TrueInternet = false;
+                hasInternet = false;
             }
 
-            if (TrueInternet)
+            if (hasInternet)
             {
                 try
                 {

@@ -194,8 +194,7 @@ namespace OMN3.ViewModels
                     double val;
                     try
                     {
-                        var stat = await MapService.GetMapStat(grid);
-                        val = (double)stat;
+                        val = await MapService.GetMapStat(grid);
                     }
                     catch 
                     {
@@ -237,8 +236,7 @@ namespace OMN3.ViewModels
                         double statisticsUpdate_val;
                         try
                         {
-                            var stat = await MapService.GetMapStat(grid);
-                            statisticsUpdate_val = (double)stat;
+                            statisticsUpdate_val = await MapService.GetMapStat(grid);
                         }
                         catch (Exception ex) 
                         {
@@ -262,8 +260,7 @@ namespace OMN3.ViewModels
                         double statisticsUpdate_val;
                         try
                         {
-                            var stat = await MapService.GetMapStat(grid);
-                            statisticsUpdate_val = (double)stat;
+                            statisticsUpdate_val = await MapService.GetMapStat(grid);
                         }
                         catch (Exception ex)
                         {

@@ -125,21 +125,21 @@ namespace OMN3.ViewModels
             var result = await estimatedTimeRepo.Read(id, EstimatedTime.LocalTableName);
 
             // Uses the embedded "DefaultEstimates" text only when no stored record is found.
-            var rs = result == null ? new FormsNotify().ReadTextFromEmbeddedResource("DefaultEstimates")
+            var profilesText = result == null ? new FormsNotify().ReadTextFromEmbeddedResource("DefaultEstimates")
                 : result.EstimatedTimes;
 
-            string[] strList = rs.Split(';');
+            string[] profileEntries = profilesText.Split(';');
 
             List<string> list = new List<string>();
             //Get all defaults
-            foreach (string s in strList)
+            foreach (string s in profileEntries)
             {
                 // Skips blank entries, for example the one left by a trailing ';'.
                 if (s != "")
                 {
-                    string id1 = s.Split(':')[0];
-                    EstimatedTime et = await GetEstimatedTime(id1);
-                    list.Add(et?.ToString() ?? s);
+                    string entryId = s.Split(':')[0];
+                    EstimatedTime storedProfile = await GetEstimatedTime(entryId);
+                    list.Add(storedProfile?.ToString() ?? s);
                 }
             }
 
@@ -160,11 +160,11 @@ namespace OMN3.ViewModels
             Repository<EstimatedTimeDb> estimatedTimeRepo = new Repository<EstimatedTimeDb>();
             MobileServiceCollection<EstimatedTimeDb, EstimatedTimeDb> localRecords = await estimatedTimeRepo.ReadAll(EstimatedTime.LocalTableName, EstimatedTimeDataLoaderStatus.EstimatedTimesLoaded);
 
-            EstimatedTimeDb fet = localRecords.FirstOrDefault(i => i.Id == aId);
-            if (fet == null)
-                fet = localRecords.FirstOrDefault();
+            EstimatedTimeDb localRecord = localRecords.FirstOrDefault(i => i.Id == aId);
+            if (localRecord == null)
+                localRecord = localRecords.FirstOrDefault();
 
-            return fet == null ? null : new EstimatedTime(fet);
+            return localRecord == null ? null : new EstimatedTime(localRecord);
         }
     }
 }

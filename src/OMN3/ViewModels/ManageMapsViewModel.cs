@@ -38,8 +38,8 @@ namespace OMN3.ViewModels
         {
             // Waits one second before reading the completed layer from the current Items.
             await Task.Delay(1000);
-            var wgs84 = (await App.Resolve<TelreTra.Interfaces.IMyMapsService>().GetMyMapCompletedLayer("Map", this.Items)); 
-            MessagingCenter.Send(this, MainPage_Content.SelectedLayer, wgs84);
+            var completedLayer = (await App.Resolve<TelreTra.Interfaces.IMyMapsService>().GetMyMapCompletedLayer("Map", this.Items)); 
+            MessagingCenter.Send(this, MainPage_Content.SelectedLayer, completedLayer);
         }
 
         public object SelectedItem

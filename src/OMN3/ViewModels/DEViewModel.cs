@@ -223,14 +223,14 @@ namespace OMN3.ViewModels
                     // When the track being saved is the selected one, the selection moves to the
                     // new file and the old file is deleted. The file is only removed after the new
                     // one has been opened.
-                    var fix = GPXManager.SelectedGpx != null &&
+                    var savingSelected = GPXManager.SelectedGpx != null &&
                         (new FileInfo(oldFile).Name == new FileInfo(GPXManager.SelectedGpx.FileName).Name);
 
-                    if (fix)
+                    if (savingSelected)
                         GPXManager.SelectedGpx =
                             GPXManager.OpenFile(GPXManager.SaveAsFile(gpx, folder));
                     else GPXManager.OpenFile(GPXManager.SaveAsFile(gpx, folder));
-                    if (fix)
+                    if (savingSelected)
                     {
                         if (File.Exists(oldFile))
                             File.Delete(oldFile);

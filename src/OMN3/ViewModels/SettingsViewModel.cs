@@ -360,9 +360,9 @@ namespace OMN3.ViewModels
                 // The local holds the current "use spaces" state, not the flag itself. The flag is
                 // toggled only when the requested value differs, so setting the same value twice
                 // leaves it alone.
-                var lNoSpaces = !Settings.PositionFormatI.HasFlag(CoordinateFlaggedType.NoSpaces);
+                var lUseSpaces = !Settings.PositionFormatI.HasFlag(CoordinateFlaggedType.NoSpaces);
 
-                if (lNoSpaces != value)
+                if (lUseSpaces != value)
                 {
                     Settings.ToggleI(CoordinateFlaggedType.NoSpaces);
                 }
@@ -375,9 +375,9 @@ namespace OMN3.ViewModels
             set
             {
                 // Same inversion as IngUseSpaces, applied to the GB format flags.
-                var lNoSpaces = !Settings.PositionFormatG.HasFlag(CoordinateFlaggedType.NoSpaces);
+                var lUseSpaces = !Settings.PositionFormatG.HasFlag(CoordinateFlaggedType.NoSpaces);
 
-                if (lNoSpaces != value)
+                if (lUseSpaces != value)
                 {
                     Settings.ToggleG(CoordinateFlaggedType.NoSpaces);
                 }

@@ -37,14 +37,14 @@ namespace OMN3.ViewModels
             ZoomLocked = aLock;
         }
 
-        public void UnSelectCurrenPoint()
+        public void UnSelectCurrentPoint()
         {
             GPXManager.UnSelectAllWaypoints();
             if (SelectedItem is Waypoint)
                 SelectedItem = null;
         }
 
-        public void UnSelectCurrenGpx()
+        public void UnSelectCurrentGpx()
         {
             if (SelectedItem is BaseGpxFile)
                 SelectedItem = null;

@@ -197,8 +197,8 @@ namespace OMN3.ViewModels
             }
 
             Debug.WriteLine($"Now { GPXManager.SelectedWaypoints.Count() } items are selected");
-            Controller.CurrentMapView.UnSelectCurrenPoint();
-            Controller.CurrentMapView.UnSelectCurrenGpx();
+            Controller.CurrentMapView.UnSelectCurrentPoint();
+            Controller.CurrentMapView.UnSelectCurrentGpx();
         }
 
         //When expanding an item from the treeview programatically, it needs to be refreshed 
@@ -289,7 +289,7 @@ namespace OMN3.ViewModels
                     Controller.CurrentMapView.CenteredGpx = null;
                     Controller.CurrentMapView.LockMovementOnGpx(false);
                     Controller.CurrentMapView.LockZoomOnGpx(false);
-                    Controller.CurrentMapView.UnSelectCurrenGpx();
+                    Controller.CurrentMapView.UnSelectCurrentGpx();
                     UnSelectChildren(gpxFile);
 
                     // AddOrRemoveGpx is called after ShowOnMap has been set to false, so here it
@@ -314,7 +314,7 @@ namespace OMN3.ViewModels
                                 Controller.CurrentMapView.CenteredGpx = null;
                                 Controller.CurrentMapView.LockMovementOnGpx(false);
                                 Controller.CurrentMapView.LockZoomOnGpx(false);
-                                Controller.CurrentMapView.UnSelectCurrenGpx();
+                                Controller.CurrentMapView.UnSelectCurrentGpx();
                                 UnSelectChildren(gpx.Gpx);
                             }
 

@@ -496,7 +496,7 @@ namespace OMN3.ViewModels
                     GpxFile importedFile;
                     try
                     {
-                        importedFile = GetGpxFromUrl(path, App.appDir);
+                        importedFile = GetGpxFromPath(path, App.appDir);
                     }
                     catch (InvalidOperationException)
                     {
@@ -623,7 +623,7 @@ namespace OMN3.ViewModels
         /// <summary>
         /// A GPX file read from the path, to be kept in the data folder's GPX folder.
         /// </summary>
-        GpxFile GetGpxFromUrl(string path, string dir)
+        GpxFile GetGpxFromPath(string path, string dir)
         {
             var gpx = GPX.LoadFile(path);
             gpx.FileName = Path.Combine(dir, Globals.DirIdentifier, Path.GetFileName(path));

@@ -87,8 +87,8 @@ namespace OMN3.ViewModels
         {
             get
             {
-                var accuracy = _gpsConnectionService?.Location;
-                return accuracy is null ? null : $"{accuracy.Accuracy} m";
+                var gpsLocation = _gpsConnectionService?.Location;
+                return gpsLocation is null ? null : $"{gpsLocation.Accuracy} m";
             }
         }
 
@@ -96,8 +96,8 @@ namespace OMN3.ViewModels
         {
             get
             {
-                var alt = _gpsConnectionService?.Location;
-                return alt is null ? null : $"{alt.Altitude} m";
+                var gpsLocation = _gpsConnectionService?.Location;
+                return gpsLocation is null ? null : $"{gpsLocation.Altitude} m";
             }
         }
 
@@ -146,8 +146,8 @@ namespace OMN3.ViewModels
         {
             get
             {
-                var verAccuracy = _gpsConnectionService?.Location;
-                return verAccuracy is null ? null : $"{verAccuracy.AltitudeAccuracy} m";
+                var gpsLocation = _gpsConnectionService?.Location;
+                return gpsLocation is null ? null : $"{gpsLocation.AltitudeAccuracy} m";
             }
         }
 

@@ -59,8 +59,6 @@ namespace OMN3.ViewModels
         #region Constructors
         public FindViewModel()
         {
-            FindPlaceFilter tCurrentOption = FindPlaceFilter.Places;
-
             // The can-execute check must be re-raised whenever the text or the option changes,
             // which both setters do.
             SearchCommand = new RelayCommand(
@@ -69,7 +67,7 @@ namespace OMN3.ViewModels
 
             // Set after SearchCommand exists because the setter calls RaiseCanExecuteChanged on
             // it.
-            CurrentOption = tCurrentOption;
+            CurrentOption = FindPlaceFilter.Places;
 
             GotoCommand = new RelayCommand(() => OnGoto?.Invoke(_searchResultSelectedItem as RowPlace));
             AddWayPointCommand = new RelayCommand(() =>
@@ -120,9 +118,7 @@ namespace OMN3.ViewModels
                 var filename = "gaztilleer_zip_v1.zip";
                 var file = "OmnG/Catalogs/en/gazetteer/" + filename;
 
-                var fileFullPath = file;
-
-                Task<string> hash = Task.Run(() => this.CalculateFileChecksumAsString(fileFullPath));
+                Task<string> hash = Task.Run(() => this.CalculateFileChecksumAsString(file));
 
                 DatabaseService.CreateEmptyDatabaseIfNotExists(Catalog.Instance.database);
                 var connection = DatabaseService.CreateConnection();
@@ -145,7 +141,7 @@ namespace OMN3.ViewModels
                 {
                     try
                     {
-                        this.UpdateFileMapData(fileFullPath);
+                        this.UpdateFileMapData(file);
                     }
                     catch (Exception ex)
                     {
@@ -245,7 +241,7 @@ namespace OMN3.ViewModels
 
             // Must run before findTextAsync, which takes these tuples, and after the load, which
             // may add place files.
-            var tuples = currentlyDownloQadedStatus(IsMobile);
+            var tuples = currentlyDownloadedStatus(IsMobile);
 
             UpdateMessage("Loaded");
             if (((BackgroundWorker)sender).CancellationPending)
@@ -259,7 +255,7 @@ namespace OMN3.ViewModels
 
                 var customColumnDict = new Dictionary<string, List<CustomColumn>>();
 
-                var columnsss = new List<CustomColumn>
+                var placeColumns = new List<CustomColumn>
                 {
                     new CustomColumn {Name =  "Col1", HeaderText="BNG Easting",WidthRatio = 0.4666m },
                     new CustomColumn { Name = "Col2", HeaderText="BNG Northing", MinimumWidth = 70, AutoWidth = false, WidthRatio = 0.4666m},
@@ -269,7 +265,7 @@ namespace OMN3.ViewModels
 
                 // The current option's name is the key, so a key equal to "aRoad" or "aPostcode"
                 // would make the following Add calls throw on the duplicate.
-                customColumnDict.Add(_currentOption.ToString(), columnsss);
+                customColumnDict.Add(_currentOption.ToString(), placeColumns);
 
                 customColumnDict.Add("aRoad", new List<CustomColumn>
             {
@@ -352,7 +348,7 @@ namespace OMN3.ViewModels
         /// <summary>
         /// The place files held, each with the option it is for.
         /// </summary>
-        private List<Tuple<string, FindPlaceFilter>> currentlyDownloQadedStatus(bool aIsMobile)
+        private List<Tuple<string, FindPlaceFilter>> currentlyDownloadedStatus(bool aIsMobile)
         {
             if (!Directory.Exists(GazetteerFolder))
                 return new List<Tuple<string, FindPlaceFilter>>();

@@ -162,7 +162,7 @@ namespace OMN3.ViewModels
                     var Name = ((BaseGpxFile)Controller.CurrentMapView.SelectedItem).Name;
                     // First() throws when no file in the tree carries the selected item's name, so
                     // the selected map item is expected to come from this tree.
-                    list = new List<GpxFile> { (GpxFile)allFiles.Where(x => x.Name == Name).First() };
+                    list = new List<GpxFile> { allFiles.Where(x => x.Name == Name).First() };
                 }
             }
             await OnSaveFilesFromBundle(list);
@@ -197,8 +197,8 @@ namespace OMN3.ViewModels
             }
 
             Debug.WriteLine($"Now { GPXManager.SelectedWaypoints.Count() } items are selected");
-            Controller.CurrentMapView.UnSelectCurrenPoint();
-            Controller.CurrentMapView.UnSelectCurrenGpx();
+            Controller.CurrentMapView.UnSelectCurrentPoint();
+            Controller.CurrentMapView.UnSelectCurrentGpx();
         }
 
         //When expanding an item from the treeview programatically, it needs to be refreshed 
@@ -220,7 +220,7 @@ namespace OMN3.ViewModels
                     {
                         track.LineStyle = gpxFile.ColorLine;
                     }
-                    Controller.CurrentMapView.ShowGpxFileOnMap((BaseGpxFile)gpxFile);
+                    Controller.CurrentMapView.ShowGpxFileOnMap(gpxFile);
 
                     // The zoom is queued on the main thread after the file has been added to the
                     // map, so it runs after the current tree update finishes.
@@ -289,12 +289,12 @@ namespace OMN3.ViewModels
                     Controller.CurrentMapView.CenteredGpx = null;
                     Controller.CurrentMapView.LockMovementOnGpx(false);
                     Controller.CurrentMapView.LockZoomOnGpx(false);
-                    Controller.CurrentMapView.UnSelectCurrenGpx();
+                    Controller.CurrentMapView.UnSelectCurrentGpx();
                     UnSelectChildren(gpxFile);
 
                     // AddOrRemoveGpx is called after ShowOnMap has been set to false, so here it
                     // takes the file off the map.
-                    Controller.CurrentMapView.AddOrRemoveGpx((BaseGpxFile)gpxFile);
+                    Controller.CurrentMapView.AddOrRemoveGpx(gpxFile);
                     if (oldCenteredGpx != null)
                         Controller.CurrentMapView.CenteredGpx = oldCenteredGpx;
                 }
@@ -314,13 +314,13 @@ namespace OMN3.ViewModels
                                 Controller.CurrentMapView.CenteredGpx = null;
                                 Controller.CurrentMapView.LockMovementOnGpx(false);
                                 Controller.CurrentMapView.LockZoomOnGpx(false);
-                                Controller.CurrentMapView.UnSelectCurrenGpx();
+                                Controller.CurrentMapView.UnSelectCurrentGpx();
                                 UnSelectChildren(gpx.Gpx);
                             }
 
 
                             if (gpx != null)
-                                Controller.CurrentMapView.AddOrRemoveGpx(gpx.Gpx as BaseGpxFile);
+                                Controller.CurrentMapView.AddOrRemoveGpx(gpx.Gpx);
                         }
                         if (element is GpxFolder gpxFolder2)
                         {
@@ -388,12 +388,12 @@ namespace OMN3.ViewModels
                 }
                 else
                 {
-                    var folder = item as GpxFile;
-                    if (folder != null)
+                    var file = item as GpxFile;
+                    if (file != null)
                     {
-                        var options = "GPX File name - ShowOnMap - Gpx file color\n";
-                        options += $"        {folder.Name} - {folder.ShowOnMap} - {folder.ColorLine}";
-                        Debug.WriteLine(options);
+                        var message = "GPX File name - ShowOnMap - Gpx file color\n";
+                        message += $"        {file.Name} - {file.ShowOnMap} - {file.ColorLine}";
+                        Debug.WriteLine(message);
                     }
                 }
 
@@ -411,25 +411,25 @@ namespace OMN3.ViewModels
         {
             Controller.CurrentMapView.SelectedItem = null;
 
-            string poidName = null;
+            string gpxName = null;
 
             if (Controller.CurrentOpenFolder == null)
             {
-                var addPoidViewModel = new AddGMItemViewModel();
-                poidName = await addPoidViewModel.GetNewGpxNameAsync();
+                var addGMItemViewModel = new AddGMItemViewModel();
+                gpxName = await addGMItemViewModel.GetNewGpxNameAsync();
             }
             else
             {
-                poidName = await App.RequestInputAsync(AppResources.InputName, AppResources.NewGPXTitle, AppResources.OK, text: AppResources.NewGPX);
+                gpxName = await App.RequestInputAsync(AppResources.InputName, AppResources.NewGPXTitle, AppResources.OK, text: AppResources.NewGPX);
             }
 
             // An empty or cancelled name stops creation.
-            if (string.IsNullOrEmpty(poidName))
+            if (string.IsNullOrEmpty(gpxName))
                 return;
             //Check if it doesnt already exist
             if (Controller.CurrentOpenFolder != null)
             {
-                var existingItems = Controller.CurrentOpenFolder.Elements.Where(x => x.Name == poidName);
+                var existingItems = Controller.CurrentOpenFolder.Elements.Where(x => x.Name == gpxName);
                 if (existingItems.Any())
                 {
                     await App.AlertAsync(AppResources.AlertExistWPName);
@@ -440,7 +440,7 @@ namespace OMN3.ViewModels
                 }
             }
             //Create item and add to list
-            var item = new GpxFile(poidName);
+            var item = new GpxFile(gpxName);
             item.Srs = await App.RequestAc();
             item.AttachDateTimeStamp();
 
@@ -458,9 +458,9 @@ namespace OMN3.ViewModels
                 Globals.GPXFiles = context.SaveOrUpdateItems(Globals.GPXFiles);
                 RefreshUI?.Invoke();
             }
-            // GmParent is null for a top level file, because the cast gives null when no folder is
+            // GmParent is null for a top level file, as CurrentOpenFolder is null when no folder is
             // open.
-            item.GmParent = Controller.CurrentOpenFolder as GpxFolder;
+            item.GmParent = Controller.CurrentOpenFolder;
             return;
         }
         async void OnImportGPX()
@@ -471,8 +471,7 @@ namespace OMN3.ViewModels
 
             // The app directory holds the GPX folder; the names of its entries are used to spot
             // duplicate imports.
-            var lyCarrier = App.appDir;
-            var layerListCarrier = Directory.EnumerateFileSystemEntries(lyCarrier + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
+            var storedEntries = Directory.EnumerateFileSystemEntries(App.appDir + "/" + Globals.DirIdentifier).Where(x => x.Contains(".DS_Store") == false).ToList();
 
             //Select file with picker
             var path = await App.RequestFilePath();
@@ -493,11 +492,11 @@ namespace OMN3.ViewModels
             switch (extension)
             {
                 case "gpx":
-                    //Create one LY per gpx with the right name
-                    GpxFile LY;
+                    //Create one GpxFile per gpx with the right name
+                    GpxFile importedFile;
                     try
                     {
-                        LY = GetGpxFromUrl(path, App.appDir);
+                        importedFile = GetGpxFromPath(path, App.appDir);
                     }
                     catch (InvalidOperationException)
                     {
@@ -506,11 +505,11 @@ namespace OMN3.ViewModels
                     }
 
 
-                    if (!string.IsNullOrEmpty(LY.Name))
+                    if (!string.IsNullOrEmpty(importedFile.Name))
                     {
                         var context = new GalleryContext();
                         //Check if not already existing
-                        var exist = layerListCarrier.Where(x => x.GetEndingFolder() == LY.Name).Any();
+                        var exist = storedEntries.Where(x => x.GetEndingFolder() == importedFile.Name).Any();
 
                         if (exist)
                         {
@@ -519,22 +518,22 @@ namespace OMN3.ViewModels
                             IsProcessing = false;
                             return;
                         }
-                        LY.ImportedFromPath = path;
-                        LY.Srs = await App.RequestAc();
-                        LY.AttachDateTimeStamp();
+                        importedFile.ImportedFromPath = path;
+                        importedFile.Srs = await App.RequestAc();
+                        importedFile.AttachDateTimeStamp();
 
                         // An imported file is added to the open folder, or kept at the top level
                         // when no folder is open.
                         if (Controller.CurrentOpenFolder == null)
                         {
-                            Globals.GPXFiles.Add(LY);
-                            context.SaveOrUpdateItems(new[] { LY });
+                            Globals.GPXFiles.Add(importedFile);
+                            context.SaveOrUpdateItems(new[] { importedFile });
                             RefreshUI?.Invoke();
                         }
                         else
                         {
-                        Controller.CurrentOpenFolder.Elements.Add(LY);
-                        LY.GmParent = Controller.CurrentOpenFolder as GpxFolder;
+                        Controller.CurrentOpenFolder.Elements.Add(importedFile);
+                        importedFile.GmParent = Controller.CurrentOpenFolder;
                         }
 
                         IsProcessing = false;
@@ -563,7 +562,7 @@ namespace OMN3.ViewModels
                 else
                 {
                     var Name = ((BaseGpxFile)Controller.CurrentMapView.SelectedItem).Name;
-                    list = new List<GpxFile> { (GpxFile)allFiles.Where(x => x.Name == Name).First() };
+                    list = new List<GpxFile> { allFiles.Where(x => x.Name == Name).First() };
                 }
             }
             await OnSaveFilesFromBundle(list);
@@ -624,7 +623,7 @@ namespace OMN3.ViewModels
         /// <summary>
         /// A GPX file read from the path, to be kept in the data folder's GPX folder.
         /// </summary>
-        GpxFile GetGpxFromUrl(string path, string dir)
+        GpxFile GetGpxFromPath(string path, string dir)
         {
             var gpx = GPX.LoadFile(path);
             gpx.FileName = Path.Combine(dir, Globals.DirIdentifier, Path.GetFileName(path));

@@ -204,7 +204,7 @@ namespace OMN3.ViewModels
 
         static void Skip(object parameter)
         {
-            DeviceEventManager.RaisSwitchPageEvent(null, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
+            DeviceEventManager.RaiseSwitchPageEvent(null, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
         }
 
         async void LoginAsync(object parameter)
@@ -212,8 +212,8 @@ namespace OMN3.ViewModels
 
             // A new SQLite connection and database service are built on every login attempt, using
             // the app database path and the platform cache directory.
-            IDatabaseService _databaseService     = new TelreTra.Services.DatabaseService(new SQLite.SQLiteConnection(OMN3.App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory);
-            bool TrueInternet = false;
+            IDatabaseService databaseService     = new TelreTra.Services.DatabaseService(new SQLite.SQLiteConnection(OMN3.App.DBPath), Xamarin.Essentials.FileSystem.CacheDirectory);
+            bool hasInternet = false;
             try
             {
 
@@ -222,18 +222,18 @@ namespace OMN3.ViewModels
                 // call fails.
                 if (!SignInMode)
                 {
-                    TrueInternet = await _databaseService.LoadDataFromCloud_CheckIfInternet();
+                    hasInternet = await databaseService.LoadDataFromCloud_CheckIfInternet();
                 }
-                else TrueInternet = true;
+                else hasInternet = true;
             }
             catch (Exception ex)
             {
                 // An exception from the connectivity check is treated the same as no connection,
                 // so nothing below runs.
-                TrueInternet = false;
+                hasInternet = false;
             }
 
-            if (TrueInternet)
+            if (hasInternet)
             {
                 try
                 {
@@ -245,7 +245,7 @@ namespace OMN3.ViewModels
                         await TelreTra.Services.UserService.Create(_email, _password);
                         // A non-null command parameter picks the target page by its string form.
                         // Without one, account creation goes to the main page without a reload.
-                        DeviceEventManager.RaisSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
+                        DeviceEventManager.RaiseSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainNotReload");
                     }
                     else
                     {
@@ -253,7 +253,7 @@ namespace OMN3.ViewModels
                         await TelreTra.Services.UserService.Login(_email, _password);
                         // After a login the default target reloads the main page, unlike the
                         // account creation path.
-                        DeviceEventManager.RaisSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainReload");
+                        DeviceEventManager.RaiseSwitchPageEvent(this, parameter != null ? parameter.ToString() : "LoginToMainReload");
                     }
                 }
                 catch (Exception e)

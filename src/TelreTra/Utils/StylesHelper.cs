@@ -32,7 +32,7 @@ namespace TelreTra.Utils
             var menu = new NSMenuItem();
             new NSMenu("").AddItem(menu);
 
-            PouplateStylesMenu(menu, true);
+            PopulateStylesMenu(menu, true);
 
             // The popup Y is the window height minus the bottom-up mouse Y, then shifted 17 down.
             // For example, a height of 800 and a mouse Y of 300 give 517. X is offset 15 right of
@@ -121,7 +121,7 @@ namespace TelreTra.Utils
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static void PouplateStylesMenu(AppKit.NSMenuItem waypointStyleItem, bool isRoute)
+        private static void PopulateStylesMenu(AppKit.NSMenuItem waypointStyleItem, bool isRoute)
         {
         }
 
@@ -158,7 +158,7 @@ namespace TelreTra.Utils
             var menu = new NSMenuItem();
             new NSMenu("").AddItem(menu);
 
-            PouplateStylesMenu(menu, false);
+            PopulateStylesMenu(menu, false);
 
             menu.Menu.PopUpMenu(menu, new CoreGraphics.CGPoint(NSEvent.CurrentMouseLocation.X + 15, NSApplication.SharedApplication.MainWindow.Frame.Size.Height - NSEvent.CurrentMouseLocation.Y + 17), null);
 

@@ -90,11 +90,11 @@ namespace TelreTra.Utils
             {
                 // The start of the file name, just past the last separator. It is 0 when no
                 // separator is present.
-                var path1 = line.LastIndexOf(Path.DirectorySeparatorChar.ToString()) + 1;
+                var nameStart = line.LastIndexOf(Path.DirectorySeparatorChar.ToString()) + 1;
 
 
 
-                var action = line.Substring(path1, line.Length - path1);
+                var action = line.Substring(nameStart, line.Length - nameStart);
 
                 var lastIndexOfDot = action.LastIndexOf(".");
                 // Drops the extension, the same as Substring(0, lastIndexOfDot). For example,

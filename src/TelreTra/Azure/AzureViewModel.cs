@@ -21,27 +21,27 @@ namespace TelreTra.Azure
 		/// </summary>
 		private static void Init(string accountName, string accessKey, bool userDataServer)
 		{
-			var stroageReference = new Storage();
+			var storageReference = new Storage();
 
 			if (userDataServer)
 			{
-				stroageReference.Account = accountName;
-				stroageReference.BlobType = faster.Testing.Constants.BlockBlob;
-				stroageReference.BlobEndPoint = string.Format(@"https://{0}.blob.core.windows.net", accountName);
-				stroageReference.Key = accessKey;
-				stroageReference.SharedKeyAuthorizationScheme = @"SharedKey";
+				storageReference.Account = accountName;
+				storageReference.BlobType = faster.Testing.Constants.BlockBlob;
+				storageReference.BlobEndPoint = string.Format(@"https://{0}.blob.core.windows.net", accountName);
+				storageReference.Key = accessKey;
+				storageReference.SharedKeyAuthorizationScheme = @"SharedKey";
 
-				cloudClientAccountUserData = stroageReference;
+				cloudClientAccountUserData = storageReference;
 			}
 			else
 			{
-				stroageReference.Account = accountName;
-				stroageReference.BlobType = faster.Testing.Constants.BlockBlob;
-				stroageReference.BlobEndPoint = string.Format(@"https://{0}.blob.core.windows.net", accountName);
-				stroageReference.Key = accessKey;
-				stroageReference.SharedKeyAuthorizationScheme = @"SharedKey";
+				storageReference.Account = accountName;
+				storageReference.BlobType = faster.Testing.Constants.BlockBlob;
+				storageReference.BlobEndPoint = string.Format(@"https://{0}.blob.core.windows.net", accountName);
+				storageReference.Key = accessKey;
+				storageReference.SharedKeyAuthorizationScheme = @"SharedKey";
 
-				cloudClientAccount = stroageReference;
+				cloudClientAccount = storageReference;
 			}
 		}
 

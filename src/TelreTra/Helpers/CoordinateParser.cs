@@ -49,13 +49,13 @@ namespace TelreTra.Helpers
 			coordinate = new Coordinate();
 
 			if (Regex.IsMatch(value, Pattern4))
-				InitializePatter4();
+				InitializePattern4();
 			else if (Regex.IsMatch(value, Pattern3))
-				InitializePatter3();
+				InitializePattern3();
 			else if (Regex.IsMatch(value, Pattern2))
-				InitializePatter2();
+				InitializePattern2();
 			else if (Regex.IsMatch(value, Pattern1))
-				InitializePatter1();
+				InitializePattern1();
 			else
 				throw new FormatException($"'{text}' is not a coordinate.");
 
@@ -79,7 +79,7 @@ namespace TelreTra.Helpers
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void InitializePatter1()
+		private static void InitializePattern1()
 		{
 			// Expects the fields separated by single spaces; a double space gives an empty field,
 			// and parsing it throws.
@@ -97,7 +97,7 @@ namespace TelreTra.Helpers
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void InitializePatter2()
+		private static void InitializePattern2()
 		{
 
 			var fields = value.Split(' ');
@@ -120,7 +120,7 @@ namespace TelreTra.Helpers
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void InitializePatter3()
+		private static void InitializePattern3()
 		{
 
 			var fields = value.Split(' ');
@@ -158,7 +158,7 @@ namespace TelreTra.Helpers
 		/// South and anything other than "E" counts as West.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void InitializePatter4()
+		private static void InitializePattern4()
 		{
 
 			var fields = value.Split(' ');

@@ -51,10 +51,10 @@ namespace TelreTra.Maps
                 if (_loading)
                     return;
                 _loading = true;
-                var databaseServicetwo = DependencyService.Resolve<IDatabaseServiceNative>();
+                var nativeDatabaseService = DependencyService.Resolve<IDatabaseServiceNative>();
                 // The raw bytes must be stored through the native service before the database
                 // service is initialised and queried.
-                databaseServicetwo.SaveBytes(data);
+                nativeDatabaseService.SaveBytes(data);
                 var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
                 var mapTypeConn = databaseService.GetlistMapZoom();

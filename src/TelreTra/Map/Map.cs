@@ -133,20 +133,20 @@ namespace TelreTra.Map
                 // empty list.
                 this.DbFileNames = new AsyncLazy<List<string>>(async () =>
                 {
-                    TelreTra.Interfaces.IFilePathService tertileService = _filePathService;
-                    if (!(tertileService.IsNull()) && !string.IsNullOrEmpty(tertileService.TilesPath))
+                    TelreTra.Interfaces.IFilePathService filePathService = _filePathService;
+                    if (!(filePathService.IsNull()) && !string.IsNullOrEmpty(filePathService.TilesPath))
                     {
                         // The directory is created if absent and then checked again, so a failed
                         // creation falls through to null.
-                        if (!System.IO.Directory.Exists(tertileService.TilesPath))
+                        if (!System.IO.Directory.Exists(filePathService.TilesPath))
                         {
-                            System.IO.Directory.CreateDirectory(tertileService.TilesPath);
+                            System.IO.Directory.CreateDirectory(filePathService.TilesPath);
                         }
 
-                        if (System.IO.Directory.Exists(tertileService.TilesPath))
+                        if (System.IO.Directory.Exists(filePathService.TilesPath))
                         {
                             // Each map type has its own subfolder named by MapTypeId.
-                            var mapFolderPath = System.IO.Path.Combine(tertileService.TilesPath, $"{this.MapTypeId}");
+                            var mapFolderPath = System.IO.Path.Combine(filePathService.TilesPath, $"{this.MapTypeId}");
                             if (System.IO.Directory.Exists(mapFolderPath))
                             {
                                 var lstDbfileFullpath =

@@ -334,7 +334,7 @@ namespace TelreTra.Map
         private string Count => $"{_slots.Values.Count(s => s.SlotStatus == SlotStatus.SUCCESS)}/{_slots.Values.Count()}";
         #endregion
 
-        #region Avaliable Methods
+        #region Available Methods
 
         /// <summary>Cancels download process</summary>
 
@@ -403,7 +403,7 @@ namespace TelreTra.Map
             }
         }
 
-        private async Task<List<string>> OnDbAvaliableOnlineCheckAsync()
+        private async Task<List<string>> OnDbAvailableOnlineCheckAsync()
         {
             var tileMaps = await _mapIndex.GetTilesByMapIdAndLidarsAsync(MapName, MapTypeId).ToListAsync();
 
@@ -420,7 +420,7 @@ namespace TelreTra.Map
             }
 
             var gridIds = tileMaps.Select(f => f.GridId).ToList();
-            var db3FileNames = GetDb3FileNamesByAvaliableLidarFiles().ToList();
+            var db3FileNames = GetDb3FileNamesByAvailableLidarFiles().ToList();
             // Intersect keeps only grid ids that have a local db3 file. It removes duplicates and
             // follows the order of the db3 name list.
             var gridIdTiles = db3FileNames.Intersect(gridIds).ToList();
@@ -432,7 +432,7 @@ namespace TelreTra.Map
         /// Gets all file names w/o extensions
         /// </summary>
         /// <returns></returns>
-        private IEnumerable<string> GetDb3FileNamesByAvaliableLidarFiles()
+        private IEnumerable<string> GetDb3FileNamesByAvailableLidarFiles()
         {
             // Each call replaces _cts, so a later OnCancel targets this new source rather than an
             // earlier one.

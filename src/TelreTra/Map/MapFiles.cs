@@ -175,7 +175,7 @@ namespace TelreTra.Map
 
         private async Task CheckSlotsAsync()
         {
-            var onDisk = await OnDbAvaliableOnlineCheckAsync();
+            var onDisk = await OnDbAvailableOnlineCheckAsync();
             foreach (var slot in _slots.Values)
             {
                 SetSlot(slot, onDisk.Contains(slot.GridId));

@@ -92,7 +92,7 @@ namespace TelreTra.Map
 										}
 									}
 
-									var ledsFromGbb = 0;
+									var countedSides = 0;
 
 									for (var k = 0; k < sides.Count; k++)
 									{
@@ -100,12 +100,12 @@ namespace TelreTra.Map
 										// skipped.
 										if (sides.Values.ElementAt(k).Count > 1) continue;
 
-										ledsFromGbb++;
+										countedSides++;
 									}
 
 									// Fewer than four counted sides means the shape is treated as
 									// too small to draw and is skipped.
-									if (ledsFromGbb >= 4)
+									if (countedSides >= 4)
 									{
 
 										string polyType = null;

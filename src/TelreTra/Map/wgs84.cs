@@ -58,7 +58,7 @@ namespace TelreTra.Map
 							{
 								var sides = new Dictionary<string, SideFromGbb>();
 
-								using (var transformUTMtoGeo = new WgsToUtmConversion())
+								using (var wgsToUtm = new WgsToUtmConversion())
 								{
 									if (gbbFeature.geometry.type == "MultiPolygon")
 									{

@@ -73,7 +73,7 @@ namespace TelreTra.Helpers
 			writer.Write(mIndices.Length);
 			foreach (var index in mIndices)
 			{
-				writer.Write((byte)index.FourFirstCaracters.Length);
+				writer.Write((byte)index.FourFirstCharacters.Length);
 				index.WriteToStream(writer);
 			}
 		}

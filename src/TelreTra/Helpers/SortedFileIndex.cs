@@ -15,7 +15,7 @@ namespace TelreTra.Helpers
 		string day;
 
 		int offset;
-		public string FourFirstCaracters
+		public string FourFirstCharacters
 		{
 			get { return day; }
 			set

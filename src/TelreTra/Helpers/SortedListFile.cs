@@ -52,7 +52,7 @@ namespace TelreTra.Helpers
                 var index = new SortedFileIndex();
                 index.MakeFourLetters(place);
                 return (Index: index, Place: place);
-            }).OrderBy(e => e.Index.FourFirstCaracters, StringComparer.Ordinal)
+            }).OrderBy(e => e.Index.FourFirstCharacters, StringComparer.Ordinal)
               .ThenBy(e => e.Place.Name, StringComparer.Ordinal).ToList();
 
             var indices = new List<SortedFileIndex>();
@@ -61,7 +61,7 @@ namespace TelreTra.Helpers
                 var bodyWriter = new BinaryWriter(body);
                 foreach (var entry in entries)
                 {
-                    if (indices.Count == 0 || indices[indices.Count - 1].FourFirstCaracters != entry.Index.FourFirstCaracters)
+                    if (indices.Count == 0 || indices[indices.Count - 1].FourFirstCharacters != entry.Index.FourFirstCharacters)
                     {
                         entry.Index.Offset = (int)body.Position;
                         indices.Add(entry.Index);
@@ -99,7 +99,7 @@ namespace TelreTra.Helpers
                     var start = reader.BaseStream.Position;
                     for (int i = 0; i < indices.Length; i++)
                     {
-                        if (!indices[i].FourFirstCaracters.StartsWith(key.FourFirstCaracters, StringComparison.Ordinal))
+                        if (!indices[i].FourFirstCharacters.StartsWith(key.FourFirstCharacters, StringComparison.Ordinal))
                             continue;
 
                         var end = i + 1 < indices.Length ? start + indices[i + 1].Offset : reader.BaseStream.Length;

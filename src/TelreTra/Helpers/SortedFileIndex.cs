@@ -12,15 +12,15 @@ namespace TelreTra.Helpers
 	/// </summary>
 	public class SortedFileIndex
 	{
-		string day;
+		string prefix;
 
 		int offset;
 		public string FourFirstCharacters
 		{
-			get { return day; }
+			get { return prefix; }
 			set
 			{
-			    day = value;
+			    prefix = value;
 			}
 		}
 
@@ -40,10 +40,10 @@ namespace TelreTra.Helpers
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void MakeFourLetters(Place place)
 		{
-			day = place.FirstName;
+			prefix = place.FirstName;
 			// An empty FirstName leaves the prefix empty, and a null one throws.
-			day = day.Substring(0, System.Math.Min(4, day.Length));
-			day = day.ToUpperInvariant();
+			prefix = prefix.Substring(0, System.Math.Min(4, prefix.Length));
+			prefix = prefix.ToUpperInvariant();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -52,7 +52,7 @@ namespace TelreTra.Helpers
 
 			// Writes one byte per character, so characters above 255 lose their high bits; a name
 			// shorter than four letters writes fewer bytes, so entries are not a fixed width.
-			foreach (char c in day)
+			foreach (char c in prefix)
 			{
 				byte B_byte = (byte)c;
 				writer.Write(B_byte);
@@ -67,7 +67,7 @@ namespace TelreTra.Helpers
 		internal static SortedFileIndex ReadFromStream(BinaryReader reader, int length)
 		{
 			var letters = Array.ConvertAll(reader.ReadBytes(length), b => (char)b);
-			return new SortedFileIndex { day = new string(letters), offset = reader.ReadInt32() };
+			return new SortedFileIndex { prefix = new string(letters), offset = reader.ReadInt32() };
 		}
 	}
 }

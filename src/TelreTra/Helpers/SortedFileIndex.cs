@@ -54,8 +54,7 @@ namespace TelreTra.Helpers
 			// shorter than four letters writes fewer bytes, so entries are not a fixed width.
 			foreach (char c in prefix)
 			{
-				byte B_byte = (byte)c;
-				writer.Write(B_byte);
+				writer.Write((byte)c);
 			}
 			// Four-byte little-endian offset written after the prefix bytes.
 			writer.Write(offset);

@@ -46,7 +46,7 @@ namespace TelreTra.Helpers
 			else
 			{
 
-				writer.Write((int)bytes.Length);
+				writer.Write(bytes.Length);
 
 				// Writes the bytes one at a time; the result is the same as writing the array in
 				// one call.

@@ -351,9 +351,7 @@ namespace TelreTra.Azure
 
 			authorizationToken.Append(signaturedKey);
 
-			var m = authorizationToken.ToString();
-
-			return m;
+			return authorizationToken.ToString();
 		}
 	}
 }

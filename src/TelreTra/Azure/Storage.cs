@@ -318,7 +318,7 @@ namespace TelreTra.Azure
 		/// Builds the Shared Key header: the string is signed with HMAC-SHA256 keyed by the
 		/// base64-decoded account key. A key that is not valid base64 throws FormatException here.
 		/// </summary>
-		private string GetSharedKeyAuthorizationHeader_v2(string method, string resource, string queryFormat3, int content_length, string content_type, string headerDate, string addik)
+		private string GetSharedKeyAuthorizationHeader_v2(string method, string resource, string canonicalizedQuery, int content_length, string content_type, string headerDate, string addik)
 		{
 			// Get the authorization token
 			// https://msdn.microsoft.com/en-us/library/azure/dd179428.aspx
@@ -337,7 +337,7 @@ namespace TelreTra.Azure
 				headerDate,
 				content_length == 0 ? "" : content_length.ToString(CultureInfo.InvariantCulture),
 				"2012-02-12",
-				resource + queryFormat3,
+				resource + canonicalizedQuery,
 				content_type);
 			authorizationToken.Append(sharedKeyAuthorizationScheme);
 			authorizationToken.Append(" ");

@@ -297,10 +297,10 @@ namespace TelreTra.Azure
 
 					// Get the authorization token
 
-					var addik = "application/x-www-form-urlencoded";
+					var formContentType = "application/x-www-form-urlencoded";
 
 					// PUT is signed with method, resource and date.
-					auth_header = GetSharedKeyAuthorizationHeader_v2(method.ToString(), resource, "", 1018, "", headerDate, addik);
+					auth_header = GetSharedKeyAuthorizationHeader_v2(method.ToString(), resource, "", 1018, "", headerDate, formContentType);
 				}
 
 				// The header has the form "<scheme> <account>:<base64 HMAC>".
@@ -318,7 +318,7 @@ namespace TelreTra.Azure
 		/// Builds the Shared Key header: the string is signed with HMAC-SHA256 keyed by the
 		/// base64-decoded account key. A key that is not valid base64 throws FormatException here.
 		/// </summary>
-		private string GetSharedKeyAuthorizationHeader_v2(string method, string resource, string canonicalizedQuery, int content_length, string content_type, string headerDate, string addik)
+		private string GetSharedKeyAuthorizationHeader_v2(string method, string resource, string canonicalizedQuery, int content_length, string content_type, string headerDate, string formContentType)
 		{
 			// Get the authorization token
 			// https://msdn.microsoft.com/en-us/library/azure/dd179428.aspx

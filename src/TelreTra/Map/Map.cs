@@ -423,8 +423,7 @@ namespace TelreTra.Map
             var db3FileNames = GetDb3FileNamesByAvailableLidarFiles().ToList();
             // Intersect keeps only grid ids that have a local db3 file. It removes duplicates and
             // follows the order of the db3 name list.
-            var gridIdTiles = db3FileNames.Intersect(gridIds).ToList();
-            return gridIdTiles;
+            return db3FileNames.Intersect(gridIds).ToList();
         }
 
 

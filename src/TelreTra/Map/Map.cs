@@ -394,8 +394,8 @@ namespace TelreTra.Map
             if (DownloadStatus.IN_PROGRESS == DownloadStatus)
             {
                 // Only slots still in progress are listed, to show what remains.
-                var devRemain = string.Join(", ", _slots.Values.Where(o => o.SlotStatus == SlotStatus.IN_PROGRESS));
-                return $"{res} -> {StatusMessage} = ({devRemain})";
+                var remaining = string.Join(", ", _slots.Values.Where(o => o.SlotStatus == SlotStatus.IN_PROGRESS));
+                return $"{res} -> {StatusMessage} = ({remaining})";
             }
             else
             {

@@ -62,7 +62,7 @@ namespace TelreTra.Maps.MyMaps
             }
             // update the PkgManager list of Maps (Type and ID of map)
             PkgManager.GetInstance().Map = maps.Where(suba => suba.MapTypeId ==
-                 PkgManager.MapTypeIDAnotaciones).Cast<Map>().ToList();
+                 PkgManager.MapTypeIDAnotaciones).ToList();
 
             Trace.WriteLine("Pkg Map list loaded!!!", "ListMaps");
             // get tha available maps from the servers

@@ -61,7 +61,7 @@ namespace TelreTra.Maps.MyMaps
                 ListedMaps.Add(m);
             }
             // update the PkgManager list of Maps (Type and ID of map)
-            PkgManager.GetInstance().Map = maps.Where(suba => suba.MapTypeId ==
+            PkgManager.GetInstance().Map = maps.Where(map => map.MapTypeId ==
                  PkgManager.MapTypeIDAnotaciones).ToList();
 
             Trace.WriteLine("Pkg Map list loaded!!!", "ListMaps");

@@ -13,7 +13,7 @@ namespace TelreTra.Helpers
     static class LeastPages // due to finding the least pages for a set of maps on one bag coverage
 	{
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void add_line_to_BBList(ref List<OPointRect> aBBList, ref Int32 aCurrentBB, Xamarin.Forms.Size aMaxBBSize, OPoint aaPointInside, OPoint aPointOutside)
+        private static void add_line_to_BBList(ref List<OPointRect> aBBList, ref Int32 aCurrentBB, Xamarin.Forms.Size aMaxBBSize, OPoint aPointInside, OPoint aPointOutside)
         {
 			// A new box starts when there is no current box yet (index -1) or when the current box
 			// has grown past the page size. A box can only overrun the limit through growth on an
@@ -25,27 +25,27 @@ namespace TelreTra.Helpers
 
                 // TR always takes the larger x and BL the smaller, so Width stays non-negative
                 // whichever way the line runs.
-                if (aPointOutside.X > aaPointInside.X)
+                if (aPointOutside.X > aPointInside.X)
                 {
 					lRect.Right = aPointOutside.X;
-					lRect.Left = aaPointInside.X;
+					lRect.Left = aPointInside.X;
 				}
                 else
                 {
-					lRect.Right = aaPointInside.X;
+					lRect.Right = aPointInside.X;
 					lRect.Left = aPointOutside.X;
                 }
 
                 // For y the order is reversed: TR takes the smaller y and BL the larger, so y
                 // grows downward here.
-                if (aPointOutside.Y < aaPointInside.Y)
+                if (aPointOutside.Y < aPointInside.Y)
                 {
 					lRect.Top = aPointOutside.Y;
-					lRect.Bottom = aaPointInside.Y;
+					lRect.Bottom = aPointInside.Y;
 				}
 				else
 				{
-					lRect.Top = aaPointInside.Y;
+					lRect.Top = aPointInside.Y;
 					lRect.Bottom = aPointOutside.Y;
 				}
 

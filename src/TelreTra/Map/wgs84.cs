@@ -19,15 +19,15 @@ namespace TelreTra.Map
 		/// Counts how often each side occurs. The first occurrence is stored with Count 0, so a
 		/// Count above 0 means the side was seen again.
 		/// </summary>
-		private static void ProcessSideFromGbb(SideFromGbb sideFromGbb, Dictionary<string, SideFromGbb> _pointsFromGbb)
+		private static void ProcessSideFromGbb(SideFromGbb sideFromGbb, Dictionary<string, SideFromGbb> sides)
 		{
-			if (_pointsFromGbb.ContainsKey(sideFromGbb.Key))
+			if (sides.ContainsKey(sideFromGbb.Key))
 			{
-				_pointsFromGbb[sideFromGbb.Key].Count++;
+				sides[sideFromGbb.Key].Count++;
 			}
 			else
 			{
-				_pointsFromGbb.Add(sideFromGbb.Key, sideFromGbb);
+				sides.Add(sideFromGbb.Key, sideFromGbb);
 			}
 		}
 

@@ -57,9 +57,9 @@ namespace TelreTra.Maps
                 nativeDatabaseService.SaveBytes(data);
                 var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
-                var mapTypeConn = databaseService.GetlistMapZoom();
+                var mapTypeZoomRows = databaseService.GetlistMapZoom();
                 mapTypeZoomslist.Clear();
-                foreach (MtzDataDb t in mapTypeConn)
+                foreach (MtzDataDb t in mapTypeZoomRows)
                 {
                     // Each copy is added to the bag inside a using block, so it is disposed as
                     // soon as it has been added.
@@ -102,11 +102,11 @@ namespace TelreTra.Maps
             {
                 var databaseService = DependencyService.Resolve<IDatabaseService>();
                 databaseService.Init();
-                var mapTypeConn = databaseService.GetlistMapZoom();
+                var mapTypeZoomRows = databaseService.GetlistMapZoom();
                 // The same copy loop as Load, so the bag holds the database rows once when it is
                 // written.
                 mapTypeZoomslist.Clear();
-                foreach (MtzDataDb t in mapTypeConn)
+                foreach (MtzDataDb t in mapTypeZoomRows)
                     {
                         using (var mapTypeZoom = new MtzDataDb())
                         {
@@ -255,10 +255,10 @@ namespace TelreTra.Maps
                     }
                     var databaseService = DependencyService.Resolve<IDatabaseService>();
                     databaseService.Init();
-                    var mapTypeConn = databaseService.GetlistMapZoom();
+                    var mapTypeZoomRows = databaseService.GetlistMapZoom();
                     // Database rows are appended after the built-in ones; Zoom is text here and is
                     // converted into the float column.
-                    foreach (MtzDataDb t in mapTypeConn)
+                    foreach (MtzDataDb t in mapTypeZoomRows)
                     {
                         DataRow mapTypeRow = mapTypeTable.NewRow();
                         mapTypeRow[0] = t.Id;

@@ -169,8 +169,8 @@ namespace TelreTra.Azure
 				using (var serializationReader = new StreamReader(response.GetResponseStream()))
 				{
 					var xmlReader = System.Xml.XmlReader.Create(serializationReader);
-					var xMlSerializer = new System.Xml.Serialization.XmlSerializer(typeof (EnumerationResults));
-					results = xMlSerializer.Deserialize(xmlReader) as EnumerationResults;
+					var xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof (EnumerationResults));
+					results = xmlSerializer.Deserialize(xmlReader) as EnumerationResults;
 				}
 
 				return results;

@@ -347,9 +347,9 @@ namespace TelreTra.Azure
 
 			// Any difference in this signed string from what the service rebuilds on its side
 			// gives 403 Forbidden.
-			var signaturedKey = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(encoding.GetBytes(sharedKey)));
+			var signature = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(encoding.GetBytes(sharedKey)));
 
-			authorizationToken.Append(signaturedKey);
+			authorizationToken.Append(signature);
 
 			return authorizationToken.ToString();
 		}

@@ -328,7 +328,7 @@ namespace TelreTra.Azure
 			var encoding = Encoding.UTF8;
 
 			// https://azure.microsoft.com/en-us/documentation/articles/storage-rest-api-auth/
-			var sharedKey = string.Format(
+			var stringToSign = string.Format(
 				"{0}\n" + "\n" + "\n" +
 				"{2}\n" + "\n"
 				+ "{5}\n" + "\n" + "\n" + "\n" + "\n" + "\n"
@@ -347,7 +347,7 @@ namespace TelreTra.Azure
 
 			// Any difference in this signed string from what the service rebuilds on its side
 			// gives 403 Forbidden.
-			var signature = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(encoding.GetBytes(sharedKey)));
+			var signature = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(encoding.GetBytes(stringToSign)));
 
 			authorizationToken.Append(signature);
 

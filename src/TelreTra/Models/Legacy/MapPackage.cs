@@ -13,7 +13,7 @@ namespace TelreTra.Models.Legacy
         public const int MaxFileNameSize = 256;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void WriteheaderAndIndices(Stream stream, Melvatra_conversion_Tool.MapPackageHeader header, Melvatra_conversion_Tool.Indices indices)
+        public static void WriteHeaderAndIndices(Stream stream, Melvatra_conversion_Tool.MapPackageHeader header, Melvatra_conversion_Tool.Indices indices)
         {
         }
 

@@ -169,8 +169,8 @@ namespace TelreTra.Azure
 				using (var serializationReader = new StreamReader(response.GetResponseStream()))
 				{
 					var xmlReader = System.Xml.XmlReader.Create(serializationReader);
-					var xMlSerializer = new System.Xml.Serialization.XmlSerializer(typeof (EnumerationResults));
-					results = xMlSerializer.Deserialize(xmlReader) as EnumerationResults;
+					var xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof (EnumerationResults));
+					results = xmlSerializer.Deserialize(xmlReader) as EnumerationResults;
 				}
 
 				return results;
@@ -297,10 +297,10 @@ namespace TelreTra.Azure
 
 					// Get the authorization token
 
-					var addik = "application/x-www-form-urlencoded";
+					var formContentType = "application/x-www-form-urlencoded";
 
 					// PUT is signed with method, resource and date.
-					auth_header = GetSharedKeyAuthorizationHeader_v2(method.ToString(), resource, "", 1018, "", headerDate, addik);
+					auth_header = GetSharedKeyAuthorizationHeader_v2(method.ToString(), resource, "", 1018, "", headerDate, formContentType);
 				}
 
 				// The header has the form "<scheme> <account>:<base64 HMAC>".
@@ -318,7 +318,7 @@ namespace TelreTra.Azure
 		/// Builds the Shared Key header: the string is signed with HMAC-SHA256 keyed by the
 		/// base64-decoded account key. A key that is not valid base64 throws FormatException here.
 		/// </summary>
-		private string GetSharedKeyAuthorizationHeader_v2(string method, string resource, string queryFormat3, int content_length, string content_type, string headerDate, string addik)
+		private string GetSharedKeyAuthorizationHeader_v2(string method, string resource, string canonicalizedQuery, int content_length, string content_type, string headerDate, string formContentType)
 		{
 			// Get the authorization token
 			// https://msdn.microsoft.com/en-us/library/azure/dd179428.aspx
@@ -328,7 +328,7 @@ namespace TelreTra.Azure
 			var encoding = Encoding.UTF8;
 
 			// https://azure.microsoft.com/en-us/documentation/articles/storage-rest-api-auth/
-			var sharedKey = string.Format(
+			var stringToSign = string.Format(
 				"{0}\n" + "\n" + "\n" +
 				"{2}\n" + "\n"
 				+ "{5}\n" + "\n" + "\n" + "\n" + "\n" + "\n"
@@ -337,7 +337,7 @@ namespace TelreTra.Azure
 				headerDate,
 				content_length == 0 ? "" : content_length.ToString(CultureInfo.InvariantCulture),
 				"2012-02-12",
-				resource + queryFormat3,
+				resource + canonicalizedQuery,
 				content_type);
 			authorizationToken.Append(sharedKeyAuthorizationScheme);
 			authorizationToken.Append(" ");
@@ -347,13 +347,11 @@ namespace TelreTra.Azure
 
 			// Any difference in this signed string from what the service rebuilds on its side
 			// gives 403 Forbidden.
-			var signaturedKey = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(encoding.GetBytes(sharedKey)));
+			var signature = Convert.ToBase64String(new HMACSHA256(Convert.FromBase64String(key)).ComputeHash(encoding.GetBytes(stringToSign)));
 
-			authorizationToken.Append(signaturedKey);
+			authorizationToken.Append(signature);
 
-			var m = authorizationToken.ToString();
-
-			return m;
+			return authorizationToken.ToString();
 		}
 	}
 }

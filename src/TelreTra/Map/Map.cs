@@ -133,20 +133,20 @@ namespace TelreTra.Map
                 // empty list.
                 this.DbFileNames = new AsyncLazy<List<string>>(async () =>
                 {
-                    TelreTra.Interfaces.IFilePathService tertileService = _filePathService;
-                    if (!(tertileService.IsNull()) && !string.IsNullOrEmpty(tertileService.TilesPath))
+                    TelreTra.Interfaces.IFilePathService filePathService = _filePathService;
+                    if (!(filePathService.IsNull()) && !string.IsNullOrEmpty(filePathService.TilesPath))
                     {
                         // The directory is created if absent and then checked again, so a failed
                         // creation falls through to null.
-                        if (!System.IO.Directory.Exists(tertileService.TilesPath))
+                        if (!System.IO.Directory.Exists(filePathService.TilesPath))
                         {
-                            System.IO.Directory.CreateDirectory(tertileService.TilesPath);
+                            System.IO.Directory.CreateDirectory(filePathService.TilesPath);
                         }
 
-                        if (System.IO.Directory.Exists(tertileService.TilesPath))
+                        if (System.IO.Directory.Exists(filePathService.TilesPath))
                         {
                             // Each map type has its own subfolder named by MapTypeId.
-                            var mapFolderPath = System.IO.Path.Combine(tertileService.TilesPath, $"{this.MapTypeId}");
+                            var mapFolderPath = System.IO.Path.Combine(filePathService.TilesPath, $"{this.MapTypeId}");
                             if (System.IO.Directory.Exists(mapFolderPath))
                             {
                                 var lstDbfileFullpath =
@@ -334,7 +334,7 @@ namespace TelreTra.Map
         private string Count => $"{_slots.Values.Count(s => s.SlotStatus == SlotStatus.SUCCESS)}/{_slots.Values.Count()}";
         #endregion
 
-        #region Avaliable Methods
+        #region Available Methods
 
         /// <summary>Cancels download process</summary>
 
@@ -394,8 +394,8 @@ namespace TelreTra.Map
             if (DownloadStatus.IN_PROGRESS == DownloadStatus)
             {
                 // Only slots still in progress are listed, to show what remains.
-                var devRemain = string.Join(", ", _slots.Values.Where(o => o.SlotStatus == SlotStatus.IN_PROGRESS));
-                return $"{res} -> {StatusMessage} = ({devRemain})";
+                var remaining = string.Join(", ", _slots.Values.Where(o => o.SlotStatus == SlotStatus.IN_PROGRESS));
+                return $"{res} -> {StatusMessage} = ({remaining})";
             }
             else
             {
@@ -403,7 +403,7 @@ namespace TelreTra.Map
             }
         }
 
-        private async Task<List<string>> OnDbAvaliableOnlineCheckAsync()
+        private async Task<List<string>> OnDbAvailableOnlineCheckAsync()
         {
             var tileMaps = await _mapIndex.GetTilesByMapIdAndLidarsAsync(MapName, MapTypeId).ToListAsync();
 
@@ -420,11 +420,10 @@ namespace TelreTra.Map
             }
 
             var gridIds = tileMaps.Select(f => f.GridId).ToList();
-            var db3FileNames = GetDb3FileNamesByAvaliableLidarFiles().ToList();
+            var db3FileNames = GetDb3FileNamesByAvailableLidarFiles().ToList();
             // Intersect keeps only grid ids that have a local db3 file. It removes duplicates and
             // follows the order of the db3 name list.
-            var gridIdTiles = db3FileNames.Intersect(gridIds).ToList();
-            return gridIdTiles;
+            return db3FileNames.Intersect(gridIds).ToList();
         }
 
 
@@ -432,7 +431,7 @@ namespace TelreTra.Map
         /// Gets all file names w/o extensions
         /// </summary>
         /// <returns></returns>
-        private IEnumerable<string> GetDb3FileNamesByAvaliableLidarFiles()
+        private IEnumerable<string> GetDb3FileNamesByAvailableLidarFiles()
         {
             // Each call replaces _cts, so a later OnCancel targets this new source rather than an
             // earlier one.

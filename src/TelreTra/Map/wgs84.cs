@@ -19,15 +19,15 @@ namespace TelreTra.Map
 		/// Counts how often each side occurs. The first occurrence is stored with Count 0, so a
 		/// Count above 0 means the side was seen again.
 		/// </summary>
-		private static void ProcessSideFromGbb(SideFromGbb sideFromGbb, Dictionary<string, SideFromGbb> _pointsFromGbb)
+		private static void ProcessSideFromGbb(SideFromGbb sideFromGbb, Dictionary<string, SideFromGbb> sides)
 		{
-			if (_pointsFromGbb.ContainsKey(sideFromGbb.Key))
+			if (sides.ContainsKey(sideFromGbb.Key))
 			{
-				_pointsFromGbb[sideFromGbb.Key].Count++;
+				sides[sideFromGbb.Key].Count++;
 			}
 			else
 			{
-				_pointsFromGbb.Add(sideFromGbb.Key, sideFromGbb);
+				sides.Add(sideFromGbb.Key, sideFromGbb);
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace TelreTra.Map
 							{
 								var sides = new Dictionary<string, SideFromGbb>();
 
-								using (var transformUTMtoGeo = new WgsToUtmConversion())
+								using (var wgsToUtm = new WgsToUtmConversion())
 								{
 									if (gbbFeature.geometry.type == "MultiPolygon")
 									{
@@ -92,7 +92,7 @@ namespace TelreTra.Map
 										}
 									}
 
-									var ledsFromGbb = 0;
+									var countedSides = 0;
 
 									for (var k = 0; k < sides.Count; k++)
 									{
@@ -100,12 +100,12 @@ namespace TelreTra.Map
 										// skipped.
 										if (sides.Values.ElementAt(k).Count > 1) continue;
 
-										ledsFromGbb++;
+										countedSides++;
 									}
 
 									// Fewer than four counted sides means the shape is treated as
 									// too small to draw and is skipped.
-									if (ledsFromGbb >= 4)
+									if (countedSides >= 4)
 									{
 
 										string polyType = null;

@@ -32,7 +32,7 @@ namespace TelreTra.Utils
             var menu = new NSMenuItem();
             new NSMenu("").AddItem(menu);
 
-            PouplateStylesMenu(menu, true);
+            PopulateStylesMenu(menu, true);
 
             // The popup Y is the window height minus the bottom-up mouse Y, then shifted 17 down.
             // For example, a height of 800 and a mouse Y of 300 give 517. X is offset 15 right of
@@ -90,11 +90,11 @@ namespace TelreTra.Utils
             {
                 // The start of the file name, just past the last separator. It is 0 when no
                 // separator is present.
-                var path1 = line.LastIndexOf(Path.DirectorySeparatorChar.ToString()) + 1;
+                var nameStart = line.LastIndexOf(Path.DirectorySeparatorChar.ToString()) + 1;
 
 
 
-                var action = line.Substring(path1, line.Length - path1);
+                var action = line.Substring(nameStart, line.Length - nameStart);
 
                 var lastIndexOfDot = action.LastIndexOf(".");
                 // Drops the extension, the same as Substring(0, lastIndexOfDot). For example,
@@ -121,7 +121,7 @@ namespace TelreTra.Utils
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static void PouplateStylesMenu(AppKit.NSMenuItem waypointStyleItem, bool isRoute)
+        private static void PopulateStylesMenu(AppKit.NSMenuItem waypointStyleItem, bool isRoute)
         {
         }
 
@@ -158,7 +158,7 @@ namespace TelreTra.Utils
             var menu = new NSMenuItem();
             new NSMenu("").AddItem(menu);
 
-            PouplateStylesMenu(menu, false);
+            PopulateStylesMenu(menu, false);
 
             menu.Menu.PopUpMenu(menu, new CoreGraphics.CGPoint(NSEvent.CurrentMouseLocation.X + 15, NSApplication.SharedApplication.MainWindow.Frame.Size.Height - NSEvent.CurrentMouseLocation.Y + 17), null);
 
